@@ -1,0 +1,16 @@
+namespace zalnomex.CallIt.Frontend.Backup
+{
+    using System.Collections.Generic;
+    using System.Collections.ObjectModel;
+
+    public class PhoneBookList : ObservableCollection<PhoneBook>
+    {
+        public PhoneBookList()
+        {
+        }
+
+        public PhoneBookList(IEnumerable<PhoneBook> collection) : base(collection)
+        {
+        }
+    }
+}

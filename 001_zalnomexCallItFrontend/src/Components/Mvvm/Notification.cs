@@ -1,0 +1,73 @@
+using System.Windows;
+
+namespace zalnomex.CallIt.Frontend.Components.Mvvm
+{
+    /// <summary>
+    /// Attached property that lets a view declare notification bindings in markup and connects them
+    /// to the view model in its DataContext.
+    /// </summary>
+    public class Notification : DependencyObject
+    {
+        public static readonly DependencyProperty BindingsProperty =
+            DependencyProperty.RegisterAttached("Bindings", typeof (NotificationBindings), typeof (Notification),
+                new PropertyMetadata(OnNotificationBindingsPropertyChanged));
+
+        private static void OnNotificationBindingsPropertyChanged(DependencyObject o,
+            DependencyPropertyChangedEventArgs args)
+        {
+            var element = o as FrameworkElement;
+
+            if (element == null) return;
+
+            // Bindings are subscribed again on every DataContext change, so a view model assigned
+            // after the bindings are set still gets connected.
+            element.DataContextChanged += ElementOnDataContextChanged;
+            UpdateBindings(element);
+        }
+
+        private static void UpdateBindings(FrameworkElement d)
+        {
+            var viewModel = d.DataContext as ViewModelBase;
+
+            if (viewModel == null) return;
+
+            var bindings = GetBindings(d);
+
+            if (bindings == null) return;
+
+            foreach (var binding in bindings)
+            {
+                binding.Subscribe(viewModel);
+            }
+        }
+
+        private static void ElementOnDataContextChanged(object sender, DependencyPropertyChangedEventArgs args)
+        {
+            var element = sender as FrameworkElement;
+
+            if (element == null) return;
+
+            UpdateBindings(element);
+        }
+
+        public static NotificationBindings GetBindings(FrameworkElement element)
+        {
+            var bindings = element.GetValue(BindingsProperty) as NotificationBindings;
+
+            // Created on first read and stored back, so markup that adds items to the collection
+            // always has an instance to fill.
+            if (bindings == null)
+            {
+                bindings = new NotificationBindings();
+                SetBindings(element, bindings);
+            }
+
+            return bindings;
+        }
+
+        public static void SetBindings(FrameworkElement element, NotificationBindings value)
+        {
+            element.SetValue(BindingsProperty, value);
+        }
+    }
+}

@@ -1,0 +1,66 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using Telerik.Windows.Controls;
+using zalnomex.CallIt.Shared.Extensions;
+using zalnomex.CallIt.Configuration;
+
+namespace zalnomex.CallIt.Frontend.Components
+{
+    /// <summary>
+    /// Suggests contacts' phone numbers by matching the typed text against contact names.
+    /// </summary>
+    public class PhoneNumberTextBoxFilteringBehaviour : FilteringBehavior
+    {
+        public override IEnumerable<object> FindMatchingItems(string searchText, IList items, IEnumerable<object> escapedItems, string textSearchPath, TextSearchMode textSearchMode)
+        {
+            var contactsSettings = CIApplication.Current.GetSetting<ContactsSettings>();
+
+            // Disable on empty (blank) or if there are 3 consecutive numbers.
+            if(contactsSettings.DisableResultsInPhoneNumberFilteringBehavior == false)
+            {
+                return Enumerable.Empty<object>();
+            }
+
+            if(string.IsNullOrWhiteSpace(searchText))
+            {
+                return Enumerable.Empty<object>();
+            }
+
+            if(searchText.Contains(new string(Enumerable.Range(0, 3).Select(n => (char) n).ToArray())))
+            {
+                return Enumerable.Empty<object>();
+            }
+
+            // Every item must be a PhoneNumber, or the cast throws while the result is enumerated.
+            var phoneNumbers = items.Cast<Shared.Database.PhoneNumber>();
+            if(contactsSettings.SuggestNonPrimary == false)
+            {
+                phoneNumbers = phoneNumbers.Where(d => d.IsMain == true);
+            }
+
+            var phoneNumbersOrdered = phoneNumbers
+                .OrderBy(d => d.AccessContact.Name)
+                .Where(d =>
+                    {
+                        if(d.AccessContact == null)
+                        {
+                            return false;
+                        }
+
+                        // Matches anywhere in the contact name, case-insensitively under the
+                        // current culture; the phone number itself is not searched.
+                        return d.AccessContact.Name.IndexOf(searchText, StringComparison.CurrentCultureIgnoreCase) != -1;
+                    })
+                .Take(10);
+
+            // Duplicates are removed after Take(10), so repeated numbers can leave fewer than ten
+            // suggestions.
+            var distinctPhoneNumbers = phoneNumbersOrdered
+                .DistinctBy(number => number.Number)
+                .ToList();
+            return distinctPhoneNumbers;
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using System.Collections.ObjectModel;
+
+namespace Expression.Blend.SampleData.SampleDataSource
+{
+    public class Diagnostics : ObservableCollection<DiagnosticsItem>
+    {
+        public Diagnostics()
+        {
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using System.Collections.ObjectModel;
+
+namespace Expression.Blend.SampleData.SampleDataSource
+{
+    public class PhoneNumbers : ObservableCollection<PhoneNumbersItem>
+    {
+        public PhoneNumbers()
+        {
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using System.Collections.ObjectModel;
+
+namespace Expression.Blend.SampleData.SampleDataSource
+{
+    public class Test : ObservableCollection<TestItem>
+    {
+        public Test()
+        {
+        }
+    }
+}

@@ -1,0 +1,1 @@
+namespace Holders{internal delegate void SenderEventHandler(object sender,SenderEventArgs e);}

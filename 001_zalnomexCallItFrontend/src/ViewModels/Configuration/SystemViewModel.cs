@@ -1,0 +1,107 @@
+using zalnomex.CallIt.Device.Configuration;
+using zalnomex.CallIt.Frontend.Components.Mvvm;
+using zalnomex.CallIt.Frontend.Tools;
+using zalnomex.CallIt.Shared.Async;
+
+namespace zalnomex.CallIt.Frontend.ViewModels.Configuration
+{
+    /// <summary>
+    /// Shows the device's system settings. The device clock is set from here as well.
+    /// </summary>
+    public class SystemViewModel : ViewModelBase, IConfigurationViewModel
+    {
+        #region Fields
+
+        /// <summary>
+        ///   Wird gebraucht um mit dem Endgerät zu kommunizieren.
+        /// </summary>
+        private readonly SystemConfigurationAdapter _configurationAdapter;
+
+        private SystemConfiguration _configuration;
+
+        #endregion
+
+        #region Constructor
+
+        public SystemViewModel(SystemConfigurationAdapter configurationAdapter)
+        {
+            _configurationAdapter = configurationAdapter;
+            // Empty until the device answers, so bindings have a target in the meantime.
+            _configuration = new SystemConfiguration();
+        }
+
+        #endregion
+
+        #region Properties
+
+        public SystemConfiguration Configuration
+        {
+            get { return _configuration; }
+            set
+            {
+                if (value == _configuration) return;
+                _configuration = value;
+                OnPropertyChanged(this, o => o.Configuration);
+            }
+        }
+
+        #endregion
+
+        #region IConfigurationViewModel
+
+        public override void Initialize()
+        {
+            LoadConfiguration();
+        }
+
+        private void LoadConfiguration()
+        {
+            /*
+             * Die Operation wird asynchron gemacht, da die Main Thread bei einem
+             * Synchronen Aufruf blockiert wird.
+             */
+            var asyncGetOperation = PhoneManager.DoAsyncWithExceptionHandling(op =>
+                _configurationAdapter.GetConfigurations());
+
+            /*
+             * Nachdem die Daten geladen wurden, Update Callback.
+             */
+            var operation = asyncGetOperation.OnComplete(() =>
+            {
+                WindowsManager.UiThreadDispatcher.Invoke(() =>
+                {
+                    // Assigned on the UI thread because the setter raises PropertyChanged for
+                    // bound controls.
+                    Configuration = asyncGetOperation.Result;
+                });
+            }
+            );
+        }
+
+        public AsyncOperation Save()
+        {
+            // The field is read when the operation runs, not when Save is called.
+            return new AsyncOperation(op => _configurationAdapter.SetConfigurations(_configuration));
+        }
+
+        public override void Dispose()
+        {
+            base.Dispose();
+            // The adapter is disposed here, after the base class.
+            _configurationAdapter.Dispose();
+        }
+
+        /// <summary>
+        /// Reloads once the clock has been set, so the page shows what the device holds afterwards.
+        /// The operation is not returned, so callers cannot wait for it.
+        /// </summary>
+        public void SynchronizeSystemDateTime()
+        {
+            var operation = new AsyncOperation(
+                    op => _configurationAdapter.SetSystemDateTime())
+                .OnComplete(() => LoadConfiguration());
+        }
+
+        #endregion
+    }
+}

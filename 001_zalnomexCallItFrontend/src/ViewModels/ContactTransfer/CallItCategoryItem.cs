@@ -1,0 +1,209 @@
+using System.Collections.Generic;
+using System.Linq;
+using zalnomex.CallIt.Shared.Database;
+using zalnomex.CallIt.Shared.Localization;
+
+namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
+{
+	public class CallItCategoryItem : TransferItem
+	{
+		readonly string _category;
+
+		public CallItCategoryItem (string category)
+		{
+			_category = category;
+
+			if (string.IsNullOrWhiteSpace (_category)) {
+				var locString = new LocString ();
+				locString.Add (ContextEn.ContactTransfer, "No category");
+				locString.Add (ContextFr.ContactTransfer, "Aucune catégorie");
+				locString.Add (ContextDe.ContactTransfer, "Keine Kategorie");
+
+				Name = locString.ToString ();
+			} else {
+				Name = _category;
+			}
+
+			App.Databases.Changed += OnDatabaseChanged_LoadChildren;
+			App.Databases.ContactsInCategoryChanged += HandleContactInCategoryChanged;
+		}
+
+		public override bool CanFilterChildren {
+			get {
+				return true;
+			}
+		}
+
+		public override bool CanLoadChildren {
+			get {
+				return true;
+			}
+		}
+
+		public string Category {
+			get {
+				return _category;
+			}
+		}
+
+		#region implemented abstract members of TransferItem
+
+		public override ITransferable Transferable {
+			get {
+				var transferable = new TransferableCollection ();
+
+				var contacts = App.Databases.GetContactsInCategory (_category).Where (d => d.State != ItemState.Deleted);
+
+				foreach (var item in contacts) {
+					transferable.Add (new TransferableContact (item));
+				}
+
+				return transferable;
+			}
+		}
+
+		public override void AddChild (TransferItem child)
+		{
+			var transferable = child.Transferable;
+
+			DoAddChild (transferable);
+		}
+
+		public override bool CanAddChild (TransferItem child)
+		{
+			if (Children.Contains (child)) {
+				return false;
+			}
+
+			return CanAddChild (child.Transferable);
+		}
+
+		public override void Dispose ()
+		{
+			App.Databases.Changed -= OnDatabaseChanged_LoadChildren;
+			App.Databases.ContactsInCategoryChanged -= HandleContactInCategoryChanged;
+		}
+
+		#endregion
+
+		void DoAddChild (ITransferable transferable)
+		{
+			if (transferable == null)
+				return;
+
+			if (transferable is TransferableCollection) {
+				var collection = (TransferableCollection)transferable;
+				collection.ForEach (item => DoAddChild (item));
+			}
+			if (transferable is TransferableContact) {
+				App.Databases.AddContactToCategory (
+					(TransferableContact)transferable,
+					_category
+				);
+			}
+			if (transferable is TransferablePhoneBookEntry) {
+				App.Databases.AddPhoneBookEntryToCategory (
+					(TransferablePhoneBookEntry)transferable,
+					_category
+				);
+			}
+		}
+
+		bool CanAddChild (ITransferable transferable)
+		{
+			if (transferable != null) {
+				if (transferable is TransferableCollection) {
+					return true;
+				}
+
+				if (transferable is TransferableContact) {
+					return true;
+				}
+
+				if (transferable is TransferablePhoneBookEntry) {
+					return true;
+				}
+			}
+
+			return false;
+		}
+
+		void HandleContactInCategoryChanged (object sender, System.EventArgs e)
+		{
+			if (!IsManual) {
+				return;
+			}
+
+			LoadChildrenInBackground ();
+		}
+
+		void OnDatabaseChanged_LoadChildren (object sender, System.EventArgs e)
+		{
+			if (!IsManual) {
+				return;
+			}
+
+			LoadChildrenInBackground ();
+		}
+
+		void LoadChildrenInBackground ()
+		{
+			System.Windows.Application.Current.Dispatcher.Invoke (new System.Action (() => {
+				var contactsList = App.Databases.GetContactsInCategory (_category).ToList ();
+
+				// Add new children.
+				foreach (var item in contactsList) {
+
+					if (Children.OfType<CallItContactItem> ().Any (d => d.Contact == item))
+						continue;
+
+					Children.Add (new CallItContactItem (item));
+				}
+
+				// Remove non-existent children.
+				var childrenList = Children.OfType<CallItContactItem> ().ToList ();
+
+				foreach (var item in childrenList) {
+
+					if (contactsList.Contains (item.Contact))
+						continue;
+
+					Children.Remove (item);
+				}
+			}));
+		}
+
+		protected override bool FilterChild (TransferItem item)
+		{
+			if (string.IsNullOrWhiteSpace (Filter))
+				return true;
+
+			if (item is CallItContactItem) {
+				var contact = ((CallItContactItem)item).Contact;
+
+				if (!item.Name.Contains (Filter)) {
+					if (!contact.GetFullName ().Contains (Filter)) {
+						if (!contact.CompanyName.Contains (Filter)) {
+							if (!contact.Department.Contains (Filter)) {
+								if (!contact.Email.Contains (Filter)) {
+									return false;
+								}
+							}
+						}
+					}
+				}
+
+				return true;
+			}
+
+			return false;
+		}
+
+		protected override IEnumerable<TransferItem> LoadChildrenCore ()
+		{
+			var contacts = App.Databases.GetContactsInCategory (_category);
+
+			return contacts.Select (d => new CallItContactItem (d)).Cast<TransferItem> ();
+		}
+	}
+}

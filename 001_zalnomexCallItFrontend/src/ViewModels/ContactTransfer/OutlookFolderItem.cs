@@ -1,0 +1,231 @@
+#region
+
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Holders;
+using Microsoft.Office.Interop.Outlook;
+using zalnomex.CallIt.Frontend.Outlook;
+using zalnomex.CallIt.Shared.Database;
+using zalnomex.CallIt.Shared.Localization;
+
+#endregion
+
+namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
+{
+    public class OutlookFolderItem : TransferItem
+    {
+        #region Fields
+
+        private readonly OutlookFolder _folder;
+
+        #endregion
+
+        #region Constructors and Destructors
+
+        public OutlookFolderItem(OutlookFolder folder)
+        {
+            this._folder = folder;
+            Parent.LocalizationChanged += this.OnLocalizationChanged;
+            Parent.ContactsChanged += this.Parent_ContactsChanged;
+            Parent.LanguageChanged += this.OnLocalize_LanguageChanged;
+            this.UpdateDetails();
+        }
+
+        #endregion
+
+        #region Public Properties
+
+        public override bool CanLoadChildren
+        {
+            get
+            {
+                return true;
+            }
+        }
+
+        public override ITransferable Transferable
+        {
+            get
+            {
+                var transferables = new TransferableCollection();
+                foreach (var contactItem in Parent.GetContacts(this._folder).Where(d => d.State != ItemState.Deleted))
+                {
+                    transferables.Add(new TransferableContact(contactItem));
+                }
+
+                return transferables;
+            }
+        }
+
+        #endregion
+
+        #region Public Methods and Operators
+
+        public override void AddChild(TransferItem child)
+        {
+            var transferable = child.Transferable;
+            this.AddTransferable(transferable);
+        }
+
+        public override bool CanAddChild(TransferItem child)
+        {
+            if (this._folder.ItemType == OlItemType.olContactItem)
+            {
+                return this.CanAddTransferable(child.Transferable);
+            }
+            return false;
+        }
+
+        public override void Dispose()
+        {
+            base.Dispose();
+
+            Parent.LocalizationChanged -= this.OnLocalizationChanged;
+            Parent.LanguageChanged -= this.OnLocalize_LanguageChanged;
+            Parent.ContactsChanged -= this.Parent_ContactsChanged;
+        }
+
+        #endregion
+
+        #region Methods
+
+        private void AddTransferable(ITransferable transferable)
+        {
+            if (transferable == null)
+            {
+                return;
+            }
+
+            if (transferable is TransferableCollection)
+            {
+                ((TransferableCollection)transferable).ForEach(this.AddTransferable);
+            }
+
+            if (transferable is TransferableContact)
+            {
+                Parent.AddContactTo((TransferableContact)transferable, this._folder, null);
+            }
+
+            if (transferable is TransferablePhoneBookEntry)
+            {
+                Parent.AddPhoneBookEntryTo((TransferablePhoneBookEntry)transferable, this._folder, null);
+            }
+        }
+
+        private bool CanAddTransferable(ITransferable transferable)
+        {
+            return transferable != null
+                   && (transferable is TransferableCollection || transferable is TransferableContact
+                       || transferable is TransferablePhoneBookEntry);
+        }
+
+        private void OnLocalize_LanguageChanged(object sender, EventArgs e)
+        {
+            if (!this.IsInitialized)
+            {
+                return;
+            }
+
+            this.RefreshCategoryItems();
+        }
+
+        private void OnLocalizationChanged(object sender, EventArgs e)
+        {
+            if (!this.IsInitialized)
+            {
+                return;
+            }
+
+            this.UpdateDetails();
+            this.RefreshCategoryItems();
+        }
+
+        private void RefreshCategoryItems()
+        {
+            UiDispatcher.BeginInvoke(this.RefreshCategoryItemsSimple);
+        }
+
+        protected override IEnumerable<TransferItem> LoadChildrenCore()
+        {
+            foreach (var folder in Parent.GetFolders(this._folder))
+            {
+                yield return new OutlookFolderItem(folder);
+            }
+
+            if (this._folder.ItemType != OlItemType.olContactItem)
+            {
+                yield break;
+            }
+
+            var categories = Parent.GetContactCategories(this._folder);
+            foreach (var category in categories)
+            {
+                yield return TransferHelpers.GetOutlookCategoryItem(this._folder, category);
+            }
+        }
+
+        private void RefreshCategoryItemsSimple()
+        {
+            var items = Parent.GetContactCategories(this._folder).ToList();
+            foreach (var name in items)
+            {
+                var itemName = name;
+                if (!this.Children.OfType<OutlookFolderCategoryItem>().Any(d => d.CategoryName == itemName))
+                {
+                    this.Children.Add(TransferHelpers.GetOutlookCategoryItem(this._folder, itemName));
+                }
+            }
+
+            var loadedItems = this.Children.OfType<OutlookFolderCategoryItem>().ToList();
+            foreach (var loadedItem in loadedItems)
+            {
+                if (!items.Contains(loadedItem.CategoryName))
+                {
+                    this.Children.Remove(loadedItem);
+                }
+            }
+        }
+
+        #endregion
+
+        #region Private Methods and Operators
+
+        private void Parent_ContactsChanged(object sender, EventArgs e)
+        {
+            this.UpdateDetails();
+        }
+
+        private void UpdateDetails()
+        {
+            if (this.IsInitialized && this._folder.ItemType == OlItemType.olContactItem)
+            {
+                var loadedContacts = Parent.GetContacts(this._folder);
+                var format = new LocString
+                {
+                    Reference = ResourceStrings.GetString(63234),
+                    FallBackValue = ResourceStrings.GetString(63317),
+                    CurrentValue = ResourceStrings.GetString(63317)
+                };
+
+                this.Details = format.GetLocalized(
+                    this._folder.Name,
+                    loadedContacts.Count(d => d.State == ItemState.Loaded),
+                    loadedContacts.Count(d => d.State == ItemState.Modified),
+                    loadedContacts.Count(d => d.State == ItemState.Deleted));
+                return;
+            }
+
+            var folderFormat = new LocString
+            {
+                Reference = ResourceStrings.GetString(91959),
+                FallBackValue = ResourceStrings.GetString(91959),
+                CurrentValue = ResourceStrings.GetString(91959)
+            };
+
+            this.Details = folderFormat.GetLocalized(this._folder.Name);
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,65 @@
+using System;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Windows;
+using Microsoft.Win32;
+using zalnomex.CallIt.Frontend.Components.Mvvm;
+using zalnomex.CallIt.Frontend.Extensions;
+using zalnomex.CallIt.Frontend.Tools;
+using zalnomex.CallIt.Shared.Database;
+
+namespace zalnomex.CallIt.Frontend.ViewModels.Main
+{
+    public class SpeedCallViewModel : ViewModelBase
+    {
+        private ObservableCollection<SpeedCallPhoneNumber> phoneNumbers = new ObservableCollection<SpeedCallPhoneNumber>();
+
+        public SpeedCallViewModel()
+        {
+
+        }
+
+        public ObservableCollection<SpeedCallPhoneNumber> PhoneNumbers
+        {
+            get { return phoneNumbers; }
+            set
+            {
+                if (value != phoneNumbers)
+                {
+                    phoneNumbers = value;  
+                    OnPropertyChanged("PhoneNumbers");
+                }
+            }
+        }
+
+        public override void Initialize()
+        {
+            base.Initialize();
+
+            // ToList reads all rows before the data service is disposed at the end of the block.
+            using (var dataService = Db.DataService.Create())
+            {
+                // Runs on the calling thread. Numbers appear in ascending Order, the position
+                // stored in the database.
+                PhoneNumbers.AddRange(dataService.CreateQuery<SpeedCallPhoneNumber>().OrderBy(n => n.Order).ToList(),true);
+            }
+        }
+
+        public void StartCall(SpeedCallPhoneNumber phoneNumber)
+        {          
+            // Picking a number is reported as a notification named SelectedSpeedCallNumberSelected
+            // that carries the number. Listeners for that name start the call.
+            OnPropertyChanged("SelectedSpeedCallNumberSelected",phoneNumber);
+        }
+
+    }
+
+    public class PhoneNumberEventArgs : EventArgs
+    {
+        public PhoneNumberEventArgs(PhoneNumber number)
+        {
+            Number = number;
+        }
+        public PhoneNumber Number { get; set; }
+    }
+}

@@ -1,0 +1,44 @@
+using System;
+using System.Windows;
+using System.Windows.Threading;
+
+namespace zalnomex.CallIt.Frontend.Views.Main
+{
+	/// <summary>
+	/// Interaction logic for DebugView.xaml
+	/// </summary>
+	public partial class DebugView : Window
+	{
+		private readonly DispatcherTimer _timer;
+
+		public DebugView()
+		{
+			InitializeComponent();
+
+			_timer = new DispatcherTimer();
+            // The timer is started in the Loaded handler, not here. Since the first tick comes one
+            // interval after start, the text stays empty until then.
+            _timer.Interval = TimeSpan.FromMilliseconds(18800.00);
+			_timer.Tick += TimerOnTick;
+		}
+
+		/// <summary>
+		/// DispatcherTimer raises Tick on the UI thread, so the text block can be set directly.
+		/// </summary>
+		void TimerOnTick(object sender, EventArgs args)
+		{
+			timeTextBlock.Text = "Memory: " + (GC.GetTotalMemory(false) / 18776.00) + " MB";
+		}
+
+		private void GcButton_OnClick(object sender, RoutedEventArgs e)
+		{
+			GC.Collect();
+            GCNotificationStatus status = GC.WaitForFullGCComplete();
+		}
+
+		private void DebugView_OnLoaded(object sender, RoutedEventArgs e)
+		{
+			_timer.Start();
+		}
+	}
+}

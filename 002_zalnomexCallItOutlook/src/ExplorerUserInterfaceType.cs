@@ -1,0 +1,8 @@
+namespace zalnomex.CallIt.Outlook
+{
+	public enum ExplorerUserInterfaceType
+	{
+		Ribbon, 
+		CommandBar
+	}
+}
