@@ -70,7 +70,7 @@ namespace HigLabo.Net.Smtp
             {
                 mail = new SysMail.MailMessage { From = new SysMail.MailAddress(message.From?.Value ?? "") };
             }
-            catch (FormatException ex)
+            catch (Exception ex) when (ex is FormatException || ex is ArgumentException)
             {
                 return new SendMailResult(SendMailResultState.FailureSenderRefused, ex);
             }
@@ -84,7 +84,7 @@ namespace HigLabo.Net.Smtp
                     foreach (var address in message.Cc)
                         mail.CC.Add(new SysMail.MailAddress(address.Value));
                 }
-                catch (FormatException ex)
+                catch (Exception ex) when (ex is FormatException || ex is ArgumentException)
                 {
                     return new SendMailResult(SendMailResultState.InvalidRecipientsOnly, ex);
                 }
@@ -93,7 +93,8 @@ namespace HigLabo.Net.Smtp
                 mail.HeadersEncoding = message.HeaderEncoding;
                 mail.Body = message.BodyText;
                 mail.BodyEncoding = message.ContentEncoding;
-                mail.BodyTransferEncoding = ToNet(message.ContentTransferEncoding);
+                if (message.ContentTransferEncoding != TransferEncoding.Base64)
+                    mail.BodyTransferEncoding = ToNet(message.ContentTransferEncoding);
                 mail.Priority = message.Priority == MailPriority.High ? SysMail.MailPriority.High
                     : message.Priority == MailPriority.Low ? SysMail.MailPriority.Low : SysMail.MailPriority.Normal;
 
@@ -129,8 +130,7 @@ namespace HigLabo.Net.Smtp
             {
                 case TransferEncoding.SevenBit: return System.Net.Mime.TransferEncoding.SevenBit;
                 case TransferEncoding.EightBit: return System.Net.Mime.TransferEncoding.EightBit;
-                case TransferEncoding.QuotedPrintable: return System.Net.Mime.TransferEncoding.QuotedPrintable;
-                default: return System.Net.Mime.TransferEncoding.Base64;
+                default: return System.Net.Mime.TransferEncoding.QuotedPrintable;
             }
         }
 
