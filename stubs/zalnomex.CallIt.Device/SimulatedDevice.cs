@@ -14,6 +14,8 @@ namespace zalnomex.CallIt.Device {
 
         static SimulatedDevice() {
             IsConnected = true;
+            Model = "Simulated";
+            Firmware = "1.0";
             Status = new PhoneStatus { Line1 = new LineStatus(), Line2 = new LineStatus() };
             CallForwards = new Dictionary<string, CallForward>();
             DialedDigits = new List<string>();
@@ -29,6 +31,9 @@ namespace zalnomex.CallIt.Device {
         internal static event EventHandler<PhoneEventArgs> PhoneEvent;
 
         public static bool IsConnected { get; set; }
+        public static string Model { get; set; }
+        public static string Firmware { get; set; }
+        internal static byte[] FirmwareBytes { get { return System.Text.Encoding.ASCII.GetBytes(Firmware); } }
         public static PhoneStatus Status { get; private set; }
         public static Dictionary<string, CallForward> CallForwards { get; private set; }
         public static List<string> DialedDigits { get; private set; }

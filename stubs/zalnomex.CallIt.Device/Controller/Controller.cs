@@ -1,11 +1,13 @@
 // Stands in for the phone device layer: the device controller (calls, parameters, call forwards) of the simulated device.
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using zalnomex.CallIt.Device.Configuration;
 
 namespace zalnomex.CallIt.Device.Controller {
     public enum CallType { Voice, Data, Internal }
     public enum CallForwardMode { Normal, Busy, NoReply }
-    public enum ISDNService { SpeechwithNo, Audio, UDI }
+    public enum ISDNService { SpeechwithNo, Audio3k1Hz, UDI }
     public enum PhoneDevice { None, Phone, Dect, Analog, ISDN, MobilePhone, PC, Fax, PCPhone }
     public enum UserDevice { None = 0, Phone = 1, Mobile = 2, Browser = 3, LandlineTelephone = 4, FreeExecuteable = 5 }
 
@@ -19,8 +21,7 @@ namespace zalnomex.CallIt.Device.Controller {
 
     public class DeviceController {
         private static readonly DeviceController current = new DeviceController();
-        private readonly Dictionary<string, string> parameters = new Dictionary<string, string>();
-        private readonly Dictionary<string, string> pending = new Dictionary<string, string>();
+        private readonly Dictionary<string, ParameterValue> pending = new Dictionary<string, ParameterValue>();
         private bool inTransfer;
 
         public static DeviceController Current { get { return current; } }
@@ -29,7 +30,7 @@ namespace zalnomex.CallIt.Device.Controller {
 
         public bool IsReady { get; private set; }
 
-        public Dictionary<string, string> DialParameters { get { lock (parameters) { return new Dictionary<string, string>(parameters); } } }
+        public DialConfiguration DialParameters { get { lock (DeviceStore.Sync) { return DeviceStore.Dial.Clone(); } } }
 
         internal void SignalReady() {
             IsReady = true;
@@ -37,30 +38,60 @@ namespace zalnomex.CallIt.Device.Controller {
         }
 
         public void BeginParameterTransfer() {
-            lock (parameters) { pending.Clear(); inTransfer = true; }
+            lock (DeviceStore.Sync) { pending.Clear(); inTransfer = true; }
         }
 
         public void SetParameter(int subId, int group, string value) {
-            lock (parameters) {
-                string key = group + "/" + subId;
-                if (inTransfer) pending[key] = value; else parameters[key] = value;
+            var p = new ParameterValue(subId, subId, group, Parameter.GetDataType(subId), value);
+            lock (DeviceStore.Sync) {
+                if (inTransfer) pending[group + "/" + subId] = p; else DeviceStore.Parameters[group + "/" + subId] = p;
             }
         }
 
-        public string GetParameter(int subId, int group) {
-            lock (parameters) { string v; return parameters.TryGetValue(group + "/" + subId, out v) ? v : null; }
-        }
-
         public void EndParameterTransfer() {
-            lock (parameters) {
-                foreach (var p in pending) parameters[p.Key] = p.Value;
+            lock (DeviceStore.Sync) {
+                foreach (var p in pending) DeviceStore.Parameters[p.Key] = p.Value;
                 pending.Clear();
                 inTransfer = false;
             }
         }
 
-        public void SetCallForward(string msnNumber, byte msnIndex, bool active, CallForwardMode mode, string forwardToNumber) {
-            SimulatedDevice.SetCallForward(msnNumber, msnIndex, active, mode, forwardToNumber);
+        public void SetCallForward(byte destination, string destinationNumber, bool active, CallForwardMode mode, ISDNService service, int msns) {
+            lock (DeviceStore.Sync) {
+                var cf = DeviceStore.CallForwards.FirstOrDefault(c => c.Destination == destination);
+                if (cf == null) {
+                    cf = new CallForwardConfiguration { Destination = destination };
+                    DeviceStore.CallForwards.Add(cf);
+                }
+                cf.DestinationNumber = destinationNumber;
+                switch (mode) {
+                    case CallForwardMode.Normal: cf.NormalCallForwarding = active; cf.MsNormal = msns; break;
+                    case CallForwardMode.Busy: cf.BusyCallForwarding = active; cf.MsBusy = msns; break;
+                    case CallForwardMode.NoReply: cf.NoReplyForwarding = active; cf.MsNoReply = msns; break;
+                }
+            }
+            DeviceManager.Current.OnCallForwardingsChanged();
         }
+    }
+
+    public class PhoneBookEntry {
+        public PhoneBookEntry(string number, string name) { Number = number; Name = name; }
+        public string Number { get; private set; }
+        public string Name { get; private set; }
+    }
+
+    public class DeviceCoreController {
+        private DeviceCoreController(string model) { RequestedModel = model; }
+        public static DeviceCoreController Create(string model) { return new DeviceCoreController(model); }
+        public string RequestedModel { get; private set; }
+        public bool IsInitialized { get; set; }
+        public string Model { get; private set; }
+        public string Firmware { get; private set; }
+        public void Initialize() {
+            if (!SimulatedDevice.IsConnected) throw new Exceptions.DeviceNotFoundException();
+            Model = SimulatedDevice.Model;
+            Firmware = SimulatedDevice.Firmware;
+        }
+        public void Deinitialize() { IsInitialized = false; }
     }
 }

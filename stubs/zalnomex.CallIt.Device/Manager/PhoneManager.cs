@@ -1,10 +1,13 @@
 // Stands in for the phone device layer: the phone manager driving the simulated device.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using zalnomex.CallIt.Device.Controller;
 using zalnomex.CallIt.Device.Exceptions;
 
 namespace zalnomex.CallIt.Device.Manager {
     public class PhoneManager : IDisposable {
+        private static readonly Dictionary<int, List<PhoneBookEntry>> phoneBooks = new Dictionary<int, List<PhoneBookEntry>>();
         private bool initialized;
 
         public event EventHandler<PhoneEventArgs> NewPhoneEvent;
@@ -68,6 +71,27 @@ namespace zalnomex.CallIt.Device.Manager {
         }
 
         public void Reset() { EnsureAlive(); SimulatedDevice.ResetLines(); }
+
+        public DX.DXObexSessionScope CreateDXObexSessionScope() { EnsureAlive(); return new DX.DXObexSessionScope(); }
+
+        public List<PhoneBookEntry> GetPhoneBookEntries(int deviceId) {
+            EnsureAlive();
+            lock (phoneBooks) { List<PhoneBookEntry> list; return phoneBooks.TryGetValue(deviceId, out list) ? list.ToList() : new List<PhoneBookEntry>(); }
+        }
+
+        public void WritePhoneBookEntries(List<PhoneBookEntry> entries, int deviceId) {
+            EnsureAlive();
+            lock (phoneBooks) { phoneBooks[deviceId] = entries.ToList(); }
+        }
+
+        public void AddPhoneBookEntries(List<PhoneBookEntry> entries, int deviceId) {
+            EnsureAlive();
+            lock (phoneBooks) {
+                List<PhoneBookEntry> list;
+                if (!phoneBooks.TryGetValue(deviceId, out list)) phoneBooks[deviceId] = list = new List<PhoneBookEntry>();
+                list.AddRange(entries);
+            }
+        }
 
         public void Close() { initialized = false; }
 

@@ -1,0 +1,142 @@
+// Stands in for the phone device layer: the configuration kept by the simulated device (devices, MSNs, parameters).
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Linq;
+using zalnomex.CallIt.Device.Controller;
+
+namespace zalnomex.CallIt.Device.Configuration {
+    public enum DeviceType { Hook1, MHook1, Dect, Analog, Isdn, Bluetooth }
+
+    public class DeviceInfo {
+        public int Id { get; set; }
+        public string Name { get; set; }
+        public UserDevice UserDevice { get; set; }
+        public PhoneDevice PhoneDevice { get; set; }
+        public DeviceType Type { get; set; }
+        public bool IsEnabled { get; set; }
+        public bool IsTapiDevice { get; set; }
+        public int LineNumber { get { return (int)UserDevice; } }
+        public UserDevice DeviceId { get { return UserDevice; } }
+        public UserDevice TypeProperty { get; set; }
+        public string StringUniqeId { get { return Type + ":" + Id; } }
+        public bool IsUserDevice() { return TypeProperty != UserDevice.None; }
+    }
+
+    public class MsnConfiguration {
+        public int Index { get; set; }
+        public string Number { get; set; }
+        public string Name { get; set; }
+    }
+
+    public class DeviceConfiguration {
+        private static readonly DeviceConfiguration current = new DeviceConfiguration();
+        public static DeviceConfiguration Current { get { return current; } }
+
+        public ReadOnlyCollection<DeviceInfo> Devices { get; private set; }
+        public ReadOnlyCollection<MsnConfiguration> Msns { get; private set; }
+
+        public DeviceConfiguration() { Reload(); }
+
+        public void Reload() {
+            lock (DeviceStore.Sync) {
+                Devices = DeviceStore.Devices.ToList().AsReadOnly();
+                Msns = DeviceStore.Msns.ToList().AsReadOnly();
+            }
+        }
+    }
+
+    public class DeviceManager {
+        private static readonly DeviceManager current = new DeviceManager();
+        public static DeviceManager Current { get { return current; } }
+
+        public event EventHandler DevicesChanged;
+        public event EventHandler MsnsChanged;
+        public event EventHandler CallForwardingsChanged;
+
+        public ReadOnlyCollection<DeviceInfo> DeviceInfos { get { return ReadDevices().AsReadOnly(); } }
+
+        public static List<DeviceInfo> ReadDevices() { lock (DeviceStore.Sync) { return DeviceStore.Devices.ToList(); } }
+
+        internal void OnDevicesChanged() { DevicesChanged?.Invoke(this, EventArgs.Empty); }
+        internal void OnMsnsChanged() { MsnsChanged?.Invoke(this, EventArgs.Empty); }
+        internal void OnCallForwardingsChanged() { CallForwardingsChanged?.Invoke(this, EventArgs.Empty); }
+    }
+
+    internal static class DeviceStore {
+        internal static readonly object Sync = new object();
+        internal static readonly List<DeviceInfo> Devices = new List<DeviceInfo> {
+            new DeviceInfo { Id = 1, Name = "ISDN 1", UserDevice = (UserDevice)21, PhoneDevice = PhoneDevice.ISDN, Type = DeviceType.Hook1, IsEnabled = true, IsTapiDevice = true, TypeProperty = UserDevice.Phone },
+            new DeviceInfo { Id = 2, Name = "DECT 1", UserDevice = (UserDevice)22, PhoneDevice = PhoneDevice.Dect, Type = DeviceType.Dect, IsEnabled = true, IsTapiDevice = true, TypeProperty = UserDevice.Phone }
+        };
+        internal static readonly List<MsnConfiguration> Msns = new List<MsnConfiguration> {
+            new MsnConfiguration { Index = 0, Number = "1234567", Name = "MSN 1" }
+        };
+        internal static readonly Dictionary<string, ParameterValue> Parameters = new Dictionary<string, ParameterValue>();
+        internal static readonly List<CallForwardConfiguration> CallForwards = new List<CallForwardConfiguration>();
+        internal static readonly List<InternalCallForwardingConfiguration> InternalCallForwardings = new List<InternalCallForwardingConfiguration>();
+        internal static readonly List<UserDeviceConfiguration> UserDevices = new List<UserDeviceConfiguration>();
+        internal static readonly List<BluetoothDeviceConfiguration> BluetoothDevices = new List<BluetoothDeviceConfiguration>();
+        internal static readonly List<NightServiceConfiguration> NightServices = new List<NightServiceConfiguration> { new NightServiceConfiguration() };
+        internal static readonly List<AnswerMachine.AnswerMachineConfiguration> AnswerMachines = new List<AnswerMachine.AnswerMachineConfiguration> { new AnswerMachine.AnswerMachineConfiguration { Id = 1 } };
+        internal static DialConfiguration Dial = new DialConfiguration { CountryCode = "49", AreaCode = "30" };
+        internal static ISDNConfiguration Isdn = new ISDNConfiguration();
+        internal static SystemConfiguration System = new SystemConfiguration();
+        internal static int NextDeviceId = 3;
+    }
+
+    public class ConfigurationAdapterBase : IDisposable {
+        public bool IsDisposed { get; private set; }
+        public virtual void Dispose() { IsDisposed = true; }
+    }
+
+    public class MsnConfigurationAdapter : ConfigurationAdapterBase {
+        public List<MsnConfiguration> GetConfigurations() {
+            lock (DeviceStore.Sync) { return DeviceStore.Msns.Select(m => new MsnConfiguration { Index = m.Index, Number = m.Number, Name = m.Name }).ToList(); }
+        }
+        public void UpdateConfigurations(List<MsnConfiguration> configurations) {
+            lock (DeviceStore.Sync) { DeviceStore.Msns.Clear(); DeviceStore.Msns.AddRange(configurations); }
+            DeviceManager.Current.OnMsnsChanged();
+        }
+    }
+
+    public class DialConfiguration {
+        public string CountryCode { get; set; }
+        public string AreaCode { get; set; }
+        public string ExchangeAccessCode { get; set; }
+        public DialConfiguration Clone() { return (DialConfiguration)MemberwiseClone(); }
+    }
+
+    public class DialConfigurationAdapter : ConfigurationAdapterBase {
+        public DialConfiguration GetConfigurations() { lock (DeviceStore.Sync) { return DeviceStore.Dial.Clone(); } }
+        public void SetConfigurations(DialConfiguration configuration) { lock (DeviceStore.Sync) { DeviceStore.Dial = configuration.Clone(); } }
+    }
+
+    public class ISDNConfiguration {
+        public ISDNService Service { get; set; }
+        public bool IsPointToPoint { get; set; }
+        public ISDNConfiguration Clone() { return (ISDNConfiguration)MemberwiseClone(); }
+    }
+
+    public class ISDNConfigurationAdapter : ConfigurationAdapterBase {
+        public ISDNConfiguration GetConfigurations() { lock (DeviceStore.Sync) { return DeviceStore.Isdn.Clone(); } }
+        public void SetConfigurations(ISDNConfiguration configuration) { lock (DeviceStore.Sync) { DeviceStore.Isdn = configuration.Clone(); } }
+    }
+
+    public class SystemConfiguration {
+        private DateTime? deviceTime;
+        private DateTime setAt = DateTime.Now;
+        public DateTime SystemDateTime {
+            get { return deviceTime.HasValue ? deviceTime.Value + (DateTime.Now - setAt) : DateTime.Now; }
+            set { deviceTime = value; setAt = DateTime.Now; }
+        }
+        public SystemConfiguration Clone() { return (SystemConfiguration)MemberwiseClone(); }
+    }
+
+    public class SystemConfigurationAdapter : ConfigurationAdapterBase {
+        public SystemConfiguration GetConfigurations() { lock (DeviceStore.Sync) { return DeviceStore.System.Clone(); } }
+        public void SetConfigurations(SystemConfiguration configuration) { lock (DeviceStore.Sync) { DeviceStore.System = configuration.Clone(); } }
+        public void SetSystemDateTime() { lock (DeviceStore.Sync) { DeviceStore.System.SystemDateTime = DateTime.Now; } }
+    }
+}
