@@ -3,3 +3,4 @@ namespace zalnomex.CallIt.Tapi { internal static class NamespaceMarker { } }
 namespace zalnomex.CallIt.Shared.Tapi { internal static class NamespaceMarker { } }
 namespace zalnomex.CallIt.Device.Plantronics { internal static class NamespaceMarker { } }
 namespace zalnomex.CallIt.Device.Repositories { internal static class NamespaceMarker { } }
+namespace zalnomex.CallIt.Device.Events { internal static class NamespaceMarker { } }

@@ -163,10 +163,14 @@ namespace zalnomex.CallIt.Device {
             }
         }
 
+        private static PhoneStatus lastStatus = new PhoneStatus { Line1 = new LineStatus(), Line2 = new LineStatus() };
+
         private static void RaiseStatus() {
-            PhoneStatus copy;
-            lock (sync) { copy = Status.Clone(); }
-            Raise(new PhoneStatusChangedEvent { PhoneStatus = copy });
+            PhoneStatus copy, old;
+            lock (sync) { copy = Status.Clone(); old = lastStatus; lastStatus = copy; }
+            bool firstChanged = old.Line1.State != copy.Line1.State || old.Line1.Call != copy.Line1.Call;
+            var line = firstChanged ? new LineChange { OldLineStatus = old.Line1, NewLineStatus = copy.Line1 } : new LineChange { OldLineStatus = old.Line2, NewLineStatus = copy.Line2 };
+            Raise(new PhoneStatusChangedEvent { PhoneStatus = copy, Line = line });
         }
 
         private static void Raise(PhoneEvent e) {

@@ -78,6 +78,11 @@ namespace zalnomex.CallIt.Device.DX.VCards {
         public string PagerNumber { get { return Get<string>("PagerNumber"); } set { Set("PagerNumber", value); } }
     }
 
+    public static class VCardState {
+        public static ItemState GetState(VCard card) { return card.State; }
+        public static void SetState(VCard card, ItemState state) { card.State = state; }
+    }
+
     public interface ISupportWeakDevicesEvents {
         bool IsRegisteredForWeakDevicesEvents { get; }
         void RegisterForWeakDevicesEvents();

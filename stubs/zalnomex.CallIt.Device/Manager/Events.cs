@@ -9,6 +9,7 @@ namespace zalnomex.CallIt.Device.Manager {
     public class LineStatus {
         public LineState State { get; set; }
         public Call Call { get; set; }
+        public LineState Status { get { return State; } }
         public LineStatus Clone() { return (LineStatus)MemberwiseClone(); }
     }
 
@@ -45,7 +46,13 @@ namespace zalnomex.CallIt.Device.Manager {
         public CallLog CallLog { get; set; }
     }
 
+    public class LineChange {
+        public LineStatus OldLineStatus { get; set; }
+        public LineStatus NewLineStatus { get; set; }
+    }
+
     public class PhoneStatusChangedEvent : PhoneEvent {
         public PhoneStatus PhoneStatus { get; set; }
+        public LineChange Line { get; set; }
     }
 }

@@ -18,6 +18,8 @@ namespace zalnomex.CallIt.Tapi.Interface {
 
         public void Initialize() { IsInitialized = true; }
 
+        public void UnInitializeDevices() { IsInitialized = false; }
+
         public CommandResult SendCommand(Command command) {
             var args = new CommandEventArgs(command);
             OnCommand?.Invoke(this, args);
