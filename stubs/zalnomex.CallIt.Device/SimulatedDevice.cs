@@ -1,6 +1,7 @@
 // Stands in for the phone device: the simulated device keeping lines and call forwards in memory and raising its events.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using zalnomex.CallIt.Device.Controller;
 using zalnomex.CallIt.Device.Manager;
 using zalnomex.CallIt.Shared.Database;
@@ -89,8 +90,9 @@ namespace zalnomex.CallIt.Device {
             lock (sync) {
                 LineStatus line = FreeLine();
                 if (line == null) return null;
-                call = NewCall(null, number, callType);
+                call = NewCall(OwnNumber(msnIndex), number, callType);
                 call.DeviceId = device;
+                call.Outgoing = true;
                 line.Call = call;
                 line.State = LineState.Dialing;
             }
@@ -147,7 +149,15 @@ namespace zalnomex.CallIt.Device {
             return call;
         }
 
-        private static string Partner(Call call) { return call.CallingNumber ?? call.CalledNumber; }
+        private static string Partner(Call call) { return call.Outgoing ? call.CalledNumber : call.CallingNumber; }
+
+        private static string OwnNumber(byte? msnIndex) {
+            lock (Configuration.DeviceStore.Sync) {
+                var msns = Configuration.DeviceStore.Msns;
+                var msn = msnIndex.HasValue ? msns.FirstOrDefault(m => m.Index == msnIndex.Value) : msns.FirstOrDefault();
+                return msn != null ? msn.Number : "";
+            }
+        }
 
         private static LineStatus FreeLine() {
             if (Status.Line1.State == LineState.Idle) return Status.Line1;
