@@ -249,11 +249,11 @@ namespace zalnomex.CallIt.Outlook {
                     }
                 }
                 finally {
-                    if (contactItem != null) {
+                    if (contactItem != null && Marshal.IsComObject(contactItem)) {
                         Marshal.ReleaseComObject(contactItem);
                     }
 
-                    if (activeInspector != null) {
+                    if (activeInspector != null && Marshal.IsComObject(activeInspector)) {
                         Marshal.ReleaseComObject(activeInspector);
                     }
                 }
@@ -326,15 +326,15 @@ namespace zalnomex.CallIt.Outlook {
                 ExceptionHelper.LogException(ex);
             }
             finally {
-                if (selectedItem != null) {
+                if (selectedItem != null && Marshal.IsComObject(selectedItem)) {
                     Marshal.ReleaseComObject(selectedItem);
                 }
 
-                if (selection != null) {
+                if (selection != null && Marshal.IsComObject(selection)) {
                     Marshal.ReleaseComObject(selection);
                 }
 
-                if (explorer != null) {
+                if (explorer != null && Marshal.IsComObject(explorer)) {
                     Marshal.ReleaseComObject(explorer);
                 }
             }
@@ -360,15 +360,15 @@ namespace zalnomex.CallIt.Outlook {
                 }
             }
             finally {
-                if (selectedItem != null) {
+                if (selectedItem != null && Marshal.IsComObject(selectedItem)) {
                     Marshal.ReleaseComObject(selectedItem);
                 }
 
-                if (selection != null) {
+                if (selection != null && Marshal.IsComObject(selection)) {
                     Marshal.ReleaseComObject(selection);
                 }
 
-                if (explorer != null) {
+                if (explorer != null && Marshal.IsComObject(explorer)) {
                     Marshal.ReleaseComObject(explorer);
                 }
             }
@@ -409,7 +409,7 @@ namespace zalnomex.CallIt.Outlook {
                     phoneButton.ControlTag = CreateControlId();
                     phoneButton.ImageTransparentColor = Color.White;
                     phoneButton.ImageList = ImageList;
-                    phoneButton.Image = 1;
+                    phoneButton.Image = 0;
                     phoneButton.Style = ADXMsoButtonStyle.msoButtonIconAndCaption;
                     phoneButton.Temporary = true;
                     phoneButton.Visible = true;

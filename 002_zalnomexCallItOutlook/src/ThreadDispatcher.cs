@@ -15,7 +15,7 @@ namespace zalnomex.CallIt.Outlook
 
 		public static void BeginInvoke(Action action)
 		{
-			synchronizationContext.Send(
+			synchronizationContext.Post(
 				state =>
 				{
 					action();
@@ -25,7 +25,7 @@ namespace zalnomex.CallIt.Outlook
 
         public static void Invoke(Action action)
         {
-            synchronizationContext.Post(
+            synchronizationContext.Send(
                 state =>
                 {
                     action();
