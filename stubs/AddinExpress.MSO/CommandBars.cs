@@ -35,7 +35,14 @@ namespace AddinExpress.MSO
             var control = (ADXCommandBarControl)Activator.CreateInstance(controlType);
             control.ControlTag = controlTag;
             control.Temporary = temporary;
-            Insert(Math.Max(0, Math.Min(before - 1, Count)), control);
+            if (before < 1 || before > Count)
+            {
+                Add(control);
+            }
+            else
+            {
+                Insert(before - 1, control);
+            }
             return control;
         }
     }
