@@ -5,7 +5,6 @@ namespace Microsoft.Office.Interop.Outlook
 
     public interface _Application
     {
-        NameSpace Session { get; }
         NameSpace GetNamespace(string type);
         dynamic CreateItem(OlItemType itemType);
         Explorer ActiveExplorer();
@@ -21,11 +20,6 @@ namespace Microsoft.Office.Interop.Outlook
         public Application()
         {
             session = new NameSpace(this);
-        }
-
-        public NameSpace Session
-        {
-            get { return session; }
         }
 
         public NameSpace GetNamespace(string type)

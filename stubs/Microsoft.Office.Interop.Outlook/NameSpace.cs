@@ -113,11 +113,6 @@ namespace Microsoft.Office.Interop.Outlook
     {
         internal readonly List<MAPIFolder> List = new List<MAPIFolder>();
 
-        public int Count
-        {
-            get { return List.Count; }
-        }
-
         public IEnumerator GetEnumerator()
         {
             return List.ToList().GetEnumerator();
@@ -134,16 +129,6 @@ namespace Microsoft.Office.Interop.Outlook
         }
 
         internal List<OutlookItem> List { get; } = new List<OutlookItem>();
-
-        public int Count
-        {
-            get { return List.Count; }
-        }
-
-        public object this[object index]
-        {
-            get { return List[(int)index - 1]; }
-        }
 
         public dynamic Add(object type)
         {
