@@ -53,7 +53,7 @@ namespace zalnomex.CallIt.Outlook.Example
             }
             catch (Exception ex)
             {
-                Console.WriteLine("Start-up stopped: " + ex.GetType().Name + ": " + ex.Message);
+                Console.WriteLine("Start-up stopped in " + ex.TargetSite?.DeclaringType + ": " + ex.GetType().Name);
             }
 
             var explorer = outlook.ActiveExplorer();
