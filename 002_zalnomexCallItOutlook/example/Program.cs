@@ -53,7 +53,7 @@ namespace zalnomex.CallIt.Outlook.Example
             }
             catch (Exception ex)
             {
-                Console.WriteLine("Start-up stopped in " + ex.TargetSite?.DeclaringType + ": " + ex.GetType().Name);
+                Console.WriteLine("Start-up stopped: " + ex.GetType().Name + " " + ex.StackTrace.Split(new[] { Environment.NewLine }, StringSplitOptions.None)[0].Trim());
             }
 
             var explorer = outlook.ActiveExplorer();
