@@ -1,5 +1,6 @@
 #!/usr/bin/env bash
 # Builds every project of the solution and runs the xUnit tests under Mono.
+# Mono's Windows Forms needs an X display: the runner runs under xvfb-run.
 # Prints a closing line "N passed, N failed".
 set -euo pipefail
 cd "$(dirname "$0")"
@@ -7,7 +8,7 @@ dotnet build CallIt.sln -c Debug -nologo -v q
 runner=$(ls "${NUGET_PACKAGES:-$HOME/.nuget/packages}"/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe)
 export MONO_IOMAP=all
 set +e
-mono "$runner" tests/CallIt.Tests/bin/Debug/net48/CallIt.Tests.dll -noshadow -parallel none | tee /tmp/callit-xunit.log
+xvfb-run -a mono "$runner" tests/CallIt.Tests/bin/Debug/net48/CallIt.Tests.dll -noshadow -parallel none | tee /tmp/callit-xunit.log
 rc=${PIPESTATUS[0]}
 set -e
 summary=$(grep -E "Total: [0-9]+, Errors: [0-9]+, Failed: [0-9]+, Skipped: [0-9]+" /tmp/callit-xunit.log | tail -1)
