@@ -22,7 +22,7 @@ namespace Telerik.Windows.Controls
 
     public class ZalnomexExpander : Expander { }
 
-    public class GroupBox : HeaderedContentControl { }
+    public class GroupBox : System.Windows.Controls.GroupBox { }
 
     public class ZalnomexTabControl : TabControl
     {

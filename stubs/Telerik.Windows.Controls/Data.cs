@@ -225,7 +225,7 @@ namespace Telerik.Windows.Data
     /// Pages nothing itself: the stand-in loads the query, then filters, sorts and groups it in memory.
     public class VirtualQueryableCollectionView : ListCollectionView, IDisposable
     {
-        private readonly IQueryable _source;
+        private IQueryable _source;
         private readonly ObservableCollection<object> _items;
         private bool _disposed;
 
@@ -244,6 +244,16 @@ namespace Telerik.Windows.Data
         public CompositeFilterDescriptorCollection FilterDescriptors { get; } = new CompositeFilterDescriptorCollection();
 
         public CompositeFilterDescriptorCollection CompositeFilterDescriptors => FilterDescriptors;
+
+        public new IEnumerable SourceCollection
+        {
+            get => _source;
+            set
+            {
+                _source = value as IQueryable ?? value?.Cast<object>().AsQueryable() ?? Enumerable.Empty<object>().AsQueryable();
+                Refresh();
+            }
+        }
 
         public SortDescriptorCollection SortDescriptors { get; } = new SortDescriptorCollection();
 

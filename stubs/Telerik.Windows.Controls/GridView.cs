@@ -10,7 +10,6 @@ using System.Windows.Data;
 using System.Windows.Input;
 using Telerik.Windows.Controls.GridView;
 using Telerik.Windows.Data;
-using GridViewColumn = Telerik.Windows.Controls.GridView.GridViewColumn;
 
 namespace Telerik.Windows.Controls
 {
@@ -92,10 +91,7 @@ namespace Telerik.Windows.Controls
             }
         }
     }
-}
 
-namespace Telerik.Windows.Controls.GridView
-{
     public class GridViewColumn : DataGridTextColumn
     {
         public string UniqueName { get; set; }
@@ -114,7 +110,10 @@ namespace Telerik.Windows.Controls.GridView
             set => Binding = value;
         }
     }
+}
 
+namespace Telerik.Windows.Controls.GridView
+{
     public class GridViewRow : DataGridRow { }
 
     public class GridViewCell : DataGridCell
