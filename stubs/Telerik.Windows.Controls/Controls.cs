@@ -56,7 +56,7 @@ namespace Telerik.Windows.Controls
 
     public class ZalnomexContextMenu : ContextMenu
     {
-        public static readonly DependencyProperty ContextMenuProperty = DependencyProperty.RegisterAttached(
+        public new static readonly DependencyProperty ContextMenuProperty = DependencyProperty.RegisterAttached(
             "ContextMenu", typeof(ZalnomexContextMenu), typeof(ZalnomexContextMenu), new PropertyMetadata(null, OnContextMenuChanged));
 
         public static ZalnomexContextMenu GetContextMenu(DependencyObject element) => (ZalnomexContextMenu)element.GetValue(ContextMenuProperty);
@@ -170,26 +170,11 @@ namespace Telerik.Windows.Controls
         }
     }
 
-    public class ZalnomexWatermarkTextBox : TextBox
-    {
-        public static readonly DependencyProperty WatermarkContentProperty = DependencyProperty.Register(
-            "WatermarkContent", typeof(object), typeof(ZalnomexWatermarkTextBox), new PropertyMetadata(null));
+    public class ZalnomexWatermarkTextBox : TextBox { }
 
-        public object WatermarkContent
-        {
-            get => GetValue(WatermarkContentProperty);
-            set => SetValue(WatermarkContentProperty, value);
-        }
-    }
-
+    // Themes are accepted and kept; the stand-in draws the WPF system theme.
     public static class StyleManager
     {
-        public static readonly DependencyProperty ThemeProperty = DependencyProperty.RegisterAttached(
-            "Theme", typeof(object), typeof(StyleManager), new PropertyMetadata(null));
-
-        public static object GetTheme(DependencyObject element) => element.GetValue(ThemeProperty);
-        public static void SetTheme(DependencyObject element, object value) => element.SetValue(ThemeProperty, value);
-
         public static Theme ApplicationTheme { get; set; }
     }
 
@@ -197,12 +182,6 @@ namespace Telerik.Windows.Controls
 
     public static class AnimationManager
     {
-        public static readonly DependencyProperty IsAnimationEnabledProperty = DependencyProperty.RegisterAttached(
-            "IsAnimationEnabled", typeof(bool), typeof(AnimationManager), new PropertyMetadata(true));
-
-        public static bool GetIsAnimationEnabled(DependencyObject element) => (bool)element.GetValue(IsAnimationEnabledProperty);
-        public static void SetIsAnimationEnabled(DependencyObject element, bool value) => element.SetValue(IsAnimationEnabledProperty, value);
-
         public static bool IsGlobalAnimationEnabled { get; set; } = true;
     }
 

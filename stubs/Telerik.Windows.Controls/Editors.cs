@@ -32,9 +32,13 @@ namespace Telerik.Windows.Controls
                 Content = panel,
                 SizeToContent = SizeToContent.WidthAndHeight,
                 ResizeMode = ResizeMode.NoResize,
-                WindowStartupLocation = WindowStartupLocation.CenterOwner,
-                Owner = parameters.Owner ?? Application.Current?.MainWindow
+                WindowStartupLocation = WindowStartupLocation.CenterOwner
             };
+            var owner = Application.Current?.MainWindow;
+            if (owner != null && owner.IsVisible)
+            {
+                window.Owner = owner;
+            }
             bool? result = null;
             ok.Click += (s, e) => { result = true; window.Close(); };
             cancel.Click += (s, e) => { result = false; window.Close(); };
@@ -48,7 +52,6 @@ namespace Telerik.Windows.Controls
     {
         public object Header { get; set; }
         public object Content { get; set; }
-        public Window Owner { get; set; }
         public EventHandler<WindowClosedEventArgs> Closed { get; set; }
     }
 
@@ -236,10 +239,6 @@ namespace Telerik.Windows.Controls
 
         public FilteringBehavior FilteringBehavior { get; set; }
 
-        public TextSearchMode TextSearchMode { get; set; } = TextSearchMode.StartsWith;
-
-        public string TextSearchPath { get; set; }
-
         public string SearchText
         {
             get => (string)GetValue(SearchTextProperty);
@@ -250,7 +249,7 @@ namespace Telerik.Windows.Controls
         {
             if (ItemsSource is IList source && FilteringBehavior != null)
             {
-                var matches = new HashSet<object>(FilteringBehavior.FindMatchingItems(SearchText, source, Enumerable.Empty<object>(), TextSearchPath, TextSearchMode));
+                var matches = new HashSet<object>(FilteringBehavior.FindMatchingItems(SearchText, source, Enumerable.Empty<object>(), DisplayMemberPath, TextSearchMode.StartsWith));
                 Items.Filter = item => matches.Contains(item);
             }
             SearchTextChanged?.Invoke(this, EventArgs.Empty);

@@ -59,7 +59,7 @@ namespace Telerik.Windows.Controls
             var header = (e.OriginalSource as DependencyObject)?.ParentOfType<DataGridColumnHeader>();
             var column = header?.Column;
             var member = GridViewColumn.MemberOf(column);
-            if (member == null || (column is GridViewColumn gridColumn && !gridColumn.IsFilterable))
+            if (member == null)
             {
                 return;
             }
@@ -94,10 +94,6 @@ namespace Telerik.Windows.Controls
 
     public class GridViewColumn : DataGridTextColumn
     {
-        public string UniqueName { get; set; }
-
-        public bool IsFilterable { get; set; } = true;
-
         internal static string MemberOf(DataGridColumn column) =>
             column is DataGridBoundColumn bound && bound.Binding is Binding binding ? binding.Path?.Path : column?.SortMemberPath;
     }
