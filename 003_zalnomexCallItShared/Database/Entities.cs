@@ -1,0 +1,290 @@
+// The local data store's entities (contacts, numbers, phone books, call logs, speed calls, settings).
+namespace zalnomex.CallIt.Shared.Database
+{
+   using System;
+   using System.Collections.Generic;
+   using System.Xml.Serialization;
+
+   public enum PhoneNumberType
+   {
+      Unknown, Other, Mobile, Business, Home, Work, Pager, Fax, Main, Company, Private, Primary, Personal, Assistant,
+      PrivateFax, Office, FaxHome, FaxBusiness, CompanyMain, BusinessFax, Modem, Car, PrivatePhone, PrivateOther,
+      PrivateMobile, Phone, HomeFax, HomeAlternative, Default, Cell, CarRadio, BusinessAlternative, Business2, Home2
+   }
+
+   public enum ItemState
+   {
+      Unchanged, Added, Modified, Deleted, Removed, Changed, Unaltered, Updated, Delete, New, Created, Transferred,
+      Obsolete, None, Loaded, Default, Custom, Create, Change
+   }
+
+   public enum CallDirection : byte
+   {
+      Incoming = 0, Outgoing = 1, Incomming = Incoming, Out = Outgoing
+   }
+
+   public abstract class Entity
+   {
+      public Guid Id { get; set; }
+
+      [XmlIgnore]
+      public ItemState ItemState { get; set; }
+   }
+
+   public class Contact : Entity
+   {
+      public Contact()
+      {
+         PhoneNumbers = new EntityCollection<PhoneNumber>(this, n => n.Contact, (n, c) => n.Contact = (Contact)c);
+      }
+
+      public string CompanyName { get; set; }
+      public string LastName { get; set; }
+      public string FirstName { get; set; }
+      public string Title { get; set; }
+      public string Street { get; set; }
+      public string ZipCode { get; set; }
+      public string City { get; set; }
+      public string Source { get; set; }
+      public string SyncIdentifier { get; set; }
+      public string Categories { get; set; }
+      public string Email { get; set; }
+      public string OutlookEntryId { get; set; }
+      public DateTime? BirthDay { get; set; }
+      public byte[] Photo { get; set; }
+      public Guid ItemGuid { get; set; }
+
+      [XmlIgnore]
+      public EntityCollection<PhoneNumber> PhoneNumbers { get; private set; }
+
+      [XmlIgnore]
+      public string FullName
+      {
+         get { return string.Join(" ", new[] { Title, FirstName, LastName }).Trim().Replace("  ", " "); }
+      }
+
+      [XmlIgnore]
+      public string DisplayName
+      {
+         get
+         {
+            string name = (string.IsNullOrEmpty(LastName) ? FirstName : string.IsNullOrEmpty(FirstName) ? LastName : LastName + ", " + FirstName) ?? string.Empty;
+            return string.IsNullOrEmpty(CompanyName) ? name : name.Length == 0 ? CompanyName : name + " (" + CompanyName + ")";
+         }
+      }
+
+      [XmlIgnore]
+      public string ShortName
+      {
+         get { return string.IsNullOrEmpty(FirstName) && string.IsNullOrEmpty(LastName) ? CompanyName : ((FirstName + " " + LastName).Trim()); }
+      }
+
+      public string GetFullName()
+      {
+         return FullName;
+      }
+
+      public static Contact CreateContact()
+      {
+         return new Contact { Id = Guid.NewGuid() };
+      }
+   }
+
+   public class PhoneNumber : Entity
+   {
+      private Contact contact;
+
+      public string Number { get; set; }
+      public PhoneNumberType NumberType { get; set; }
+      public string Name { get; set; }
+      public bool IsBlocked { get; set; }
+      public Guid ItemGuid { get; set; }
+      public Guid? ContactId { get; set; }
+
+      [XmlIgnore]
+      public Contact Contact
+      {
+         get { return contact; }
+         set
+         {
+            if (contact == value)
+            {
+               return;
+            }
+
+            Contact old = contact;
+            contact = value;
+            ContactId = value == null ? (Guid?)null : value.Id;
+            if (old != null)
+            {
+               old.PhoneNumbers.Remove(this);
+            }
+
+            if (value != null && !value.PhoneNumbers.Contains(this))
+            {
+               value.PhoneNumbers.Add(this);
+            }
+         }
+      }
+
+      [XmlIgnore]
+      public string DisplayName
+      {
+         get { return contact != null ? contact.DisplayName : string.IsNullOrEmpty(Name) ? Number : Name; }
+      }
+
+      public static PhoneNumber CreatePhoneNumber(string number, PhoneNumberType numberType)
+      {
+         return new PhoneNumber { Id = Guid.NewGuid(), Number = number, NumberType = numberType };
+      }
+   }
+
+   public class PhoneBook : Entity
+   {
+      public PhoneBook()
+      {
+         PhoneBookEntries = new EntityCollection<PhoneBookEntry>(this, e => e.PhoneBook, (e, b) => e.PhoneBook = (PhoneBook)b);
+      }
+
+      public string Name { get; set; }
+
+      [XmlIgnore]
+      public EntityCollection<PhoneBookEntry> PhoneBookEntries { get; private set; }
+
+      public static PhoneBook CreatePhoneBook()
+      {
+         return new PhoneBook { Id = Guid.NewGuid() };
+      }
+   }
+
+   public class PhoneBookEntry : Entity
+   {
+      private PhoneBook phoneBook;
+
+      public string Name { get; set; }
+      public string Number { get; set; }
+      public Guid? PhoneBookId { get; set; }
+      public Guid? ContactId { get; set; }
+      public Guid? PhoneNumberId { get; set; }
+
+      [XmlIgnore]
+      public PhoneBook PhoneBook
+      {
+         get { return phoneBook; }
+         set
+         {
+            if (phoneBook == value)
+            {
+               return;
+            }
+
+            PhoneBook old = phoneBook;
+            phoneBook = value;
+            PhoneBookId = value == null ? (Guid?)null : value.Id;
+            if (old != null)
+            {
+               old.PhoneBookEntries.Remove(this);
+            }
+
+            if (value != null && !value.PhoneBookEntries.Contains(this))
+            {
+               value.PhoneBookEntries.Add(this);
+            }
+         }
+      }
+
+      [XmlIgnore]
+      public Contact Contact { get; set; }
+
+      [XmlIgnore]
+      public PhoneNumber PhoneNumber { get; set; }
+
+      public static PhoneBookEntry CreatePhoneBookEntry()
+      {
+         return new PhoneBookEntry { Id = Guid.NewGuid() };
+      }
+   }
+
+   public class CallLog : Entity
+   {
+      public byte Direction { get; set; }
+      public bool IsAnswered { get; set; }
+      public DateTime Date { get; set; }
+      public string FromNumber { get; set; }
+      public string ToNumber { get; set; }
+      public string DeviceName { get; set; }
+      public long Duration { get; set; }
+      public string Notes { get; set; }
+      public Guid? ContactId { get; set; }
+
+      [XmlIgnore]
+      public Contact Contact { get; set; }
+   }
+
+   public class SpeedCallPhoneNumber : Entity
+   {
+      public int Order { get; set; }
+      public string Number { get; set; }
+      public string Name { get; set; }
+   }
+
+   public class Setting : Entity
+   {
+      public string Name { get; set; }
+      public string Value { get; set; }
+
+      public void Prepare(string name)
+      {
+         Id = Guid.NewGuid();
+         Name = name;
+      }
+   }
+
+   public class EntityCollection<T> : System.Collections.ObjectModel.Collection<T> where T : Entity
+   {
+      private readonly Entity owner;
+      private readonly Func<T, Entity> getOwner;
+      private readonly Action<T, Entity> setOwner;
+
+      internal EntityCollection(Entity owner, Func<T, Entity> getOwner, Action<T, Entity> setOwner)
+      {
+         this.owner = owner;
+         this.getOwner = getOwner;
+         this.setOwner = setOwner;
+      }
+
+      protected override void InsertItem(int index, T item)
+      {
+         if (Contains(item))
+         {
+            return;
+         }
+
+         base.InsertItem(index, item);
+         setOwner(item, owner);
+      }
+
+      protected override void RemoveItem(int index)
+      {
+         T item = this[index];
+         base.RemoveItem(index);
+         if (getOwner(item) == owner)
+         {
+            setOwner(item, null);
+         }
+      }
+
+      protected override void SetItem(int index, T item)
+      {
+         RemoveItem(index);
+         InsertItem(index, item);
+      }
+
+      protected override void ClearItems()
+      {
+         List<T> items = new List<T>(this);
+         base.ClearItems();
+         items.FindAll(item => getOwner(item) == owner).ForEach(item => setOwner(item, null));
+      }
+   }
+}
