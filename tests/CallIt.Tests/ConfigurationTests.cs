@@ -1,0 +1,90 @@
+using System;
+using System.Linq;
+using System.Windows;
+using Xunit;
+using zalnomex.CallIt.Configuration;
+using zalnomex.CallIt.Shared.Database;
+using Configuration = zalnomex.CallIt.Configuration.Configuration;
+
+namespace CallIt.Tests
+{
+    [Collection("DataStore")]
+    public class ConfigurationTests
+    {
+        // The same steps as the client's ApplicationManager.SaveConfiguration / LoadConfiguration.
+        private static void SaveThroughStore()
+        {
+            using (var service = DataService.Create())
+            {
+                var config = service.CreateQuery<Setting>().FirstOrDefault(s => s.Name == "config");
+                if (config == null)
+                {
+                    config = new Setting();
+                    config.Prepare("config");
+                    service.AddEntity(config);
+                }
+                config.Value = Configuration.GetConfiguration().Serialize();
+                service.SaveChanges();
+            }
+        }
+
+        private static void LoadThroughStore()
+        {
+            using (var service = DataService.Create())
+                Configuration.GetConfiguration().Deserialize(
+                    service.CreateQuery<Setting>().Single(s => s.Name == "config").Value);
+        }
+
+        [Fact]
+        public void ASavedSettingIsReadBackAfterANewLoad()
+        {
+            using (var store = new TempStore())
+            {
+                Configuration.Reset();
+                var dial = ConfigurationManager.Current.GetSetting<DialSettings>();
+                dial.DialingCodesArea = "030";
+                Configuration.GetConfiguration().GetSetting<IncommingCallsViewSettings>().AutoHideTimeout = TimeSpan.FromSeconds(45);
+                Configuration.GetConfiguration().GetSetting<MainViewSettings>().Bounds = new Rect(10, 20, 300, 400);
+                Configuration.GetConfiguration().GetSetting<HotkeySettings>().Add(new HotkeySetting { Name = "dial", Control = true, Key = System.Windows.Input.Key.F5 });
+                Configuration.GetConfiguration().GetSetting<ContactCrawlerSettings>().Profiles.Add(new ContactCrawlerProfile { Name = "p1", Rank = 2 });
+                SaveThroughStore();
+
+                Configuration.Reset();
+                Assert.Null(dial.DialingCodesArea);
+                store.Restart();
+                LoadThroughStore();
+
+                Assert.Same(dial, Configuration.Current.GetSetting<DialSettings>());
+                Assert.Equal("030", dial.DialingCodesArea);
+                Assert.Equal(TimeSpan.FromSeconds(45), Configuration.Current.GetSetting<IncommingCallsViewSettings>().AutoHideTimeout);
+                Assert.Equal(new Rect(10, 20, 300, 400), Configuration.Current.GetSetting<MainViewSettings>().Bounds);
+                var hotkey = Configuration.Current.GetSetting<HotkeySettings>()["dial"];
+                Assert.True(hotkey.Control);
+                Assert.Equal(System.Windows.Input.Key.F5, hotkey.Key);
+                Assert.Equal(2, Configuration.Current.GetSetting<ContactCrawlerSettings>().Profiles.Single().Rank);
+                Configuration.Reset();
+            }
+        }
+
+        [Fact]
+        public void ResetRestoresTheDefaults()
+        {
+            var send = Configuration.Current.GetSetting<SendMailSettings>();
+            send.Port = 587;
+            send.Host = "mail";
+            var apps = Configuration.Current.GetSetting<ApplicationSettings>();
+            apps.IsFirstStart = false;
+            apps.Colors.AccentColor = "Pink";
+            Configuration.Current.GetSetting<QuickCallForwardSettings>().Add(new QuickCallForwardSetting { Number = 5 });
+
+            Configuration.Reset();
+
+            Assert.Same(send, Configuration.Current.GetSetting<SendMailSettings>());
+            Assert.Equal(new SendMailSettings().Port, send.Port);
+            Assert.Null(send.Host);
+            Assert.True(apps.IsFirstStart);
+            Assert.Equal(new ApplicationColors().AccentColor, apps.Colors.AccentColor);
+            Assert.Empty(Configuration.Current.GetSetting<QuickCallForwardSettings>());
+        }
+    }
+}
