@@ -13,6 +13,8 @@ namespace zalnomex.CallIt.Configuration
 
    using Settings;
 
+   using zalnomex.CallIt.Shared.Database;
+
    public interface IConfigurationManager
    {
       T GetSetting<T>() where T : class, new();
@@ -47,7 +49,10 @@ namespace zalnomex.CallIt.Configuration
          return current;
       }
 
-      /// <summary>Restores the factory defaults in the settings objects already handed out.</summary>
+      /// <summary>
+      /// Restores the factory defaults in the settings objects already handed out and stores them
+      /// as the data store's "config" setting, so that the next load finds them.
+      /// </summary>
       public static void Reset()
       {
          lock (current.settings)
@@ -56,6 +61,20 @@ namespace zalnomex.CallIt.Configuration
             {
                Assign(setting.Value, Activator.CreateInstance(setting.Key));
             }
+         }
+
+         using (DataService dataService = DataService.Create())
+         {
+            Setting configSetting = dataService.CreateQuery<Setting>().FirstOrDefault(setting => setting.Name == "config");
+            if (configSetting == null)
+            {
+               configSetting = new Setting();
+               configSetting.Prepare("config");
+               dataService.AddEntity(configSetting);
+            }
+
+            configSetting.Value = current.Serialize();
+            dataService.SaveChanges();
          }
       }
 

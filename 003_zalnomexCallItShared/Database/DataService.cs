@@ -270,10 +270,10 @@ namespace zalnomex.CallIt.Shared.Database
       public int SaveChanges()
       {
          List<DataChangedEventArgs> changes = new List<DataChangedEventArgs>();
+         int count = 0;
          lock (sync)
          {
             DataStoreFile data = Load();
-            int count = 0;
             foreach (Entity item in added.Distinct())
             {
                if (item.Id == Guid.Empty)
@@ -308,15 +308,15 @@ namespace zalnomex.CallIt.Shared.Database
             {
                changes.Add(new DataChangedEventArgs(type.Name, ChangeType.Updated));
             }
-
-            EventHandler<DataChangedEventArgs> handler = DataChanged;
-            if (handler != null)
-            {
-               changes.ForEach(change => handler(this, change));
-            }
-
-            return count;
          }
+
+         EventHandler<DataChangedEventArgs> handler = DataChanged;
+         if (handler != null)
+         {
+            changes.ForEach(change => handler(this, change));
+         }
+
+         return count;
       }
 
       public void Dispose()

@@ -207,8 +207,9 @@ namespace zalnomex.CallIt.Shared.Database
 
    public class CallLog : Entity
    {
-      public byte Direction { get; set; }
+      public CallDirection Direction { get; set; }
       public bool IsAnswered { get; set; }
+      public bool IsFax { get; set; }
       public DateTime Date { get; set; }
       public string FromNumber { get; set; }
       public string ToNumber { get; set; }
@@ -219,6 +220,19 @@ namespace zalnomex.CallIt.Shared.Database
 
       [XmlIgnore]
       public Contact Contact { get; set; }
+
+      /// <summary>The other party's number.</summary>
+      [XmlIgnore]
+      public string Number
+      {
+         get { return Direction == CallDirection.Incoming ? FromNumber : ToNumber; }
+      }
+
+      [XmlIgnore]
+      public string Name
+      {
+         get { return Contact != null ? Contact.DisplayName : Number; }
+      }
    }
 
    public class SpeedCallPhoneNumber : Entity

@@ -49,8 +49,8 @@ namespace CallIt.Tests
                 Configuration.GetConfiguration().GetSetting<ContactCrawlerSettings>().Profiles.Add(new ContactCrawlerProfile { Name = "p1", Rank = 2 });
                 SaveThroughStore();
 
-                Configuration.Reset();
-                Assert.Null(dial.DialingCodesArea);
+                dial.DialingCodesArea = "not saved";
+                Configuration.Current.GetSetting<HotkeySettings>().Clear();
                 store.Restart();
                 LoadThroughStore();
 
@@ -67,24 +67,34 @@ namespace CallIt.Tests
         }
 
         [Fact]
-        public void ResetRestoresTheDefaults()
+        public void ResetRestoresTheDefaultsAndStoresThem()
         {
-            var send = Configuration.Current.GetSetting<SendMailSettings>();
-            send.Port = 587;
-            send.Host = "mail";
-            var apps = Configuration.Current.GetSetting<ApplicationSettings>();
-            apps.IsFirstStart = false;
-            apps.Colors.AccentColor = "Pink";
-            Configuration.Current.GetSetting<QuickCallForwardSettings>().Add(new QuickCallForwardSetting { Number = 5 });
+            using (var store = new TempStore())
+            {
+                var send = Configuration.Current.GetSetting<SendMailSettings>();
+                send.Port = 587;
+                send.Host = "mail";
+                var apps = Configuration.Current.GetSetting<ApplicationSettings>();
+                apps.IsFirstStart = false;
+                apps.Colors.AccentColor = "Pink";
+                Configuration.Current.GetSetting<QuickCallForwardSettings>().Add(new QuickCallForwardSetting { Number = 5 });
+                SaveThroughStore();
 
-            Configuration.Reset();
+                Configuration.Reset();
 
-            Assert.Same(send, Configuration.Current.GetSetting<SendMailSettings>());
-            Assert.Equal(new SendMailSettings().Port, send.Port);
-            Assert.Null(send.Host);
-            Assert.True(apps.IsFirstStart);
-            Assert.Equal(new ApplicationColors().AccentColor, apps.Colors.AccentColor);
-            Assert.Empty(Configuration.Current.GetSetting<QuickCallForwardSettings>());
+                Assert.Same(send, Configuration.Current.GetSetting<SendMailSettings>());
+                Assert.Equal(new SendMailSettings().Port, send.Port);
+                Assert.Null(send.Host);
+                Assert.True(apps.IsFirstStart);
+                Assert.Equal(new ApplicationColors().AccentColor, apps.Colors.AccentColor);
+                Assert.Empty(Configuration.Current.GetSetting<QuickCallForwardSettings>());
+
+                send.Host = "changed in memory only";
+                store.Restart();
+                LoadThroughStore();
+                Assert.Null(send.Host);
+                Assert.True(apps.IsFirstStart);
+            }
         }
     }
 }
