@@ -36,6 +36,7 @@ namespace zalnomex.CallIt.Shared.Database
       public Contact()
       {
          PhoneNumbers = new EntityCollection<PhoneNumber>(this, n => n.Contact, (n, c) => n.Contact = (Contact)c);
+         Categories = new List<string>();
       }
 
       public string CompanyName { get; set; }
@@ -47,7 +48,7 @@ namespace zalnomex.CallIt.Shared.Database
       public string City { get; set; }
       public string Source { get; set; }
       public string SyncIdentifier { get; set; }
-      public string Categories { get; set; }
+      public List<string> Categories { get; set; }
       public string Email { get; set; }
       public string OutlookEntryId { get; set; }
       public DateTime? BirthDay { get; set; }

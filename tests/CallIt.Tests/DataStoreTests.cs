@@ -14,6 +14,7 @@ namespace CallIt.Tests
         {
             var contact = Contact.CreateContact();
             contact.LastName = lastName;
+            contact.Categories.Add("Work");
             foreach (var number in numbers)
                 contact.PhoneNumbers.Add(new PhoneNumber { Number = number, NumberType = PhoneNumberType.Mobile });
             return contact;
@@ -44,6 +45,7 @@ namespace CallIt.Tests
                 {
                     var contact = service.CreateQuery<Contact>().Include("PhoneNumbers").Single();
                     Assert.Equal("Meier", contact.LastName);
+                    Assert.Equal(new[] { "Work" }, contact.Categories);
                     Assert.NotEqual(Guid.Empty, contact.Id);
                     Assert.Equal(new[] { "0301111", "0302222" }, contact.PhoneNumbers.Select(n => n.Number).OrderBy(n => n));
                     Assert.All(service.CreateQuery<PhoneNumber>().ToList(), n => Assert.Same(contact, n.Contact));
