@@ -23,6 +23,13 @@ namespace zalnomex.CallIt.Shared.Database
       Incoming = 0, Outgoing = 1, Incomming = Incoming, Out = Outgoing
    }
 
+   public static class ContactSource
+   {
+      public const string Manual = "Manual";
+      public const string Import = "Import";
+      public const string Device = "Device";
+   }
+
    public abstract class Entity
    {
       public Guid Id { get; set; }
