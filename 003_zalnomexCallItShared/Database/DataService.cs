@@ -194,9 +194,14 @@ namespace zalnomex.CallIt.Shared.Database
          return Create();
       }
 
+      /// <summary>Creates or opens the store; refuses a store written by a newer version.</summary>
       public static void CreateDataStore()
       {
-         Load();
+         lock (sync)
+         {
+            store = null;
+            Load(true);
+         }
       }
 
       /// <summary>Drops the loaded store so that the next service reads the file again.</summary>
@@ -357,7 +362,7 @@ namespace zalnomex.CallIt.Shared.Database
          }
       }
 
-      private static DataStoreFile Load()
+      private static DataStoreFile Load(bool checkVersion = false)
       {
          lock (sync)
          {
@@ -375,7 +380,7 @@ namespace zalnomex.CallIt.Shared.Database
                   data = (DataStoreFile)serializer.Deserialize(stream);
                }
 
-               if (data.Version > DatabaseVersion)
+               if (checkVersion && data.Version > DatabaseVersion)
                {
                   DatabaseVersionError = new DatabaseVersionToNewException(DatabaseVersion, data.Version);
                   throw DatabaseVersionError;

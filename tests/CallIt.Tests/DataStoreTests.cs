@@ -118,7 +118,9 @@ namespace CallIt.Tests
                 Directory.CreateDirectory(store.Folder);
                 File.WriteAllText(DataManager.Current.GetDataStoreLocationAndName(),
                     "<DataStoreFile><Version>" + (DataService.DatabaseVersion + 1) + "</Version></DataStoreFile>");
-                Assert.Throws<DatabaseVersionToNewException>(() => DataService.CreateDataStore());
+                var error = Assert.Throws<DatabaseVersionToNewException>(() => DataService.CreateDataStore());
+                Assert.Same(error, DataService.DatabaseVersionError);
+                Assert.Equal((DataService.DatabaseVersion + 1).ToString(), error.GetNewVersionString());
             }
         }
     }
