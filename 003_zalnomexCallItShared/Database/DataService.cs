@@ -162,6 +162,7 @@ namespace zalnomex.CallIt.Shared.Database
       private static readonly XmlSerializer serializer = new XmlSerializer(typeof(DataStoreFile));
       private static DataStoreFile store;
       private static string storePath;
+      private static DateTime storeStamp;
 
       private readonly List<Entity> added = new List<Entity>();
       private readonly List<Entity> deleted = new List<Entity>();
@@ -367,7 +368,7 @@ namespace zalnomex.CallIt.Shared.Database
          lock (sync)
          {
             string path = DataManager.Current.GetDataStoreLocationAndName();
-            if (store != null && path == storePath)
+            if (store != null && path == storePath && File.GetLastWriteTimeUtc(path) == storeStamp)
             {
                return store;
             }
@@ -390,6 +391,7 @@ namespace zalnomex.CallIt.Shared.Database
             data.Link();
             store = data;
             storePath = path;
+            storeStamp = File.GetLastWriteTimeUtc(path);
             if (!File.Exists(path))
             {
                Write();
@@ -417,6 +419,7 @@ namespace zalnomex.CallIt.Shared.Database
 
          File.Move(temp, path);
          storePath = path;
+         storeStamp = File.GetLastWriteTimeUtc(path);
       }
    }
 

@@ -84,6 +84,33 @@ namespace CallIt.Tests
         }
 
         [Fact]
+        public void AStoreFileWrittenBackFromASnapshotIsReadAgain()
+        {
+            using (new TempStore())
+            {
+                var file = DataManager.Current.GetDataStoreLocationAndName();
+                using (var service = DataService.Create())
+                {
+                    service.AddEntity(NewContact("Before", "1"));
+                    service.SaveChanges();
+                }
+
+                byte[] snapshot = File.ReadAllBytes(file);
+                using (var service = DataService.Create())
+                {
+                    service.DeleteEntity(service.CreateQuery<Contact>().Single());
+                    service.AddEntity(NewContact("After", "2"));
+                    service.SaveChanges();
+                }
+
+                File.WriteAllBytes(file, snapshot);
+                File.SetLastWriteTimeUtc(file, DateTime.UtcNow.AddSeconds(1));
+                using (var service = DataService.Create())
+                    Assert.Equal("Before", service.CreateQuery<Contact>().Single().LastName);
+            }
+        }
+
+        [Fact]
         public void DataChangedNamesTheChangedEntityType()
         {
             using (new TempStore())
