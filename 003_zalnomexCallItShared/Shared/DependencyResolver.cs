@@ -1,0 +1,115 @@
+// Service locator of the client: registered instances / factories, otherwise concrete classes built once.
+namespace zalnomex.CallIt.Shared
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Linq;
+    using System.Reflection;
+
+    public static class DependencyResolver
+    {
+        private static readonly object Sync = new object();
+        private static readonly Dictionary<string, Func<object>> Factories = new Dictionary<string, Func<object>>();
+        private static readonly Dictionary<string, object> Instances = new Dictionary<string, object>();
+
+        private static string KeyOf(Type type, string name)
+        {
+            return name ?? type.FullName;
+        }
+
+        public static void AddDependency<T>(T instance)
+        {
+            AddDependency(typeof(T).FullName, instance);
+        }
+
+        public static void AddDependency(string name, object instance)
+        {
+            lock (Sync)
+            {
+                Factories.Remove(name);
+                Instances[name] = instance;
+            }
+        }
+
+        public static void AddDependency<T>(Func<T> factory)
+        {
+            lock (Sync)
+            {
+                Instances.Remove(typeof(T).FullName);
+                Factories[typeof(T).FullName] = () => factory();
+            }
+        }
+
+        public static void Release<T>()
+        {
+            Release(typeof(T).FullName);
+        }
+
+        public static void Release(string name)
+        {
+            lock (Sync)
+            {
+                Instances.Remove(name);
+                Factories.Remove(name);
+            }
+        }
+
+        public static T Resolve<T>()
+        {
+            return (T)Resolve(typeof(T), null);
+        }
+
+        public static T Resolve<T>(string name)
+        {
+            return (T)Resolve(typeof(T), name);
+        }
+
+        public static object Resolve(Type type, string name)
+        {
+            string key = KeyOf(type, name);
+            Func<object> factory;
+            lock (Sync)
+            {
+                object instance;
+                if (Instances.TryGetValue(key, out instance))
+                {
+                    return instance;
+                }
+                if (!Factories.TryGetValue(key, out factory) && name != null && Instances.TryGetValue(type.FullName, out instance))
+                {
+                    return instance;
+                }
+            }
+            if (factory != null)
+            {
+                return factory();
+            }
+            if (type.IsAbstract || type.IsInterface)
+            {
+                throw new InvalidOperationException("No dependency registered for " + key + ".");
+            }
+            object created = Create(type);
+            lock (Sync)
+            {
+                object existing;
+                if (Instances.TryGetValue(key, out existing))
+                {
+                    return existing;
+                }
+                Instances[key] = created;
+            }
+            return created;
+        }
+
+        private static object Create(Type type)
+        {
+            ConstructorInfo constructor = type.GetConstructors().OrderByDescending(c => c.GetParameters().Length).FirstOrDefault();
+            if (constructor == null)
+            {
+                return Activator.CreateInstance(type, true);
+            }
+            object[] arguments = constructor.GetParameters().Select(p => Resolve(p.ParameterType, null)).ToArray();
+            return constructor.Invoke(arguments);
+        }
+    }
+}
