@@ -8,6 +8,11 @@ namespace zalnomex.CallIt.Shared
 
     public class AssemblyBuildInfo
     {
+        public static AssemblyBuildInfo Default
+        {
+            get { return Assembly.GetAssemblyBuildInfo(); }
+        }
+
         public string Name { get; set; }
 
         public Version Version { get; set; }

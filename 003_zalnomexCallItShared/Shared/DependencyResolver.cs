@@ -101,6 +101,23 @@ namespace zalnomex.CallIt.Shared
             return created;
         }
 
+        /// <summary>Fills the object's unset public properties whose type is registered.</summary>
+        public static void ConfigureObject(object target)
+        {
+            foreach (PropertyInfo property in target.GetType().GetProperties().Where(p => p.CanWrite && p.CanRead && p.GetIndexParameters().Length == 0))
+            {
+                object registered;
+                lock (Sync)
+                {
+                    Instances.TryGetValue(property.PropertyType.FullName, out registered);
+                }
+                if (registered != null && property.GetValue(target) == null)
+                {
+                    property.SetValue(target, registered);
+                }
+            }
+        }
+
         private static object Create(Type type)
         {
             ConstructorInfo constructor = type.GetConstructors().OrderByDescending(c => c.GetParameters().Length).FirstOrDefault();

@@ -3,6 +3,7 @@ namespace zalnomex.CallIt.Shared.Async
 {
     using System;
     using System.Collections.Generic;
+    using System.ComponentModel;
     using System.Linq;
     using System.Threading;
 
@@ -14,11 +15,13 @@ namespace zalnomex.CallIt.Shared.Async
         Cancelled
     }
 
-    public class AsyncOperation
+    public class AsyncOperation : INotifyPropertyChanged
     {
         private readonly object sync = new object();
         private readonly List<Action> successHandlers = new List<Action>();
         private readonly List<Action<Exception>> failureHandlers = new List<Action<Exception>>();
+        private readonly List<Action> endHandlers = new List<Action>();
+        private readonly List<Action> cancelHandlers = new List<Action>();
         private readonly ManualResetEvent done = new ManualResetEvent(false);
 
         public AsyncOperation()
@@ -34,9 +37,10 @@ namespace zalnomex.CallIt.Shared.Async
 
         public Exception Exception { get; private set; }
 
-        public int Progress { get; private set; }
+        /// <summary>Share done, 0 to 1.</summary>
+        public double Progress { get; private set; }
 
-        public event EventHandler ProgressChanged;
+        public event PropertyChangedEventHandler PropertyChanged;
 
         public bool IsCompleted
         {
@@ -64,10 +68,10 @@ namespace zalnomex.CallIt.Shared.Async
             });
         }
 
-        public void ReportProgress(int progress)
+        public void ReportProgress(double progress)
         {
             Progress = progress;
-            ProgressChanged?.Invoke(this, EventArgs.Empty);
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("Progress"));
         }
 
         public bool Wait(int millisecondsTimeout = Timeout.Infinite)
@@ -104,7 +108,7 @@ namespace zalnomex.CallIt.Shared.Async
 
         private void End(AsyncOperationState state, Exception exception)
         {
-            List<Action> success;
+            List<Action> success, cancel, end;
             List<Action<Exception>> failure;
             lock (sync)
             {
@@ -116,10 +120,15 @@ namespace zalnomex.CallIt.Shared.Async
                 State = state;
                 success = successHandlers.ToList();
                 failure = failureHandlers.ToList();
+                cancel = cancelHandlers.ToList();
+                end = endHandlers.ToList();
                 successHandlers.Clear();
                 failureHandlers.Clear();
+                cancelHandlers.Clear();
+                endHandlers.Clear();
             }
             done.Set();
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("State"));
             if (state == AsyncOperationState.Succeeded)
             {
                 success.ForEach(h => h());
@@ -128,6 +137,28 @@ namespace zalnomex.CallIt.Shared.Async
             {
                 failure.ForEach(h => h(exception));
             }
+            else
+            {
+                cancel.ForEach(h => h());
+            }
+            end.ForEach(h => h());
+        }
+
+        private AsyncOperation When<TH>(List<TH> handlers, TH handler, Func<bool> applies, Action run)
+        {
+            lock (sync)
+            {
+                if (State == AsyncOperationState.Running)
+                {
+                    handlers.Add(handler);
+                    return this;
+                }
+            }
+            if (applies())
+            {
+                run();
+            }
+            return this;
         }
 
         #endregion
@@ -136,22 +167,20 @@ namespace zalnomex.CallIt.Shared.Async
 
         public AsyncOperation Success(Action handler)
         {
-            lock (sync)
-            {
-                if (State == AsyncOperationState.Running)
-                {
-                    successHandlers.Add(handler);
-                    return this;
-                }
-            }
-            if (State == AsyncOperationState.Succeeded)
-            {
-                handler();
-            }
-            return this;
+            return When(successHandlers, handler, () => State == AsyncOperationState.Succeeded, handler);
         }
 
-        public AsyncOperation Completed(Action handler)
+        public AsyncOperation Succeeded(Action handler)
+        {
+            return Success(handler);
+        }
+
+        public AsyncOperation OperationCompletedWithoutException(Action handler)
+        {
+            return Success(handler);
+        }
+
+        public AsyncOperation OnBackgroundFinish(Action handler)
         {
             return Success(handler);
         }
@@ -163,19 +192,55 @@ namespace zalnomex.CallIt.Shared.Async
 
         public AsyncOperation Failed(Action<Exception> handler)
         {
-            lock (sync)
+            return When(failureHandlers, handler, () => State == AsyncOperationState.Failed, () => handler(Exception));
+        }
+
+        public AsyncOperation Failed(Action handler)
+        {
+            return Failed(ex => handler());
+        }
+
+        public AsyncOperation Canceled(Action handler)
+        {
+            return When(cancelHandlers, handler, () => State == AsyncOperationState.Cancelled, handler);
+        }
+
+        /// <summary>Runs the handler when the operation ends, however it ends.</summary>
+        public AsyncOperation Completed(Action handler)
+        {
+            return When(endHandlers, handler, () => true, handler);
+        }
+
+        public AsyncOperation OnCompleted(Action handler)
+        {
+            return Completed(handler);
+        }
+
+        public AsyncOperation OnFinish(Action handler)
+        {
+            return Completed(handler);
+        }
+
+        public AsyncOperation OnAfterCompleted(Action handler)
+        {
+            return Completed(handler);
+        }
+
+        /// <summary>Runs the handler, when the operation ends, on the synchronization context (UI thread) of the caller.</summary>
+        public AsyncOperation ContinueWithDispatcher(Action handler)
+        {
+            SynchronizationContext context = SynchronizationContext.Current;
+            return Completed(() =>
             {
-                if (State == AsyncOperationState.Running)
+                if (context == null)
                 {
-                    failureHandlers.Add(handler);
-                    return this;
+                    handler();
                 }
-            }
-            if (State == AsyncOperationState.Failed)
-            {
-                handler(Exception);
-            }
-            return this;
+                else
+                {
+                    context.Post(_ => handler(), null);
+                }
+            });
         }
 
         public AsyncOperation OperationCompletedWithException(Action handler)
