@@ -39,24 +39,103 @@ namespace zalnomex.CallIt.Shared.Localization
             set { DefaultValue = value; }
         }
 
+        public string FallbackKey { get; set; }
+
+        public string Value
+        {
+            get { return ToString(); }
+        }
+
+        #region Other spellings of the key, category and default used by callers
+
+        public string StringID { get { return Key; } set { Key = value; } }
+
+        public string Reference { get { return Key; } set { Key = value; } }
+
+        public string InputString { get { return Key; } set { Key = value; } }
+
+        public string TextID { get { return Key; } set { Key = Key ?? value; } }
+
+        public string StringCode { get { return Key; } set { Key = Key ?? value; } }
+
+        public string NameSpace { get { return Category; } set { Category = value; } }
+
+        public string Namespace { get { return Category; } set { Category = value; } }
+
+        public string Section { get { return Category; } set { Category = value; } }
+
+        public string Language { get; set; }
+
+        public string Default { get { return DefaultValue; } set { DefaultValue = value; } }
+
+        public string FallbackValue { get { return DefaultValue; } set { DefaultValue = value; } }
+
+        public string FallBackValue { get { return DefaultValue; } set { DefaultValue = value; } }
+
+        public string CurrentValue { get { return Text; } set { Text = value; } }
+
+        public string Description { get; set; }
+
+        public string WithCaption { get; set; }
+
+        public string WithMessage { get; set; }
+
+        public string WithValue { get; set; }
+
+        public string De { get { return German; } set { German = value; } }
+
+        public string En { get { return English; } set { English = value; } }
+
+        public string Fr { get { return French; } set { French = value; } }
+
+        public void SetDefaultValue(string text) { DefaultValue = text; }
+
+        public void SetGermanValue(string text) { SetGerman(text); }
+
+        public void SetFinnishValue(string text) { SetLocalization("fi", text); }
+
+        public void SetDetail(string text) { Description = text; }
+
+        public void SetEnd(string text) { WithValue = text; }
+
+        public void SetAbortMessage(string text) { WithMessage = text; }
+
+        public void SetSetLocalizedValueBinding(object text) { Text = text == null ? null : text.ToString(); }
+
+        public void LocalizeString(string key) { AppendString(key); }
+
+        public void TryAddPhrase(string key) { Key = key; }
+
+        public void TryAddFallbackPhrase(string key) { FallbackKey = key; }
+
+        /// <summary>Default text from a "scope:text" phrase.</summary>
+        public void TryAddDefaultPhrase(string phrase) { DefaultValue = PhraseText(phrase); }
+
+        private static string PhraseText(string phrase)
+        {
+            return phrase == null ? null : phrase.Substring(phrase.IndexOf(':') + 1);
+        }
+
+        #endregion
+
         /// <summary>A text that wins over the string table.</summary>
         public string Text { get; set; }
 
         public string German
         {
-            get { return Get("de"); }
+            get { return TextIn("de"); }
             set { SetLocalization("de", value); }
         }
 
         public string English
         {
-            get { return Get("en"); }
+            get { return TextIn("en"); }
             set { SetLocalization("en", value); }
         }
 
         public string French
         {
-            get { return Get("fr"); }
+            get { return TextIn("fr"); }
             set { SetLocalization("fr", value); }
         }
 
@@ -104,11 +183,46 @@ namespace zalnomex.CallIt.Shared.Localization
             parts.Add(new LocString(key));
         }
 
+        public void AddString(string key)
+        {
+            AppendString(key);
+        }
+
+        public void AppendDefault(string phrase)
+        {
+            parts.Add(new LocString(phrase) { DefaultValue = PhraseText(phrase) });
+        }
+
+        public void AddHighlightString(string text)
+        {
+            Add(text);
+        }
+
+        public void AddSecondaryString(string text)
+        {
+            Add(text);
+        }
+
+        /// <summary>A child text whose key is this key and the name.</summary>
+        public LocString Descentant(string name)
+        {
+            return new LocString(Key + "." + name) { DefaultValue = name };
+        }
+
         #endregion
 
         #region Reading
 
-        private string Get(string language)
+        /// <summary>Takes key and default text from a "key:default" phrase (the first one given wins).</summary>
+        public string Get(string phrase)
+        {
+            int colon = phrase.IndexOf(':');
+            Key = Key ?? (colon < 0 ? phrase : phrase.Substring(0, colon));
+            DefaultValue = DefaultValue ?? (colon < 0 ? null : phrase.Substring(colon + 1));
+            return ToString();
+        }
+
+        private string TextIn(string language)
         {
             string text;
             return texts.TryGetValue(language, out text) ? text : null;
@@ -121,7 +235,7 @@ namespace zalnomex.CallIt.Shared.Localization
             {
                 return string.Concat(parts.Select(p => p.ToString()));
             }
-            return Get(Localization.Language) ?? Text ?? Localization.Lookup(Key) ?? Get("en") ?? Get(string.Empty) ?? DefaultValue ?? Key ?? string.Empty;
+            return TextIn(Localization.Language) ?? Text ?? Localization.Lookup(Key) ?? Localization.Lookup(FallbackKey) ?? TextIn("en") ?? TextIn(string.Empty) ?? DefaultValue ?? Key ?? string.Empty;
         }
 
         public string Get()
@@ -137,6 +251,27 @@ namespace zalnomex.CallIt.Shared.Localization
         public string Format(params object[] args)
         {
             return string.Format(ToString(), args);
+        }
+
+        public string GetStringSafe()
+        {
+            return ToString();
+        }
+
+        public string ParseFormat(params object[] args)
+        {
+            return Format(args);
+        }
+
+        public string GetLocalized(params object[] args)
+        {
+            return Format(args);
+        }
+
+        /// <summary>The table's text for this key joined with the suffix, else the suffix.</summary>
+        public string GetFormatted(string suffix)
+        {
+            return Localization.Lookup(Key + suffix) ?? suffix;
         }
 
         public string Replace(params object[] args)
