@@ -84,11 +84,17 @@ namespace zalnomex.CallIt.Shared
             {
                 return factory();
             }
+            Type concrete = type;
             if (type.IsAbstract || type.IsInterface)
             {
-                throw new InvalidOperationException("No dependency registered for " + key + ".");
+                Type[] implementations = type.Assembly.GetTypes().Where(t => !t.IsAbstract && !t.IsInterface && type.IsAssignableFrom(t)).ToArray();
+                if (implementations.Length != 1)
+                {
+                    throw new InvalidOperationException("No dependency registered for " + key + ".");
+                }
+                concrete = implementations[0];
             }
-            object created = Create(type);
+            object created = Create(concrete);
             lock (Sync)
             {
                 object existing;
