@@ -84,6 +84,17 @@ namespace zalnomex.CallIt.Shared
             {
                 return factory();
             }
+            if (name == null)
+            {
+                lock (Sync)
+                {
+                    object[] assignable = Instances.Values.Where(type.IsInstanceOfType).Distinct().ToArray();
+                    if (assignable.Length == 1)
+                    {
+                        return assignable[0];
+                    }
+                }
+            }
             Type concrete = type;
             if (type.IsAbstract || type.IsInterface)
             {
@@ -126,7 +137,9 @@ namespace zalnomex.CallIt.Shared
 
         private static object Create(Type type)
         {
-            ConstructorInfo constructor = type.GetConstructors().OrderByDescending(c => c.GetParameters().Length).FirstOrDefault();
+            ConstructorInfo constructor = type.GetConstructors()
+                .Where(c => c.GetParameters().All(p => p.ParameterType.IsClass && p.ParameterType != typeof(string) || p.ParameterType.IsInterface))
+                .OrderByDescending(c => c.GetParameters().Length).FirstOrDefault();
             if (constructor == null)
             {
                 return Activator.CreateInstance(type, true);

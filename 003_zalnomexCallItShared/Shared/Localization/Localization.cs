@@ -40,3 +40,15 @@ namespace zalnomex.CallIt.Shared.Localization
         }
     }
 }
+
+namespace zalnomex.CallIt.Shared.Localization
+{
+    public static class LocalizationExtensions
+    {
+        /// <summary>The string table's text for this text (used as key), else the text itself.</summary>
+        public static string Localize(this string text, string comment)
+        {
+            return Localization.Lookup(text) ?? text;
+        }
+    }
+}

@@ -54,3 +54,17 @@ namespace zalnomex.CallIt.Shared.Phone
         }
     }
 }
+
+namespace zalnomex.CallIt.Shared
+{
+    using System.Linq;
+
+    public static class PhoneNumberExtensions
+    {
+        /// <summary>Only the characters a phone dials: digits, '+', '*' and '#'.</summary>
+        public static string PhoneDigitsOnly(this string number)
+        {
+            return new string((number ?? string.Empty).Where(c => char.IsDigit(c) || c == '+' || c == '*' || c == '#').ToArray());
+        }
+    }
+}

@@ -1,0 +1,47 @@
+// The translation service registered at start-up: sets the UI language the string table answers in.
+namespace zalnomex.CallIt.Shared.Localization
+{
+    using System.Globalization;
+
+    public interface ILocalizeService
+    {
+        LocString GetString();
+    }
+
+    public class LanguageService : ILocalizeService
+    {
+        public LanguageService()
+            : this(null)
+        {
+        }
+
+        public LanguageService(string language)
+        {
+            if (!string.IsNullOrEmpty(language))
+            {
+                Localization.Language = language;
+            }
+        }
+
+        public string Language
+        {
+            get { return Localization.Language; }
+        }
+
+        public LocString GetString()
+        {
+            return new LocString();
+        }
+    }
+
+    public static class LanguageHelper
+    {
+        /// <summary>The language of a configured language identifier ("de", "de-DE", "en" …); none gives the system's.</summary>
+        public static string GetLanguageFile(string languageIdentifier)
+        {
+            return string.IsNullOrEmpty(languageIdentifier)
+                ? CultureInfo.InstalledUICulture.TwoLetterISOLanguageName
+                : new CultureInfo(languageIdentifier).TwoLetterISOLanguageName;
+        }
+    }
+}
