@@ -25,12 +25,9 @@ namespace zalnomex.CallIt.Shared.Localization
 
     public static class Strings
     {
-        public static LocString Copyright { get { return new LocString("Copyright"); } }
         public static LocString CreateNewProfile { get { return new LocString("CreateNewProfile"); } }
         public static LocString DeleteConfigurationProfile { get { return new LocString("DeleteConfigurationProfile"); } }
         public static LocString DeleteProfile { get { return new LocString("DeleteProfile"); } }
-        public static LocString Left { get { return new LocString("Left"); } }
-        public static LocString Right { get { return new LocString("Right"); } }
         public static LocString Menu_Config_AnswerMachines_Disable { get { return new LocString("Menu_Config_AnswerMachines_Disable"); } }
         public static LocString Menu_Config_AnswerMachines_Enable { get { return new LocString("Menu_Config_AnswerMachines_Enable"); } }
         public static LocString PleaseEnterTheNameOfTheNewProfile { get { return new LocString("PleaseEnterTheNameOfTheNewProfile"); } }
