@@ -264,6 +264,7 @@ namespace zalnomex.CallIt.Shared.Async
                 }
             });
             Failed(next.Fail);
+            Canceled(next.Cancel);
             return next;
         }
 
@@ -368,6 +369,20 @@ namespace zalnomex.CallIt.Shared.Async
         public static AsyncOperation<T> Do<T>(Func<AsyncOperation, T> action)
         {
             return new AsyncOperation<T>(op => action(op));
+        }
+    }
+
+    public static class AsyncRunner
+    {
+        public static AsyncOperation Run(AsyncOperation operation)
+        {
+            return operation;
+        }
+
+        /// <summary>Runs the continuation once the operation succeeded; the result ends after it.</summary>
+        public static AsyncOperation Run(AsyncOperation operation, Action continuation)
+        {
+            return operation.ContinueWith(continuation);
         }
     }
 
