@@ -10,6 +10,7 @@ namespace zalnomex.CallIt.Shared.Localization
         private readonly Dictionary<string, string> texts = new Dictionary<string, string>();
         private readonly List<KeyValuePair<string, string>> replacements = new List<KeyValuePair<string, string>>();
         private readonly List<LocString> parts = new List<LocString>();
+        private string fallbackLanguage = "en";
 
         public LocString()
         {
@@ -144,6 +145,22 @@ namespace zalnomex.CallIt.Shared.Localization
             texts[language ?? string.Empty] = text;
         }
 
+        public void Add(LangCode language, string text)
+        {
+            SetLocalization(language.ToString().ToLowerInvariant(), text);
+        }
+
+        /// <summary>The language whose text is shown when there is none in the UI language.</summary>
+        public void By(string language)
+        {
+            fallbackLanguage = language.ToLowerInvariant();
+        }
+
+        public void ByZero(string text)
+        {
+            SetLocalization("zero", text);
+        }
+
         public void SetGerman(string text)
         {
             SetLocalization("de", text);
@@ -235,7 +252,7 @@ namespace zalnomex.CallIt.Shared.Localization
             {
                 return string.Concat(parts.Select(p => p.ToString()));
             }
-            return TextIn(Localization.Language) ?? Text ?? Localization.Lookup(Key) ?? Localization.Lookup(FallbackKey) ?? TextIn("en") ?? TextIn(string.Empty) ?? DefaultValue ?? Key ?? string.Empty;
+            return TextIn(Localization.Language) ?? Text ?? Localization.Lookup(Key) ?? Localization.Lookup(FallbackKey) ?? TextIn(fallbackLanguage) ?? TextIn(string.Empty) ?? DefaultValue ?? Key ?? string.Empty;
         }
 
         public string Get()
