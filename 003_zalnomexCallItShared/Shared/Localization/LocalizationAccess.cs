@@ -123,3 +123,20 @@ namespace zalnomex.CallIt.Shared.Localization
         }
     }
 }
+
+namespace zalnomex.CallIt.Shared.Localization
+{
+    public static class LocalizationFramework
+    {
+        /// <summary>Longest name a text input dialog takes.</summary>
+        public const int WordBreakMaxLen = 64;
+    }
+
+    public static class EnumLocalizationMapping
+    {
+        public static string ErrorUnsupportedEnumValue
+        {
+            get { return Localization.Format("ErrorUnsupportedEnumValue"); }
+        }
+    }
+}
