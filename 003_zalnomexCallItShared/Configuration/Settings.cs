@@ -365,9 +365,13 @@ namespace zalnomex.CallIt.Configuration
       public UpdateSettings()
       {
          CheckForUpdatesOnStart = true;
+         UpdateAddress = Environment.GetEnvironmentVariable("CALLIT_UPDATE_ADDRESS");
       }
 
       public bool CheckForUpdatesOnStart { get; set; }
+
+      /// <summary>Where the update file is read; empty means the product's own address.</summary>
+      public string UpdateAddress { get; set; }
    }
 
    public class CallLogSettings

@@ -238,8 +238,8 @@ namespace zalnomex.CallIt.Frontend.Reports
             this.callLogDataSource.DataSource = "zalnomex.CallIt.Frontend.Reports.CallLogData, CallIt";
             this.callLogDataSource.Name = "callLogDataSource";
             this.callLogDataSource.Parameters.AddRange(new Telerik.Reporting.ObjectDataSourceParameter[] {
-            new Telerik.Reporting.ObjectDataSourceParameter("startDate", typeof(System.DateTime), "=Parameters.startDate.Value"),
-            new Telerik.Reporting.ObjectDataSourceParameter("endDate", typeof(System.DateTime), "=Parameters.endDate.Value")});
+            new Telerik.Reporting.ObjectDataSourceParameter("startDate", typeof(System.DateTime), "=Parameters.DateStartValue.Value"),
+            new Telerik.Reporting.ObjectDataSourceParameter("endDate", typeof(System.DateTime), "=Parameters.DateEndValue.Value")});
             // 
             // pageHeaderSection
             // 
@@ -527,12 +527,12 @@ namespace zalnomex.CallIt.Frontend.Reports
             this.Name = "CallLogReport";
             this.PageSettings.Margins = new Telerik.Reporting.Drawing.MarginsU(Telerik.Reporting.Drawing.Unit.Mm(25.399999618530273D), Telerik.Reporting.Drawing.Unit.Mm(25.399999618530273D), Telerik.Reporting.Drawing.Unit.Mm(25.399999618530273D), Telerik.Reporting.Drawing.Unit.Mm(25.399999618530273D));
             this.PageSettings.PaperKind = System.Drawing.Printing.PaperKind.A4;
-            startDateParameter.Name = "startDate";
+            startDateParameter.Name = "DateStartValue";
             resources.ApplyResources(startDateParameter, "startDateParameter");
             startDateParameter.Type = Telerik.Reporting.ReportParameterType.DateTime;
             startDateParameter.Value = "";
             startDateParameter.Visible = true;
-            endDateParameter.Name = "endDate";
+            endDateParameter.Name = "DateEndValue";
             resources.ApplyResources(endDateParameter, "endDateParameter");
             endDateParameter.Type = Telerik.Reporting.ReportParameterType.DateTime;
             endDateParameter.Value = "";
@@ -553,7 +553,7 @@ namespace zalnomex.CallIt.Frontend.Reports
             typeFilterParameter.Value = "%%";
             typeFilterParameter.Visible = true;
             lineFilterParameter.AllowBlank = false;
-            lineFilterParameter.Name = "lineFilterParameter";
+            lineFilterParameter.Name = "DeviceNameFilter";
             resources.ApplyResources(lineFilterParameter, "lineFilterParameter");
             lineFilterParameter.Type = Telerik.Reporting.ReportParameterType.String;
             lineFilterParameter.Value = "%%";
@@ -571,9 +571,9 @@ namespace zalnomex.CallIt.Frontend.Reports
             reportTitleParameter.Value = "%%";
             reportTitleParameter.Visible = true;
             hiddenParameter1.MultiValue = true;
-            hiddenParameter1.Name = "hiddenParameter1";
+            hiddenParameter1.Name = "Names";
             hiddenParameter2.MultiValue = true;
-            hiddenParameter2.Name = "hiddenParameter2";
+            hiddenParameter2.Name = "DeviceNames";
             this.ReportParameters.Add(startDateParameter);
             this.ReportParameters.Add(endDateParameter);
             this.ReportParameters.Add(numFilterParameter);
@@ -584,6 +584,8 @@ namespace zalnomex.CallIt.Frontend.Reports
             this.ReportParameters.Add(reportTitleParameter);
             this.ReportParameters.Add(hiddenParameter1);
             this.ReportParameters.Add(hiddenParameter2);
+            foreach (string flag in new[] { "ApplyDate", "ApplyName", "ApplyDeviceName", "IsRingEnded" })
+                this.ReportParameters.Add(new Telerik.Reporting.ReportParameter { Name = flag, Type = Telerik.Reporting.ReportParameterType.Boolean, Value = false, Visible = true });
             styleRule1.Selectors.AddRange(new Telerik.Reporting.Drawing.ISelector[] {
             new Telerik.Reporting.Drawing.StyleSelector("Title")});
             styleRule1.Style.Color = System.Drawing.Color.Black;

@@ -9,37 +9,37 @@ namespace zalnomex.CallIt.Frontend.Reports
     /// </summary>
     public partial class CallLogReport : Telerik.Reporting.Report
     {
-        private Telerik.Reporting.GroupHeaderSection groupHeaderSection1;
-        private Telerik.Reporting.TextBox textBox1;
-        private Telerik.Reporting.TextBox textBox2;
-        private Telerik.Reporting.TextBox textBox3;
-        private Telerik.Reporting.TextBox textBox4;
-        private Telerik.Reporting.TextBox textBox5;
-        private Telerik.Reporting.TextBox textBox6;
-        private Telerik.Reporting.GroupFooterSection groupFooterSection1;
-        private Telerik.Reporting.PageHeaderSection pageHeaderSection1;
-        private Telerik.Reporting.TextBox textBox7;
-        private Telerik.Reporting.PageFooterSection pageFooterSection1;
-        private Telerik.Reporting.TextBox textBox8;
-        private Telerik.Reporting.TextBox textBox10;
-        private Telerik.Reporting.ReportHeaderSection reportHeaderSection1;
-        private Telerik.Reporting.TextBox textBox11;
+        private Telerik.Reporting.GroupFooterSection groupFooterSection;
+        private Telerik.Reporting.GroupHeaderSection groupHeaderSection;
+        private Telerik.Reporting.TextBox lblStatus;
+        private Telerik.Reporting.TextBox lblLine;
+        private Telerik.Reporting.TextBox lblType;
+        private Telerik.Reporting.TextBox lblName;
+        private Telerik.Reporting.TextBox lblNumber;
+        private Telerik.Reporting.TextBox lblTimestamp;
+        private Telerik.Reporting.TextBox lblDuration;
+        private Telerik.Reporting.ObjectDataSource callLogDataSource;
+        private Telerik.Reporting.PageHeaderSection pageHeaderSection;
+        private Telerik.Reporting.TextBox txtReportTitle;
+        private Telerik.Reporting.PictureBox picZalnomexLogo;
+        private Telerik.Reporting.TextBox txtDate;
+        private Telerik.Reporting.PageFooterSection pageFooterSection;
+        private Telerik.Reporting.TextBox ptNumberOfPage;
+        private Telerik.Reporting.TextBox txtTitre;
+        private Telerik.Reporting.ReportHeaderSection reportHeaderSection;
+        private Telerik.Reporting.TextBox reportName;
         private Telerik.Reporting.DetailSection detail;
-        private Telerik.Reporting.TextBox textBox12;
-        private Telerik.Reporting.TextBox textBox13;
-        private Telerik.Reporting.TextBox textBox14;
-        private Telerik.Reporting.TextBox textBox15;
-        private Telerik.Reporting.TextBox textBox16;
-        private Telerik.Reporting.TextBox textBox17;
-        private Telerik.Reporting.TextBox textBox18;
-        private Telerik.Reporting.PictureBox pictureBox1;
+        private Telerik.Reporting.TextBox status;
+        private Telerik.Reporting.TextBox line;
+        private Telerik.Reporting.TextBox type;
+        private Telerik.Reporting.TextBox name;
+        private Telerik.Reporting.TextBox number;
+        private Telerik.Reporting.TextBox timestamp;
+        private Telerik.Reporting.TextBox duration;
         private Telerik.Reporting.CartesianCoordinateSystem cartesianCoordinateSystem1;
-        private Telerik.Reporting.GraphAxis graphAxis1;
         private Telerik.Reporting.GraphAxis graphAxis2;
-        private Telerik.Reporting.ObjectDataSource objectDataSource1;
-        private Telerik.Reporting.ReportFooterSection reportFooterSection1;
-        private Telerik.Reporting.TextBox textBox19;
-        private Telerik.Reporting.TextBox textBox9;
+        private Telerik.Reporting.GraphAxis graphAxis3;
+        private Telerik.Reporting.ReportFooterSection reportFooterSection;
 
         public CallLogReport()
         {
@@ -73,7 +73,7 @@ namespace zalnomex.CallIt.Frontend.Reports
             return text.ToString();
         }
 
-        void CallLogReport_ItemDataBound(object sender, System.EventArgs e)
+        void CallLogReport_ItemDataBinding(object sender, System.EventArgs e)
         {
             var instanceReportSource = sender as Telerik.Reporting.Processing.Report;
             if (instanceReportSource == null)
@@ -91,23 +91,23 @@ namespace zalnomex.CallIt.Frontend.Reports
                 // Sorting by IsRingEnded first keeps each ring-ended value in one contiguous run,
                 // so the grouping added below yields one group per value rather than a new group
                 // at every change.
-                this.Groups[0].Sortings.Add("IsRingEnded", SortDirection.Asc);
-                this.Groups[0].Sortings.Add("RingStartTime", SortDirection.Asc);
+                this.Groups[0].Sortings.Add("IsMissed", SortDirection.Asc);
+                this.Groups[0].Sortings.Add("DateTime", SortDirection.Asc);
                 this.Groups[0].Groupings.Clear();
-                this.Groups[0].Groupings.Add("IsRingEnded");
-                textBox9.Visible = true;
+                this.Groups[0].Groupings.Add("IsMissed");
+                lblDuration.Visible = true;
                 // The taller header leaves room for the extra header line made visible above; 1.6
                 // cm is the height without it.
-                this.groupHeaderSection1.Height = Unit.Cm(2.9f);
+                this.groupHeaderSection.Height = Unit.Cm(2.9f);
             }
             else
             {
                 this.Groups[0].Sortings.Clear();
-                this.Groups[0].Sortings.Add("RingStartTime", SortDirection.Asc);
+                this.Groups[0].Sortings.Add("DateTime", SortDirection.Asc);
                 // Without a grouping, all rows share one group ordered by start time alone.
                 this.Groups[0].Groupings.Clear();
-                textBox9.Visible = false;
-                this.groupHeaderSection1.Height = Unit.Cm(1.6f);
+                lblDuration.Visible = false;
+                this.groupHeaderSection.Height = Unit.Cm(1.6f);
             }
         }
     }

@@ -89,6 +89,12 @@ namespace zalnomex.CallIt.Shared.Localization
 
         public string Fr { get { return French; } set { French = value; } }
 
+        public string AltMeaning { get { return Text; } set { Text = value; } }
+
+        public string AltDescription { get { return Description; } set { Description = value; } }
+
+        public string AltLanguage { get; set; }
+
         public void SetDefaultValue(string text) { DefaultValue = text; }
 
         public void SetGermanValue(string text) { SetGerman(text); }
@@ -256,6 +262,11 @@ namespace zalnomex.CallIt.Shared.Localization
         }
 
         public string Get()
+        {
+            return ToString();
+        }
+
+        public string GetValue()
         {
             return ToString();
         }

@@ -1,3 +1,7 @@
+using System.IO;
+using System.Xml.Serialization;
+using zalnomex.ReplyAssistant.Core.Tools.Updates;
+
 namespace zalnomex.CallIt.Frontend.Tools.Updates
 {
     /// <summary>
@@ -50,5 +54,16 @@ namespace zalnomex.CallIt.Frontend.Tools.Updates
             }
         }
         #endregion
+
+        /// <summary>
+        /// The result of an UpdateManager check, with the update file read when one is offered.
+        /// </summary>
+        public static UpdateCheckResult FromCheck(UpdateCheckEventArgs e)
+        {
+            var result = new UpdateCheckResult { CheckFailed = e.CheckFailed, IsUpdateAvailable = e.IsUpdateAvailable };
+            if (e.IsUpdateAvailable)
+                result.AvailableUpdate = (ProductUpdate)new XmlSerializer(typeof(ProductUpdate)).Deserialize(new StringReader(e.UpdateXml));
+            return result;
+        }
     }
 }
