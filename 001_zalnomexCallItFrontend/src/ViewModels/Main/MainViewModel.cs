@@ -319,8 +319,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
 
                                 dataSource.Parameters.Add( new ObjectDataSourceParameter( "DateStartValue", typeof( DateTime ), "=Parameters.DateStartValue.Value" ) );
                                 dataSource.Parameters.Add( new ObjectDataSourceParameter( "DateEndValue", typeof( DateTime ), "=Parameters.DateEndValue.Value" ) );
-                                // MaxCount is sent to the data source as the literal string "10".
-                                dataSource.Parameters.Add( new ObjectDataSourceParameter( "MaxCount", typeof( string ), "10" ) );
+                                dataSource.Parameters.Add( new ObjectDataSourceParameter( "MaxCount", typeof( string ), "=Parameters.MaxCount.Value" ) );
                                 dataSource.Parameters.Add( new ObjectDataSourceParameter( "ApplyDate", typeof( bool ), "=Parameters.ApplyDate.Value" ) );
 
                                 var report = new CallLogRankingReport();
@@ -344,7 +343,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
                                                                                                             "100" )
                                                                                                     };
                                 report.ReportParameters["MaxCount"].AvailableValues.ValueMember = "Value";
-                                report.ReportParameters["MaxCount"].AvailableValues.DisplayMember = "Name";
+                                report.ReportParameters["MaxCount"].AvailableValues.DisplayMember = "DisplayText";
                                 report.ReportParameters["MaxCount"].Value = "10";
 
                                 reportSource.ReportDocument = report;
@@ -388,7 +387,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
                                                                                                             "Year" )
                                                                                                     };
                                 report.ReportParameters["Interval"].AvailableValues.ValueMember = "Value";
-                                report.ReportParameters["Interval"].AvailableValues.DisplayMember = "Name";
+                                report.ReportParameters["Interval"].AvailableValues.DisplayMember = "DisplayText";
                                 // The default "Day" must match one of the option values above, not
                                 // one of the localized labels.
                                 report.ReportParameters["Interval"].Value = "Day";
@@ -460,7 +459,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
                                                                                                          "Cleared" )
                                                                                                  };
                                 report.ReportParameters["State"].AvailableValues.ValueMember = "Value";
-                                report.ReportParameters["State"].AvailableValues.DisplayMember = "Name";
+                                report.ReportParameters["State"].AvailableValues.DisplayMember = "DisplayText";
                                 // All three clearing variants offer the same states and start on
                                 // "All".
                                 report.ReportParameters["State"].Value = "All";
@@ -520,7 +519,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
                                                                                                          "Cleared" )
                                                                                                  };
                                 report.ReportParameters["State"].AvailableValues.ValueMember = "Value";
-                                report.ReportParameters["State"].AvailableValues.DisplayMember = "Name";
+                                report.ReportParameters["State"].AvailableValues.DisplayMember = "DisplayText";
                                 report.ReportParameters["State"].Value = "All";
 
                                 reportSource.ReportDocument = report;
@@ -587,7 +586,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
                                                                                                                  "Cleared" )
                                                                                                          };
                                         report.ReportParameters["State"].AvailableValues.ValueMember = "Value";
-                                        report.ReportParameters["State"].AvailableValues.DisplayMember = "Name";
+                                        report.ReportParameters["State"].AvailableValues.DisplayMember = "DisplayText";
                                         report.ReportParameters["State"].Value = "All";
 
                                         reportSource.ReportDocument = report;

@@ -286,7 +286,7 @@ namespace zalnomex.CallIt.Frontend.Views.Main
 				DeviceController.Current.Ready+=splashClosedHandler;
 			}
 
-			UpdateManager.Current.CheckForUpdateAtStartup();
+			Tools.Updates.UpdateNotifier.Start();
 			// Startup showed activities with no delay. From here on, short activities under one
 			// second stay hidden.
 			ActivitiesSection.DisplayDelay=TimeSpan.FromSeconds(1);
