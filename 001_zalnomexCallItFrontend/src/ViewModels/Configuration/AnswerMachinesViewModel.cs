@@ -5,6 +5,7 @@ using zalnomex.CallIt.Device.Configuration.AnswerMachine;
 using zalnomex.CallIt.Frontend.Components.Mvvm;
 using zalnomex.CallIt.Frontend.Tools;
 using zalnomex.CallIt.Shared.Async;
+using AsyncOperation = zalnomex.CallIt.Shared.Async.AsyncOperation;
 
 namespace zalnomex.CallIt.Frontend.ViewModels.Configuration
 {
@@ -48,7 +49,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Configuration
                     _configurations.PropertyChanged -= OnConfigurationsPropertyChanged;
 
                 _configurations = value;
-                OnPropertyChanged(() => Configurations);
+                OnPropertyChanged("Configurations");
 
                 if (_configurations == null)
                     return;
@@ -63,8 +64,8 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Configuration
         /// </summary>
         private void OnConfigurationsPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            OnPropertyChanged(() => Configurations);
-            OnPropertyChanged(() => SelectedConfiguration);
+            OnPropertyChanged("Configurations");
+            OnPropertyChanged("SelectedConfiguration");
             EnaleSelectedConfigurationAnnouncement();
         }
 
@@ -77,7 +78,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Configuration
                     return;
 
                 _selectedConfiguration = value;
-                OnPropertyChanged(() => SelectedConfiguration);
+                OnPropertyChanged("SelectedConfiguration");
             }
         }
 

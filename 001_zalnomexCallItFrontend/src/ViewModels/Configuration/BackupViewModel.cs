@@ -5,6 +5,7 @@ using zalnomex.CallIt.Device;
 using zalnomex.CallIt.Device.Configuration;
 using zalnomex.CallIt.Frontend.Components.Mvvm;
 using zalnomex.CallIt.Shared.Async;
+using AsyncOperation = zalnomex.CallIt.Shared.Async.AsyncOperation;
 using zalnomex.CallIt.Shared.Localization;
 using zalnomex.CallIt.Shared.Logging;
 

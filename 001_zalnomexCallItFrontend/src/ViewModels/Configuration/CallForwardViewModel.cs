@@ -87,9 +87,9 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Configuration
                                                                                           GetConfigurations());
             // The load runs off the UI thread. The callback moves onto the Dispatcher because
             // these setters raise notifications bound to WPF controls.
-            var completionHandle = loadDeviceConfigOperation.AddCompletionCallback(() =>
+            var completionHandle = loadDeviceConfigOperation.OnComplete(() =>
                                                                                        {
-                                                                                           Dispatcher.InvokeAsync(
+                                                                                           UiDispatcher.BeginInvoke(
                                                                                                () =>
                                                                                                    {
                                                                                                        // Configurations must be set first so both

@@ -41,7 +41,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Configuration
             {
                 if (value == _configuration) return;
                 _configuration = value;
-                OnPropertyChanged(this, o => o.Configuration);
+                OnPropertyChanged("Configuration");
             }
         }
 
@@ -68,7 +68,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Configuration
              */
             var operation = asyncGetOperation.OnComplete(() =>
                 {
-                    WindowsManager.UiThreadDispatcher.Invoke(() =>
+                    UiDispatcher.Invoke(() =>
                         {
                             // Assigned on the UI thread because the setter raises PropertyChanged
                             // for bound controls.

@@ -39,11 +39,11 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Configuration
 
             // async
             var loadDeviceConfigOperation = PhoneManager.DoAsyncWithExceptionHandling(op => configurationAdapter.GetConfigurations());
-            var completionHandle = loadDeviceConfigOperation.AddCompletionCallback(() =>
+            var completionHandle = loadDeviceConfigOperation.OnComplete(() =>
             {
                 // The loaded list replaces the current one on the UI thread, since the setter
                 // raises a bound notification.
-                Dispatcher.InvokeAsync(() => Configurations = loadDeviceConfigOperation.Result);
+                UiDispatcher.BeginInvoke(() => Configurations = loadDeviceConfigOperation.Result);
             });
         }
 

@@ -5,6 +5,7 @@ using zalnomex.CallIt.Device.Configuration;
 using zalnomex.CallIt.Frontend.Components.Mvvm;
 using zalnomex.CallIt.Frontend.Tools;
 using zalnomex.CallIt.Shared.Async;
+using AsyncOperation = zalnomex.CallIt.Shared.Async.AsyncOperation;
 
 namespace zalnomex.CallIt.Frontend.ViewModels.Configuration
 {
@@ -48,7 +49,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Configuration
                 // model. Null is allowed on either side.
                 if (_configurations != null) _configurations.PropertyChanged -= configurations_PropertyChanged;
                 _configurations = value;
-                OnPropertyChanged(this, o => o.Configurations);
+                OnPropertyChanged("Configurations");
                 if (_configurations != null) _configurations.PropertyChanged += configurations_PropertyChanged;
             }
         }
@@ -59,8 +60,8 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Configuration
         /// </summary>
         private void configurations_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            OnPropertyChanged(this, o => o.Configurations);
-            OnPropertyChanged(this, o => o.SelectedConfiguration);
+            OnPropertyChanged("Configurations");
+            OnPropertyChanged("SelectedConfiguration");
         }
 
         public NightServiceConfiguration SelectedConfiguration
@@ -70,7 +71,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Configuration
             {
                 if (value == _selectedConfiguration) return;
                 _selectedConfiguration = value;
-                OnPropertyChanged(this, o => o.SelectedConfiguration);
+                OnPropertyChanged("SelectedConfiguration");
             }
         }
 
@@ -97,7 +98,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Configuration
              */
             var operation = asyncGetOperation.OnComplete(() =>
                 {
-                    WindowsManager.UiThreadDispatcher.Invoke(() =>
+                    UiDispatcher.Invoke(() =>
                         {
                             // Runs on the UI thread because the setter raises PropertyChanged for
                             // bound controls. Going through the property also moves the change

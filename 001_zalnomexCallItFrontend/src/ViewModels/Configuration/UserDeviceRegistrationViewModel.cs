@@ -32,7 +32,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Configuration
                 if (value != _devices)
                 {
                     _devices = value;
-                    NotifyPropertyChanged("Devices");
+                    OnPropertyChanged("Devices");
                 }
             }
         }
@@ -49,7 +49,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Configuration
                 if (value != _selectedDevice)
                 {
                     _selectedDevice = value;
-                    NotifyPropertyChanged("SelectedDevice");
+                    OnPropertyChanged("SelectedDevice");
                 }
             }
         }
@@ -66,7 +66,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Configuration
                 if(value != _registrationType)
                 {
                     _registrationType = value;
-                    NotifyPropertyChanged("RegistrationType");
+                    OnPropertyChanged("RegistrationType");
                 }
             }
         }
@@ -84,12 +84,12 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Configuration
             // reloaded. A disposed model ignores the event.
             ConfigurationAdapter.ConfigurationInitialized += (d, e) =>
                 {
-                    if (this.IsDisposed)
+                    if (ConfigurationAdapter.IsDisposed)
                         return;
 
                     // The event may arrive off the UI thread, so the reload is passed to the
                     // dispatcher.
-                    Dispatcher.Invoke(() =>
+                    UiDispatcher.Invoke(() =>
                         {
                             this.LoadDevices();
                         });
@@ -110,22 +110,21 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Configuration
 
         private void LoadDevices()
         {
-            // Retrieval runs as an async operation. Devices is assigned only when AsyncFinished
-            // fires.
+            // Retrieval runs as an async operation. Devices is assigned only when it completes.
             var operation = PhoneManager.DoAsyncWithExceptionHandling(op =>
             {
                 return ConfigurationAdapter.RetrieveRegisteredDevices();
             });
 
-            operation.AsyncFinished += (d, e) =>
+            operation.OnComplete(() =>
                 {
-                    Dispatcher.Invoke(() =>
+                    UiDispatcher.Invoke(() =>
                         {
                             // A new list instance replaces the old one. The setter compares
                             // references, so this is what raises the Devices notification.
                             Devices = operation.Result;
                         });
-                };
+                });
         }
 
         /// <summary>
@@ -163,7 +162,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Configuration
             var message = LocService.zalnomex_CallIt_Frontend_Applications_MainApplication_UnregisterDeviceWindowMessage;
 
             // Only an explicit Yes goes on to unregister.
-            if (MessageBox.Show(title.GetString(), message.GetString(),
+            if (MessageBox.Show(message.GetString(), title.GetString(),
                 MessageBoxButton.YesNo, MessageBoxImage.Question) != MessageBoxResult.Yes)
                 return;
 

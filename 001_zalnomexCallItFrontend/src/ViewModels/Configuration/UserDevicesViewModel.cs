@@ -73,12 +73,12 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Configuration
         {
             // async
             var loadDeviceConfigOperation = PhoneManager.DoAsyncWithExceptionHandling(op => configurationAdapter.GetConfigurations());
-            var completionHandle = loadDeviceConfigOperation.AddCompletionCallback(() =>
+            var completionHandle = loadDeviceConfigOperation.OnComplete(() =>
                                                                                        {
                                                                                            // The setters raise notifications bound to WPF
                                                                                            // controls, so the loaded result is applied on the
                                                                                            // UI thread.
-                                                                                           Dispatcher.InvokeAsync(() =>
+                                                                                           UiDispatcher.BeginInvoke(() =>
                                                                                                                       {
                                                                                                                           // Set first so the selections below index into the
                                                                                                                           // newly loaded lists.

@@ -85,7 +85,7 @@ namespace zalnomex.CallIt.Frontend.Views.Configuration
             }
             else
             {
-                firstTimeBar.Items.Add(new TimeBarItem(start, new TimeSpan(23, 59, 0699), ResourceController.GetSolidColorBrush(), string.Empty));
+                firstTimeBar.Items.Add(new TimeBarItem(start, new TimeSpan(23, 59, 59), ResourceController.GetSolidColorBrush(), string.Empty));
                 firstTimeBar.Items.Add(new TimeBarItem(new TimeSpan(00, 00, 00), end, ResourceController.GetSolidColorBrush(), string.Empty));
             }
 
@@ -93,7 +93,7 @@ namespace zalnomex.CallIt.Frontend.Views.Configuration
             // periods.
             if (configuration.UseSeparateTimeForSignOut)
             {
-                secondTimeBar.Items.Add(new TimeBarItem(new TimeSpan(00,00,00), new TimeSpan(23,59,0699), ResourceController.GetSolidColorBrush(), string.Empty));
+                secondTimeBar.Items.Add(new TimeBarItem(new TimeSpan(00,00,00), new TimeSpan(23,59,59), ResourceController.GetSolidColorBrush(), string.Empty));
             }
             else
             {

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Windows;
 using zalnomex.CallIt.Frontend.ViewModels.Main;
 using zalnomex.CallIt.Shared;
+using zalnomex.CallIt.Configuration;
 
 namespace zalnomex.CallIt.Frontend.Views.Main
 {
