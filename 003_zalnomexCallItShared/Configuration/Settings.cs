@@ -583,7 +583,7 @@ namespace zalnomex.CallIt.Configuration
       {
       }
 
-      public CallForwardConfiguration(string destinationNumber, int noReplyTime, int destination, bool normalCallForwarding, int msNormal, bool busyCallForwarding, int msBusy, bool noReplyForwarding, int msNoReply)
+      public CallForwardConfiguration(string destinationNumber, byte noReplyTime, byte destination, bool normalCallForwarding, int msNormal, bool busyCallForwarding, int msBusy, bool noReplyForwarding, int msNoReply)
       {
          DestinationNumber = destinationNumber;
          NoReplyTime = noReplyTime;
@@ -597,8 +597,8 @@ namespace zalnomex.CallIt.Configuration
       }
 
       public string DestinationNumber { get; set; }
-      public int NoReplyTime { get; set; }
-      public int Destination { get; set; }
+      public byte NoReplyTime { get; set; }
+      public byte Destination { get; set; }
       public bool NormalCallForwarding { get; set; }
       public int MsNormal { get; set; }
       public bool BusyCallForwarding { get; set; }

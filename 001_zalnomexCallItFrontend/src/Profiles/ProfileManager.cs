@@ -7,6 +7,7 @@ using zalnomex.CallIt.Frontend.Tools;
 using zalnomex.CallIt.Shared;
 using zalnomex.CallIt.Shared.Async;
 using zalnomex.CallIt.Shared.Localization;
+using CallForwardConfigurations = zalnomex.CallIt.Configuration.CallForwardConfigurations;
 
 namespace zalnomex.CallIt.Frontend.Profiles
 {
@@ -32,7 +33,7 @@ namespace zalnomex.CallIt.Frontend.Profiles
 
         public void Initialize()
         {
-            var cfgProfiles = ApplicationManager.Current.ConfigurationManager.GetSetting<ConfigurationProfileSettings>().Profiles;
+            var cfgProfiles = ConfigurationManager.Current.GetSetting<ConfigurationProfileSettings>().Profiles;
             // Profiles are added sorted by name. Calling this twice adds every profile again.
             foreach (var p in cfgProfiles.OrderBy(p => p.Name))
             {
@@ -62,7 +63,7 @@ namespace zalnomex.CallIt.Frontend.Profiles
         {
             // The stored list is replaced as a whole by the current collection, in its current
             // order, and then written out.
-            ApplicationManager.Current.ConfigurationManager.GetSetting<ConfigurationProfileSettings>().Profiles = new ConfigurationProfiles(Profiles);
+            ConfigurationManager.Current.GetSetting<ConfigurationProfileSettings>().Profiles = new ConfigurationProfiles(Profiles);
             ApplicationManager.Current.SaveConfiguration();
         }
 

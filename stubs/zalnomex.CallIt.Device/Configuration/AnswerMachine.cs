@@ -11,6 +11,7 @@ namespace zalnomex.CallIt.Device.Configuration.AnswerMachine {
         public int StartHour { get; set; }
         public int StartMinute { get; set; }
         public Announcement Announcement { get; set; }
+        public bool IsEnabled { get; set; }
     }
 
     public class AnswerMachineConfiguration {

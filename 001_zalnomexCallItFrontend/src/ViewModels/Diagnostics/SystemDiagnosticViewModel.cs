@@ -9,6 +9,7 @@ using Microsoft.Win32;
 using zalnomex.CallIt.Frontend.Components;
 using zalnomex.CallIt.Frontend.Components.Mvvm;
 using zalnomex.CallIt.Shared.Localization;
+using ZalnomexMessageBox = System.Windows.MessageBox;
 
 namespace zalnomex.CallIt.Frontend.ViewModels.Diagnostics
 {
@@ -37,15 +38,15 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Diagnostics
 		public void StartDiagnostics()
 		{
 			LocString questionCaption = new LocString();
-			questionCaption.SetGerman(Logic.Localization.Diagnostics.ConfirmStartCaption);
-			questionCaption.SetEnglish(Logic.Localization.Diagnostics.ConfirmStartMessage);
-			questionCaption.SetInvariant(Logic.Localization.Diagnostics.ConfirmStartMessage);
+			questionCaption.SetGerman("ConfirmStartMessage");
+			questionCaption.SetEnglish("ConfirmStartMessage");
+			questionCaption.SetInvariant("ConfirmStartMessage");
 			var question = (string)questionCaption;
 
 			LocString warningCaption = new LocString();
-			warningCaption.SetGerman(Logic.Localization.Diagnostics.ConfirmStartWarningCaption);
-			warningCaption.SetEnglish(Logic.Localization.Diagnostics.ConfirmStartWarningMessage);
-			warningCaption.SetInvariant(Logic.Localization.Diagnostics.ConfirmStartWarningMessage);
+			warningCaption.SetGerman("ConfirmStartWarningCaption");
+			warningCaption.SetEnglish("ConfirmStartWarningCaption");
+			warningCaption.SetInvariant("ConfirmStartWarningCaption");
 
             // Only OK starts the run; Cancel or closing the box returns before any check is reset.
             var result = ZalnomexMessageBox.Show(question, (string)warningCaption, MessageBoxButton.OKCancel, MessageBoxImage.Question);
@@ -102,6 +103,9 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Diagnostics
 
         public override void Initialize()
         {
+            Diagnostics = new List<SystemDiagnostic> { new OperatingSystemDiagnostic(), new DeviceModelDiagnostic(), new DeviceConnectionTypeDiagnostic(), new DeviceConnectionDiagnostic(), new DeviceFirmwareDiagnostic() };
+            Diagnostics.ForEach(d => d.IsEnabled = true);
+            base.Initialize();
         }
 	}
 }

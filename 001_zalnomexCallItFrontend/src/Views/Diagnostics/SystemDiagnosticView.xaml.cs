@@ -25,6 +25,7 @@ namespace zalnomex.CallIt.Frontend.Views.Diagnostics
 
 		private void SystemDiagnosticView_OnLoaded(object sender, RoutedEventArgs e)
 		{
+			_model.StartDiagnostics();
 		}
 
 		/// <summary>
@@ -39,7 +40,7 @@ namespace zalnomex.CallIt.Frontend.Views.Diagnostics
 			var diagnostic = button.DataContext as SystemDiagnostic;
 			if (diagnostic == null) return;
 
-			DetailsView.Show(diagnostic.Details, this);
+			DetailsView.Show(diagnostic.Result, this);
 		}
 
 		private void CloseButton_OnClick(object sender, RoutedEventArgs e)
