@@ -19,6 +19,9 @@ namespace zalnomex.CallIt.Frontend.Profiles
         public ProfileManager()
         {
             Profiles = new ObservableCollection<ConfigurationProfile>();
+            CachingDeviceConfigurationController = new CachingDeviceConfigurationController();
+            DeviceController = DeviceController.Current;
+            Initialize();
         }
 
         #region Properties

@@ -212,7 +212,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Configuration
 		{
 			var dialog = new SaveFileDialog();
 			dialog.InitialDirectory = _filePath;
-			dialog.Filter = "BackupFileFilter";
+			dialog.Filter = "BackupFileFilter|*.*";
 			var result = dialog.ShowDialog();
 			if (result.HasValue && result.Value)
 			{
@@ -224,7 +224,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Configuration
 		{
 			var dialog = new OpenFileDialog();
 			dialog.InitialDirectory = _filePath;
-			dialog.Filter = "BackupFileFilter";
+			dialog.Filter = "BackupFileFilter|*.*";
 			var result = dialog.ShowDialog();
 			if (result.HasValue && result.Value)
 			{

@@ -2,6 +2,8 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using NLog;
+using zalnomex.CallIt.Device.Configuration;
+using zalnomex.CallIt.Device.Configuration.AnswerMachine;
 using zalnomex.CallIt.Frontend.Extensions;
 using zalnomex.CallIt.Frontend.Tools;
 using zalnomex.CallIt.Frontend.ViewModels.Configuration;
@@ -100,6 +102,17 @@ namespace zalnomex.CallIt.Frontend.Views.Configuration
         public ConfigurationView()
         {
             this.InitializeComponent();
+
+            this.UserDeviceRegistrationViewModel = new UserDeviceRegistrationViewModel(new UserDeviceRegistrationConfigurationAdapter());
+            this.UserDevicesViewModel = new UserDevicesViewModel(new DeviceConfigurationAdapter());
+            this.AnswerMachinesViewModel = new AnswerMachinesViewModel(new AnswerMachineConfigurationAdapter());
+            this.MsnsViewModel = new MsnsViewModel(new MsnConfigurationAdapter());
+            this.CallForwardViewModel = new CallForwardViewModel(new CallForwardConfigurationAdapter());
+            this.ISDNViewModel = new ISDNViewModel(new ISDNConfigurationAdapter());
+            this.DialViewModel = new DialViewModel(new DialConfigurationAdapter());
+            this.SystemViewModel = new SystemViewModel(new SystemConfigurationAdapter());
+            this.NightServiceViewModel = new NightServiceViewModel(new NightServiceConfigurationAdapter());
+            this.BackupViewModel = new BackupViewModel(new DeviceConfigurationBackupManager());
         }
 
         /// <summary>

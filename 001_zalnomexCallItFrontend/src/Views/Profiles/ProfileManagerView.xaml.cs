@@ -12,6 +12,11 @@ namespace zalnomex.CallIt.Frontend.Views.Profiles
 	using zalnomex.CallIt.Frontend.Extensions;
 	using zalnomex.CallIt.Frontend.Tools;
 	using zalnomex.CallIt.Frontend.ViewModels.Profiles;
+	using zalnomex.CallIt.Device.Configuration;
+	using zalnomex.CallIt.Device.Configuration.AnswerMachine;
+	using zalnomex.CallIt.Frontend.Profiles;
+	using zalnomex.CallIt.Frontend.ViewModels.Configuration;
+	using zalnomex.CallIt.Shared;
 
 	/// <summary>
 	///   Interaction logic for ProfileManagerView.xaml
@@ -31,6 +36,18 @@ namespace zalnomex.CallIt.Frontend.Views.Profiles
 		{
 			InitializeComponent();
 			this.Closing += this.OnClosing;
+			this.Model = new ProfileManagerViewModel
+			{
+				ProfileManager = DependencyResolver.Resolve<ProfileManager>(),
+				AnswerMachinesViewModel = new AnswerMachinesViewModel(new AnswerMachineConfigurationAdapter()),
+				CallForwardViewModel = new CallForwardViewModel(new CallForwardConfigurationAdapter()),
+				DialViewModel = new DialViewModel(new DialConfigurationAdapter()),
+				IsdnViewModel = new ISDNViewModel(new ISDNConfigurationAdapter()),
+				MsnsViewModel = new MsnsViewModel(new MsnConfigurationAdapter()),
+				NightServiceViewModel = new NightServiceViewModel(new NightServiceConfigurationAdapter()),
+				SystemViewModel = new SystemViewModel(new SystemConfigurationAdapter()),
+				UserDevicesViewModel = new UserDevicesViewModel(new DeviceConfigurationAdapter())
+			};
 		}
 
 		private void OnClosing(object sender, CancelEventArgs cancelEventArgs)
