@@ -49,7 +49,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Configuration
                     _configurations.PropertyChanged -= OnConfigurationsPropertyChanged;
 
                 _configurations = value;
-                OnPropertyChanged("Configurations");
+                OnPropertyChanged(() => Configurations);
 
                 if (_configurations == null)
                     return;
@@ -64,8 +64,8 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Configuration
         /// </summary>
         private void OnConfigurationsPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            OnPropertyChanged("Configurations");
-            OnPropertyChanged("SelectedConfiguration");
+            OnPropertyChanged(() => Configurations);
+            OnPropertyChanged(() => SelectedConfiguration);
             EnaleSelectedConfigurationAnnouncement();
         }
 
@@ -78,7 +78,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Configuration
                     return;
 
                 _selectedConfiguration = value;
-                OnPropertyChanged("SelectedConfiguration");
+                OnPropertyChanged(() => SelectedConfiguration);
             }
         }
 

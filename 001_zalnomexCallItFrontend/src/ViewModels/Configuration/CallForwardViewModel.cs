@@ -89,7 +89,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Configuration
             // these setters raise notifications bound to WPF controls.
             var completionHandle = loadDeviceConfigOperation.OnComplete(() =>
                                                                                        {
-                                                                                           UiDispatcher.BeginInvoke(
+                                                                                           Dispatcher.InvokeAsync(
                                                                                                () =>
                                                                                                    {
                                                                                                        // Configurations must be set first so both

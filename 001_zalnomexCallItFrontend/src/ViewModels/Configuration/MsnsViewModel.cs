@@ -43,7 +43,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Configuration
             {
                 // The loaded list replaces the current one on the UI thread, since the setter
                 // raises a bound notification.
-                UiDispatcher.BeginInvoke(() => Configurations = loadDeviceConfigOperation.Result);
+                Dispatcher.InvokeAsync(() => Configurations = loadDeviceConfigOperation.Result);
             });
         }
 

@@ -84,12 +84,12 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Configuration
             // reloaded. A disposed model ignores the event.
             ConfigurationAdapter.ConfigurationInitialized += (d, e) =>
                 {
-                    if (ConfigurationAdapter.IsDisposed)
+                    if (this.IsDisposed)
                         return;
 
                     // The event may arrive off the UI thread, so the reload is passed to the
                     // dispatcher.
-                    UiDispatcher.Invoke(() =>
+                    Dispatcher.Invoke(() =>
                         {
                             this.LoadDevices();
                         });
@@ -118,7 +118,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Configuration
 
             operation.OnComplete(() =>
                 {
-                    UiDispatcher.Invoke(() =>
+                    Dispatcher.Invoke(() =>
                         {
                             // A new list instance replaces the old one. The setter compares
                             // references, so this is what raises the Devices notification.

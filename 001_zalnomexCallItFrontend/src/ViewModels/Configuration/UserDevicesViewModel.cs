@@ -78,7 +78,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Configuration
                                                                                            // The setters raise notifications bound to WPF
                                                                                            // controls, so the loaded result is applied on the
                                                                                            // UI thread.
-                                                                                           UiDispatcher.BeginInvoke(() =>
+                                                                                           Dispatcher.InvokeAsync(() =>
                                                                                                                       {
                                                                                                                           // Set first so the selections below index into the
                                                                                                                           // newly loaded lists.
