@@ -1,0 +1,29 @@
+using Xunit;
+using zalnomex.CallIt.Device;
+using zalnomex.CallIt.Frontend.ViewModels.Diagnostics;
+
+namespace CallIt.Tests
+{
+    [Collection("Device")]
+    public class DiagnosticsTests
+    {
+        [Fact]
+        public void TheModelCheckReportsAMissingDevice()
+        {
+            var diagnostic = new DeviceModelDiagnostic();
+            SimulatedDevice.IsConnected = false;
+            try
+            {
+                diagnostic.Run();
+            }
+            finally
+            {
+                SimulatedDevice.IsConnected = true;
+            }
+
+            Assert.True(diagnostic.HasError);
+            Assert.False(diagnostic.HasCompleted);
+            Assert.False(string.IsNullOrEmpty(diagnostic.Result));
+        }
+    }
+}
