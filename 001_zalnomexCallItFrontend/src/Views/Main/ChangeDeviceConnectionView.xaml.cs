@@ -30,6 +30,7 @@ namespace zalnomex.CallIt.Frontend.Views.Main
 			_viewModel.PropertyChanged += ModelOnPropertyChanged;
 
 			InitializeComponent();
+			Components.Mvvm.Notification.Bind(this, "Close", CloseNotification_OnNotified);
 
 			// Runs after InitializeComponent so RootGrid and its visual states exist if this
 			// raises a DeviceConnectionType change.
