@@ -5,7 +5,7 @@ namespace zalnomex.CallIt.Shared.Extensions
     using System.Collections.Generic;
     using System.Windows.Threading;
 
-    public static class CollectionExtensions
+    public static class SequenceExtensions
     {
         public static List<T> CreateList<T>(this IEnumerable<T> items)
         {
