@@ -57,12 +57,15 @@ namespace zalnomex.CallIt.Device.Configuration.AnswerMachine {
     }
 
     public class AnswerMachineConfigurationAdapter : ConfigurationAdapterBase {
+        public AnswerMachineConfigurationAdapter() { }
+        public AnswerMachineConfigurationAdapter(CachingDeviceConfigurationController cache) : base(cache) { }
+
         public AnswerMachineConfigurations ReadConfigurations() {
-            lock (DeviceStore.Sync) { return new AnswerMachineConfigurations(DeviceStore.AnswerMachines.Select(a => a.Clone())); }
+            return Read(() => { lock (DeviceStore.Sync) { return new AnswerMachineConfigurations(DeviceStore.AnswerMachines.Select(a => a.Clone())); } });
         }
 
         public void SaveConfigurations(AnswerMachineConfigurations configurations) {
-            lock (DeviceStore.Sync) { DeviceStore.AnswerMachines.Clear(); DeviceStore.AnswerMachines.AddRange(configurations.Select(a => a.Clone())); }
+            Write(configurations, m => { lock (DeviceStore.Sync) { DeviceStore.AnswerMachines.Clear(); DeviceStore.AnswerMachines.AddRange(m.Select(a => a.Clone())); } });
         }
 
         public void Enable(int id) { SetDisabled(id, false); }

@@ -53,8 +53,14 @@ namespace zalnomex.CallIt.Device.Configuration {
     }
 
     public class CallForwardConfigurationAdapter : ConfigurationAdapterBase {
+        public CallForwardConfigurationAdapter() { }
+        public CallForwardConfigurationAdapter(CachingDeviceConfigurationController cache) : base(cache) { }
         public CallForwardConfigurations GetConfigurations() {
             var result = new CallForwardConfigurations();
+            if (Cache != null) {
+                result.CallForwards.AddRange(Cache.GetCallForwardConfigurations().Select(c => c.Clone()));
+                return result;
+            }
             lock (DeviceStore.Sync) {
                 result.CallForwards.AddRange(DeviceStore.CallForwards.Select(c => c.Clone()));
                 result.InternalCallForwardings.AddRange(DeviceStore.InternalCallForwardings.Select(c => c.Clone()));
@@ -62,6 +68,12 @@ namespace zalnomex.CallIt.Device.Configuration {
             return result;
         }
         public void UpdateConfigurations(CallForwardConfigurations configurations) {
+            if (Cache != null) {
+                var cached = Cache.GetCallForwardConfigurations();
+                cached.Clear();
+                cached.AddRange(configurations.CallForwards.Select(c => c.Clone()));
+                return;
+            }
             lock (DeviceStore.Sync) {
                 DeviceStore.CallForwards.Clear();
                 DeviceStore.CallForwards.AddRange(configurations.CallForwards.Select(c => c.Clone()));
@@ -94,11 +106,13 @@ namespace zalnomex.CallIt.Device.Configuration {
     }
 
     public class NightServiceConfigurationAdapter : ConfigurationAdapterBase {
+        public NightServiceConfigurationAdapter() { }
+        public NightServiceConfigurationAdapter(CachingDeviceConfigurationController cache) : base(cache) { }
         public NightServiceConfigurations GetConfigurations() {
-            lock (DeviceStore.Sync) { return new NightServiceConfigurations(DeviceStore.NightServices.Select(c => c.Clone())); }
+            return Read(() => { lock (DeviceStore.Sync) { return new NightServiceConfigurations(DeviceStore.NightServices.Select(c => c.Clone())); } });
         }
         public void SetConfigurations(NightServiceConfigurations configurations) {
-            lock (DeviceStore.Sync) { DeviceStore.NightServices.Clear(); DeviceStore.NightServices.AddRange(configurations.Select(c => c.Clone())); }
+            Write(configurations, n => { lock (DeviceStore.Sync) { DeviceStore.NightServices.Clear(); DeviceStore.NightServices.AddRange(n.Select(c => c.Clone())); } });
         }
     }
 
@@ -126,7 +140,12 @@ namespace zalnomex.CallIt.Device.Configuration {
     }
 
     public class DeviceConfigurationAdapter : ConfigurationAdapterBase {
+        public DeviceConfigurationAdapter() { }
+        public DeviceConfigurationAdapter(CachingDeviceConfigurationController cache) : base(cache) { }
         public DeviceConfigurations GetConfigurations() {
+            return Read(ReadDevice);
+        }
+        private static DeviceConfigurations ReadDevice() {
             var result = new DeviceConfigurations();
             lock (DeviceStore.Sync) {
                 result.UserDevices.AddRange(DeviceStore.Devices.Select(d => new UserDeviceConfiguration { UserDevice = d.UserDevice, Name = d.Name, PhoneDevice = d.PhoneDevice }));
@@ -135,6 +154,9 @@ namespace zalnomex.CallIt.Device.Configuration {
             return result;
         }
         public void UpdateConfigurations(DeviceConfigurations configurations) {
+            Write(configurations, WriteDevice);
+        }
+        private static void WriteDevice(DeviceConfigurations configurations) {
             lock (DeviceStore.Sync) {
                 foreach (var u in configurations.UserDevices) {
                     var device = DeviceStore.Devices.FirstOrDefault(d => d.UserDevice == u.UserDevice);
@@ -213,8 +235,19 @@ namespace zalnomex.CallIt.Device.Configuration {
     }
 
     public class CachingDeviceConfigurationController {
+        private readonly Dictionary<Type, object> sections = new Dictionary<Type, object>();
         private List<ParameterValue> parameters;
         private List<CallForwardConfiguration> callForwards;
+
+        internal T Section<T>(Func<T> read) where T : class {
+            lock (sections) {
+                object section;
+                if (!sections.TryGetValue(typeof(T), out section)) sections[typeof(T)] = section = read();
+                return (T)section;
+            }
+        }
+
+        internal void SetSection<T>(T value) where T : class { lock (sections) { sections[typeof(T)] = value; } }
 
         public void DownloadAllParameters() {
             lock (DeviceStore.Sync) {

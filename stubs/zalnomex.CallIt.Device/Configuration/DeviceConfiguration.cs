@@ -91,17 +91,27 @@ namespace zalnomex.CallIt.Device.Configuration {
     }
 
     public class ConfigurationAdapterBase : IDisposable {
+        public ConfigurationAdapterBase() { }
+        /// <summary>An adapter over a caching controller reads and writes the controller's copy, not the device.</summary>
+        public ConfigurationAdapterBase(CachingDeviceConfigurationController cache) { Cache = cache; }
+        protected CachingDeviceConfigurationController Cache { get; private set; }
+        protected T Read<T>(Func<T> fromDevice) where T : class { return Cache == null ? fromDevice() : Cache.Section(fromDevice); }
+        protected void Write<T>(T value, Action<T> toDevice) where T : class { if (Cache == null) toDevice(value); else Cache.SetSection(value); }
         public bool IsDisposed { get; private set; }
         public virtual void Dispose() { IsDisposed = true; }
     }
 
     public class MsnConfigurationAdapter : ConfigurationAdapterBase {
+        public MsnConfigurationAdapter() { }
+        public MsnConfigurationAdapter(CachingDeviceConfigurationController cache) : base(cache) { }
         public List<MsnConfiguration> GetConfigurations() {
-            lock (DeviceStore.Sync) { return DeviceStore.Msns.Select(m => new MsnConfiguration { Index = m.Index, Number = m.Number, Name = m.Name }).ToList(); }
+            return Read(() => { lock (DeviceStore.Sync) { return DeviceStore.Msns.Select(m => new MsnConfiguration { Index = m.Index, Number = m.Number, Name = m.Name }).ToList(); } });
         }
         public void UpdateConfigurations(List<MsnConfiguration> configurations) {
-            lock (DeviceStore.Sync) { DeviceStore.Msns.Clear(); DeviceStore.Msns.AddRange(configurations); }
-            DeviceManager.Current.OnMsnsChanged();
+            Write(configurations, c => {
+                lock (DeviceStore.Sync) { DeviceStore.Msns.Clear(); DeviceStore.Msns.AddRange(c); }
+                DeviceManager.Current.OnMsnsChanged();
+            });
         }
     }
 
@@ -113,8 +123,10 @@ namespace zalnomex.CallIt.Device.Configuration {
     }
 
     public class DialConfigurationAdapter : ConfigurationAdapterBase {
-        public DialConfiguration GetConfigurations() { lock (DeviceStore.Sync) { return DeviceStore.Dial.Clone(); } }
-        public void SetConfigurations(DialConfiguration configuration) { lock (DeviceStore.Sync) { DeviceStore.Dial = configuration.Clone(); } }
+        public DialConfigurationAdapter() { }
+        public DialConfigurationAdapter(CachingDeviceConfigurationController cache) : base(cache) { }
+        public DialConfiguration GetConfigurations() { return Read(() => { lock (DeviceStore.Sync) { return DeviceStore.Dial.Clone(); } }); }
+        public void SetConfigurations(DialConfiguration configuration) { Write(configuration, c => { lock (DeviceStore.Sync) { DeviceStore.Dial = c.Clone(); } }); }
     }
 
     public class ISDNConfiguration {
@@ -124,8 +136,10 @@ namespace zalnomex.CallIt.Device.Configuration {
     }
 
     public class ISDNConfigurationAdapter : ConfigurationAdapterBase {
-        public ISDNConfiguration GetConfigurations() { lock (DeviceStore.Sync) { return DeviceStore.Isdn.Clone(); } }
-        public void SetConfigurations(ISDNConfiguration configuration) { lock (DeviceStore.Sync) { DeviceStore.Isdn = configuration.Clone(); } }
+        public ISDNConfigurationAdapter() { }
+        public ISDNConfigurationAdapter(CachingDeviceConfigurationController cache) : base(cache) { }
+        public ISDNConfiguration GetConfigurations() { return Read(() => { lock (DeviceStore.Sync) { return DeviceStore.Isdn.Clone(); } }); }
+        public void SetConfigurations(ISDNConfiguration configuration) { Write(configuration, c => { lock (DeviceStore.Sync) { DeviceStore.Isdn = c.Clone(); } }); }
     }
 
     public class SystemConfiguration {
@@ -139,8 +153,10 @@ namespace zalnomex.CallIt.Device.Configuration {
     }
 
     public class SystemConfigurationAdapter : ConfigurationAdapterBase {
-        public SystemConfiguration GetConfigurations() { lock (DeviceStore.Sync) { return DeviceStore.System.Clone(); } }
-        public void SetConfigurations(SystemConfiguration configuration) { lock (DeviceStore.Sync) { DeviceStore.System = configuration.Clone(); } }
+        public SystemConfigurationAdapter() { }
+        public SystemConfigurationAdapter(CachingDeviceConfigurationController cache) : base(cache) { }
+        public SystemConfiguration GetConfigurations() { return Read(() => { lock (DeviceStore.Sync) { return DeviceStore.System.Clone(); } }); }
+        public void SetConfigurations(SystemConfiguration configuration) { Write(configuration, c => { lock (DeviceStore.Sync) { DeviceStore.System = c.Clone(); } }); }
         public void SetSystemDateTime() { lock (DeviceStore.Sync) { DeviceStore.System.SystemDateTime = DateTime.Now; } }
     }
 }

@@ -36,17 +36,19 @@ namespace zalnomex.CallIt.Frontend.Views.Profiles
 		{
 			InitializeComponent();
 			this.Closing += this.OnClosing;
+			var profileManager = DependencyResolver.Resolve<ProfileManager>();
+			var cache = profileManager.CachingDeviceConfigurationController;
 			this.Model = new ProfileManagerViewModel
 			{
-				ProfileManager = DependencyResolver.Resolve<ProfileManager>(),
-				AnswerMachinesViewModel = new AnswerMachinesViewModel(new AnswerMachineConfigurationAdapter()),
-				CallForwardViewModel = new CallForwardViewModel(new CallForwardConfigurationAdapter()),
-				DialViewModel = new DialViewModel(new DialConfigurationAdapter()),
-				IsdnViewModel = new ISDNViewModel(new ISDNConfigurationAdapter()),
-				MsnsViewModel = new MsnsViewModel(new MsnConfigurationAdapter()),
-				NightServiceViewModel = new NightServiceViewModel(new NightServiceConfigurationAdapter()),
-				SystemViewModel = new SystemViewModel(new SystemConfigurationAdapter()),
-				UserDevicesViewModel = new UserDevicesViewModel(new DeviceConfigurationAdapter())
+				ProfileManager = profileManager,
+				AnswerMachinesViewModel = new AnswerMachinesViewModel(new AnswerMachineConfigurationAdapter(cache)),
+				CallForwardViewModel = new CallForwardViewModel(new CallForwardConfigurationAdapter(cache)),
+				DialViewModel = new DialViewModel(new DialConfigurationAdapter(cache)),
+				IsdnViewModel = new ISDNViewModel(new ISDNConfigurationAdapter(cache)),
+				MsnsViewModel = new MsnsViewModel(new MsnConfigurationAdapter(cache)),
+				NightServiceViewModel = new NightServiceViewModel(new NightServiceConfigurationAdapter(cache)),
+				SystemViewModel = new SystemViewModel(new SystemConfigurationAdapter(cache)),
+				UserDevicesViewModel = new UserDevicesViewModel(new DeviceConfigurationAdapter(cache))
 			};
 		}
 
