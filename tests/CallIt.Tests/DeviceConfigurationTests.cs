@@ -10,6 +10,7 @@ namespace CallIt.Tests
         [Fact]
         public void ADialTabChangeIsSavedToTheDevice()
         {
+            var before = new DialConfigurationAdapter().GetConfigurations();
             var viewModel = new DialViewModel(new DialConfigurationAdapter());
             viewModel.Configuration = new DialConfigurationAdapter().GetConfigurations();
             viewModel.Configuration.AreaCode = "89";
@@ -17,6 +18,7 @@ namespace CallIt.Tests
             Assert.True(((IConfigurationViewModel)viewModel).Save().Wait(5000));
 
             Assert.Equal("89", new DialConfigurationAdapter().GetConfigurations().AreaCode);
+            new DialConfigurationAdapter().SetConfigurations(before);
         }
     }
 }

@@ -18,6 +18,7 @@ namespace CallIt.Tests
             profile.ParameterValues.Add(new ConfigurationProfileParameterValue(Parameter.Param_L4_Type, Parameter.Param_L4_Type, 7, "9"));
             profile.CallForwardConfigurations.Add(new CallForwardConfiguration("0301234", 20, 3, true, 1, false, 0, true, 2));
 
+            var before = new CallForwardConfigurationAdapter().GetConfigurations();
             var operation = new ProfileManager().ApplyProfile(profile);
 
             Assert.True(operation.Wait(5000) && operation.Exception == null);
@@ -28,6 +29,7 @@ namespace CallIt.Tests
             Assert.Equal("0301234", forward.DestinationNumber);
             Assert.True(forward.NormalCallForwarding && !forward.BusyCallForwarding && forward.NoReplyForwarding);
             Assert.Equal(2, forward.MsNoReply);
+            new CallForwardConfigurationAdapter().UpdateConfigurations(before);
         }
 
         [Fact]
