@@ -68,7 +68,7 @@ namespace zalnomex.CallIt.Frontend.Views.Main
 			MainTabControl.SelectedItem=CallTab;
 		}
 
-		public ProfileManager ProfileManager{get;set;}=DependencyResolver.Resolve<ProfileManager>();
+		public ProfileManager ProfileManager{get;set;}
 
 		/// <summary>
 		/// This saves persisted control state before closing. isClosing blocks any later ShowView,
