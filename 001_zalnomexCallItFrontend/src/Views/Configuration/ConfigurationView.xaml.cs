@@ -224,6 +224,9 @@ namespace zalnomex.CallIt.Frontend.Views.Configuration
         /// </summary>
         private void ConfigurationView_OnUnloaded(object sender, RoutedEventArgs e)
         {
+            // The resolver keeps the window it built; a closed window cannot be shown again.
+            Shared.DependencyResolver.Release<ConfigurationView>();
+
             if (this.AnswerMachinesControl != null)
             {
                 if (this.AnswerMachinesControl.Model != null)

@@ -36,6 +36,7 @@ namespace zalnomex.CallIt.Frontend.Views.Profiles
 		{
 			InitializeComponent();
 			this.Closing += this.OnClosing;
+			this.Closed += (sender, args) => DependencyResolver.Release<ProfileManagerView>();
 			var profileManager = DependencyResolver.Resolve<ProfileManager>();
 			var cache = profileManager.CachingDeviceConfigurationController;
 			this.Model = new ProfileManagerViewModel
