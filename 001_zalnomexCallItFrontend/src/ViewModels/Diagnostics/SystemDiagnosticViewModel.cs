@@ -9,7 +9,6 @@ using Microsoft.Win32;
 using zalnomex.CallIt.Frontend.Components;
 using zalnomex.CallIt.Frontend.Components.Mvvm;
 using zalnomex.CallIt.Shared.Localization;
-using ZalnomexMessageBox = System.Windows.MessageBox;
 
 namespace zalnomex.CallIt.Frontend.ViewModels.Diagnostics
 {
