@@ -12,6 +12,11 @@ namespace zalnomex.CallIt.Frontend.Views.Profiles
 	using zalnomex.CallIt.Frontend.Extensions;
 	using zalnomex.CallIt.Frontend.Tools;
 	using zalnomex.CallIt.Frontend.ViewModels.Profiles;
+	using zalnomex.CallIt.Device.Configuration;
+	using zalnomex.CallIt.Device.Configuration.AnswerMachine;
+	using zalnomex.CallIt.Frontend.Profiles;
+	using zalnomex.CallIt.Frontend.ViewModels.Configuration;
+	using zalnomex.CallIt.Shared;
 
 	/// <summary>
 	///   Interaction logic for ProfileManagerView.xaml
@@ -31,6 +36,21 @@ namespace zalnomex.CallIt.Frontend.Views.Profiles
 		{
 			InitializeComponent();
 			this.Closing += this.OnClosing;
+			this.Closed += (sender, args) => DependencyResolver.Release<ProfileManagerView>();
+			var profileManager = DependencyResolver.Resolve<ProfileManager>();
+			var cache = profileManager.CachingDeviceConfigurationController;
+			this.Model = new ProfileManagerViewModel
+			{
+				ProfileManager = profileManager,
+				AnswerMachinesViewModel = new AnswerMachinesViewModel(new AnswerMachineConfigurationAdapter(cache)),
+				CallForwardViewModel = new CallForwardViewModel(new CallForwardConfigurationAdapter(cache)),
+				DialViewModel = new DialViewModel(new DialConfigurationAdapter(cache)),
+				IsdnViewModel = new ISDNViewModel(new ISDNConfigurationAdapter(cache)),
+				MsnsViewModel = new MsnsViewModel(new MsnConfigurationAdapter(cache)),
+				NightServiceViewModel = new NightServiceViewModel(new NightServiceConfigurationAdapter(cache)),
+				SystemViewModel = new SystemViewModel(new SystemConfigurationAdapter(cache)),
+				UserDevicesViewModel = new UserDevicesViewModel(new DeviceConfigurationAdapter(cache))
+			};
 		}
 
 		private void OnClosing(object sender, CancelEventArgs cancelEventArgs)
