@@ -1,11 +1,11 @@
-// Reader of the obfuscator's string table: the table is not in the repository, so no string is found.
+// The obfuscator's string table is not in the repository: every look-up finds nothing.
 namespace Holders
 {
     internal static class ResourceStrings
     {
-        public static string GetString(int id)
+        public static string GetString(int index)
         {
-            throw new System.Resources.MissingManifestResourceException("String table entry " + id + " is not in the repository.");
+            return null;
         }
     }
 }
