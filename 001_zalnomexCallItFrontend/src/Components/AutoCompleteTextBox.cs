@@ -445,6 +445,11 @@ namespace zalnomex.CallIt.Frontend.Components
 			return args.AutoCompleteItems;
 		}
 
+		private void MoveCaretEndPosition()
+		{
+			CaretIndex = Text.Length;
+		}
+
 		/// <summary>
 		/// Updates the auto complete items.
 		/// </summary>

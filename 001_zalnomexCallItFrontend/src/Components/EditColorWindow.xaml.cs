@@ -1,4 +1,5 @@
 using System.Windows;
+using zalnomex.CallIt.Frontend.Extensions;
 
 namespace zalnomex.CallIt.Frontend.Components {
     /// <summary>

@@ -97,5 +97,11 @@ namespace zalnomex.CallIt.Frontend.Components {
             base.OnTextChanged(e);
             SetupPlaceholder();
         }
+
+        private void SetupPlaceholder() {
+            if (_watermarkContent != null) {
+                _watermarkContent.Visibility = string.IsNullOrEmpty(Text) && !IsKeyboardFocused ? Visibility.Visible : Visibility.Collapsed;
+            }
+        }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Media;
+using Telerik.Windows.Controls;
 
 namespace zalnomex.CallIt.Frontend.Extensions;
 
@@ -24,5 +25,10 @@ public static class ColorExtensions
         hsbColor.B = brightness;
 
         return hsbColor.ToColor();
+    }
+
+    public static HsvColor ToHsvColor(this Color color)
+    {
+        return HsvColor.FromColor(color);
     }
 }

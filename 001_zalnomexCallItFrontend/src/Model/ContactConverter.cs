@@ -27,7 +27,7 @@ namespace zalnomex.CallIt.Frontend.Model
         /// </summary>
         static ContactConverter()
         {
-            contactNameDisplayMode = ConfigurationServiceRegistry.Instance.GetSetting<ContactsSettings>().ContactNameDisplayMode;
+            contactNameDisplayMode = ConfigurationManager.Current.GetSetting<ContactsSettings>().NameDisplayMode;
         }
 
         /// <summary>
@@ -48,24 +48,24 @@ namespace zalnomex.CallIt.Frontend.Model
             {
                 if (ContactNameDisplayMode.HasFlag(ContactNameDisplayMode.NSO))
                 {
-                    Nachname = contact.DisplayTitle ?? string.Empty;
+                    Nachname = contact.Title ?? string.Empty;
 
                 }
-                if (!string.IsNullOrEmpty(contact.DisplayGivenName))
+                if (!string.IsNullOrEmpty(contact.FirstName))
                 {
                     if (Nachname.Length > 0)
                     {
                         Nachname += " ";
                     }
-                    Nachname += contact.DisplayGivenName;
+                    Nachname += contact.FirstName;
                 }
-                if (!string.IsNullOrEmpty(contact.DisplayFamilyName))
+                if (!string.IsNullOrEmpty(contact.LastName))
                 {
                     if (Nachname.Length > 0)
                     {
                         Nachname += " ";
                     }
-                    Nachname += contact.DisplayFamilyName;
+                    Nachname += contact.LastName;
                 }
 
             }
@@ -73,25 +73,25 @@ namespace zalnomex.CallIt.Frontend.Model
             {
                 if (ContactNameDisplayMode.HasFlag(ContactNameDisplayMode.Firmengruppe))
                 {
-                    Nachname = contact.DisplayTitle ?? string.Empty;
+                    Nachname = contact.Title ?? string.Empty;
 
                 }
                 // In this branch the family name comes before the given name, e.g. "Dr Berg Anna".
-                if (!string.IsNullOrEmpty(contact.DisplayFamilyName))
+                if (!string.IsNullOrEmpty(contact.LastName))
                 {
                     if (Nachname.Length > 0)
                     {
                         Nachname += " ";
                     }
-                    Nachname += contact.DisplayFamilyName;
+                    Nachname += contact.LastName;
                 }
-                if (!string.IsNullOrEmpty(contact.DisplayGivenName))
+                if (!string.IsNullOrEmpty(contact.FirstName))
                 {
                     if (Nachname.Length > 0)
                     {
                         Nachname += " ";
                     }
-                    Nachname += contact.DisplayGivenName;
+                    Nachname += contact.FirstName;
                 }
 
 
@@ -100,12 +100,12 @@ namespace zalnomex.CallIt.Frontend.Model
             // The Nachname flag adds the department and the Vorname flag adds the organization.
             if (ContactNameDisplayMode.HasFlag(ContactNameDisplayMode.Nachname))
             {
-                Sz1 = contact.DisplayDepartmentName ?? string.Empty;
+                Sz1 = string.Empty;
 
             }
             if (ContactNameDisplayMode.HasFlag(ContactNameDisplayMode.Vorname))
             {
-                Firma = contact.DisplayOrganization ?? string.Empty;
+                Firma = contact.CompanyName ?? string.Empty;
 
             }
             if (!(Nachname == string.Empty))
@@ -139,17 +139,17 @@ namespace zalnomex.CallIt.Frontend.Model
             // organization.
             if (string.IsNullOrEmpty(displayName))
             {
-                if (!string.IsNullOrEmpty(contact.DisplayFamilyName))
+                if (!string.IsNullOrEmpty(contact.LastName))
                 {
-                    displayName = contact.DisplayFamilyName;
+                    displayName = contact.LastName;
                 }
-                else if (!string.IsNullOrEmpty(contact.DisplayGivenName))
+                else if (!string.IsNullOrEmpty(contact.FirstName))
                 {
-                    displayName = contact.DisplayGivenName;
+                    displayName = contact.FirstName;
                 }
-                else if (!string.IsNullOrEmpty(contact.DisplayOrganization))
+                else if (!string.IsNullOrEmpty(contact.CompanyName))
                 {
-                    displayName = contact.DisplayOrganization;
+                    displayName = contact.CompanyName;
                 }
             }
             return displayName;
@@ -157,14 +157,14 @@ namespace zalnomex.CallIt.Frontend.Model
 
         public string GetLongDisplayName(Contact contact)
         {
-            if (string.IsNullOrEmpty(contact.DisplayOrganization))
+            if (string.IsNullOrEmpty(contact.CompanyName))
             {
                 return GetShortDisplayName(contact);
             }
             else
             {
                 // E.g. "Anna Berg (Example Ltd)".
-                return GetShortDisplayName(contact) + " (" + contact.DisplayOrganization + ")";
+                return GetShortDisplayName(contact) + " (" + contact.CompanyName + ")";
             }
         }
     }

@@ -34,6 +34,16 @@ namespace zalnomex.CallIt.Frontend.Model
             }
         }
 
+        public Enum Get()
+        {
+            return Value;
+        }
+
+        public void Set(Enum value)
+        {
+            Value = value;
+        }
+
         /// <summary>
         /// Gets a boolean indicating if the specified flag is set or not.
         /// </summary>

@@ -9,12 +9,12 @@ namespace zalnomex.CallIt.Frontend.Model
     {
         public EnumFlagChangedEventArgs(Enum flag, Boolean isSet)
         {
-            Flag = flag;
-            IsSet = isSet;
+            Changedflag = flag;
+            Checked = isSet;
         }
         
-        public Enum Flag { get; private set; }
+        public Enum Changedflag { get; private set; }
 
-        public Boolean IsSet { get; private set; }
+        public Boolean Checked { get; private set; }
     }
 }

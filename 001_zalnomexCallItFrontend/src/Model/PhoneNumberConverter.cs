@@ -19,7 +19,7 @@ namespace zalnomex.CallIt.Frontend.Model
         {
             // Each PhoneNumberType value needs its own case. Any value not listed reaches default
             // and throws NotSupportedException, so a new enum member needs a new case here.
-            switch (phoneNumber.PhoneNumberType)
+            switch (phoneNumber.NumberType)
             {
                 case PhoneNumberType.Phone:
                     var ph_localisedString = new LocString();
@@ -148,7 +148,7 @@ namespace zalnomex.CallIt.Frontend.Model
         {
             // String.Concat treats null as empty. For example, ShortDisplayName "Sales (0301234)"
             // with a null Name gives "Sales (0301234) " with a trailing space.
-            return String.Concat(phoneNumber.ShortDisplayName, " ", phoneNumber.Name);
+            return String.Concat(GetShortDisplayName(phoneNumber), " ", phoneNumber.Name);
         }
         #endregion
     }

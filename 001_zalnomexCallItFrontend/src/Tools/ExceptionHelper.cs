@@ -96,7 +96,7 @@ namespace zalnomex.CallIt.Frontend.Tools
         #region Helper
 
         /// <summary>
-        /// The build target and build info always come first. Null gives "Empty exception". An
+        /// The build info always comes first. Null gives "Empty exception". An
         /// Exception is written together with each inner exception in turn, numbered from 0 for the
         /// outermost. Any other object is written with its ToString.
         /// </summary>
@@ -104,9 +104,8 @@ namespace zalnomex.CallIt.Frontend.Tools
         {
             StringBuilder exceptionToText = new StringBuilder();
 
-            AssemblyBuildInfo assemblyBuildInfo = BuildInfoHolder.GetBuildInfo();
-            exceptionToText.AppendFormat("{0} {1}", Application.BuildTarget,
-                                         assemblyBuildInfo.ToString());
+            AssemblyBuildInfo assemblyBuildInfo = AssemblyBuildInfo.Default;
+            exceptionToText.Append(assemblyBuildInfo.ToString());
             exceptionToText.AppendLine();
             exceptionToText.AppendLine();
 
@@ -135,6 +134,11 @@ namespace zalnomex.CallIt.Frontend.Tools
             }
 
             return exceptionToText.ToString();
+        }
+
+        public static string GetLoggingPrefix(string name)
+        {
+            return name;
         }
 
         public static void LogException(object exceptionObject)

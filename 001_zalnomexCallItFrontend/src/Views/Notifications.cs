@@ -2,7 +2,9 @@ using System;
 using System.IO;
 using System.Windows;
 using InstanceHolders;
+using zalnomex.CallIt.Configuration;
 using zalnomex.CallIt.Frontend.Components;
+using zalnomex.CallIt.Frontend.Views.Settings;
 using zalnomex.CallIt.Shared.Localization;
 
 namespace zalnomex.CallIt.Frontend.Views
@@ -13,6 +15,27 @@ namespace zalnomex.CallIt.Frontend.Views
     /// </summary>
     public static class Notifications
     {
+        /// <summary>
+        /// Without country and area code the user is asked to open the settings; false when they were opened.
+        /// </summary>
+        public static bool EnsureDialSettingsAreComplete()
+        {
+            DialSettings setting = ConfigurationManager.Current.GetSetting<DialSettings>();
+            if (!string.IsNullOrEmpty(setting.DialingCodesCountry) && !string.IsNullOrEmpty(setting.DialingCodesArea))
+            {
+                return true;
+            }
+
+            MessageWindowResult result = MessageWindow.ShowWindow(Shared.Localization.Localization.Format("CALL_DIAL_SETTINGS_CONTENT"), Shared.Localization.Localization.Format("CALL_DIAL_SETTINGS_HEADER"), MessageBoxButton.YesNo);
+            if (result.Result != MessageBoxResult.Yes)
+            {
+                return true;
+            }
+
+            new SettingsView().ShowDialog();
+            return false;
+        }
+
         public static void ShowFileLockedMessage(string filePath)
         {
             // BeginInvoke queues the dialog on the UI thread and returns at once, so any thread

@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Windows.Data;
 using zalnomex.CallIt.Shared.Localization;
 using zalnomex.CallIt.Shared.Phone;
+using zalnomex.CallIt.Shared.Database;
 
 namespace zalnomex.CallIt.Frontend.Components.Converters
 {

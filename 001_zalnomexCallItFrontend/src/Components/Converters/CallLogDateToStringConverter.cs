@@ -34,10 +34,10 @@ namespace zalnomex.CallIt.Frontend.Components.Converters
         {
             if (callLogSettings == null)
             {
-                callLogSettings = ServiceLocator.GetConfigReader().GetSetting<CallLogSettings>();
+                callLogSettings = ConfigurationManager.Current.GetSetting<CallLogSettings>();
             }
 
-            if (callLogSettings.IsRelativeAnnotations)
+            if (callLogSettings.ShowWeekDayNameForCallLogDates)
             {
                 var inputDate = d.Date;
 

@@ -20,7 +20,7 @@ namespace zalnomex.CallIt.Frontend.Components.Converters
 
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            if (ViewModelBase.IsInDesignMode) return false;
+            if (ViewModelBase.IsInDesignModeStatic) return false;
             var param = parameter as string;
 
             // Null input or an undefined value yields UnsetValue. A parameter naming no member
@@ -35,7 +35,7 @@ namespace zalnomex.CallIt.Frontend.Components.Converters
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            if (ViewModelBase.IsInDesignMode) return null;
+            if (ViewModelBase.IsInDesignModeStatic) return null;
             var param = parameter as string;
             if (param == null) return null;
 

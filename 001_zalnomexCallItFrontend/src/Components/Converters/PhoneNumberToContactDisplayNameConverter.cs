@@ -19,7 +19,7 @@ namespace zalnomex.CallIt.Frontend.Components.Converters
 
                 if (find != null)
                 {
-                    if (find.Type == Shared.Database.DatabaseExchange.CallerIdPhoneType.Private)
+                    if (find.NumberType == Shared.Database.PhoneNumberType.Private)
                     {
                         var x = new LocString();
                         x.Key = "lae5ee8e0d0762645fe66934d6122266f";
@@ -29,7 +29,7 @@ namespace zalnomex.CallIt.Frontend.Components.Converters
                     }
                     else
                     {
-                        return find.ContactDisplayName;
+                        return find.DisplayName;
                     }
                 }
                 else

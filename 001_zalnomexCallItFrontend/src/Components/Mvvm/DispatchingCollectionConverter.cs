@@ -19,7 +19,7 @@ namespace zalnomex.CallIt.Frontend.Components.Mvvm
         /// </summary>
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            throw StaticHolder0942.Invoke();
+            throw new NotSupportedException();
         }
 
         static object WrapIfObservableCollection(object o)

@@ -1,3 +1,4 @@
+using System.Collections.ObjectModel;
 using System.Windows;
 
 namespace zalnomex.CallIt.Frontend.Components.Mvvm
@@ -69,5 +70,9 @@ namespace zalnomex.CallIt.Frontend.Components.Mvvm
         {
             element.SetValue(BindingsProperty, value);
         }
+    }
+
+    public class NotificationBindings : Collection<NotificationBinding>
+    {
     }
 }

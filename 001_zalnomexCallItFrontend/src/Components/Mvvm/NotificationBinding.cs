@@ -36,7 +36,7 @@ namespace zalnomex.CallIt.Frontend.Components.Mvvm
             var handler = Notified;
             if (handler != null)
             {
-                DispatcherHelper.Invoke(() => handler(this, eventArgs));
+                UiDispatcher.Invoke(() => handler(this, eventArgs));
             }
         }
     }

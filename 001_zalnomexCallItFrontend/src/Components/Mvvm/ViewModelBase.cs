@@ -1,5 +1,8 @@
 using System;
 using System.ComponentModel;
+using System.Linq.Expressions;
+using System.Windows;
+using System.Windows.Threading;
 using zalnomex.CallIt.Shared.Activities;
 
 namespace zalnomex.CallIt.Frontend.Components.Mvvm
@@ -10,12 +13,27 @@ namespace zalnomex.CallIt.Frontend.Components.Mvvm
     public abstract class ViewModelBase : INotifyPropertyChanged, IDisposable
     {
         private bool _isEnabled;
+        private readonly Dispatcher _dispatcher = Dispatcher.CurrentDispatcher;
+        private Activity _activity;
 
         protected ViewModelBase()
         {
         }
 
         public bool IsInitialized { get; private set; }
+
+        public bool IsDisposed { get; private set; }
+
+        /// <summary>Dispatcher of the thread that created the view model (the UI thread).</summary>
+        protected Dispatcher Dispatcher
+        {
+            get { return _dispatcher; }
+        }
+
+        public static bool IsInDesignModeStatic
+        {
+            get { return DesignerProperties.GetIsInDesignMode(new DependencyObject()); }
+        }
 
         public event EventHandler<ViewNotificationEventArgs> ViewNotified;
         public event EventHandler Initialized;
@@ -72,6 +90,21 @@ namespace zalnomex.CallIt.Frontend.Components.Mvvm
             if (handler != null) handler(this, new PropertyChangedEventArgs(propertyName));
         }
 
+        protected void OnPropertyChanged<T>(Expression<Func<T>> property)
+        {
+            OnPropertyChanged(((MemberExpression)property.Body).Member.Name);
+        }
+
+        protected Activity StartActivity(string message)
+        {
+            return _activity = ActivityManager.StartActivity(GetType().Name, message);
+        }
+
+        protected void FinishActivity()
+        {
+            ActivityManager.FinishActivity(_activity);
+        }
+
         /// <summary>
         /// Activity source is the runtime type name of the concrete view model, not ViewModelBase.
         /// </summary>
@@ -90,6 +123,7 @@ namespace zalnomex.CallIt.Frontend.Components.Mvvm
 
         public virtual void Dispose()
         {
+            IsDisposed = true;
         }
 
         #endregion

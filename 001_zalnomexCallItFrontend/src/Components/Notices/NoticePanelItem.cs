@@ -111,7 +111,7 @@ namespace zalnomex.CallIt.Frontend.Components.Notices
         {
             if (_hideAnimation != null)
             {
-                _closeButton.IsEnabled = Properties.Settings.Default.UI_AllowNoticeUserClose;
+                _closeButton.IsEnabled = false;
                 _hideAnimation.Begin(_rootPanel);
             }
         }

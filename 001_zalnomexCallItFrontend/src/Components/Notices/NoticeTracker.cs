@@ -65,7 +65,7 @@ namespace zalnomex.CallIt.Frontend.Components.Notices
             {
                 // Returns at once; handlers run later on the UI thread at idle priority, after
                 // pending input and rendering work.
-                AsyncCaller.AsyncCaller.MainDispatcher.BeginInvoke(
+                System.Windows.Application.Current.Dispatcher.BeginInvoke(
                     (Action)(() =>
                     {
                         localNoticeAdded(this, new NoticeEventArgs(notice));

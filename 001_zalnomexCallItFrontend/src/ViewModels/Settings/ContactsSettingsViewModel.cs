@@ -113,14 +113,14 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Settings
 			{
 				if (e.Checked)
 				{
-					_nameDisplay.Set(_nameDisplay.Get().Remove(ContactNameDisplayMode.DatSourceOrderByFirstname));
+					_nameDisplay.Set(_nameDisplay.Get().UnsetFlag(ContactNameDisplayMode.DatSourceOrderByFirstname));
 				}
 			}
 
 			if (Equals(e.Changedflag, ContactNameDisplayMode.DatSourceOrderByFirstname))
 			{
 				if (e.Checked)
-					_nameDisplay.Set(_nameDisplay.Get().Remove(ContactNameDisplayMode.DatSourceOrderBySurname));
+					_nameDisplay.Set(_nameDisplay.Get().UnsetFlag(ContactNameDisplayMode.DatSourceOrderBySurname));
 			}
 			
 			_isUpdatingNameDisplayMode = false;

@@ -1,6 +1,5 @@
 using System;
 using System.Windows;
-using zalnomex.CallIt.Frontend.Resources;
 using zalnomex.CallIt.Shared;
 
 namespace zalnomex.CallIt.Frontend.Views.Main
@@ -18,7 +17,7 @@ namespace zalnomex.CallIt.Frontend.Views.Main
             this.versionTextBlock.Text = applicationInfo.Version.ToString();
             this.buildDateTextBlock.Text = applicationInfo.BuildDate.ToString();
             this.descriptionTextBlock.Text = "CallIt";
-            this.copyrightTextBlock.Text = Strings.Copyright;
+            this.copyrightTextBlock.Text = Shared.Localization.Localization.Format("Copyright");
         }
 
         private void OkayButton_OnClick(object sender, RoutedEventArgs e)
