@@ -1,3 +1,4 @@
+using System;
 using System.Collections.ObjectModel;
 using System.Windows;
 
@@ -64,6 +65,19 @@ namespace zalnomex.CallIt.Frontend.Components.Mvvm
             }
 
             return bindings;
+        }
+
+        /// <summary>
+        /// Code form of a binding: the handler gets the DataContext view model's NotifyView(key).
+        /// </summary>
+        public static void Bind(FrameworkElement element, string key, EventHandler<ViewNotificationEventArgs> handler)
+        {
+            var binding = new NotificationBinding { Key = key };
+            binding.Notified += handler;
+            GetBindings(element).Add(binding);
+
+            var viewModel = element.DataContext as ViewModelBase;
+            if (viewModel != null) binding.Subscribe(viewModel);
         }
 
         public static void SetBindings(FrameworkElement element, NotificationBindings value)
