@@ -3,6 +3,7 @@ namespace zalnomex.CallIt.Frontend
    #region Using Directives
 
    using System;
+   using System.Collections.Generic;
    using System.Collections.ObjectModel;
    using System.Data;
    using System.Diagnostics;
@@ -18,8 +19,6 @@ namespace zalnomex.CallIt.Frontend
    using System.Threading;
    using System.Windows;
    using System.Windows.Threading;
-
-   using CommandLine;
 
    using Components;
 
@@ -53,8 +52,6 @@ namespace zalnomex.CallIt.Frontend
    using Tools;
 
    using Views;
-
-   using Writers;
 
    #endregion
 
@@ -119,9 +116,57 @@ namespace zalnomex.CallIt.Frontend
          }
       }
 
+      public static Version ApplicationVersion
+      {
+         get { return typeof(ApplicationManager).Assembly.GetName().Version; }
+      }
+
+      public Version Version
+      {
+         get { return ApplicationVersion; }
+      }
+
+      public ApplicationType Type
+      {
+         get { return ApplicationType.RunTime; }
+      }
+
+      public Configuration Configuration
+      {
+         get { return Configuration.Current; }
+      }
+
+      public Configuration ApplicationSettings
+      {
+         get { return Configuration.Current; }
+      }
+
+      public ConfigurationManager ConfigurationManager
+      {
+         get { return ConfigurationManager.Current; }
+      }
+
       #endregion
 
       #region Public Methods and Operators
+
+      /// <summary>
+      /// The connection type whose admin set-up the start must run (the configured one).
+      /// </summary>
+      public static DeviceConnectionType GetRunAsAdmin(string executablePath)
+      {
+         return Configuration.DeviceConnectionType;
+      }
+
+      public Configurations ReadConfigurations()
+      {
+         return Configuration.Current.ReadConfigurations();
+      }
+
+      public T CreateDefaultConfiguration<T>() where T : new()
+      {
+         return new T();
+      }
 
       /// <summary>
       /// Initializes the value converters.
@@ -152,19 +197,19 @@ namespace zalnomex.CallIt.Frontend
          }
          catch (DatabaseVersionToNewException)
          {
-            LocString locString = Localization.GetString("DatabaseVersionErrorCaption");
+            LocString locString = Shared.Localization.Localization.GetString("DatabaseVersionErrorCaption");
             Debug.Assert(locString != null, "locString != null");
             locString.AddReplacement("@@@APPNAME@@@", AssemblyExtensions.GetAssemblyProduct());
             locString.AddReplacement("{{newversion}}", DataService.DatabaseVersionError.GetNewVersionString());
             locString.AddReplacement("{{oldversion}}", DataService.DatabaseVersionError.GetOldVersionString());
-            string s = Localization.Format("DatabaseVersionErrorText", locString);
+            string s = Shared.Localization.Localization.Format("DatabaseVersionErrorText", locString);
 
-            LocString locString2 = Localization.GetString("DatabaseVersionErrorWindowCaption");
+            LocString locString2 = Shared.Localization.Localization.GetString("DatabaseVersionErrorWindowCaption");
             Debug.Assert(locString2 != null, "locString2 != null");
             locString2.AddReplacement("@@@APPNAME@@@", AssemblyExtensions.GetAssemblyProduct());
             MessageBoxResult result = MessageBox.Show(
                s,
-               Localization.Format("DatabaseVersionErrorWindowCaption", locString2),
+               Shared.Localization.Localization.Format("DatabaseVersionErrorWindowCaption", locString2),
                MessageBoxButton.YesNo,
                MessageBoxImage.Question);
 
@@ -238,12 +283,19 @@ namespace zalnomex.CallIt.Frontend
          // InitializeDataService returns false.
          ReportManager.Current.UseLiveData = Configuration.PhoneStorageMode == PhoneStorageModes.File;
 
+         DependencyResolver.AddDependency<IConfigurationManager>(ConfigurationManager.Current);
+         PhoneManager phoneManager = new PhoneManager(new Device.Manager.PhoneManager());
+         DependencyResolver.AddDependency(phoneManager);
+         DependencyResolver.AddDependency(@"PhoneManager", phoneManager);
+         DependencyResolver.AddDependency(new ModuleManager(
+            new List<IModule> { new AutomaticCallRejectionModule(), new HotKeyModule(), new OutlookJournalModule(), new SendMailModule(), new StartProgramModule(), new VariousModule() },
+            phoneManager));
+
          ConfigurationManager.Current.InitializeDevices();
 
          this.InitializeConverterts();
          this.InitializeOutlookService();
          this.InitializeModuleManager();
-         this.InitializeDialSettings();
          this.InitializeContactCrawlerService();
 
          if (logger.IsTraceEnabled)
@@ -377,21 +429,16 @@ namespace zalnomex.CallIt.Frontend
             }
          }
 
-         // The dial validator and contact crawler are refreshed from the configuration just saved,
-         // so changes take effect without a restart.
-         this.InitializeDialSettings();
+         // The contact crawler is refreshed from the configuration just saved, so changes take
+         // effect without a restart.
          this.InitializeContactCrawlerService();
       }
 
       /// <summary>
       /// Shuts down this application.
       /// </summary>
-      public void Shutdown()
+      public void Close()
       {
-         // The dialog about open dial windows is shown only in TAPI mode.
-         if(Configuration.DeviceConnectionType == DeviceConnectionType.TapiDevice)
-            StaticVariables.ShowCloseAllDialogsDialogIfAnyDialWindowsAreAvailable();
-
          // A local copy is taken before the null check so that a handler removed in between cannot
          // lead to a call on null. The sender passed is null.
          EventHandler beforeShutdown = this.BeforeShutdown;
@@ -415,7 +462,7 @@ namespace zalnomex.CallIt.Frontend
          DependencyResolver.Resolve<PhoneManager>(@"PhoneManager").Dispose();
 
          // Close the incoming calls view if its open
-         StaticVariables.CloseWindow(DependencyResolver.Resolve<IncommingCallsView>());
+         DependencyResolver.Resolve<IncommingCallsView>().Close();
 
          // Save configuration before shutdonw
          this.SaveConfiguration();
@@ -450,7 +497,7 @@ namespace zalnomex.CallIt.Frontend
       /// </param>
       public void WaitForOtherApplicationProcessesToExit(string progressText)
       {
-         Assembly assembly = typeof(Program).Assembly;
+         System.Reflection.Assembly assembly = typeof(Program).Assembly;
          string text = assembly.GetAssemblyPath();
          string processName = Path.GetFileNameWithoutExtension(text);
          Process process = Process.GetCurrentProcess();
@@ -506,7 +553,7 @@ namespace zalnomex.CallIt.Frontend
                new Action(
                   () =>
                   {
-                     StaticVariables.CloseWindow(window);
+                     window.Close();
                      manualResetEvent.Close();
                   }));
          }
@@ -530,11 +577,11 @@ namespace zalnomex.CallIt.Frontend
          // TAPI devices at all. Example: stored id "A" with TAPI devices "B" and "C" makes "B" the
          // dial device. With no TAPI device the setting stays unchanged.
          if (
-            ConfigurationManager.Current.GetConfiguration().Where(d => d.IsTapiDevice)
+            DeviceManager.Current.DeviceInfos.Where(d => d.IsTapiDevice)
                .All(d => d.StringUniqeId != dialSettings.DeviceStringUniqueId))
          {
             ReadOnlyCollection<DeviceInfo> devices =
-               ConfigurationManager.Current.GetConfiguration();
+               DeviceManager.Current.DeviceInfos;
 
             DeviceInfo device = devices.FirstOrDefault(d => d.IsTapiDevice);
             if (device != null)
@@ -592,14 +639,6 @@ namespace zalnomex.CallIt.Frontend
          // again after every save.
          ContactCrawler.Current.Profiles = contactCrawlerSettings.Profiles;
          ContactCrawler.Current.IsEnabled = contactCrawlerSettings.IsEnabled;
-      }
-
-      private void InitializeDialSettings()
-      {
-         DialSettings dialSettings =
-            Configuration.GetConfiguration().GetSetting<DialSettings>();
-
-         DialValidator.Current.AddSettings(dialSettings);
       }
 
       /// <summary>

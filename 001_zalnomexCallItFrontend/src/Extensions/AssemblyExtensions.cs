@@ -21,5 +21,12 @@ namespace zalnomex.CallIt.Frontend.Extensions
             var path = uri.LocalPath;
             return path;
         }
+
+        public static string GetAssemblyProduct()
+        {
+            Assembly assembly = typeof(AssemblyExtensions).Assembly;
+            AssemblyProductAttribute product = assembly.GetCustomAttribute<AssemblyProductAttribute>();
+            return product != null ? product.Product : assembly.GetName().Name;
+        }
     }
 }
