@@ -1,5 +1,6 @@
 using Telerik.Windows.Controls;
 using zalnomex.CallIt.Shared.Database;
+using zalnomex.CallIt.Shared.Phone;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows;
@@ -88,7 +89,7 @@ namespace zalnomex.CallIt.Frontend.Components {
                 if (selectionChangedEventArgs.RemovedItems.Count == 0) {
                     PhoneNumber phoneNumber = selectionChangedEventArgs.AddedItems[0] as PhoneNumber;
                     if (phoneNumber != null) {
-                        Number = phoneNumber.PhoneString;
+                        Number = phoneNumber.Number;
                     }
                 }
             }
@@ -100,11 +101,11 @@ namespace zalnomex.CallIt.Frontend.Components {
                 return;
             }
 
-            // If the text matches a stored display name, that entry's PhoneString is bound.
+            // If the text matches a stored display name, that entry's number is bound.
             // Otherwise the typed text itself becomes the number.
-            PhoneNumber phoneNumber = Service.Locator.PhoneNumberLocal.GetPhoneNumbers().FirstOrDefault(d=>d.DisplayString == Text);
+            PhoneNumber phoneNumber = DataService.CallItPhoneBook.PhoneNumbers.FirstOrDefault(d=>d.DisplayName == Text);
             if (phoneNumber != null) {
-                Number = phoneNumber.PhoneString;                
+                Number = phoneNumber.Number;                
             } else {
                 Number = Text;
             }
@@ -119,16 +120,16 @@ namespace zalnomex.CallIt.Frontend.Components {
             } else {
                 PhoneNumber phoneNumber;
 
-                string searchText = Service.Locator.PhoneNumberFormatter.Normalize(Number);
+                string searchText = PhoneNumberHelper.Normalize(Number);
                 if (!string.IsNullOrEmpty(searchText)) {
-                    var phoneNumbers = Service.Locator.PhoneNumberLocal.GetPhoneNumbers();
+                    var phoneNumbers = DataService.CallItPhoneBook.PhoneNumbers;
                     // A match on either the display name or the normalized form counts, and the
                     // first match in the stored list wins.
-                    phoneNumber = phoneNumbers.FirstOrDefault(d => d.DisplayString == Number || d.NormalizedString == searchText);
+                    phoneNumber = phoneNumbers.FirstOrDefault(d => d.DisplayName == Number || PhoneNumberHelper.Normalize(d.Number) == searchText);
                     if (phoneNumber != null) {
                         // Setting Number here runs the change callback again before Text is set.
-                        Number = phoneNumber.PhoneString;
-                        Text = phoneNumber.DisplayString;
+                        Number = phoneNumber.Number;
+                        Text = phoneNumber.DisplayName;
                     } else {
                         Text = Number;
                     }

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Telerik.Windows.Controls;
-using zalnomex.CallIt.Shared.Extensions;
+using zalnomex.CallIt.Frontend.Extensions;
 using zalnomex.CallIt.Configuration;
 
 namespace zalnomex.CallIt.Frontend.Components
@@ -15,10 +15,10 @@ namespace zalnomex.CallIt.Frontend.Components
     {
         public override IEnumerable<object> FindMatchingItems(string searchText, IList items, IEnumerable<object> escapedItems, string textSearchPath, TextSearchMode textSearchMode)
         {
-            var contactsSettings = CIApplication.Current.GetSetting<ContactsSettings>();
+            var contactsSettings = ConfigurationManager.Current.GetSetting<ContactsSettings>();
 
             // Disable on empty (blank) or if there are 3 consecutive numbers.
-            if(contactsSettings.DisableResultsInPhoneNumberFilteringBehavior == false)
+            if(contactsSettings.AutoSearchPhoneNumbers == false)
             {
                 return Enumerable.Empty<object>();
             }
@@ -35,30 +35,26 @@ namespace zalnomex.CallIt.Frontend.Components
 
             // Every item must be a PhoneNumber, or the cast throws while the result is enumerated.
             var phoneNumbers = items.Cast<Shared.Database.PhoneNumber>();
-            if(contactsSettings.SuggestNonPrimary == false)
-            {
-                phoneNumbers = phoneNumbers.Where(d => d.IsMain == true);
-            }
 
             var phoneNumbersOrdered = phoneNumbers
-                .OrderBy(d => d.AccessContact.Name)
                 .Where(d =>
                     {
-                        if(d.AccessContact == null)
+                        if(d.Contact == null)
                         {
                             return false;
                         }
 
                         // Matches anywhere in the contact name, case-insensitively under the
                         // current culture; the phone number itself is not searched.
-                        return d.AccessContact.Name.IndexOf(searchText, StringComparison.CurrentCultureIgnoreCase) != -1;
+                        return d.Contact.DisplayName.IndexOf(searchText, StringComparison.CurrentCultureIgnoreCase) != -1;
                     })
+                .OrderBy(d => d.Contact.DisplayName)
                 .Take(10);
 
             // Duplicates are removed after Take(10), so repeated numbers can leave fewer than ten
             // suggestions.
             var distinctPhoneNumbers = phoneNumbersOrdered
-                .DistinctBy(number => number.Number)
+                .Distinct(number => number.Number)
                 .ToList();
             return distinctPhoneNumbers;
         }
