@@ -95,13 +95,13 @@ namespace zalnomex.CallIt.Frontend.Components
 
     void OnLoaded( object sender, RoutedEventArgs args )
     {
-      ContextProvider.Context.DevicesChanged += OnDevicesChanged;
+      DeviceManager.Current.DevicesChanged += OnDevicesChanged;
       CreateAvailableButtons( );
     }
 
     void OnUnloaded( object sender, RoutedEventArgs args )
     {
-      ContextProvider.Context.DevicesChanged -= OnDevicesChanged;
+      DeviceManager.Current.DevicesChanged -= OnDevicesChanged;
     }
 
     void CreateAvailableButtons( )
@@ -109,7 +109,7 @@ namespace zalnomex.CallIt.Frontend.Components
       // Clear all entrys
       this.Items.Clear( );
 
-      var supportedDevices = ContextProvider.Context.Devices.Where( isFreeExecuteableOrLandlineTelephone ).ToList( );
+      var supportedDevices = DeviceManager.Current.DeviceInfos.Where( isFreeExecuteableOrLandlineTelephone ).ToList( );
 
       if( supportedDevices.Count( ) == 0 )
       {
