@@ -1,3 +1,4 @@
+using System.Windows;
 using System.Windows.Media;
 using zalnomex.CallIt.Configuration;
 using zalnomex.CallIt.Frontend.Tools;
@@ -32,12 +33,12 @@ namespace zalnomex.CallIt.Frontend.Components
 
     public Color GetWindowsAccentColor()
     {
-      return UxThemeHelper.GetImmersiveStartSelectionBackgroundColor();
+      return SystemParameters.WindowGlassColor;
     }
 
     public void UpdateColors()
     {
-      var applicationColors = ConfigurationManager.Instance.GetSetting<ApplicationSettings>().ApplicationColors;
+      var applicationColors = ConfigurationManager.Instance.GetSetting<ApplicationSettings>().Colors;
       UpdateColors(applicationColors);
     }
 
@@ -47,16 +48,21 @@ namespace zalnomex.CallIt.Frontend.Components
     /// </summary>
     public void UpdateColors(ApplicationColors applicationColors)
     {
-      WpfContext.Settings.Theme.SettingsAccentColor = (Color) ColorNameToColorConverter.Convert(applicationColors.AccentColor);
-      WpfContext.Settings.Theme.TollFreeAccentColor = (Color)ColorNameToColorConverter.Convert(applicationColors.TollFreeColor);
-      WpfContext.Settings.Theme.LongDistanceAccentColor = (Color)ColorNameToColorConverter.Convert(applicationColors.LongDistanceColor);
-      WpfContext.Settings.Theme.InternationalAccentColor = (Color)ColorNameToColorConverter.Convert(applicationColors.InternationalColor);
-      WpfContext.Settings.Theme.LocalAccentColor = (Color)ColorNameToColorConverter.Convert(applicationColors.LocalColor);
+      Application.Current.Resources["SettingsAccentColor"] = ToColor(applicationColors.AccentColor);
+      Application.Current.Resources["TollFreeAccentColor"] = ToColor(applicationColors.TollFreeColor);
+      Application.Current.Resources["LongDistanceAccentColor"] = ToColor(applicationColors.LongDistanceColor);
+      Application.Current.Resources["InternationalAccentColor"] = ToColor(applicationColors.InternationalColor);
+      Application.Current.Resources["LocalAccentColor"] = ToColor(applicationColors.LocalColor);
     }
 
     /// <summary>
     /// Private, so Current is the only way to get an instance.
     /// </summary>
+    private Color ToColor(string colorName)
+    {
+      return colorName == WindowsAccentColorName ? GetWindowsAccentColor() : (Color)ColorConverter.ConvertFromString(colorName);
+    }
+
     private ThemeManager() { }
 
     private static volatile ThemeManager _instance;
