@@ -3,8 +3,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using zalnomex.CallIt.Shared.Database;
-using zalnomex.CallIt.Configuration;
-using zalnomex.CallIt.Device.Plantronics;
 using zalnomex.CallIt.Frontend.Extensions;
 
 namespace zalnomex.CallIt.Frontend.Components
@@ -80,14 +78,7 @@ namespace zalnomex.CallIt.Frontend.Components
         {
             // Sorting happens before filtering; the Where steps below keep the order, so the list
             // stays sorted by DisplayName.
-            var contacts = this.Context.Contacts.OrderBy(_ => _.DisplayName).ToList();
-            var settings = Singleton<SettingsProvider>.Instance.GetSetting<ContactsSettings>();
-
-            if ( !settings.ShowOnlyPlantronicsContactProviders )
-            {
-                contacts = contacts.Where(_ => _.ContactProviderType == ContactProviderTypes.Plantronics.ToString()).ToList();
-            }
-
+            var contacts = DataService.CallItPhoneBook.Contacts.OrderBy(_ => _.DisplayName).ToList();
             var search = this.SearchBox.SearchText;
             // With an empty or null search, every contact left after the provider step is shown.
             if ( !string.IsNullOrEmpty(search) )
@@ -96,7 +87,7 @@ namespace zalnomex.CallIt.Frontend.Components
                 contacts = contacts.Where(_ => _.DisplayName.ContainsNullAware(search)
                                                 || _.FirstName.ContainsNullAware(search)
                                                 || _.LastName.ContainsNullAware(search)
-                                                || _.FormattedNumber.ContainsNullAware(search)).ToList();
+                                                || _.PhoneNumbers.Any(n => n.Number.ContainsNullAware(search))).ToList();
             }
 
             // Each call replaces the whole list, so it runs again on every change to the search
