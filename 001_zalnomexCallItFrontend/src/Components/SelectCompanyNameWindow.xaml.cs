@@ -1,7 +1,7 @@
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using zalnomex.CallIt.Configuration;
+using zalnomex.CallIt.Shared.Database;
 using zalnomex.CallIt.Frontend.Extensions;
 
 namespace zalnomex.CallIt.Frontend.Components
@@ -101,19 +101,10 @@ namespace zalnomex.CallIt.Frontend.Components
         {
             // The cache is copied to a new list, and the whole list is rebuilt on every search
             // text change.
-            var names = App.ApplicationCore.Manager.Cache.Contacts.ToList();
-
-            // Hidden Contacts
-            if (
-                !App.ApplicationCore.ApplicationSettings.GetSetting<ContactsSettings>().ShowHiddenContactsInSearchLists)
-            {
-                // When the setting is off, contacts named exactly "?" or "Self (local)" are
-                // dropped; the comparison is case-sensitive.
-                names = names.Where(n => (n.Name != "?") && (n.Name != "Self (local)")).ToList();
-            }
+            var names = DataService.CallItPhoneBook.Contacts.ToList();
 
             // Convert to Names
-            var distinct = names.Where(n => !string.IsNullOrEmpty(n.Name)).Select(n => n.Name).Distinct()
+            var distinct = names.Where(n => !string.IsNullOrEmpty(n.CompanyName)).Select(n => n.CompanyName).Distinct()
                 .OrderBy(n => n);
 
             var filter = SearchBox.SearchText;
