@@ -18,7 +18,7 @@ namespace zalnomex.CallIt.Frontend.Views.Main
 			_timer = new DispatcherTimer();
             // The timer is started in the Loaded handler, not here. Since the first tick comes one
             // interval after start, the text stays empty until then.
-            _timer.Interval = TimeSpan.FromMilliseconds(18800.00);
+            _timer.Interval = TimeSpan.FromMilliseconds(1000.00);
 			_timer.Tick += TimerOnTick;
 		}
 
@@ -27,7 +27,7 @@ namespace zalnomex.CallIt.Frontend.Views.Main
 		/// </summary>
 		void TimerOnTick(object sender, EventArgs args)
 		{
-			timeTextBlock.Text = "Memory: " + (GC.GetTotalMemory(false) / 18776.00) + " MB";
+			timeTextBlock.Text = "Memory: " + (GC.GetTotalMemory(false) / 1048576.00) + " MB";
 		}
 
 		private void GcButton_OnClick(object sender, RoutedEventArgs e)
