@@ -145,6 +145,28 @@ namespace zalnomex.CallIt.Shared.Database
       {
          return new PhoneNumber { Id = Guid.NewGuid(), Number = number, NumberType = numberType };
       }
+
+      /// <summary>Local form of a number that may carry the own country code (+CC / 00CC become 0).</summary>
+      public static string NormalizedFromNational(string nationalCode, string number)
+      {
+         string digits = Phone.PhoneNumberHelper.Normalize(number);
+         string own = "+" + nationalCode;
+         return !string.IsNullOrEmpty(nationalCode) && digits.StartsWith(own) ? "0" + digits.Substring(own.Length) : digits.Replace("+", "00");
+      }
+
+      /// <summary>Local form of a number already written locally: only what a phone dials.</summary>
+      public static string NormalizedFromLocal(string nationalCode, string number)
+      {
+         return (number ?? string.Empty).PhoneDigitsOnly();
+      }
+
+      /// <summary>Canonical TAPI form: +CC followed by the national number.</summary>
+      public static string NormalizedForTapi(string nationalCode, string number)
+      {
+         if (string.IsNullOrEmpty(number) || number.StartsWith("+")) return number;
+         if (number.StartsWith("00")) return "+" + number.Substring(2);
+         return number.StartsWith("0") ? "+" + nationalCode + number.Substring(1) : number;
+      }
    }
 
    public class PhoneBook : Entity
@@ -225,6 +247,12 @@ namespace zalnomex.CallIt.Shared.Database
       public long Duration { get; set; }
       public string Notes { get; set; }
       public Guid? ContactId { get; set; }
+
+      [XmlIgnore]
+      public bool IsBusy { get; set; }
+
+      [XmlIgnore]
+      public bool IsEnded { get; set; }
 
       [XmlIgnore]
       public Contact Contact { get; set; }

@@ -17,6 +17,7 @@ using zalnomex.CallIt.Tapi.Interface;
 using zalnomex.CallIt.Tapi.Interface.Commands;
 using zalnomex.CallIt.Tapi.Interface.Events;
 using zalnomex.CallIt.Frontend.Model;
+using AsyncOperation = zalnomex.CallIt.Shared.Async.AsyncOperation;
 
 namespace zalnomex.CallIt.Frontend.Tools {
     /// <summary>
@@ -108,7 +109,7 @@ namespace zalnomex.CallIt.Frontend.Tools {
                 string number;
                 // The setting is read on every command, so a change takes effect with the next
                 // dial without a restart.
-                if (AppState.Current.GetSetting<TapiSettings>().AddNationalCode) {
+                if (AppState.Current.GetSetting<TapiSettings>().ApplyCallItDialSettings) {
                     // Normalize from national to local format
                     number = PhoneNumber.NormalizedFromNational(AppState.NationalCode, command.DialString);
                 } else {
@@ -210,7 +211,7 @@ namespace zalnomex.CallIt.Frontend.Tools {
                 RedirectCallCommand command = (RedirectCallCommand) e.Command;
 
                 string number;
-                if (AppState.Current.GetSetting<TapiSettings>().AddNationalCode) {
+                if (AppState.Current.GetSetting<TapiSettings>().ApplyCallItDialSettings) {
                     // Normalize from national to local format
                     number = PhoneNumber.NormalizedFromNational(AppState.NationalCode, command.Address);
                 } else {
@@ -466,37 +467,37 @@ namespace zalnomex.CallIt.Frontend.Tools {
 
             if (typeof(DeviceNotAliveException).IsInstanceOfType(exception)) {
                 LocString locString = new LocString();
-                locString.Format("Error_DeviceNotLocated");
+                locString.Key = "Error_DeviceNotLocated";
                 locString.Add("TitleText", "Title_DeviceErrorException");
                 locString.Add("ButtonText", "Button_Ok");
                 MessageBox.Show(locString.ToString(), locString.GetString("TitleText"), MessageBoxButton.OK, MessageBoxImage.Warning);
             } else if (typeof(DeviceErrorException).IsInstanceOfType(exception)) {
                 LocString locString = new LocString();
-                locString.Format("Error_DeviceErrorException");
+                locString.Key = "Error_DeviceErrorException";
                 locString.Add("TitleText", "Title_DeviceErrorException");
                 locString.Add("ButtonText", "Button_Ok");
                 MessageBox.Show(locString.ToString(), locString.GetString("TitleText"), MessageBoxButton.OK, MessageBoxImage.Warning);
             } else if (typeof(DeviceNotFoundException).IsInstanceOfType(exception)) {
                 LocString locString = new LocString();
-                locString.Format("Error_DeviceNotFound");
+                locString.Key = "Error_DeviceNotFound";
                 locString.Add("TitleText", "Title_DeviceNotFound");
                 locString.Add("ButtonText", "Button_Ok");
                 MessageBox.Show(locString.ToString(), locString.GetString("TitleText"), MessageBoxButton.OK, MessageBoxImage.Warning);
             } else if (typeof(ResponseTimeoutException).IsInstanceOfType(exception)) {
                 LocString locString = new LocString();
-                locString.Format("Response_Timeout_Exception_#");
+                locString.Key = "Response_Timeout_Exception_#";
                 locString.Add("TitleText", "Title_DeviceErrorException");
                 locString.Add("ButtonText", "Button_Ok");
                 MessageBox.Show(locString.ToString(), locString.GetString("TitleText"), MessageBoxButton.OK, MessageBoxImage.Warning);
             } else if (typeof(ResponseErrorException).IsInstanceOfType(exception)) {
                 LocString locString = new LocString();
-                locString.Format("Error_DeviceErrorException");
+                locString.Key = "Error_DeviceErrorException";
                 locString.Add("TitleText", "Title_DeviceErrorException");
                 locString.Add("ButtonText", "Button_Ok");
                 MessageBox.Show(locString.ToString(), locString.GetString("TitleText"), MessageBoxButton.OK, MessageBoxImage.Warning);
             } else if (typeof(DeviceInitializationException).IsInstanceOfType(exception)) {
                 LocString locString = new LocString();
-                locString.Format("Error_DeviceStartupError");
+                locString.Key = "Error_DeviceStartupError";
                 locString.Add("TitleText", "Title_DeviceErrorException");
                 locString.Add("ButtonText", "Button_Ok");
                 MessageBox.Show(locString.ToString(), locString.GetString("TitleText"), MessageBoxButton.OK, MessageBoxImage.Warning);
@@ -583,7 +584,7 @@ namespace zalnomex.CallIt.Frontend.Tools {
                     calledName = msn != null ? msn.Name : "";
                     callerNumber = command.Call.CallingNumber;
                     calledNumber = command.Call.CalledNumber;
-                    if (AppState.Current.GetSetting<TapiSettings>().AddNationalCode) {
+                    if (AppState.Current.GetSetting<TapiSettings>().ApplyCallItDialSettings) {
                         callerNumber = PhoneNumber.NormalizedFromNational(AppState.NationalCode, callerNumber);
                         calledNumber = PhoneNumber.NormalizedFromNational(AppState.NationalCode, calledNumber);
                     } else {

@@ -143,6 +143,12 @@ namespace zalnomex.CallIt.Frontend.ViewModels
 			}
 		}
 
+		public Boolean IsRinging { get; set; }
+
+		public Boolean IsBusy { get; set; }
+
+		public Boolean IsEnded { get; set; }
+
 		/// <summary>
 		/// Assigning this or Call raises no change notification.
 		/// </summary>

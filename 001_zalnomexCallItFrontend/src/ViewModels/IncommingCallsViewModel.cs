@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
@@ -11,8 +12,9 @@ using zalnomex.CallIt.Configuration;
 using zalnomex.CallIt.Device.Manager;
 using zalnomex.CallIt.Frontend.Components;
 using zalnomex.CallIt.Frontend.Components.Mvvm;
+using zalnomex.CallIt.Frontend.Model;
+using zalnomex.CallIt.Frontend.Modules;
 using zalnomex.CallIt.Frontend.Tools;
-using zalnomex.CallIt.Frontend.Utilities;
 using zalnomex.CallIt.Frontend.Views.Main;
 using zalnomex.CallIt.Shared;
 using zalnomex.CallIt.Shared.Action;
@@ -21,6 +23,8 @@ using zalnomex.CallIt.Shared.Backend;
 using zalnomex.CallIt.Shared.Database;
 using zalnomex.CallIt.Shared.Localization;
 using zalnomex.CallIt.Shared.Phone;
+using PhoneManager = zalnomex.CallIt.Frontend.Tools.PhoneManager;
+using PhoneEventArgs = zalnomex.CallIt.Frontend.Tools.PhoneEventArgs;
 
 
 namespace zalnomex.CallIt.Frontend.ViewModels
@@ -65,14 +69,14 @@ namespace zalnomex.CallIt.Frontend.ViewModels
 
         #region Properties
 
-        public ObservableCollection<String> CallDeflectionToNumbers
+        public List<String> CallDeflectionToNumbers
         {
-            get { return _Settings.CallDeflectionToNumbers; }
+            get { return _Settings.DeflectCallToNumbers; }
         }
 
         public Boolean CanPickupCall
         {
-            get { return Phone.Current == DeviceConnectionType.Connected && _CurrentCall != null && _CurrentCall.IsEnded == false && _CurrentCall.IsBusy == false; }
+            get { return Device.Controller.DeviceController.Current.IsReady && _CurrentCall != null && _CurrentCall.IsEnded == false && _CurrentCall.IsBusy == false; }
         }
 
         public IncommingCallViewModel CurrentCall
@@ -182,11 +186,11 @@ namespace zalnomex.CallIt.Frontend.ViewModels
         {
             if (_CurrentCall != null)
             {
-                if ((_CurrentCall.BusinessObject.IsIncomming && _CurrentCall.IsEnded == false))
+                if ((_CurrentCall.Call.IsIncomming && _CurrentCall.IsEnded == false))
                 {
-                    if (_PhoneManager.Device.Line1.State != LineState.OnCall)
+                    if (_PhoneManager.PhoneStatus.Line1.State != LineState.OnCall)
                     {
-                        return (_PhoneManager.Device.Line2.State == LineState.OnCall);
+                        return (_PhoneManager.PhoneStatus.Line2.State == LineState.OnCall);
                     }
 
                     return true;
@@ -200,11 +204,11 @@ namespace zalnomex.CallIt.Frontend.ViewModels
         {
             if (_CurrentCall != null)
             {
-                if ((_CurrentCall.BusinessObject.IsIncomming && _CurrentCall.IsEnded == false))
+                if ((_CurrentCall.Call.IsIncomming && _CurrentCall.IsEnded == false))
                 {
-                    if (_PhoneManager.Device.Line1.State != LineState.OnCall)
+                    if (_PhoneManager.PhoneStatus.Line1.State != LineState.OnCall)
                     {
-                        return (_PhoneManager.Device.Line2.State == LineState.OnCall);
+                        return (_PhoneManager.PhoneStatus.Line2.State == LineState.OnCall);
                     }
 
                     return true;
@@ -218,11 +222,11 @@ namespace zalnomex.CallIt.Frontend.ViewModels
         {
             if (_CurrentCall != null)
             {
-                if ((_CurrentCall.BusinessObject.IsIncomming && _CurrentCall.IsEnded == false))
+                if ((_CurrentCall.Call.IsIncomming && _CurrentCall.IsEnded == false))
                 {
-                    if (_PhoneManager.Device.Line1.State != LineState.OnCall)
+                    if (_PhoneManager.PhoneStatus.Line1.State != LineState.OnCall)
                     {
-                        return (_PhoneManager.Device.Line2.State == LineState.OnCall);
+                        return (_PhoneManager.PhoneStatus.Line2.State == LineState.OnCall);
                     }
 
                     return true;
@@ -234,36 +238,36 @@ namespace zalnomex.CallIt.Frontend.ViewModels
 
         public void DeflectCall(String toNumber)
         {
-            FeatureInfo.ShowNotAvailable();
+            EnterpriseEditionFeatureNoticeWindow.Show();
         }
 
         public override void Dispose()
         {
-            _PhoneManager.EventReceived -= OnPhoneEventReceived;
+            _PhoneManager.NewPhoneEvent -= OnPhoneEventReceived;
             _PhoneManager.PropertyChanged -= OnPhoneManagerPropertyChanged;
         }
 
         public override void Initialize()
         {
-            _PhoneManager.EventReceived += OnPhoneEventReceived;
+            _PhoneManager.NewPhoneEvent += OnPhoneEventReceived;
             _PhoneManager.PropertyChanged += OnPhoneManagerPropertyChanged;
         }
 
         public void PickupCall()
         {
-            AsyncOperation _AsyncOperation = _PhoneManager.PickupCall(CurrentCall.BusinessObject.CallingNumber);
+            AsyncOperation _AsyncOperation = _PhoneManager.PickupCall(CurrentCall.Call.Id);
         }
 
         public void RejectCall()
         {
             State = "Idle";
 
-            AsyncOperation _AsyncOperation = _PhoneManager.RejectCall(_CurrentCall.BusinessObject);
+            AsyncOperation _AsyncOperation = _PhoneManager.RejectCall(_CurrentCall.Call);
         }
 
         public void RejectCallerPermanent()
         {
-            FeatureInfo.ShowNotAvailable();
+            EnterpriseEditionFeatureNoticeWindow.Show();
         }
 
         public void SaveNotes()
@@ -297,9 +301,9 @@ namespace zalnomex.CallIt.Frontend.ViewModels
                 return;
             }
 
-            Boolean _ShouldHandleCall = _Automatic.ShouldHandleCall(_CurrentCall.BusinessObject.CallingNumber);
+            Boolean _ShouldHandleCall = AutomaticCallRejectionModule.ShouldCallBeRejected(_Automatic, _CurrentCall.Call.CallingNumber);
 
-            if (_Automatic.Enabled)
+            if (_Automatic.IsEnabled)
             {
                 if (_ShouldHandleCall)
                 {
@@ -329,13 +333,13 @@ namespace zalnomex.CallIt.Frontend.ViewModels
 
         private void OnDataChanged(Object sender, DataChangedEventArgs e)
         {
-            if (String.Equals(e.Type, "CallLog") || String.Equals(e.Type, "Contact"))
+            if (String.Equals(e.EntityType, "CallLog") || String.Equals(e.EntityType, "Contact"))
             {
                 UiDispatcher.Invoke(delegate ()
                 {
                     UpdateContact();
 
-                    if (_Settings.ShowNotifications)
+                    if (_Settings.ShowBalloonTip)
                     {
                         PushIncommingCallNotification();
                     }
@@ -345,7 +349,26 @@ namespace zalnomex.CallIt.Frontend.ViewModels
 
         private void OnPhoneCallIncommingEvent(IncommingCallEvent e)
         {
-            return;
+            CurrentCall = new IncommingCallViewModel { Call = e.Call, Date = DateTime.Now, From = e.Call.CallingNumber, To = e.Call.CalledNumber, IsNew = true, IsRinging = true };
+            RecentCalls.Insert(0, CurrentCall);
+            Notes = null;
+            State = "Ringing";
+            UpdateContact();
+
+            if (AutomaticCallRejectionModule.ShouldCallBeRejected(_Automatic, e.Call.CallingNumber) && _Automatic.SupressIncommingCallsViewForRejectedCalls)
+            {
+                return;
+            }
+
+            if (_Settings.ShowBalloonTip)
+            {
+                PushIncommingCallNotification();
+            }
+
+            if (_Settings.ShowDialog)
+            {
+                NotifyView("IncommingCall");
+            }
         }
 
         private void OnPhoneCallLogEvent(CallLogEvent e)
@@ -362,9 +385,9 @@ namespace zalnomex.CallIt.Frontend.ViewModels
                 return;
             }
 
-            Boolean _ShouldHandleCall = _Automatic.ShouldHandleCall(_CallLog.Number);
+            Boolean _ShouldHandleCall = AutomaticCallRejectionModule.ShouldCallBeRejected(_Automatic, _CallLog.Number);
 
-            if (_Automatic.Enabled)
+            if (_Automatic.IsEnabled)
             {
                 if (_ShouldHandleCall)
                 {
@@ -398,19 +421,19 @@ namespace zalnomex.CallIt.Frontend.ViewModels
         {
             UiDispatcher.Invoke(delegate ()
             {
-                if (e.State is IncommingCallEvent)
+                if (e.Event is IncommingCallEvent)
                 {
-                    OnPhoneCallIncommingEvent(e.State as IncommingCallEvent);
+                    OnPhoneCallIncommingEvent(e.Event as IncommingCallEvent);
                 }
 
-                if (e.State is CallLogEvent)
+                if (e.Event is CallLogEvent)
                 {
-                    OnPhoneCallLogEvent(e.State as CallLogEvent);
+                    OnPhoneCallLogEvent(e.Event as CallLogEvent);
                 }
 
-                if (Phone.Current == DeviceConnectionType.Connected)
+                if (Device.Controller.DeviceController.Current.IsReady)
                 {
-                    if (e.State is CallConnectedEvent)
+                    if (e.Event is CallConnectedEvent)
                     {
                         OnPhoneCallConnected();
                     }
@@ -425,7 +448,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels
 
         private void PushIncommingCallNotification()
         {
-            if (NotificationIcon.Forms.Visible == true)
+            if (ApplicationNotificationIcon.Current.Visible == true)
             {
                 if (_CurrentCall != null)
                 {
@@ -436,14 +459,14 @@ namespace zalnomex.CallIt.Frontend.ViewModels
 
         private void PushIncommingCallNotification(IncommingCallViewModel current)
         {
-            PhoneNumber _Number = ContactService.Current.CreatePhoneNumber(current.InitiatingNumber);
-            PhoneNumber _CalledNumber = ContactService.Current.CreatePhoneNumber(current.CalledNumber);
+            PhoneNumber _Number = ContactManager.Current.FindPhoneNumber(current.From);
+            PhoneNumber _CalledNumber = ContactManager.Current.FindPhoneNumber(current.To);
 
-            Boolean _ShouldHandleCall = _Automatic.ShouldHandleCall(current.InitiatingNumber);
+            Boolean _ShouldHandleCall = AutomaticCallRejectionModule.ShouldCallBeRejected(_Automatic, current.From);
 
             if (_ShouldHandleCall)
             {
-                ApplicationNotificationIcon _Forms = NotificationIcon.Forms;
+                ApplicationNotificationIcon _Forms = ApplicationNotificationIcon.Current;
                 Int32 _TO = (Int32)_Settings.TimeSpanBetweenUpdates.TotalMilliseconds;
 
                 LocString _LocString = new LocString();
@@ -460,13 +483,13 @@ namespace zalnomex.CallIt.Frontend.ViewModels
                 _UTS.Key = "Frontend.ControlIncommingCallsViewModel.ToastDescriptionFormat";
                 _UTS.DefaultValue = "Frontend.ControlIncommingCallsViewModel.ToastDescriptionFormat";
 
-                _Forms.ShowBalloonTip(_TO, _Type, _UTS.Format(_Number.ToString(), _CalledNumber.ToString(), DateTime.Now.ToString("Frontend.ControlIncommingCallsViewModel.ToastDescriptionTimeFormat")), ToolTipIcon.Info);
+                _Forms.ShowBalloonTip(_TO, _Type, _UTS.Format(_Number.DisplayName, _CalledNumber.DisplayName, DateTime.Now.ToString("Frontend.ControlIncommingCallsViewModel.ToastDescriptionTimeFormat")), ToolTipIcon.Info);
 
                 return;
             }
             else
             {
-                ApplicationNotificationIcon _Forms = NotificationIcon.Forms;
+                ApplicationNotificationIcon _Forms = ApplicationNotificationIcon.Current;
                 Int32 _TO = (Int32)_Settings.TimeSpanBetweenUpdates.TotalMilliseconds;
 
                 LocString _LocString = new LocString();
@@ -483,7 +506,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels
                 _UTS.Key = "Frontend.ControlIncommingCallsViewModel.ToastDescriptionFormat";
                 _UTS.DefaultValue = "Frontend.ControlIncommingCallsViewModel.ToastDescriptionFormat";
 
-                _Forms.ShowBalloonTip(_TO, _Type, _UTS.Format(_Number.ToString(), _CalledNumber.ToString(), DateTime.Now.ToString("Frontend.ControlIncommingCallsViewModel.ToastDescriptionTimeFormat")), ToolTipIcon.Info);
+                _Forms.ShowBalloonTip(_TO, _Type, _UTS.Format(_Number.DisplayName, _CalledNumber.DisplayName, DateTime.Now.ToString("Frontend.ControlIncommingCallsViewModel.ToastDescriptionTimeFormat")), ToolTipIcon.Info);
 
                 return;
             }
@@ -498,7 +521,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels
                 return;
             }
 
-            CurrentCallContact = ContactService.Current.Find(_CurrentCall.InitiatingNumber);
+            CurrentCallContact = ContactManager.Current.FindContact(_CurrentCall.From);
         }
 
         #endregion

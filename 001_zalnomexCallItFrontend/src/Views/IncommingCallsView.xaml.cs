@@ -9,6 +9,7 @@ using NLog;
 
 using zalnomex.CallIt.Configuration;
 using zalnomex.CallIt.Frontend.ViewModels;
+using zalnomex.CallIt.Shared;
 
 
 namespace zalnomex.CallIt.Frontend.Views
@@ -23,6 +24,7 @@ namespace zalnomex.CallIt.Frontend.Views
         public IncommingCallsView()
         {
             InitializeComponent();
+            this.DataContext = DependencyResolver.Resolve<IncommingCallsViewModel>();
             this.lockObject = new object();
             this.autoHideTimer = new DispatcherTimer();
             this.autoHideTimer.Tick += this.AutoHideTimerOnTick;
@@ -44,6 +46,7 @@ namespace zalnomex.CallIt.Frontend.Views
             // DataContext must already be an IncommingCallsViewModel, or the next line throws.
             this.viewModel = this.DataContext as IncommingCallsViewModel;
             this.viewModel.PropertyChanged += this.ModelOnPropertyChanged;
+            this.viewModel.ViewNotified += this.ModelOnViewNotified;
             this.viewModel.Initialize();
         }
         #endregion
@@ -114,6 +117,13 @@ namespace zalnomex.CallIt.Frontend.Views
             }
         }
 
+        private void ModelOnViewNotified(object sender, Frontend.Components.Mvvm.ViewNotificationEventArgs args)
+        {
+            if(args.Key == "IncommingCall") {
+                this.ShowView();
+            }
+        }
+
         private void OnCurrentContactPhotoChanged()
         {
             if(this.viewModel.CurrentCallContact != null && this.viewModel.CurrentCallContact.Photo != null)
@@ -166,8 +176,8 @@ namespace zalnomex.CallIt.Frontend.Views
 
                 // An interval of zero turns auto-hide off; the notification path passes true, so a
                 // window reopened that way stays until closed.
-                if(this.viewModel.Settings.AutoHideInterval != TimeSpan.Zero && disableAutomaticHidding == false) {
-                    this.autoHideTimer.Interval = this.viewModel.Settings.AutoHideInterval;
+                if(this.viewModel.Settings.AutoHideTimeout != TimeSpan.Zero && disableAutomaticHidding == false) {
+                    this.autoHideTimer.Interval = this.viewModel.Settings.AutoHideTimeout;
                     this.autoHideTimer.Start();
                 }
             }

@@ -10,6 +10,7 @@ namespace zalnomex.CallIt.Shared.Localization
         private readonly Dictionary<string, string> texts = new Dictionary<string, string>();
         private readonly List<KeyValuePair<string, string>> replacements = new List<KeyValuePair<string, string>>();
         private readonly List<LocString> parts = new List<LocString>();
+        private readonly Dictionary<string, LocString> named = new Dictionary<string, LocString>();
         private string fallbackLanguage = "en";
 
         public LocString()
@@ -193,6 +194,18 @@ namespace zalnomex.CallIt.Shared.Localization
         public void Append(string text)
         {
             Add(text);
+        }
+
+        /// <summary>A named text (e.g. a title) kept beside the main one, read with GetString(name).</summary>
+        public void Add(string name, string key)
+        {
+            named[name] = new LocString(key);
+        }
+
+        public string GetString(string name)
+        {
+            LocString text;
+            return named.TryGetValue(name, out text) ? text.ToString() : null;
         }
 
         public void AppendString(string key)

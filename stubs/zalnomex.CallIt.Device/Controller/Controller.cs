@@ -18,6 +18,7 @@ namespace zalnomex.CallIt.Device.Controller {
         public string CallingNumber { get; set; }
         public string CalledNumber { get; set; }
         internal bool Outgoing { get; set; }
+        public bool IsIncomming { get { return !Outgoing; } }
     }
 
     public class DeviceController {
