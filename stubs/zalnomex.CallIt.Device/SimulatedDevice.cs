@@ -72,10 +72,11 @@ namespace zalnomex.CallIt.Device {
                 line.Call = null;
                 bool wasAnswered;
                 answered.TryGetValue(callId, out wasAnswered);
-                log = new CallLog { Id = Guid.NewGuid(), Date = started[callId], FromNumber = call.CallingNumber, ToNumber = call.CalledNumber, IsAnswered = wasAnswered };
+                log = new CallLog { Id = Guid.NewGuid(), Date = started[callId], FromNumber = call.CallingNumber, ToNumber = call.CalledNumber, IsAnswered = wasAnswered, Direction = call.Outgoing ? CallDirection.Outgoing : CallDirection.Incoming, Duration = (long)(DateTime.Now - started[callId]).TotalSeconds, IsEnded = true };
                 started.Remove(callId);
                 answered.Remove(callId);
             }
+            using (DataService store = DataService.Create()) { store.AddEntity(log); store.SaveChanges(); }
             Raise(new CallDisconnectedEvent { Call = call, PartnerPhoneNumber = Partner(call) });
             RaiseCallLog(log);
             RaiseStatus();
