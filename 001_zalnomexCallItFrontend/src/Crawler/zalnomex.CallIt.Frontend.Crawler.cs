@@ -21,7 +21,7 @@ namespace zalnomex.CallIt.Frontend.Crawler
         #region Statics
 
         static readonly object sync = new object();
-        static readonly Logger logger = LogManager.GetLogger(ExceptionHelper.GetLoggingPrefix(typeof(ContactCrawler).FullName));
+        static readonly Logger logger = LogManager.GetLogger(typeof(ContactCrawler).FullName);
         static volatile ContactCrawler instance;
 
         #endregion
@@ -109,7 +109,7 @@ namespace zalnomex.CallIt.Frontend.Crawler
                                                       }
                                                       catch (Exception ex)
                                                       {
-                                                          ex.LogException();
+                                                          ExceptionHelper.LogException(ex);
                                                           // Null here means the lookup failed, while an empty
                                                           // list means no directory returned a match. Callers
                                                           // must handle both.
@@ -144,7 +144,7 @@ namespace zalnomex.CallIt.Frontend.Crawler
                                                           }
                                                           catch (Exception ex)
                                                           {
-                                                              ex.LogException();
+                                                              ExceptionHelper.LogException(ex);
                                                               // A failure anywhere completes the operation with
                                                               // null and drops partial results from profiles that
                                                               // had already answered.
@@ -270,7 +270,7 @@ namespace zalnomex.CallIt.Frontend.Crawler
             }
             catch (Exception ex)
             {
-                ex.LogException(String.Format(@"PerformRequest: Failed performing request for ""{0}"".", url));
+                ExceptionHelper.LogException(ex, String.Format(@"PerformRequest: Failed performing request for ""{0}"".", url));
                 return string.Empty;
             }
         }

@@ -20,10 +20,10 @@ namespace zalnomex.CallIt.Frontend.Extensions
             bool meta = ((int)modifierKeys & (int)ModifierKeys.Windows) == (int)ModifierKeys.Windows;
             bool shift = ((int)modifierKeys & (int)ModifierKeys.Shift) == (int)ModifierKeys.Shift;
 
-            return settings.FirstOrDefault(s => s != null && s.UseAlt == alt
-                && s.UseControl == control
-                && s.UseMeta == meta
-                && s.UseShift == shift
+            return settings.FirstOrDefault(s => s != null && s.Alt == alt
+                && s.Control == control
+                && s.Windows == meta
+                && s.Shift == shift
                 && s.Key == key);
         }
 

@@ -2,9 +2,6 @@ using System;
 using NLog;
 using zalnomex.CallIt.Configuration;
 using zalnomex.CallIt.Device.Manager;
-using zalnomex.CallIt.Frontend.Messages;
-using zalnomex.CallIt.Frontend.ViewModels.Communication;
-using zalnomex.CallIt.Frontend.ViewModels.Main;
 using zalnomex.CallIt.Frontend.Views.Main;
 using zalnomex.CallIt.Shared;
 using zalnomex.CallIt.Shared.Async;
@@ -64,7 +61,7 @@ namespace zalnomex.CallIt.Frontend.Modules
             string normalizedNumber =
                 DependencyResolver.Resolve<IPhoneNumberNormalizer>().Normalize(callerPhoneNumber);
 
-            return settings.NumbersToReject.Contains(normalizedNumber);
+            return settings.PhoneNumbers.Contains(normalizedNumber);
         }
 
         public bool CanProcessEvent(PhoneEvent @event)

@@ -5,10 +5,6 @@ using Holders;
 using ManagedWinapi;
 using zalnomex.CallIt.Configuration;
 using zalnomex.CallIt.Device.Manager;
-using zalnomex.CallIt.Frontend.Messages;
-using zalnomex.CallIt.Frontend.ViewModels.Activities;
-using zalnomex.CallIt.Frontend.ViewModels.Main;
-using zalnomex.CallIt.Frontend.ViewModels.Root;
 using zalnomex.CallIt.Frontend.Views.Main;
 using zalnomex.CallIt.Shared;
 
@@ -26,8 +22,6 @@ namespace zalnomex.CallIt.Frontend.Modules
         {
             _hotkeySettings =
                 DependencyResolver.Resolve<IConfigurationManager>().GetSetting<HotkeySettings>();
-
-            DependencyResolver.Resolve<IEventAggregator>().Subscribe(this);
         }
 
         public void UpdateHotKeys()

@@ -5,6 +5,8 @@ using System.Threading;
 using zalnomex.CallIt.Device.Manager;
 using zalnomex.CallIt.Frontend.Tools;
 using zalnomex.CallIt.Shared;
+using PhoneManager = zalnomex.CallIt.Frontend.Tools.PhoneManager;
+using PhoneEventArgs = zalnomex.CallIt.Frontend.Tools.PhoneEventArgs;
 
 namespace zalnomex.CallIt.Frontend.Modules
 {
@@ -30,14 +32,14 @@ namespace zalnomex.CallIt.Frontend.Modules
 
             // Subscribed only after every module is initialized, so no event reaches a module
             // before its Initialize.
-            _phoneManager.PhoneEvent += OnPhoneEvent;
+            _phoneManager.NewPhoneEvent += OnPhoneEvent;
         }
 
         private void OnPhoneEvent(object sender, PhoneEventArgs e)
         {
             // Handing off to the thread pool lets the device's event thread return at once. The
             // order in which queued events are handled is not guaranteed.
-            ThreadPool.QueueUserWorkItem((o) => HandlePhoneEvent(e.PhoneEvent));
+            ThreadPool.QueueUserWorkItem((o) => HandlePhoneEvent(e.Event));
         }
 
         private void HandlePhoneEvent(PhoneEvent @event)
@@ -72,7 +74,7 @@ namespace zalnomex.CallIt.Frontend.Modules
                 module.Dispose();
             }
 
-            _phoneManager.PhoneEvent -= OnPhoneEvent;
+            _phoneManager.NewPhoneEvent -= OnPhoneEvent;
         }
     }
 }

@@ -30,23 +30,23 @@ namespace zalnomex.CallIt.Frontend.Modules
         public void Initialize()
         {
             // Settings are read once here, so Initialize must run before ProcessEvent.
-            _settings = AppCore.Current.GetConfiguration().GetSetting<StartProgramSettings>();
+            _settings = ConfigurationManager.Current.GetSetting<StartProgramSettings>();
         }
 
         public void ProcessEvent(PhoneEvent @event)
         {
-            if (!_settings.IsActive)
+            if (!_settings.IsEnabled)
             {
                 return;
             }
 
             if (@event is IncommingCallEvent)
             {
-                if (_settings.IncomingProgramPath.IsNotEmpty())
+                if (_settings.IncommingCallExecutable.IsNotEmpty())
                 {
                     IncommingCallEvent evt = @event as IncommingCallEvent;
-                    string application = _settings.IncomingProgramPath;
-                    string parameters = _settings.IncomingProgramParameters;
+                    string application = _settings.IncommingCallExecutable;
+                    string parameters = _settings.IncommingCallArguments;
                     // "$p" is replaced before "$c", so a "$p" inside a contact name stays as
                     // written. A null from EscapeArgument removes the placeholder.
                     parameters = parameters.Replace("$p", EscapeArgument(NumberHelper.Normalize(evt.PartnerPhoneNumber)));
@@ -57,11 +57,11 @@ namespace zalnomex.CallIt.Frontend.Modules
 
             if (@event is CallConnectedEvent)
             {
-                if (_settings.ConnectedProgramPath.IsNotEmpty())
+                if (_settings.OutgoingCallExecutable.IsNotEmpty())
                 {
                     CallConnectedEvent evt = @event as CallConnectedEvent;
-                    string application = _settings.ConnectedProgramPath;
-                    string parameters = _settings.ConnectedProgramParameters;
+                    string application = _settings.OutgoingCallExecutable;
+                    string parameters = _settings.OutgoingCallArguments;
                     parameters = parameters.Replace("$p", EscapeArgument(NumberHelper.Normalize(evt.PartnerPhoneNumber)));
                     parameters = parameters.Replace("$c", EscapeArgument(NumberHelper.GetContactName(evt.PartnerPhoneNumber)));
                     Process.Start(application, parameters);

@@ -38,15 +38,15 @@ namespace zalnomex.CallIt.Frontend.Modules
         /// </summary>
         public void Initialize()
         {
-            _settings = AppCore.Current.GetConfiguration().GetSetting<ContactsSettings>();
-            _settingsDnd = AppCore.Current.GetConfiguration().GetSetting<DoNotDisturbSettings>();
+            _settings = ConfigurationManager.Current.GetSetting<ContactsSettings>();
+            _settingsDnd = ConfigurationManager.Current.GetSetting<DoNotDisturbSettings>();
         }
 
         public void ProcessEvent(PhoneEvent @event)
         {
             // This is independent of the status handling below, and each event is checked against
             // both.
-            if (_settings.AutoOpenContactWindow)
+            if (_settings.OpenContactOnIncomingCall)
             {
                 if (@event is IncommingCallEvent)
                 {
@@ -69,21 +69,21 @@ namespace zalnomex.CallIt.Frontend.Modules
                 bool doNotDisturbChanged = evt.Line.OldLineStatus.Status == LineState.Idle && evt.Line.NewLineStatus.Status == LineState.DoNotDisturb;
                 if (doNotDisturbChanged)
                 {
-                    if (_settingsDnd.IsWmpActive)
+                    if (_settingsDnd.MuteAudioDuringCall)
                     {
-                        WmpHelper.Pause(AppCore.Current.GetConfiguration());
+                        WmpHelper.Pause(ConfigurationManager.Current);
                     }
-                    if (_settingsDnd.IsSkypeActive)
+                    if (_settingsDnd.MuteMicrophoneDuringCall)
                     {
-                        SkypeHelper.MuteSkypeVolume(AppCore.Current.GetConfiguration());
+                        SkypeHelper.MuteSkypeVolume(ConfigurationManager.Current);
                     }
-                    if (_settingsDnd.IsSkypeStatusActive)
+                    if (_settingsDnd.ChangeSkypeStatusDuringCalls)
                     {
                         // A Skype failure is logged here and does not propagate out of
                         // ProcessEvent.
                         try
                         {
-                            SkypeHelper.Current.RestoreLastSkypeStatus();
+                            SkypeHelper.Current.ChangeSkypeStatus(_settingsDnd.SkypeStatusDuringCalls);
                         }
                         catch (System.Exception ex)
                         {
@@ -95,19 +95,19 @@ namespace zalnomex.CallIt.Frontend.Modules
                 {
                     // Each resume action has its own setting, separate from the pause and mute
                     // settings above.
-                    if (_settingsDnd.IsWmpResumeActive)
+                    if (_settingsDnd.UnmuteAudioAfterCall)
                     {
-                        WmpHelper.Unpause(AppCore.Current.GetConfiguration());
+                        WmpHelper.Unpause(ConfigurationManager.Current);
                     }
-                    if (_settingsDnd.IsSkypeUnmuteActive)
+                    if (_settingsDnd.UnmuteMicrophoneAfterCall)
                     {
-                        SkypeHelper.UnmuteSkypeVolume(AppCore.Current.GetConfiguration());
+                        SkypeHelper.UnmuteSkypeVolume(ConfigurationManager.Current);
                     }
-                    if (_settingsDnd.IsSkypeStatusActive)
+                    if (_settingsDnd.ChangeSkypeStatusDuringCalls)
                     {
                         try
                         {
-                            SkypeHelper.Current.ChangeSkypeStatus(_settingsDnd.SkypeStatus);
+                            SkypeHelper.Current.RestoreLastSkypeStatus();
                         }
                         catch (System.Exception ex)
                         {

@@ -80,18 +80,18 @@ namespace zalnomex.CallIt.Frontend.Tools
                 Type skypeType = Type.GetTypeFromCLSID(new Guid("830690FC-BE8A-477C-9D9E-D1F824577FAB"));
                 Skype skype = (Skype)Activator.CreateInstance(skypeType);
 
+                TUserStatus currentStatus = skype.CurrentUserStatus;
+
                 skype.ChangeUserStatus(TUserStatus.cusOfflineButVmAvailable); // Need to switch off skype out of band information, otherwise it is not possible to change the status
                 skype.CreateApplication("CallIt");
-
-                TUserStatus currentStatus = skype.CurrentUserStatus;
 
                 // These casts assume SkypeStatus shares its numeric values with TUserStatus.
                 if (currentStatus != (TUserStatus)newStatus)
                 {
                     if (log.IsTraceEnabled)
-                        log.Trace("Current Skpe Status is {0}, storing and setting value to the new one.", skype.CurrentUserStatus);
+                        log.Trace("Current Skpe Status is {0}, storing and setting value to the new one.", currentStatus);
 
-                    lastSkypeStatus = (SkypeStatus)skype.CurrentUserStatus;
+                    lastSkypeStatus = (SkypeStatus)currentStatus;
                     skype.ChangeUserStatus((TUserStatus)newStatus);
 
                     if (log.IsTraceEnabled)
@@ -180,6 +180,28 @@ namespace zalnomex.CallIt.Frontend.Tools
         /// Matches processes named exactly "Skype" with no extension; any count above zero counts
         /// as running.
         /// </summary>
+        public static void MuteSkypeVolume(ConfigurationManager configuration)
+        {
+            SetSkypeMute(true);
+        }
+
+        public static void UnmuteSkypeVolume(ConfigurationManager configuration)
+        {
+            SetSkypeMute(false);
+        }
+
+        private static void SetSkypeMute(bool mute)
+        {
+            lock (objectToLock)
+            {
+                if (IsSkypeProcessRunning())
+                {
+                    Skype skype = (Skype)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("830690FC-BE8A-477C-9D9E-D1F824577FAB")));
+                    skype.Mute = mute;
+                }
+            }
+        }
+
         private static bool IsSkypeProcessRunning()
         {
             Process[] skypeProcesses = Process.GetProcessesByName("Skype");

@@ -32,11 +32,11 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Settings
 
         public override void Initialize()
         {
-            Settings = Model.Get().GetSetting<HotkeySettings>();
+            Settings = ConfigurationManager.Current.GetSetting<HotkeySettings>();
         }
         public void Save()
         {
-            DependencyResolver.Resolve<HotKeyModule>().ApplySettingsToHoteys();
+            DependencyResolver.Resolve<HotKeyModule>().UpdateHotKeys();
         }
     }
 }

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading;
 using zalnomex.CallIt.Configuration;
 using zalnomex.CallIt.Device.Configuration;
-using zalnomex.CallIt.Frontend.Common;
 using zalnomex.CallIt.Frontend.Components.Mvvm;
 using zalnomex.CallIt.Frontend.Extensions;
 
