@@ -3,6 +3,7 @@ namespace zalnomex.CallIt.Shared.Database
 {
    using System;
    using System.Collections.Generic;
+   using System.Linq;
    using System.Xml.Serialization;
 
    public enum PhoneNumberType
@@ -85,6 +86,13 @@ namespace zalnomex.CallIt.Shared.Database
       public string ShortName
       {
          get { return string.IsNullOrEmpty(FirstName) && string.IsNullOrEmpty(LastName) ? CompanyName : ((FirstName + " " + LastName).Trim()); }
+      }
+
+      /// <summary>A contact counts as blocked when one of its numbers is blocked.</summary>
+      [XmlIgnore]
+      public bool IsBlocked
+      {
+         get { return PhoneNumbers.Any(n => n.IsBlocked); }
       }
 
       public string GetFullName()

@@ -2,6 +2,7 @@ using zalnomex.CallIt.Frontend.Views.Main;
 using zalnomex.CallIt.Shared.Async;
 using zalnomex.CallIt.Shared.Database;
 using zalnomex.CallIt.Shared.Localization;
+using zalnomex.CallIt.Shared.Phone;
 using System;
 using System.Linq;
 using zalnomex.CallIt.Frontend.Crawler;
@@ -65,7 +66,7 @@ namespace zalnomex.CallIt.Frontend.Model
         public void CrawlContactIfNotExists(string number)
         {
             // first check if we finds the contact in our local database
-            if (FindPhoneNumber(number) != null)
+            if (ExistsPhoneNumber(number))
             {
                 return;
             }
@@ -85,23 +86,23 @@ namespace zalnomex.CallIt.Frontend.Model
 
                     // crawler finished and we have data, so save the contact to the database
                     var contactGuid = Guid.NewGuid();
-                    // The new Guid doubles as SourceId. String.Concat turns a null profile name
+                    // The new Guid doubles as SyncIdentifier. String.Concat turns a null profile name
                     // into an empty Source instead of null.
                     Contact contact = new Contact
                     {
-                        Guid = contactGuid,
-                        SourceId = contactGuid.ToString(),
+                        Id = contactGuid,
+                        SyncIdentifier = contactGuid.ToString(),
                         Source = String.Concat("", crawlerResult.CrawlerProfile.Name),
-                        Name = crawlerResult.Name,
+                        LastName = crawlerResult.Name,
                         Street = crawlerResult.Street,
                         ZipCode = crawlerResult.ZipCode,
                         City = crawlerResult.City
                     };
                     var phoneNumber = new PhoneNumber
                     {
-                        Guid = Guid.NewGuid(),
+                        Id = Guid.NewGuid(),
                         Number = number,
-                        PhoneType = PhoneNumberType.Office,
+                        NumberType = PhoneNumberType.Office,
                         Contact = contact
                     };
 
@@ -144,7 +145,7 @@ namespace zalnomex.CallIt.Frontend.Model
         /// <returns></returns>
         public Contact FindContact(string phoneNumber)
         {
-            string number = PhoneNumberFormatter.Current.Normalize(phoneNumber);
+            string number = PhoneNumberHelper.Normalize(phoneNumber);
             // Stored numbers are compared with the normalized form, so only numbers saved
             // normalized will match.
             return DataService.CallItPhoneBook.Contacts.FirstOrDefault(d => d.PhoneNumbers.Any(d1 => d1.Number == number));
@@ -156,7 +157,7 @@ namespace zalnomex.CallIt.Frontend.Model
         /// <returns></returns>
         public bool ExistsPhoneNumber(string number)
         {
-            string normalizedNumber = PhoneNumberFormatter.Current.Normalize(number);
+            string normalizedNumber = PhoneNumberHelper.Normalize(number);
             return DataService.CallItPhoneBook.PhoneNumbers.Any(d => d.Number == normalizedNumber);
         }
         /// <summary>
@@ -170,14 +171,14 @@ namespace zalnomex.CallIt.Frontend.Model
         {
             // A matching row is returned as loaded. Otherwise a new PhoneNumber is built that is
             // not added to the database, so this method never returns null.
-            string normalizedNumber = PhoneNumberFormatter.Current.Normalize(number);
+            string normalizedNumber = PhoneNumberHelper.Normalize(number);
             PhoneNumber phoneNumber = DataService.CallItPhoneBook.PhoneNumbers.FirstOrDefault(d => d.Number == normalizedNumber);
             if (phoneNumber == null)
             {
                 phoneNumber = new PhoneNumber();
-                phoneNumber.Guid = Guid.NewGuid();
+                phoneNumber.Id = Guid.NewGuid();
                 phoneNumber.Number = normalizedNumber;
-                phoneNumber.PhoneType = PhoneNumberType.Fax;
+                phoneNumber.NumberType = PhoneNumberType.Fax;
             }
             return phoneNumber;
         }
@@ -192,7 +193,7 @@ namespace zalnomex.CallIt.Frontend.Model
             // label by a single space, with no database lookup.
             if (String.IsNullOrEmpty(number))
             {
-                LocString locString = LocString.Text;
+                LocString locString = LocString.Create();
                 locString.AppendString("LOCApplication:Value.Unknown");
                 locString.Append(" ");
                 locString.AppendDefault("LOCApplication:Value.PhoneNumber");
@@ -266,12 +267,12 @@ namespace zalnomex.CallIt.Frontend.Model
             if (!OutlookManager.Current.OpenContactItem(contact))
             {
 
-                LocString locString = LocString.Text;
+                LocString locString = LocString.Create();
                 locString.AppendString("LOCApplication:Value.ErrorOutlookIntegration");
                 locString.Append("LOCApplication:Value.ErrorOutlookIntegrationMessage");
                 locString.AppendDefault("LOCApplication:Value.ErrorOutlookIntegrationMessage");
                 String message = locString.ToString();
-                locString = LocString.Text;
+                locString = LocString.Create();
                 locString.AppendString("LOCApplication:Value.ErrorOutlookIntegrationSolution");
                 locString.Append("LOCApplication:Value.ErrorOutlookIntegrationSolutionMessage");
                 locString.AppendDefault("LOCApplication:Value.ErrorOutlookIntegrationSolutionMessage");
@@ -287,7 +288,7 @@ namespace zalnomex.CallIt.Frontend.Model
             App.Current.CurrentDispatcher.Invoke(new Action(delegate
             {
                 EditContactView editContact = new EditContactView();
-                editContact.LoadContact(contact.Guid);
+                editContact.LoadContact(contact.Id);
                 editContact.ShowDialog();
             }));
         }
@@ -311,25 +312,25 @@ namespace zalnomex.CallIt.Frontend.Model
                 ZalnomexMenuItem zalnomexMenuItem2 = new ZalnomexMenuItem();
 
                 zalnomexMenuItem=zalnomexMenuItem2;
-                LocString locString = LocString.Text;
+                LocString locString = LocString.Create();
                 locString.AppendString("LOCApplication:Value.Open");
                 locString.Append("LOCApplication:Value.OpenInMessageCenter");
                 locString.AppendDefault("LOCApplication:Value.OpenInMessageCenter");
                 zalnomexMenuItem2.Header = locString;
                 ZalnomexMenuItem zalnomexMenuItem3 = new ZalnomexMenuItem();
                 zalnomexMenuItem1 = zalnomexMenuItem3;
-                LocString locString1 = LocString.Text;
+                LocString locString1 = LocString.Create();
                 locString1.AppendString("LOCApplication:Value.Open");
                 locString1.Append("LOCApplication:Value.OpenInOutlook");
                 locString1.AppendDefault("LOCApplication:Value.OpenInOutlook");
                 zalnomexMenuItem3.Header = locString1;
                 zalnomexMenuItem.Click += delegate(object sender, ZalnomexRoutedEventArgs e)
                 {
-                    OpenContactOutlook(contact);
+                    OpenContactDefault(contact);
                 };
                 zalnomexMenuItem1.Click += delegate(object sender, ZalnomexRoutedEventArgs e)
                 {
-                    OpenContactDefault(contact);
+                    OpenContactOutlook(contact);
                 };
                 zalnomexContextMenu.Items.Add(zalnomexMenuItem);
                 zalnomexContextMenu.Items.Add(zalnomexMenuItem1);

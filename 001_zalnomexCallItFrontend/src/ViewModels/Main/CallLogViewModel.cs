@@ -90,7 +90,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
             locText.By("EN");
             var text = locText.ToString();
 
-            var result = MessageBox.Show(caption, text, MessageBoxButton.YesNo, MessageBoxImage.Question);
+            var result = MessageBox.Show(text, caption, MessageBoxButton.YesNo, MessageBoxImage.Question);
             if (result != MessageBoxResult.Yes)
             {
                 return;
@@ -107,7 +107,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
 
                     if (deleteEntry != null)
                     {
-                        db.Delete(deleteEntry);
+                        db.DeleteEntity(deleteEntry);
                         _logEntries.Remove(toDeleteEntry);
                     }
                 }
@@ -136,7 +136,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
             _initLoadOnFilterSet = true;
 
             var editCallLogView = new EditCallLogView();
-            editCallLogView.LoadCallLog(callLog);
+            editCallLogView.LoadCallLog(callLog.Id);
             editCallLogView.ShowDialog();
 
             _initLoadOnFilterSet = false;
@@ -156,7 +156,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
             locText.By("EN");
             var text = locText.ToString();
 
-            var result = MessageBox.Show(caption, text, MessageBoxButton.YesNo, MessageBoxImage.Question);
+            var result = MessageBox.Show(text, caption, MessageBoxButton.YesNo, MessageBoxImage.Question);
             if (result != MessageBoxResult.Yes)
             {
                 return;
@@ -170,7 +170,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
 
                 foreach (var callLog in callLogIds)
                 {
-                    db.Delete(callLog);
+                    db.DeleteEntity(callLog);
                 }
 
                 db.SaveChanges();
@@ -208,7 +208,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
 
         private void OnDataChanged(object sender, DataChangedEventArgs e)
         {
-            if (string.Equals(e.ChangedEntityType, "CallLog"))
+            if (string.Equals(e.EntityType, "CallLog"))
             {
                 Dispatcher.CurrentDispatcher.Invoke(new Action(() =>
                 {
@@ -253,26 +253,26 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
 
         public void AddEntriesToOutlookJournal(IList entries)
         {
-            var showJournalEntries = Settings.Current.OutlookJournalShowJournalEntriesAfterCreating;
+            var showJournalEntries = Configuration.ConfigurationManager.Current.GetSetting<Configuration.OutlookJournalSettings>().OpenEntriesBeforeSaving;
 
             foreach (var entry in entries.OfType<CallLog>())
             {
                 CallType callType;
-                if (entry.IsFax)
+                if (!entry.IsAnswered)
                 {
-                    callType = CallType.FaxContact;
+                    callType = CallType.Missed;
                 }
                 else if (entry.Direction == CallDirection.Incoming)
                 {
-                    callType = CallType.IncomingContact;
+                    callType = CallType.Incomming;
                 }
                 else
                 {
-                    callType = CallType.OutgoingContact;
+                    callType = CallType.Outgoing;
                 }
 
                 var journalItem = OutlookManager.Current.CreatePhoneCallJournalItem(
-                    entry.Name, entry.Number, callType, entry.Date, entry.Date.Add(entry.TTime));
+                    entry.FromNumber, entry.ToNumber, callType, entry.Date, entry.Date.Add(TimeSpan.FromSeconds(entry.Duration)));
 
                 if (showJournalEntries)
                 {

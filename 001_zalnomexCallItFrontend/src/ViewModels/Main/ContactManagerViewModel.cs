@@ -3,12 +3,12 @@ using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
-using System.Data.Objects;
 using System.Linq;
 using System.Windows;
 using zalnomex.CallIt.Configuration;
 using zalnomex.CallIt.Device;
 using zalnomex.CallIt.Frontend.Components.Mvvm;
+using zalnomex.CallIt.Frontend.Model;
 using zalnomex.CallIt.Shared;
 using zalnomex.CallIt.Shared.Database;
 using zalnomex.CallIt.Shared.Events;
@@ -91,7 +91,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
 
             ReloadContacts();
 
-            ContactEvent.Instance.EntrieChanged += Contactapp_EntrieChanged;
+            DataService.DataChanged += Contactapp_EntrieChanged;
         }
 
         private void Contactapp_EntrieChanged(object d, DataChangedEventArgs e)
@@ -99,7 +99,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
             // Only changes to contacts or phone numbers trigger a reload. The event may arrive off
             // the UI thread, so the reload is marshalled to the dispatcher and the caller waits
             // until it finishes.
-            if (e.EntitySet.Equals("Contacts") || e.EntitySet.Equals("PhoneNumbers"))
+            if (e.EntityType.Equals("Contact") || e.EntityType.Equals("PhoneNumber"))
                 Dispatcher.Invoke(new Action(ReloadContacts));
         }
 
@@ -125,14 +125,10 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
                 if(Contacts != null)
                     Contacts.SourceCollection = null;
 
-                _dataService = ServiceLocator.Instance.ResolveType<DataService>();
-                // A fresh context is resolved on every reload, so AppendOnly never keeps stale
-                // tracked rows from an earlier load.
-                _dataService.TelephoneContext.Contacts.MergeOption = MergeOption.AppendOnly;
-                _dataService.TelephoneContext.PhoneNumbers.MergeOption = MergeOption.AppendOnly;
+                _dataService = DataService.Create();
                 // Phone numbers are loaded in the same query as their contacts, so the count and
                 // number filters and the delete loop can read them.
-                ObjectQuery<Contact> contacts = _dataService.TelephoneContext.Contacts
+                IQueryable<Contact> contacts = _dataService.CreateQuery<Contact>()
                                                             .Include("PhoneNumbers");
 
                 // The query is ordered before it reaches the virtual view because LINQ to Entities
@@ -158,7 +154,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
                 orCompositeFilter.LogicalOperator = FilterCompositionLogicalOperator.And;
 
                 //set if hide contacts with no phones
-                if(!ConfigurationService.Instance.GetSetting<ContactsSettings>().ShowContactsWithNoPhones)
+                if(!ConfigurationManager.Current.GetSetting<ContactsSettings>().ShowContactsWithNoPhones)
                 {
                     CompositeFilterDescriptor andCompositeFilter = new CompositeFilterDescriptor();
                     andCompositeFilter.LogicalOperator = FilterCompositionLogicalOperator.Or;
@@ -243,16 +239,19 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
                 // over a copy.
                 foreach (var phoneNumber in contact.PhoneNumbers.ToList())
                 {
-                    phoneNumber.CallList = null;
-
-                    _dataService.TelephoneContext.DeleteObject(phoneNumber);
+                    _dataService.DeleteEntity(phoneNumber);
 
                 }
-                _dataService.TelephoneContext.DeleteObject(contact);
+                _dataService.DeleteEntity(contact);
                 Contacts.Remove(contact);
             }
             // All deletions are written in one save after the loop.
             _dataService.SaveChanges();
+        }
+
+        public void OpenContact(Contact contact)
+        {
+            ContactManager.Current.OpenContact(contact);
         }
 
         public bool CanOpenContact(Contact contact)
@@ -278,7 +277,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
 
             // The event source is a shared instance that would otherwise keep this view model
             // reachable and reloading.
-            ContactEvent.Instance.EntrieChanged -= Contactapp_EntrieChanged;
+            DataService.DataChanged -= Contactapp_EntrieChanged;
         }
 
         #endregion

@@ -84,7 +84,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
 
         public void Call(PhoneNumber phoneNumber)
         {
-            DependencyResolver.Resolve<MainViewModel>().StartCall(phoneNumber);
+            DependencyResolver.Resolve<MainViewModel>().StartCall(phoneNumber.Number);
         }
 
         public void OpenContact(Contact contact)
@@ -140,15 +140,11 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
                 }
 
 
-                _contactsService = ContactsService.Configure();
-                // NoTracking makes each reload read rows straight from the database instead of
-                // reusing entities cached in the context.
-                _contactsService.Context.Contacts.MergeOption = System.Data.Objects.MergeOption.NoTracking;
-                _contactsService.Context.PhoneNumbers.MergeOption = System.Data.Objects.MergeOption.NoTracking;
+                _contactsService = DataService.Create();
                 // LINQ to Entities only allows Skip on an ordered query, and the virtual view
                 // pages with Skip/Take, so this ordering must stay even though the grid applies
                 // its own sorting.
-                var cq = _contactsService.Context.Contacts
+                var cq = _contactsService.CreateQuery<Contact>()
                     .OrderBy(a => a.LastName)
                     .ThenBy(a => a.FirstName);
 
@@ -165,22 +161,18 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
 
                 // Apply Filters
                 var contactsFilter = new CompositeFilterDescriptor();
-                contactsFilter.LogicalOperator = FilterCompositionLogicalOperator.Or;
+                contactsFilter.LogicalOperator = FilterCompositionLogicalOperator.And;
 
                 // Filter blacklist
-                if (!ApplicationContext.Current.GetSetting<ContactsSettings>().ShowBlockedContacts)
+                if (!ConfigurationManager.Current.GetSetting<ContactsSettings>().ShowBlockedContacts)
                 {
                     var blacklistFilter = new CompositeFilterDescriptor();
                     blacklistFilter.LogicalOperator = FilterCompositionLogicalOperator.And;
 
-                    // A contact passes this group only if all three flags are false.
+                    // A contact passes this group only if none of its numbers is blocked.
                     var contactsBlockedFilter = new FilterDescriptor("IsBlocked", FilterOperator.IsEqualTo, false);
-                    var prefsBlockedFilter = new FilterDescriptor("PhoneNumbers.IsBlocked", FilterOperator.IsEqualTo, false);
-                    var prefsCallerIdBlockedFilter = new FilterDescriptor("PhoneNumbers.IsBlockedSet", FilterOperator.IsEqualTo, false);
 
                     blacklistFilter.FilterDescriptors.Add(contactsBlockedFilter);
-                    blacklistFilter.FilterDescriptors.Add(prefsBlockedFilter);
-                    blacklistFilter.FilterDescriptors.Add(prefsCallerIdBlockedFilter);
 
                     contactsFilter.FilterDescriptors.Add(blacklistFilter);
                 }
@@ -193,7 +185,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
 
                     searchTextFilter.FilterDescriptors.Add(new FilterDescriptor("LastName", FilterOperator.Contains, SearchText));
                     searchTextFilter.FilterDescriptors.Add(new FilterDescriptor("FirstName", FilterOperator.Contains, SearchText));
-                    searchTextFilter.FilterDescriptors.Add(new FilterDescriptor("PhoneNumbers.CallerId", FilterOperator.Contains, SearchText));
+                    searchTextFilter.FilterDescriptors.Add(new FilterDescriptor("PhoneNumbers.Number", FilterOperator.Contains, SearchText));
 
                     contactsFilter.FilterDescriptors.Add(searchTextFilter);
                 }

@@ -8,6 +8,7 @@ using zalnomex.CallIt.Frontend.Components.Mvvm;
 using zalnomex.CallIt.Shared.Database;
 using zalnomex.CallIt.Shared.Localization;
 using Telerik.Windows;
+using ZalnomexMessageBox = System.Windows.MessageBox;
 
 namespace zalnomex.CallIt.Frontend.ViewModels.Main
 {
@@ -58,7 +59,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
 		/// </summary>
 		public void Cancel()
 		{
-            NotifyView(SettingViewEvents.Cancel.ToString());
+            NotifyView("Close");
 		}
 
 		/// <summary>
@@ -67,15 +68,15 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
 		public void Delete()
 		{
 			LocString messageText = new LocString();
-			messageText.SetGerman(Logic.Localization.Settings.ConfirmDeleteMessage);
-			messageText.SetEnglish(Logic.Localization.Settings.ConfirmDeleteMessage);
-			messageText.SetInvariant(Logic.Localization.Settings.ConfirmDeleteMessage);
+			messageText.SetGerman("ConfirmDeleteMessage");
+			messageText.SetEnglish("ConfirmDeleteMessage");
+			messageText.SetInvariant("ConfirmDeleteMessage");
 			var message = (string)messageText;
 
 			LocString captionText = new LocString();
-			captionText.SetGerman(Logic.Localization.Settings.ConfirmDeleteCaption);
-			captionText.SetEnglish(Logic.Localization.Settings.ConfirmDeleteCaption);
-			captionText.SetInvariant(Logic.Localization.Settings.ConfirmDeleteCaption);
+			captionText.SetGerman("ConfirmDeleteCaption");
+			captionText.SetEnglish("ConfirmDeleteCaption");
+			captionText.SetInvariant("ConfirmDeleteCaption");
 
 			var result = ZalnomexMessageBox.Show(message, (string)captionText, MessageBoxButton.YesNo, MessageBoxImage.Question);
             // Only Yes deletes; No or closing the box leaves the record untouched.
@@ -88,8 +89,8 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
             this._dataService.DeleteEntity(_CallLog);
             this._dataService.SaveChanges();
 
-            // Deletion reports the same EntitySaved event as Save, so the view treats both alike.
-            this.NotifyView(SettingViewEvents.EntitySaved.ToString());
+            // Deletion reports the same notification as Save, so the view treats both alike.
+            this.NotifyView("Emergency");
 		}
 		
 		/// <summary>
@@ -109,7 +110,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
 		{
 			_dataService.SaveChanges();
 
-            NotifyView(SettingViewEvents.EntitySaved.ToString());
+            NotifyView("Emergency");
 		}
 	}
 }

@@ -30,6 +30,7 @@ using zalnomex.CallIt.Shared.Async;
 using zalnomex.CallIt.Shared.Database;
 using zalnomex.CallIt.Shared.Localization;
 using Constants = zalnomex.CallIt.Frontend.Constants;
+using ApplicationType = zalnomex.CallIt.Configuration.ApplicationType;
 
 namespace zalnomex.CallIt.Frontend.ViewModels.Main
 {
@@ -272,14 +273,14 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
                                 report.ReportParameters["Names"].Value = names.Cast<object>().ToArray();
 
                                 // Only the non-RunTime editions offer device filtering.
-                                // GetAllPhoneDevices runs before Configurations is read. Only
-                                // configurations with a non-empty Msn are listed, and they are
+                                // The device configuration is reloaded before its MSNs are read. Only
+                                // MSNs with a non-empty number are listed, and they are
                                 // listed by Name, with all of them preselected.
                                 if( ApplicationManager.Current.Type != ApplicationType.RunTime )
                                 {
-                                    DialogManager.Current.GetAllPhoneDevices();
+                                    zalnomex.CallIt.Device.Configuration.DeviceConfiguration.Current.Reload();
 
-                                    var configurations = DialogManager.Current.Configurations.Where( d => !string.IsNullOrEmpty( d.Msn ) );
+                                    var configurations = zalnomex.CallIt.Device.Configuration.DeviceConfiguration.Current.Msns.Where( d => !string.IsNullOrEmpty( d.Number ) );
                                     var msns = configurations.Select( d => d.Name ).ToList();
 
                                     report.ReportParameters["DeviceNames"].AvailableValues.DataSource = msns.Cast<object>().ToArray();
@@ -630,7 +631,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
                 var capiton = caption.Get();
                 var text = new LocString { Key = "MB_IsRestartNeeded_Message", Text = "Restart the application", DefaultText = "Restart the application" };
 
-                var result2 = MessageBox.Show( capiton, text.Get(), MessageBoxButton.YesNo, MessageBoxImage.Question );
+                var result2 = MessageBox.Show( text.Get(), capiton, MessageBoxButton.YesNo, MessageBoxImage.Question );
 
                 // The application restarts with the /ignorelock argument.
                 ApplicationManager.Current.RestartApplication( " /ignorelock" );
@@ -695,7 +696,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
             DependencyResolver.Resolve<IncommingCallsView>().ShowView( true );
         }
 
-        public void StartCall( string number, bool forceDirectCall )
+        public void StartCall( string number, bool forceDirectCall = false )
         {
             SelectedView = View.Call;
             _callViewModel.Number = number;

@@ -2,10 +2,8 @@ using System;
 using System.ComponentModel;
 using System.Collections.ObjectModel;
 using System.Linq;
-using zalnomex.CallIt.Frontend.Browser;
 using zalnomex.CallIt.Frontend.Components.Mvvm;
 using zalnomex.CallIt.Frontend.Extensions;
-using zalnomex.CallIt.Frontend.Properties;
 using zalnomex.CallIt.Configuration;
 using zalnomex.CallIt.Shared.Database;
 using zalnomex.CallIt.Shared.Extensions;
@@ -40,7 +38,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
 
         private bool NumberFilter(object numberView)
         {
-            if (SearchText.IsNullOrEmpty()) return true;
+            if (string.IsNullOrEmpty(SearchText)) return true;
             var numberViewModel = numberView as PhoneNumber;
             // Items that are not a PhoneNumber are hidden while a search is active.
             if (numberViewModel == null) return false;
@@ -62,7 +60,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
         private void RefreshFilter()
         {
             // An empty search removes the filter instead of applying one that passes everything.
-            if (SearchText.IsNullOrEmpty())
+            if (string.IsNullOrEmpty(SearchText))
             {
                 NumbersView.Filter = null;
             }
@@ -110,8 +108,8 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
             var phoneNumbers = _dataService.CreateQuery<PhoneNumber>().Include("Contact");
             // With contacts disabled, only numbers whose contact has the local contacts source are
             // offered.
-            if (!Locator.Get<IApplicationService>().GetSetting<ContactsSettings>().Enabled)
-                phoneNumbers = phoneNumbers.Where(i => i.Contact.Source == FrontendApplicationSettings.Get().LocalContactsInfo.Source);
+            if (!ConfigurationManager.Current.GetSetting<ContactsSettings>().Enabled)
+                phoneNumbers = phoneNumbers.Where(i => i.Contact != null && i.Contact.Source == ContactSource.Manual);
             var list = phoneNumbers.ToList();
             // The list is materialized first so that SearchName() is evaluated in memory rather
             // than inside the database query.

@@ -37,7 +37,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
             base.Initialize();
 
             // ToList reads all rows before the data service is disposed at the end of the block.
-            using (var dataService = Db.DataService.Create())
+            using (var dataService = DataService.Create())
             {
                 // Runs on the calling thread. Numbers appear in ascending Order, the position
                 // stored in the database.
@@ -47,9 +47,9 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
 
         public void StartCall(SpeedCallPhoneNumber phoneNumber)
         {          
-            // Picking a number is reported as a notification named SelectedSpeedCallNumberSelected
-            // that carries the number. Listeners for that name start the call.
-            OnPropertyChanged("SelectedSpeedCallNumberSelected",phoneNumber);
+            // Picking a number is reported to the view as a "Call" notification that carries the
+            // number; the view starts the call.
+            NotifyView("Call", phoneNumber.Number);
         }
 
     }

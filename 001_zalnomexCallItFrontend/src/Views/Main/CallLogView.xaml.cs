@@ -25,17 +25,14 @@ namespace zalnomex.CallIt.Frontend.Views.Main
 
         private void OnLoaded(object sender, RoutedEventArgs e)
         {
-            viewModel = DependencyResolver.Resolve<MainViewModel>().CallLog();
+            viewModel = DependencyResolver.Resolve<MainViewModel>().CallLogViewModel;
             DataContext = viewModel;
 
-            viewModel.BindEvents();
+            viewModel.Initialize();
 
-            if (!SecurityContextProvider.Instance().IsInformationCenter)
-            {
-                PermissionButton.Visibility = Visibility.Collapsed;
-            }
+            PermissionButton.Visibility = Visibility.Collapsed;
 
-            if (DevicesManager.Instance().CurrentDeviceConnectionType == DeviceConnectionType.ClickToLan)
+            if (CallIt.Configuration.Configuration.DeviceConnectionType == CallIt.Configuration.DeviceConnectionType.ClickToLan)
             {
                 DeviceCheckBox.Visibility = Visibility.Collapsed;
             }
@@ -66,7 +63,7 @@ namespace zalnomex.CallIt.Frontend.Views.Main
             }
 
             e.Handled = true;
-            viewModel.DoClickToCall(selectedCallLog);
+            viewModel.OpenEntry(selectedCallLog);
         }
 
         private void CallLogsGridView_OnDistinctValuesLoading(object sender, GridViewDistinctValuesLoadingEventArgs e)

@@ -29,6 +29,7 @@ namespace zalnomex.CallIt.Frontend.Views.Main
         public ContactManagerView()
         {
             InitializeComponent();
+            DataContext = new ContactManagerViewModel();
 
             if (DataHelper.IsDesignerMode())
             {
@@ -49,8 +50,6 @@ namespace zalnomex.CallIt.Frontend.Views.Main
         {
             this.FitToScreen();
 
-            // DataContext must already hold a ContactManagerViewModel, or the Initialize call
-            // throws.
             _viewModel = DataContext as ContactManagerViewModel;
             _viewModel.Initialize();
         }

@@ -3,7 +3,6 @@ namespace zalnomex.CallIt.Frontend.Views.Main
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Input;
-    using zalnomex.CallIt.Frontend.Enums;
     using zalnomex.CallIt.Frontend.Extensions;
     using zalnomex.CallIt.Frontend.Model;
     using zalnomex.CallIt.Frontend.ViewModels.Main;

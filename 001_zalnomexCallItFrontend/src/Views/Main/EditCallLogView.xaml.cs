@@ -3,7 +3,6 @@ namespace zalnomex.CallIt.Frontend.Views.Main
     using System;
     using System.Windows;
     using zalnomex.CallIt.Frontend.Components.Mvvm;
-    using zalnomex.CallIt.Frontend.Enums;
     using zalnomex.CallIt.Frontend.Extensions;
     using zalnomex.CallIt.Frontend.ViewModels.Main;
 
@@ -44,7 +43,7 @@ namespace zalnomex.CallIt.Frontend.Views.Main
         {
             if (viewNotificationEventArgs.Key == "Emergency")
             {
-                this.SetDialogResult(true);
+                DialogResult = true;
                 Close();
             }
 

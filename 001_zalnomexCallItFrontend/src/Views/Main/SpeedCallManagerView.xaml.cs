@@ -31,7 +31,7 @@ namespace zalnomex.CallIt.Frontend.Views.Main
 		{
 			switch (args.Key)
 			{
-				case Notifier.CloseWindow:
+				case "closeview":
 					Close();
 					break;
 			}
@@ -103,15 +103,16 @@ namespace zalnomex.CallIt.Frontend.Views.Main
 				if (targetList != null && payload != null)
 				{
 					// Only entries dragged out of the speed-call list are removed from their old
-					// place once the drag completes. The drop has already added them again, so
-					// this turns the drop into a move. Phone numbers are never removed, so
-					// dragging them copies.
+					// place once the drag completes. The drop has already added them again at the
+					// selected index, so the other copy is removed and the drop becomes a move.
+					// Phone numbers are never removed, so dragging them copies.
 					if (targetList == speedCallListBox)
 					{
 						var list = targetList.ItemsSource as IList;
 						if (list != null)
 						{
-							list.Remove(payload.Payload);
+							var index = list.IndexOf(payload.Payload);
+							list.RemoveAt(index == speedCallListBox.SelectedIndex ? list.Cast<object>().ToList().LastIndexOf(payload.Payload) : index);
 						}
 					}
 				}
@@ -137,10 +138,9 @@ namespace zalnomex.CallIt.Frontend.Views.Main
 					var position = item.TransformToAncestor(this).Transform(new Point(0, 0));
 					var itemCoord = e.Options.CurrentDragPoint;
 
-					// A drag point in the upper half of the item gives Before, and the lower half
-					// gives After. For an item at y 100 with height 20, y 105 gives Before and y
-					// 115 gives After.
-					var yOffset = (itemCoord.Y - position.Y) < (item.ActualHeight/2) ? DropPosition.Before : DropPosition.After;
+					// A drag point in the upper half of the item gives After (insert at the item's
+					// index, highlight on its top edge), and the lower half gives Before.
+					var yOffset = (itemCoord.Y - position.Y) < (item.ActualHeight/2) ? DropPosition.After : DropPosition.Before;
 					payload.DropPosition = yOffset;
 
 					// Set the DropPossible flag to true if the data being copied has acceptable type

@@ -25,6 +25,7 @@ namespace zalnomex.CallIt.Frontend.Views.Main
         public SpeedCallView()
         {
             InitializeComponent();
+            DataContext = new SpeedCallViewModel();
             settings = ConfigurationManager.GetInstance().GetSetting<SpeedCallViewSettings>();
         }
 
@@ -37,8 +38,6 @@ namespace zalnomex.CallIt.Frontend.Views.Main
             }
             this.FitToScreen(settings.WindowPosition);
 
-            // DataContext must already hold a SpeedCallViewModel here, because the as-cast yields
-            // null otherwise.
             model = DataContext as SpeedCallViewModel;
             model.Initialize();
             model.ViewNotified += ModelOnViewNotified;
@@ -66,7 +65,7 @@ namespace zalnomex.CallIt.Frontend.Views.Main
             }
             instance.ShowInTaskbar = true;
             instance.Show();
-            bool wasMinimized = instance.IsMinimized();
+            bool wasMinimized = instance.WindowState == WindowState.Minimized;
             // The taskbar button stays only while the setting is enabled. The same setting decides
             // whether dialing closes the window.
             if (!instance.settings.IsEnabled)
@@ -136,10 +135,10 @@ namespace zalnomex.CallIt.Frontend.Views.Main
         private void DoCall(int speedCallNumber)
         {
             // The first entry with that digit wins, and a digit with no entry does nothing.
-            var call = model.PhoneNumbers.FirstOrDefault(n => n.SpeedCallNumber == speedCallNumber);
+            var call = model.PhoneNumbers.FirstOrDefault(n => n.Order == speedCallNumber);
             if (call != null)
             {
-                DoCall(call.PhoneNumber);
+                DoCall(call.Number);
             }
         }
 

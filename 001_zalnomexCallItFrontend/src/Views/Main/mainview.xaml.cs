@@ -30,6 +30,7 @@ using MessageBox=System.Windows.MessageBox;
 using SelectionChangedEventArgs=System.Windows.Controls.SelectionChangedEventArgs;
 using Telerik.Windows.Controls;
 using ToolTipIcon=System.Windows.Forms.ToolTipIcon;
+using AsyncOperation=zalnomex.CallIt.Shared.Async.AsyncOperation;
 
 namespace zalnomex.CallIt.Frontend.Views.Main
 {
@@ -309,12 +310,12 @@ namespace zalnomex.CallIt.Frontend.Views.Main
 
 				if(!string.IsNullOrEmpty(dialParameters.CountryCode))
 				{
-					dialSettings.CountryCode=string.Format("+{0}",dialParameters.CountryCode);
+					dialSettings.DialingCodesCountry=string.Format("+{0}",dialParameters.CountryCode);
 				}
 
 				if(!string.IsNullOrEmpty(dialParameters.AreaCode))
 				{
-					dialSettings.AreaCode=string.Format("0{0}",dialParameters.AreaCode);
+					dialSettings.DialingCodesArea=string.Format("0{0}",dialParameters.AreaCode);
 				}
 
 				dialSettingsComplete=!string.IsNullOrEmpty(dialParameters.CountryCode)&&!string.IsNullOrEmpty(dialParameters.AreaCode);
@@ -434,7 +435,7 @@ namespace zalnomex.CallIt.Frontend.Views.Main
 			logger.Trace("MainView loaded");
 			var speedCallViewSettings=DependencyResolver.Resolve<IConfigurationManager>().GetSetting<SpeedCallViewSettings>();
 
-			if(speedCallViewSettings.ShowViewStartup)
+			if(speedCallViewSettings.OpenOnStartup)
 			{
 				SpeedCallView.ShowView();
 			}
@@ -709,14 +710,14 @@ namespace zalnomex.CallIt.Frontend.Views.Main
 				ProfilesMenu.Items.Remove(profileMenuItem);
 			}
 
-			foreach(var profile in ProfileManager.Profiles.OrderByDescending(p=>p.FullName))
+			foreach(var profile in ProfileManager.Profiles.OrderByDescending(p=>p.Name))
 			{
 				var menuItem=new ZalnomexMenuItem();
 				var text=new LocString();
 				text.SetLocalization(@"de",@"Profil ""{0}"" aktivieren");
 				text.SetLocalization(@"en",@"Activate profile ""{0}""");
 				text.SetLocalization(@"it",@"Activate profile ""{0}""");
-				menuItem.Header=text.Format(profile.FullName);
+				menuItem.Header=text.Format(profile.Name);
 				// Each menu item applies the profile of its own iteration.
 				menuItem.Click+=(o,e)=>
 				{

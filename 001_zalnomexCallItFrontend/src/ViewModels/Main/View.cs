@@ -1,0 +1,10 @@
+namespace zalnomex.CallIt.Frontend.ViewModels.Main
+{
+    public enum View
+    {
+        Contacts,
+        Call,
+        CallLog,
+        CallBack
+    }
+}
