@@ -34,6 +34,11 @@ namespace zalnomex.CallIt.Frontend.Tools
             set { _notifyIcon.ContextMenu = value; }
         }
 
+        public bool Visible
+        {
+            get { return _notifyIcon.Visible; }
+        }
+
         public event MouseEventHandler MouseClick
         {
             add { _notifyIcon.MouseClick += value; }

@@ -13,7 +13,6 @@ namespace zalnomex.CallIt.Frontend.Components.Mvvm
     public abstract class ViewModelBase : INotifyPropertyChanged, IDisposable
     {
         private bool _isEnabled;
-        private readonly Dispatcher _dispatcher = Dispatcher.CurrentDispatcher;
         private Activity _activity;
 
         protected ViewModelBase()
@@ -33,12 +32,6 @@ namespace zalnomex.CallIt.Frontend.Components.Mvvm
         public bool IsInitialized { get; private set; }
 
         public bool IsDisposed { get; private set; }
-
-        /// <summary>Dispatcher of the thread that created the view model (the UI thread).</summary>
-        protected Dispatcher Dispatcher
-        {
-            get { return _dispatcher; }
-        }
 
         public static bool IsInDesignModeStatic
         {
