@@ -5,6 +5,7 @@ using zalnomex.CallIt.Device;
 using zalnomex.CallIt.Device.Configuration;
 using zalnomex.CallIt.Frontend.Components.Mvvm;
 using zalnomex.CallIt.Shared.Async;
+using AsyncOperation = zalnomex.CallIt.Shared.Async.AsyncOperation;
 using zalnomex.CallIt.Shared.Localization;
 using zalnomex.CallIt.Shared.Logging;
 
@@ -211,7 +212,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Configuration
 		{
 			var dialog = new SaveFileDialog();
 			dialog.InitialDirectory = _filePath;
-			dialog.Filter = "BackupFileFilter";
+			dialog.Filter = "BackupFileFilter|*.*";
 			var result = dialog.ShowDialog();
 			if (result.HasValue && result.Value)
 			{
@@ -223,7 +224,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Configuration
 		{
 			var dialog = new OpenFileDialog();
 			dialog.InitialDirectory = _filePath;
-			dialog.Filter = "BackupFileFilter";
+			dialog.Filter = "BackupFileFilter|*.*";
 			var result = dialog.ShowDialog();
 			if (result.HasValue && result.Value)
 			{

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Windows;
 using zalnomex.CallIt.Frontend.ViewModels.Main;
 using zalnomex.CallIt.Shared;
+using zalnomex.CallIt.Configuration;
 
 namespace zalnomex.CallIt.Frontend.Views.Main
 {
@@ -29,6 +30,7 @@ namespace zalnomex.CallIt.Frontend.Views.Main
 			_viewModel.PropertyChanged += ModelOnPropertyChanged;
 
 			InitializeComponent();
+			Components.Mvvm.Notification.Bind(this, "Close", CloseNotification_OnNotified);
 
 			// Runs after InitializeComponent so RootGrid and its visual states exist if this
 			// raises a DeviceConnectionType change.
