@@ -3,6 +3,7 @@ namespace zalnomex.CallIt.Shared.Database
 {
    using System;
    using System.Collections.Generic;
+   using System.Linq;
    using System.Xml.Serialization;
 
    public enum PhoneNumberType
@@ -87,6 +88,13 @@ namespace zalnomex.CallIt.Shared.Database
          get { return string.IsNullOrEmpty(FirstName) && string.IsNullOrEmpty(LastName) ? CompanyName : ((FirstName + " " + LastName).Trim()); }
       }
 
+      /// <summary>A contact counts as blocked when one of its numbers is blocked.</summary>
+      [XmlIgnore]
+      public bool IsBlocked
+      {
+         get { return PhoneNumbers.Any(n => n.IsBlocked); }
+      }
+
       public string GetFullName()
       {
          return FullName;
@@ -144,6 +152,28 @@ namespace zalnomex.CallIt.Shared.Database
       public static PhoneNumber CreatePhoneNumber(string number, PhoneNumberType numberType)
       {
          return new PhoneNumber { Id = Guid.NewGuid(), Number = number, NumberType = numberType };
+      }
+
+      /// <summary>Local form of a number that may carry the own country code (+CC / 00CC become 0).</summary>
+      public static string NormalizedFromNational(string nationalCode, string number)
+      {
+         string digits = Phone.PhoneNumberHelper.Normalize(number);
+         string own = "+" + nationalCode;
+         return !string.IsNullOrEmpty(nationalCode) && digits.StartsWith(own) ? "0" + digits.Substring(own.Length) : digits.Replace("+", "00");
+      }
+
+      /// <summary>Local form of a number already written locally: only what a phone dials.</summary>
+      public static string NormalizedFromLocal(string nationalCode, string number)
+      {
+         return (number ?? string.Empty).PhoneDigitsOnly();
+      }
+
+      /// <summary>Canonical TAPI form: +CC followed by the national number.</summary>
+      public static string NormalizedForTapi(string nationalCode, string number)
+      {
+         if (string.IsNullOrEmpty(number) || number.StartsWith("+")) return number;
+         if (number.StartsWith("00")) return "+" + number.Substring(2);
+         return number.StartsWith("0") ? "+" + nationalCode + number.Substring(1) : number;
       }
    }
 
@@ -225,6 +255,12 @@ namespace zalnomex.CallIt.Shared.Database
       public long Duration { get; set; }
       public string Notes { get; set; }
       public Guid? ContactId { get; set; }
+
+      [XmlIgnore]
+      public bool IsBusy { get; set; }
+
+      [XmlIgnore]
+      public bool IsEnded { get; set; }
 
       [XmlIgnore]
       public Contact Contact { get; set; }

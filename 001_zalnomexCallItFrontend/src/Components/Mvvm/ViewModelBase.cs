@@ -13,22 +13,25 @@ namespace zalnomex.CallIt.Frontend.Components.Mvvm
     public abstract class ViewModelBase : INotifyPropertyChanged, IDisposable
     {
         private bool _isEnabled;
-        private readonly Dispatcher _dispatcher = Dispatcher.CurrentDispatcher;
         private Activity _activity;
 
         protected ViewModelBase()
         {
+            Dispatcher = System.Windows.Threading.Dispatcher.CurrentDispatcher;
+        }
+
+        /// <summary>The dispatcher of the thread that created the view model.</summary>
+        public System.Windows.Threading.Dispatcher Dispatcher { get; private set; }
+
+        protected void ExecuteOnDispatcher(Action action)
+        {
+            if (Dispatcher.CheckAccess()) action();
+            else Dispatcher.Invoke(action);
         }
 
         public bool IsInitialized { get; private set; }
 
         public bool IsDisposed { get; private set; }
-
-        /// <summary>Dispatcher of the thread that created the view model (the UI thread).</summary>
-        protected Dispatcher Dispatcher
-        {
-            get { return _dispatcher; }
-        }
 
         public static bool IsInDesignModeStatic
         {

@@ -5,6 +5,7 @@ using zalnomex.CallIt.Device.Configuration.AnswerMachine;
 using zalnomex.CallIt.Frontend.Components.Mvvm;
 using zalnomex.CallIt.Frontend.Tools;
 using zalnomex.CallIt.Shared.Async;
+using AsyncOperation = zalnomex.CallIt.Shared.Async.AsyncOperation;
 
 namespace zalnomex.CallIt.Frontend.ViewModels.Configuration
 {
