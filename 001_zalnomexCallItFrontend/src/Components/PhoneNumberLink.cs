@@ -11,7 +11,7 @@ using System.Windows.Input;
 using zalnomex.CallIt.Configuration;
 using zalnomex.CallIt.Device;
 using zalnomex.CallIt.Device.Configuration;
-using zalnomex.CallIt.Frontend.EventBroker;
+using zalnomex.CallIt.Frontend.Components.Mvvm;
 using zalnomex.CallIt.Frontend.Model;
 using zalnomex.CallIt.Frontend.Tools;
 using zalnomex.CallIt.Frontend.ViewModels;
@@ -84,7 +84,7 @@ namespace zalnomex.CallIt.Frontend.Components
                 contactCrawlerSettings = new ContactCrawlerSettings();
             else
             {
-                contactCrawlerSettings = DependencyResolver.Resolve<ICallItManager>().GetSetting<ContactCrawlerSettings>();
+                contactCrawlerSettings = ConfigurationManager.Current.GetSetting<ContactCrawlerSettings>();
             }
 		}
 
@@ -205,7 +205,7 @@ namespace zalnomex.CallIt.Frontend.Components
 			Dispatcher.Invoke(new Action(() =>
 			{
 				// Hide the Crawling message when the contact crawling is finished
-				if (Number != null && string.Equals(Number, args.Number))
+				if (Number != null && string.Equals(Number, args.CrawledPhoneNumber))
 				{
 				    IsBusy = false;
 				    _crawlingContactTextBlock.Visibility = Visibility.Collapsed;
@@ -220,7 +220,7 @@ namespace zalnomex.CallIt.Frontend.Components
 			Dispatcher.Invoke(new Action(() =>
 			{
 				// Show the Crawling message when the contact crawling is starts
-                if (Number != null && string.Equals(Number, args.Number))
+                if (Number != null && string.Equals(Number, args.CrawledPhoneNumber))
 				{
 					_crawlingContactTextBlock.Visibility = Visibility.Visible;
                     IsBusy = true;
@@ -238,11 +238,11 @@ namespace zalnomex.CallIt.Frontend.Components
             // Subscribed on Loaded and removed on Unloaded so the manager does not keep a removed
             // control alive. The pairing also keeps one subscription when the control is loaded
             // again. Removal only works if Resolve returns the same manager instance.
-            DependencyResolver.Resolve<ICallItManager>().DataChanged += DataServiceOnDataChanged;
+            DataService.DataChanged += DataServiceOnDataChanged;
 
             // Hookup the crawling events
-            DependencyResolver.Resolve<ICallItManager>().CrawlingContact += CurrentOnCrawlingContact;
-            DependencyResolver.Resolve<ICallItManager>().CrawledContact += CurrentOnCrawledContact;
+            ContactManager.Current.CrawlingContact += CurrentOnCrawlingContact;
+            ContactManager.Current.CrawledContact += CurrentOnCrawledContact;
 		}
 
 		/// <summary>
@@ -252,11 +252,11 @@ namespace zalnomex.CallIt.Frontend.Components
 		/// <param name="args">Event data for the event.</param>
 		private void OnUnloaded(object sender, RoutedEventArgs args)
 		{
-            DependencyResolver.Resolve<ICallItManager>().DataChanged -= DataServiceOnDataChanged;
+            DataService.DataChanged -= DataServiceOnDataChanged;
 
             // Unhook the crawling events
-            DependencyResolver.Resolve<ICallItManager>().CrawlingContact -= CurrentOnCrawlingContact;
-            DependencyResolver.Resolve<ICallItManager>().CrawledContact -= CurrentOnCrawledContact;
+            ContactManager.Current.CrawlingContact -= CurrentOnCrawlingContact;
+            ContactManager.Current.CrawledContact -= CurrentOnCrawledContact;
 		}
 
 		/// <summary>
@@ -266,7 +266,7 @@ namespace zalnomex.CallIt.Frontend.Components
 		/// <param name="args">Event data for the event.</param>
 		private void DataServiceOnDataChanged(object sender, DataChangedEventArgs args)
 		{
-			if (args.Category == PhoneBookDataChangedEvent.CategoryName)
+			if (args.EntityType == typeof(DatabasePhoneNumber).Name || args.EntityType == typeof(Contact).Name)
 			{
 			    // UpdateData touches template parts, so it runs on the control's dispatcher.
 			    // Invoke blocks the raising thread until the refresh is done. Only phone book
@@ -315,7 +315,7 @@ namespace zalnomex.CallIt.Frontend.Components
 			{
 				// Happen if the clipboard are locked by an other application
 				// Parse the Localized Messagebox Text
-                LocString copyNumberErrorHeader = DependencyResolver.Resolve<ILocalizeService>().GetString();
+                LocString copyNumberErrorHeader = new LocString();
 				copyNumberErrorHeader.De = "Fehler beim kopieren der Nummer";
 				copyNumberErrorHeader.En = "Copy Number Error";
                 copyNumberErrorHeader.Fr = "Copy Number Error";
@@ -324,7 +324,7 @@ namespace zalnomex.CallIt.Frontend.Components
 				// strings.
 				string localizedCaption = copyNumberErrorHeader;
 				
-                LocString copyNumberErrorBody = DependencyResolver.Resolve<ILocalizeService>().GetString();
+                LocString copyNumberErrorBody = new LocString();
 				copyNumberErrorBody.De = "Die Nummer konnte nicht in die Zwischenablage kopiert werden. Dies passiert, wenn die Zwischenablage-Ressource von einem anderen Programm verwendet werden.";
 				copyNumberErrorBody.En = "Could not copy the number to the Clipboard. This may occur when the clipboard was locked by an other Process.";
                 copyNumberErrorBody.Fr = "Could not copy the number to the Clipboard. This may occur when the clipboard was locked by an other Process.";
@@ -347,7 +347,7 @@ namespace zalnomex.CallIt.Frontend.Components
         private void CreateContactButtonOnClick(object sender, RoutedEventArgs args)
         {
             ctlPopup.IsOpen = false;
-            DependencyResolver.Resolve<ICallItManager>().CreateContact(Number);
+            ContactManager.Current.CreateContact(Number);
         }
 
 		/// <summary>
@@ -363,9 +363,9 @@ namespace zalnomex.CallIt.Frontend.Components
 			// Open the GoogleMaps app
 			if (_phoneNumber != null)
 			{
-                // Address parts are joined as street, city, country. Example: "Main St 1", "Bern",
-                // "CH" gives "Main St 1, Bern, CH".
-                DependencyResolver.Resolve<GoogleMapsHelper>().ShowMap(string.Concat(new string[] { _phoneNumber.Name.StName, ", ", _phoneNumber.Name.City, ", ", _phoneNumber.Name.Country }));
+                // Address parts are joined as street, city. Example: "Main St 1", "Bern" gives
+                // "Main St 1, Bern".
+                GoogleMapsHelper.Current.OpenMaps(string.Concat(new string[] { _phoneNumber.Contact.Street, ", ", _phoneNumber.Contact.City }));
 			}
 		}
 
@@ -378,7 +378,7 @@ namespace zalnomex.CallIt.Frontend.Components
             ctlPopup.IsOpen = false;
 
             if (_phoneNumber != null)
-                DependencyResolver.Resolve<ICallItManager>().OpenContact(_phoneNumber.Name, true);
+                ContactManager.Current.OpenContact(_phoneNumber.Contact, true);
         }
         /// <summary>
         /// Method invoked when the user want to open the calllog report
@@ -410,6 +410,16 @@ namespace zalnomex.CallIt.Frontend.Components
         /// <summary>
         /// Upates the visual data
         /// </summary>
+        private void GetContact()
+        {
+            ContactManager.Current.CrawlContactIfNotExists(Number);
+        }
+
+        private void GetCalllogs()
+        {
+            DependencyResolver.Resolve<MainViewModel>().OpenReport("CallLogClearingReportByNumber");
+        }
+
         private void UpdateData()
         {
             // Abort if the control has not been loaded
@@ -429,7 +439,7 @@ namespace zalnomex.CallIt.Frontend.Components
 
             // Fetched on every refresh so changes to the block list show up the next time the data
             // changes.
-            AutomaticCallRejectionSettings autoCallRejectionSettings = DependencyResolver.Resolve<ICallItManager>().GetSetting<AutomaticCallRejectionSettings>();
+            AutomaticCallRejectionSettings autoCallRejectionSettings = ConfigurationManager.Current.GetSetting<AutomaticCallRejectionSettings>();
 
             // Clear the previous lookup so the maps, contact and call buttons never act on the
             // contact of an earlier number. Only the contact branch below sets it again.
@@ -440,7 +450,7 @@ namespace zalnomex.CallIt.Frontend.Components
 
 	            // An empty Number is treated as a caller without a number, so every action that
 	            // needs a number is disabled.
-	            LocString anonymousTypeName = DependencyResolver.Resolve<ILocalizeService>().GetString();
+	            LocString anonymousTypeName = new LocString();
 	            anonymousTypeName.De = "Telefonnummer wird automatisch abgelehnt";
 	            anonymousTypeName.En = "Phone number is automatically rejected";
 	            anonymousTypeName.Fr = "Phone number is automatically rejected";
@@ -462,7 +472,7 @@ namespace zalnomex.CallIt.Frontend.Components
             }
             else
             {
-				var deviceState = DependencyResolver.Resolve<ICallItManager>().DeviceConnectionType;
+				var deviceState = Configuration.Configuration.DeviceConnectionType;
 	            // Only the exact value "**" while no device is connected disables every action.
 	            // Any other number, or "**" with a device, goes through the normal lookup.
 	            if (deviceState == DeviceConnectionType.NotAvailable && Number == "**")
@@ -478,7 +488,7 @@ namespace zalnomex.CallIt.Frontend.Components
 	            }
 	            else
 	            {
-	                ReadOnlyCollection<DeviceInfo> dl = DependencyResolver.Resolve<ICallItManager>().Devices;
+	                ReadOnlyCollection<DeviceInfo> dl = DeviceManager.Current.DeviceInfos;
 
 				    // Lookup order matters: an own device line wins over a phone book entry, and a
 				    // phone book entry wins over an own MSN. Device lines are matched on the
@@ -496,26 +506,25 @@ namespace zalnomex.CallIt.Frontend.Components
 	                    _crawlContactButton.IsEnabled = false;
 	                    _rejectCallerPernamentlyButton.IsEnabled = false;
 					}
-				    else if (DependencyResolver.Resolve<ICallItManager>().ContainsContact(Number))
+				    else if (ContactManager.Current.FindPhoneNumber(Number).Contact != null)
 				    {
-				        // ContainsContact was checked just before, so the result is used without a
-				        // null check.
-				        _phoneNumber = DependencyResolver.Resolve<ICallItManager>().GetContact(Number); // Get the contact from the service
-				        ToolTip = _phoneNumber.Description;
+				        _phoneNumber = ContactManager.Current.FindPhoneNumber(Number);
+				        // The contact was found just before, so the result is used without a null check.
+				        ToolTip = _phoneNumber.Number;
 				        Text = _phoneNumber.DisplayName;
 
 						// Crawling or creating contact is only availalbe when a contact isn't available
-				        _openContactButton.IsEnabled = _phoneNumber.HasContact;
+				        _openContactButton.IsEnabled = true;
 				        // Maps needs both a contact and a stored address. This is what lets
 				        // OpenMapsButtonOnClick read Name without its own check.
-				        _openMapsButton.IsEnabled = _phoneNumber.HasContact && _phoneNumber.Name.HasAddress;
-				        _createContactButton.IsEnabled = !_phoneNumber.HasContact;
-				        _crawlContactButton.IsEnabled = !_phoneNumber.HasContact;
+				        _openMapsButton.IsEnabled = !string.IsNullOrEmpty(_phoneNumber.Contact.Street) || !string.IsNullOrEmpty(_phoneNumber.Contact.City);
+				        _createContactButton.IsEnabled = false;
+				        _crawlContactButton.IsEnabled = false;
 				        _rejectCallerPernamentlyButton.IsEnabled = true;
 				    }
 				    else
 				    {
-				        ReadOnlyCollection<MsnConfiguration> msns = DependencyResolver.Resolve<ICallItManager>().Msns;
+				        ReadOnlyCollection<MsnConfiguration> msns = new DeviceConfiguration().Msns;
 
 				        var currentMsn = msns.FirstOrDefault(m => string.Equals(m.Number, Number));
 
@@ -566,12 +575,12 @@ namespace zalnomex.CallIt.Frontend.Components
             // create item panel
             _callbackButtonsContainer.Children.Clear();
 
-            if (_phoneNumber != null && _phoneNumber.Name != null)
+            if (_phoneNumber != null && _phoneNumber.Contact != null)
             {
                 // The shown number comes first, followed by the contact's other numbers. Matching
                 // Values are filtered out so the shown number appears only once. Example: contact
                 // numbers A, B, C with B shown gives the buttons B, A, C.
-                List<DatabasePhoneNumber> contactsToUpdate = _phoneNumber.Name.Numbers.Where(d => d.Value != _phoneNumber.Value).ToList();
+                List<DatabasePhoneNumber> contactsToUpdate = _phoneNumber.Contact.PhoneNumbers.Where(d => d.Number != _phoneNumber.Number).ToList();
                 contactsToUpdate.Insert(0, _phoneNumber);
 
                 foreach (DatabasePhoneNumber element in contactsToUpdate)
@@ -579,20 +588,20 @@ namespace zalnomex.CallIt.Frontend.Components
                     // C# 4 shares one foreach variable across the whole loop, so the lambda must
                     // capture this per-iteration copy. Without it every button would dial the last
                     // number in the list.
-                    string number = element.Value; // prevents 'Access to modified closure'
+                    string number = element.Number; // prevents 'Access to modified closure'
                     var menuItemButton = new Button { Height = 12 } ;
 
                     //Setting the Text for the Item (Number / Label)
-                    LocString locString = DependencyResolver.Resolve<ILocalizeService>().GetString();
+                    LocString locString = new LocString();
                     locString.De = "{0} ({1}) anrufen";
                     locString.En = "Call {0} ({1})";
                     locString.Fr = "Appelez {0} ({1})";
 
                     // Label goes in {0} and the number in {1}. With label "Mobile" and value "555
                     // 0100", the English text reads "Call Mobile (555 0100)".
-                    menuItemButton.Content = locString.ParseFormat(element.Label, element.Value);
+                    menuItemButton.Content = locString.ParseFormat(element.NumberType, element.Number);
                     menuItemButton.Margin = new Thickness(0, 0, 0, 5);
-                    menuItemButton.Click += (sender, args) => DependencyResolver.Resolve<MainViewModel>().MakeCall(number, false);
+                    menuItemButton.Click += (sender, args) => DependencyResolver.Resolve<MainViewModel>().StartCall(number, false);
                     // Looked up in the main window's resources each time a button is built.
                     // TryFindResource returns null if the key is missing, which leaves the default
                     // button style.
@@ -612,7 +621,7 @@ namespace zalnomex.CallIt.Frontend.Components
                 Button menuItemButton = new Button { Height = 12 };
 
                 //Setting the Text for the Item (Number / Label)
-                LocString locString = DependencyResolver.Resolve<ILocalizeService>().GetString();
+                LocString locString = new LocString();
                 locString.De = "{0} anrufen";
                 locString.En = "Call {0}";
                 locString.Fr = "Call {0}";
@@ -622,7 +631,7 @@ namespace zalnomex.CallIt.Frontend.Components
                 // This reads Number when the button is clicked, not when it is built. The
                 // container is rebuilt on every Number change, so it normally matches the text
                 // shown.
-                menuItemButton.Click += (sender, args) => DependencyResolver.Resolve<MainViewModel>().MakeCall(Number, false);
+                menuItemButton.Click += (sender, args) => DependencyResolver.Resolve<MainViewModel>().StartCall(Number, false);
                 menuItemButton.Style = Application.Current.MainWindow.TryFindResource("TelephoneContextButtonStyle") as Style;
                 _callbackButtonsContainer.Children.Add(menuItemButton);
             }
