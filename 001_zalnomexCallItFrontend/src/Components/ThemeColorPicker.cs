@@ -97,6 +97,17 @@ namespace zalnomex.CallIt.Frontend.Components
       SelectedColor = DefaultColor;
     }
 
+    private void MoreColorsButtonOnClick(object sender, RoutedEventArgs routedEventArgs)
+    {
+      PART_ColorChooserButton.IsOpen = false;
+      var dialog = new EditColorWindow();
+      dialog.SelectedColor = SelectedColor;
+      if (dialog.ShowDialog() == true)
+      {
+        SelectedColor = dialog.SelectedColor;
+      }
+    }
+
     private void UpdateHandler()
     {
       PART_ColorChooserButton.IsOpen = false;
