@@ -2,7 +2,6 @@ using System.Diagnostics;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using zalnomex.CallIt.Frontend.Utilities;
 
 namespace zalnomex.CallIt.Frontend.Components
 {
@@ -45,7 +44,7 @@ namespace zalnomex.CallIt.Frontend.Components
 			// Professional edition hides the notice and enables the content with its normal
 			// template. Otherwise the notice shows and the content is disabled and drawn through
 			// DisableContentPresenterDataTemplate.
-			if (LicenseManager.IsProfessionalEdition())
+			if (EditionHelper.ProfessionalEditionControlEnabled)
 			{
 				m_grid.Visibility = Visibility.Collapsed;
 				m_contentPresenter.IsEnabled = true;
@@ -61,7 +60,7 @@ namespace zalnomex.CallIt.Frontend.Components
 
 		private void UpgradeHyperlinkOnClick(object sender, RoutedEventArgs routedEventArgs)
 		{
-			Process.Start(Constants.Url_Upgrade);
+			Process.Start(Constants.Url_Upgrade.ToString());
 		}
 
 		#endregion

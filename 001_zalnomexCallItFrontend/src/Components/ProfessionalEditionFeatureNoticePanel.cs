@@ -31,7 +31,7 @@ namespace zalnomex.CallIt.Frontend.Components
                 part_Hyperlink.Click += UpgradeHyperlinkOnClick;
 
             // Edition is checked only when the template is applied, not again later.
-            if (!ApplicationModel.Singleton.IsUpgradeRequired())
+            if (EditionHelper.ProfessionalEditionControlEnabled)
             {
                 part_MainGrid.Visibility = Visibility.Hidden;
                 part_ContentPresenter.IsHitTestVisible = true;
