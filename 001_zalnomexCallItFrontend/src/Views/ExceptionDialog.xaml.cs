@@ -50,7 +50,7 @@ namespace zalnomex.CallIt.Frontend.Views {
                 SubtitleTextBlock.Text = "Error message";
                 InfoTextBlock.Text = "An exception occured.";
                 HintTextBlock.Text = "Technical details";
-                FooterTextBlock.Text = "Helfen Sie uns indem Sie uns mit einer genauen Beschreibung, wie dieser Fehler zustande kommen konnte, unterstützen.";
+                FooterTextBlock.Text = "Help us by describing exactly how this error came about.";
             }
 
 			MessageTextBox.Text = _messageString;
