@@ -37,7 +37,7 @@ namespace zalnomex.CallIt.Frontend.Components
 
     public void UpdateColors()
     {
-      var applicationColors = ConfigurationManager.Instance.GetSetting<ApplicationSettings>().ApplicationColors;
+      var applicationColors = ConfigurationManager.Instance.GetSetting<ApplicationSettings>().Colors;
       UpdateColors(applicationColors);
     }
 

@@ -43,6 +43,12 @@ namespace zalnomex.CallIt.Frontend.Modules
 
         public void ProcessEvent(PhoneEvent @event)
         {
+            IncommingCallEvent incommingCallEvent = (IncommingCallEvent)@event;
+            if (ShouldCallBeRejected(_settings, incommingCallEvent.PartnerPhoneNumber))
+            {
+                Logger.Info("Rejecting call from {0}.", incommingCallEvent.PartnerPhoneNumber);
+                _phoneManager.RejectCall(incommingCallEvent.Call);
+            }
         }
 
         /// <summary>

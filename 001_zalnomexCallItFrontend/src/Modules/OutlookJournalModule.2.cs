@@ -5,6 +5,7 @@ using zalnomex.CallIt.Configuration;
 using zalnomex.CallIt.Device.Manager;
 using zalnomex.CallIt.Shared.Database;
 using zalnomex.CallIt.Shared.Phone;
+using zalnomex.CallIt.Frontend.Outlook;
  
 namespace zalnomex.CallIt.Frontend.Modules {
 	/// <summary>
@@ -28,6 +29,14 @@ namespace zalnomex.CallIt.Frontend.Modules {
 		/// </summary>
 		/// <param name="event">The device event.</param>
 		public void ProcessEvent(PhoneEvent @event) {
+			if (!OutlookManager.Current.IsOutlookAvailable || !settings.IsEnabled)
+				return;
+			if (@event is IncommingCallEvent)
+				EventBus_IncommingCall((IncommingCallEvent)@event);
+			if (@event is CallConnectedEvent)
+				EventBus_CallConnected((CallConnectedEvent)@event);
+			if (@event is CallLogEvent)
+				EventBus_CallLog((CallLogEvent)@event);
 		}
 
 		/// <summary>
@@ -40,11 +49,11 @@ namespace zalnomex.CallIt.Frontend.Modules {
 		}
 
 		#region Function Create Journal Entry
-		private void CreateJournalEntry(String contactFirstName, string contactLastName, CallType callType) {
+		private void CreateJournalEntry(String fromNumber, string toNumber, CallType callType) {
 			if (logger.IsEnabled(LogLevel.Trace))
-				logger.Trace("CreateJournalEntry('" + contactFirstName + "', '" + contactLastName + "', " + callType + ")");
-			JournalItem newJournalEntry = Outlook.AddOutlookJournalEntry(Communication.Instance.Manager, contactFirstName, contactLastName, callType);
-			if (this.settings.OpenItemWhenCallStarts) {
+				logger.Trace("CreateJournalEntry('" + fromNumber + "', '" + toNumber + "', " + callType + ")");
+			JournalItem newJournalEntry = OutlookManager.Current.CreatePhoneCallJournalItem(fromNumber, toNumber, callType);
+			if (this.settings.OpenEntriesBeforeSaving) {
 				// Non-modal, so the event handler is not blocked while the entry is shown.
 				newJournalEntry.Display(false);
 			}
@@ -63,11 +72,11 @@ namespace zalnomex.CallIt.Frontend.Modules {
 				return;
 			}
 			// Incoming calls already got their entry when they rang.
-			if (@event.Caller.Direction == CallDirection.Outgoing) {
+			if (@event.Call.Outgoing) {
 				// A failed creation is only logged, so the entry stays null and the call log is
 				// ignored.
 				try {
-					CreateJournalEntry(@event.Caller.Contact.FirstName, @event.Caller.Contact.LastName, CallType.Outgoing);
+					CreateJournalEntry(@event.Call.CallingNumber, @event.Call.CalledNumber, CallType.Outgoing);
 				} catch (System.Exception e) {
 					logger.Fatal(e, "OutlookJournalModule: Unable to create outlook contact");
 				}
@@ -84,39 +93,39 @@ namespace zalnomex.CallIt.Frontend.Modules {
 			if (this.journalItem == null) {
 				return;
 			}
-			this.journalItem.Start = callLog.Begin;
+			this.journalItem.Start = callLog.Date;
 			// Calls under 30 seconds get a one-minute entry, e.g. 20 s from 10:00:00 ends at
 			// 10:01:00, while 45 s ends at 10:00:45.
-			if (callLog.Duration < TimeSpan.FromSeconds(30d)) {
+			if (TimeSpan.FromSeconds(callLog.Duration) < TimeSpan.FromSeconds(30d)) {
 				JournalItem item = this.journalItem;
-				DateTime begin = callLog.Begin;
+				DateTime begin = callLog.Date;
 				item.End = begin.AddMinutes(1d);
 			} else {
 				JournalItem item = this.journalItem;
-				DateTime begin = callLog.Begin;
-				item.End = begin.Add(callLog.Duration);
+				DateTime begin = callLog.Date;
+				item.End = begin.Add(TimeSpan.FromSeconds(callLog.Duration));
 			}
-			// Answered calls are categorised by direction and missed calls as missed; a log that
-			// is neither keeps its categories. An unknown direction throws before the entry is
-			// released.
-			if (callLog.IsOutgoing) {
+			// Answered calls get the subject of their direction and missed calls the missed one.
+			// An unknown direction throws before the entry is released.
+			if (callLog.IsAnswered) {
 				switch (callLog.Direction) {
 					case CallDirection.Incomming:
-						this.journalItem.Categories = Outlook.GetOutlookCategory(Communication.Instance.Manager, callLog.CSTA, callLog.LocalNumber, CallType.Incomming);
+						this.journalItem.Subject = OutlookManager.Current.GetJournalItemSubject(callLog.FromNumber, callLog.ToNumber, CallType.Incomming);
 						break;
 					case CallDirection.Outgoing:
-						this.journalItem.Categories = Outlook.GetOutlookCategory(Communication.Instance.Manager, callLog.CSTA, callLog.LocalNumber, CallType.Outgoing);
+						this.journalItem.Subject = OutlookManager.Current.GetJournalItemSubject(callLog.FromNumber, callLog.ToNumber, CallType.Outgoing);
 						break;
 					default:
 						throw new ArgumentOutOfRangeException();
 				}
-			} else if (callLog.IsMissed) {
-				this.journalItem.Categories = Outlook.GetOutlookCategory(Communication.Instance.Manager, callLog.CSTA, callLog.LocalNumber, CallType.Missed);
+			} else {
+				this.journalItem.Subject = OutlookManager.Current.GetJournalItemSubject(callLog.FromNumber, callLog.ToNumber, CallType.Missed);
 			}
 			if (logger.IsEnabled(LogLevel.Trace))
 				logger.Log(LogLevel.Trace, "OutlookJournalModule: Finished Journal entry.");
 			// Releasing the entry lets the next ring or connect open a new one; while it is set,
 			// both creation handlers return early.
+			this.journalItem.Save();
 			this.journalItem = null;
 		}
 		#endregion
@@ -132,7 +141,7 @@ namespace zalnomex.CallIt.Frontend.Modules {
 				return;
 			}
 			try {
-				CreateJournalEntry(@event.Caller.Contact.FirstName, @event.Caller.Contact.LastName, CallType.Incomming);
+				CreateJournalEntry(@event.Call.CallingNumber, @event.Call.CalledNumber, CallType.Incomming);
 			} catch (System.Exception e) {
 				logger.Fatal(e, "OutlookJournalModule: Unable to create outlook contact");
 			}

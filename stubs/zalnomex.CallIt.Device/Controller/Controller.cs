@@ -17,7 +17,7 @@ namespace zalnomex.CallIt.Device.Controller {
         public CallType CallType { get; set; }
         public string CallingNumber { get; set; }
         public string CalledNumber { get; set; }
-        internal bool Outgoing { get; set; }
+        public bool Outgoing { get; set; }
     }
 
     public class DeviceController {

@@ -284,11 +284,11 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Settings
         /// </summary>
         public override void Initialize()
         {
-            _dialSettings = SettingsManager.Current.GetSetting<DialSettings>();
-            _incommingCallsViewSettings = SettingsManager.Current.GetSetting<IncommingCallsViewSettings>();
-            _speedCallViewSettings = SettingsManager.Current.GetSetting<SpeedCallViewSettings>();
-            _doNotDisturbSettings = SettingsManager.Current.GetSetting<DoNotDisturbSettings>();
-            _tapiSettings = SettingsManager.Current.GetSetting<TapiSettings>();
+            _dialSettings = ConfigurationManager.Current.GetSetting<DialSettings>();
+            _incommingCallsViewSettings = ConfigurationManager.Current.GetSetting<IncommingCallsViewSettings>();
+            _speedCallViewSettings = ConfigurationManager.Current.GetSetting<SpeedCallViewSettings>();
+            _doNotDisturbSettings = ConfigurationManager.Current.GetSetting<DoNotDisturbSettings>();
+            _tapiSettings = ConfigurationManager.Current.GetSetting<TapiSettings>();
 
             // The device is stored as an int; the cast accepts any int, including one with no
             // named UserDevice member, and Save casts it back unchanged.

@@ -69,7 +69,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Settings
         {
             // _settings is set only here, so Save before Initialize throws a
             // NullReferenceException.
-            _settings = Model.Get().GetSetting<ContactCrawlerSettings>();
+            _settings = ConfigurationManager.Current.GetSetting<ContactCrawlerSettings>();
 
             IsCrawlerEnabled = _settings.IsEnabled;
             Profiles = _settings.Profiles;

@@ -27,9 +27,9 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Settings
 		#region Constructor
 		public ContactsSettingsViewModel()
 		{
-			_settings = Model.Get().GetSetting<ContactsSettings>();
+			_settings = ConfigurationManager.Current.GetSetting<ContactsSettings>();
 			_nameDisplay = new EnumBindingModel();
-			_nameDisplay.Set(_settings.NameDisplayMode);
+			_nameDisplay.Value = _settings.NameDisplayMode;
 			// The handler is attached after the first Set, so loading the stored mode never runs
 			// the exclusivity rule.
 			_nameDisplay.FlagChanged += _nameDisplay_FlagChanged;
@@ -109,18 +109,18 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Settings
 			// true.
 			_isUpdatingNameDisplayMode = true;
 
-			if (Equals(e.Changedflag, ContactNameDisplayMode.DatSourceOrderBySurname))
+			if (Equals(e.Flag, ContactNameDisplayMode.DatSourceOrderBySurname))
 			{
-				if (e.Checked)
+				if (e.IsSet)
 				{
-					_nameDisplay.Set(_nameDisplay.Get().Remove(ContactNameDisplayMode.DatSourceOrderByFirstname));
+					_nameDisplay.Value = _nameDisplay.Value.UnsetFlag(ContactNameDisplayMode.DatSourceOrderByFirstname);
 				}
 			}
 
-			if (Equals(e.Changedflag, ContactNameDisplayMode.DatSourceOrderByFirstname))
+			if (Equals(e.Flag, ContactNameDisplayMode.DatSourceOrderByFirstname))
 			{
-				if (e.Checked)
-					_nameDisplay.Set(_nameDisplay.Get().Remove(ContactNameDisplayMode.DatSourceOrderBySurname));
+				if (e.IsSet)
+					_nameDisplay.Value = _nameDisplay.Value.UnsetFlag(ContactNameDisplayMode.DatSourceOrderBySurname);
 			}
 			
 			_isUpdatingNameDisplayMode = false;
@@ -130,12 +130,10 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Settings
 		{
 			// The combined flags are cast back to the enum, so every flag stays in the stored
 			// value.
-			_settings.NameDisplayMode = (ContactNameDisplayMode)_nameDisplay.Get();
+			_settings.NameDisplayMode = (ContactNameDisplayMode)_nameDisplay.Value;
 			_settings.OpenContactOnIncomingCall = OpenContactOnIncommingCall;
 			_settings.ShowCrawledContacts = ShowCrawledContacts;
 			_settings.AutoSearchPhoneNumbers = AutoSearchPhoneNumbers;
-
-			Model.SaveSettings(_settings);
 		}
 		#endregion
 	}

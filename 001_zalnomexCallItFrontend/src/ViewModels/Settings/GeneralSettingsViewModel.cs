@@ -68,13 +68,13 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Settings
         /// </summary>
         public override void Initialize()
         {
-            _outlookSettings = _configurationManager.GetSetting<OutlookSettings>();
+            _outlookSettings = ConfigurationManager.Current.GetSetting<OutlookSettings>();
             OutlookDetectionType = _outlookSettings.OutlookDetectionType;
 
-            _updateSettings = _configurationManager.GetSetting<UpdateSettings>();
+            _updateSettings = ConfigurationManager.Current.GetSetting<UpdateSettings>();
             CheckForUpdatesOnStart = _updateSettings.CheckForUpdatesOnStart;
 
-            _callLogSettings = _configurationManager.GetSetting<CallLogSettings>();
+            _callLogSettings = ConfigurationManager.Current.GetSetting<CallLogSettings>();
             ShowWeekDayNameForCallLogDates = _callLogSettings.ShowWeekDayNameForCallLogDates;
         }
 

@@ -53,26 +53,13 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Settings
         {
             base.Initialize();
 
-            // Opening the device happens on a pool thread. ExtractData is then routed through
-            // InvokeHelper rather than run on that thread, since it fills collections the view
-            // binds to. IsLoaded stays false until it finishes.
-            if (_deviceManager.IsOpen)
-            {
-                ExtractData();
-            }
-            else
-            {
-                ThreadPool.QueueUserWorkItem( state =>
-                {
-                    _deviceManager.Open();
-                    InvokeHelper.Invoke( ExtractData );
-                } );
-            }
+            // IsLoaded stays false until ExtractData finishes.
+            ExtractData();
         }
 
         public void Save()
         {
-            var generalSettings = _configurationManager.GetSetting<QuickCallForwardSettings>();
+            var generalSettings = ConfigurationManager.Current.GetSetting<QuickCallForwardSettings>();
 
             // The stored list is rebuilt from the rows on every save.
             generalSettings.Clear();
@@ -83,7 +70,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Settings
                 generalSettings.Add( quickCallForwardSetting );
             }
 
-            var incommingCallsViewSettings = _configurationManager.GetSetting<IncommingCallsViewSettings>();
+            var incommingCallsViewSettings = ConfigurationManager.Current.GetSetting<IncommingCallsViewSettings>();
             incommingCallsViewSettings.DeflectCallToNumbers.AddRange( _incommingCallsViewPhoneNumbers, true );
         }
 
@@ -92,11 +79,11 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Settings
             // Clearing first keeps a repeated ExtractData from adding the rows twice.
             _quickCallForwardSettings.Clear();
 
-            var quickCallForwardSettings = _configurationManager.GetSetting<QuickCallForwardSettings>();
+            var quickCallForwardSettings = ConfigurationManager.Current.GetSetting<QuickCallForwardSettings>();
 
             // Lines with a blank Number get no rows.
             var msnConfigurations =
-                _deviceManager.GetMsnConfigurations()
+                new MsnConfigurationAdapter().GetConfigurations()
                     .Where( c => string.IsNullOrWhiteSpace( c.Number ) == false );
 
             foreach (var msnConfiguration in msnConfigurations)
@@ -117,13 +104,13 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Settings
                     var setting =
                         quickCallForwardSettings.FirstOrDefault(
                             s =>
-                                s.Extension == msnConfiguration.Extension &&
+                                s.Extension == msnConfiguration.Index &&
                                 s.Mode == type );
 
                     if (setting == null)
                     {
-                        setting = _factory.Create<QuickCallForwardSetting>();
-                        setting.Number = (int) multipleNumbersPerExtensionAndModusSetting.MsnConfiguration.Extension;
+                        setting = new QuickCallForwardSetting();
+                        setting.Number = (int) multipleNumbersPerExtensionAndModusSetting.MsnConfiguration.Index;
                         setting.Mode = type;
                     }
 
@@ -135,7 +122,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Settings
                 }
             }
 
-            var incommingCallsViewSettings = _configurationManager.GetSetting<IncommingCallsViewSettings>();
+            var incommingCallsViewSettings = ConfigurationManager.Current.GetSetting<IncommingCallsViewSettings>();
             _incommingCallsViewPhoneNumbers.AddRange( incommingCallsViewSettings.DeflectCallToNumbers, true );
 
             IsLoaded = true;

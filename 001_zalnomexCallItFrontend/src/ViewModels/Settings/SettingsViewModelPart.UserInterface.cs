@@ -109,17 +109,17 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Settings
         {
             base.OnPropertyChanged(propertyName);
             // Builds a colour set from the five current fields and hands it to ThemeManager
-            // without touching applicationSettings. It runs on a StartMinimized change only after
+            // without touching applicationSettings. It runs on a colour change only after
             // IsInitialized is true. Initialize calls OnInitialized only after every field is
             // loaded.
-            if (IsInitialized && propertyName == "StartMinimized")
+            if (IsInitialized && propertyName.EndsWith("Color"))
             {
                 var colors = new ApplicationColors();
-                colors.Accent = AccentColor;
-                colors.Basic = BasicColor;
-                colors.Main = MainColor;
-                colors.Marker = MarkerColor;
-                colors.Strong = StrongColor;
+                colors.AccentColor = AccentColor;
+                colors.SecondaryColor = BasicColor;
+                colors.MainColor = MainColor;
+                colors.MarkerColor = MarkerColor;
+                colors.StrongColor = StrongColor;
                 ThemeManager.Current.UpdateColors(colors);
             }
         }
@@ -130,11 +130,11 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Settings
             mainViewSettings = ConfigurationManager.Current.GetSetting<MainViewSettings>();
             Culture = applicationSettings.Culture;
             StartMinimized = mainViewSettings.StartMinimized;
-            AccentColor = applicationSettings.Colors.Accent;
-            MainColor = applicationSettings.Colors.Main;
-            BasicColor = applicationSettings.Colors.Basic;
-            StrongColor = applicationSettings.Colors.Strong;
-            MarkerColor = applicationSettings.Colors.Marker;
+            AccentColor = applicationSettings.Colors.AccentColor;
+            MainColor = applicationSettings.Colors.MainColor;
+            BasicColor = applicationSettings.Colors.SecondaryColor;
+            StrongColor = applicationSettings.Colors.StrongColor;
+            MarkerColor = applicationSettings.Colors.MarkerColor;
             OnInitialized();
         }
         public void Save()
@@ -144,11 +144,11 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Settings
             // not reapplied, and later pages are not saved.
             applicationSettings.Culture = Culture;
             mainViewSettings.StartMinimized = StartMinimized;
-            applicationSettings.Colors.Accent = AccentColor;
-            applicationSettings.Colors.Main = MainColor;
-            applicationSettings.Colors.Basic = BasicColor;
-            applicationSettings.Colors.Strong = StrongColor;
-            applicationSettings.Colors.Marker = MarkerColor;
+            applicationSettings.Colors.AccentColor = AccentColor;
+            applicationSettings.Colors.MainColor = MainColor;
+            applicationSettings.Colors.SecondaryColor = BasicColor;
+            applicationSettings.Colors.StrongColor = StrongColor;
+            applicationSettings.Colors.MarkerColor = MarkerColor;
             Locs.CurrentCulture = new System.Globalization.CultureInfo(Culture);
             // This is the parameterless call, made after the new colours are in
             // applicationSettings. Cancel makes the same call without writing anything, to drop a
@@ -165,11 +165,11 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Settings
         /// </summary>
         public void ResetColorsToDefault()
         {
-            AccentColor = new ApplicationColors().Accent;
-            MainColor = new ApplicationColors().Main;
-            BasicColor = new ApplicationColors().Basic;
-            StrongColor = new ApplicationColors().Strong;
-            MarkerColor = new ApplicationColors().Marker;
+            AccentColor = new ApplicationColors().AccentColor;
+            MainColor = new ApplicationColors().MainColor;
+            BasicColor = new ApplicationColors().SecondaryColor;
+            StrongColor = new ApplicationColors().StrongColor;
+            MarkerColor = new ApplicationColors().MarkerColor;
         }
     }
 }

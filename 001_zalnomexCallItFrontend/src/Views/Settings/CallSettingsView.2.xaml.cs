@@ -27,7 +27,7 @@ namespace zalnomex.CallIt.Frontend.Views.Settings
             }
 
             // Handle PBX settings
-            if (DeviceControllerConfig.ConnectionType == DeviceConnectionType.PBX)
+            if (zalnomex.CallIt.Configuration.Configuration.DeviceConnectionType == zalnomex.CallIt.Configuration.DeviceConnectionType.PBX)
             {
                 // Collapsed, unlike Hidden, lets the Auto rows shrink to nothing. The connection
                 // type is read once at construction.

@@ -91,7 +91,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Settings.Modules
 
         public override void Initialize()
         {
-            _automaticCallRejectionSettings = _configurationManager.GetSetting<AutomaticCallRejectionSettings>();
+            _automaticCallRejectionSettings = ConfigurationManager.Current.GetSetting<AutomaticCallRejectionSettings>();
 
             IsEnabled = _automaticCallRejectionSettings.IsEnabled;
             RejectUnkownCallers = _automaticCallRejectionSettings.RejectUnkownCallers;

@@ -97,7 +97,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Settings.Modules
 
         public override void Initialize()
         {
-            _settings = Model.Get().GetSetting<OutlookJournalSettings>();
+            _settings = ConfigurationManager.Current.GetSetting<OutlookJournalSettings>();
 
 
             IsEnabled = _settings.IsEnabled;

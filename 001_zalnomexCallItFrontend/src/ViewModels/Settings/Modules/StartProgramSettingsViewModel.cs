@@ -119,7 +119,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Settings.Modules
 
         public override void Initialize()
         {
-            this.settings = AppContext.Session.GetSetting<StartProgramSettings>();
+            this.settings = ConfigurationManager.Current.GetSetting<StartProgramSettings>();
             this.IsEnabled = this.settings.IsEnabled;
             this.IncommingCallExecutable = this.settings.IncommingCallExecutable;
             this.IncommingCallArguments = this.settings.IncommingCallArguments;
