@@ -53,6 +53,8 @@ namespace zalnomex.CallIt.Shared.Database
       public string Street { get; set; }
       public string ZipCode { get; set; }
       public string City { get; set; }
+      public string Department { get; set; }
+      public string Country { get; set; }
       public string Source { get; set; }
       public string SyncIdentifier { get; set; }
       public List<string> Categories { get; set; }

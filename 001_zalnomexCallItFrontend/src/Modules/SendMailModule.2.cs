@@ -42,7 +42,7 @@ namespace zalnomex.CallIt.Frontend.Modules
         /// </summary>
         private bool isMobile(string deviceName)
         {
-            return DeviceManager.ReadDevices().Any(d => d.Name == deviceName && d.Type == UserDeviceType.Android);
+            return DeviceManager.ReadDevices().Any(d => d.Name == deviceName && d.Type == DeviceType.Android);
         }
 
         /// <summary>
@@ -68,10 +68,10 @@ namespace zalnomex.CallIt.Frontend.Modules
             if (callerContact != null)
             {
                 messageBody = messageBody.Replace(ResourceStrings.GetString(32241), callerContact.FullName);
-                messageBody = messageBody.Replace(ResourceStrings.GetString(32270), callerContact.Company);
+                messageBody = messageBody.Replace(ResourceStrings.GetString(32270), callerContact.CompanyName);
                 messageBody = messageBody.Replace(ResourceStrings.GetString(32295), callerContact.Department);
-                messageBody = messageBody.Replace(ResourceStrings.GetString(32328), callerContact.JobTitle);
-                messageBody = messageBody.Replace(ResourceStrings.GetString(32359), callerContact.Address);
+                messageBody = messageBody.Replace(ResourceStrings.GetString(32328), callerContact.Title);
+                messageBody = messageBody.Replace(ResourceStrings.GetString(32359), callerContact.Street);
                 messageBody = messageBody.Replace(ResourceStrings.GetString(32386), callerContact.City);
                 messageBody = messageBody.Replace(ResourceStrings.GetString(32415), callerContact.Country);
 
@@ -80,7 +80,7 @@ namespace zalnomex.CallIt.Frontend.Modules
                 {
                     // Each number becomes one line ending in Environment.NewLine. Two numbers give
                     // two lines, and an empty PhoneNumbers list gives an empty string.
-                    callerPhoneNumbers = callerPhoneNumbers + p.Type + ResourceStrings.GetString(30972) + p.Number + Environment.NewLine;
+                    callerPhoneNumbers = callerPhoneNumbers + p.NumberType + ResourceStrings.GetString(30972) + p.Number + Environment.NewLine;
                 }
                 messageBody = messageBody.Replace(ResourceStrings.GetString(32438), callerPhoneNumbers);
             }
@@ -102,17 +102,17 @@ namespace zalnomex.CallIt.Frontend.Modules
             if (recipientContact != null)
             {
                 messageBody = messageBody.Replace(ResourceStrings.GetString(32467), recipientContact.FullName);
-                messageBody = messageBody.Replace(ResourceStrings.GetString(32492), recipientContact.Company);
+                messageBody = messageBody.Replace(ResourceStrings.GetString(32492), recipientContact.CompanyName);
                 messageBody = messageBody.Replace(ResourceStrings.GetString(32513), recipientContact.Department);
-                messageBody = messageBody.Replace(ResourceStrings.GetString(32542), recipientContact.JobTitle);
-                messageBody = messageBody.Replace(ResourceStrings.GetString(32569), recipientContact.Address);
+                messageBody = messageBody.Replace(ResourceStrings.GetString(32542), recipientContact.Title);
+                messageBody = messageBody.Replace(ResourceStrings.GetString(32569), recipientContact.Street);
                 messageBody = messageBody.Replace(ResourceStrings.GetString(32592), recipientContact.City);
                 messageBody = messageBody.Replace(ResourceStrings.GetString(32617), recipientContact.Country);
 
                 string recipientPhoneNumbers = string.Empty;
                 foreach (var p in recipientContact.PhoneNumbers)
                 {
-                    recipientPhoneNumbers = recipientPhoneNumbers + p.Type + ResourceStrings.GetString(30972) + p.Number + Environment.NewLine;
+                    recipientPhoneNumbers = recipientPhoneNumbers + p.NumberType + ResourceStrings.GetString(30972) + p.Number + Environment.NewLine;
                 }
                 messageBody = messageBody.Replace(ResourceStrings.GetString(32636), recipientPhoneNumbers);
             }
@@ -137,7 +137,7 @@ namespace zalnomex.CallIt.Frontend.Modules
 
         public void Initialize()
         {
-            sendMailSettings = zalnomex.CallIt.Configuration.ConfigurationManager.SendMail.GetSetting<SendMailSettings>();
+            sendMailSettings = zalnomex.CallIt.Configuration.ConfigurationManager.Current.GetSetting<SendMailSettings>();
         }
 
         /// <summary>
@@ -150,24 +150,15 @@ namespace zalnomex.CallIt.Frontend.Modules
             {
                 FirstName = (string)new LocString { Key = ResourceStrings.GetString(32661), DefaultText = ResourceStrings.GetString(32674) },
                 LastName = (string)new LocString { Key = ResourceStrings.GetString(32693), DefaultText = ResourceStrings.GetString(32716) },
-                Company = (string)new LocString { Key = ResourceStrings.GetString(32741), DefaultText = ResourceStrings.GetString(32764) },
+                CompanyName = (string)new LocString { Key = ResourceStrings.GetString(32741), DefaultText = ResourceStrings.GetString(32764) },
                 Department = (string)new LocString { Key = ResourceStrings.GetString(32781), DefaultText = ResourceStrings.GetString(32788) },
-                JobTitle = (string)new LocString { Key = ResourceStrings.GetString(32797), DefaultText = ResourceStrings.GetString(32818) },
+                Title = (string)new LocString { Key = ResourceStrings.GetString(32797), DefaultText = ResourceStrings.GetString(32818) },
                 Email = ResourceStrings.GetString(12620),
-                Address = (string)new LocString { Key = ResourceStrings.GetString(32825), DefaultText = ResourceStrings.GetString(32856) },
+                Street = (string)new LocString { Key = ResourceStrings.GetString(32825), DefaultText = ResourceStrings.GetString(32856) },
                 City = (string)new LocString { Key = ResourceStrings.GetString(32883), DefaultText = ResourceStrings.GetString(32892) },
-                Country = ResourceStrings.GetString(32899),
-                BusinessPhone = ResourceStrings.GetString(32910),
-                Business2Phone = ResourceStrings.GetString(32910),
-                HomePhone = ResourceStrings.GetString(32910),
-                Home2Phone = ResourceStrings.GetString(32910),
-                MobilePhone = ResourceStrings.GetString(32910),
-                CarPhone = ResourceStrings.GetString(32910),
-                CompanyMainPhone = ResourceStrings.GetString(32910),
-                PrimaryPhone = ResourceStrings.GetString(32910),
-                OtherPhone = ResourceStrings.GetString(32910),
-                AssistantPhone = ResourceStrings.GetString(32910)
+                Country = ResourceStrings.GetString(32899)
             };
+            c.PhoneNumbers.Add(new PhoneNumber { Number = ResourceStrings.GetString(32910) });
             // First() throws if PhoneNumbers is empty, so the sample contact must yield at least
             // one number. The same number and contact serve as both caller and recipient.
             PhoneNumber phoneNumber = c.PhoneNumbers.First();
@@ -264,7 +255,7 @@ namespace zalnomex.CallIt.Frontend.Modules
             }
 
             // hold the SmtpClient before creating the SmtpMessage so we are able to adjust the port
-            SmtpClient smtpClient = new SmtpClient(sendMailSettings.SmtpServer);
+            SmtpClient smtpClient = new SmtpClient(sendMailSettings.Host);
             smtpClient.ReceiveTimeout = 10000;
             smtpClient.Port = sendMailSettings.Port;
 
@@ -284,11 +275,11 @@ namespace zalnomex.CallIt.Frontend.Modules
                     {
                         smtpClient.EnableSsl = true;
                     }
-                    // Credentials are set only when SmtpAuthenticate is on. Otherwise
+                    // Credentials are set only when IsAuthenticationRequired is on. Otherwise
                     // AuthenticateMode.None means no login is attempted.
-                    if (sendMailSettings.SmtpAuthenticate)
+                    if (sendMailSettings.IsAuthenticationRequired)
                     {
-                        smtpClient.UserName = sendMailSettings.UserName;
+                        smtpClient.UserName = sendMailSettings.Username;
                         smtpClient.Password = sendMailSettings.Password;
                         smtpClient.AuthenticateMode = SmtpAuthenticateMode.Auto;
                     }
@@ -306,9 +297,9 @@ namespace zalnomex.CallIt.Frontend.Modules
                     smtpMessage.ContentEncoding = Encoding.UTF8;
                     smtpMessage.ContentTransferEncoding = TransferEncoding.Base64;
 
-                    // High priority is set only when MakeImportant is on and the device is a known
+                    // High priority is set only when MarkAsImportantIfCallIsAnsweredByAnswerMachine is on and the device is a known
                     // Android device. Otherwise the message keeps the default priority.
-                    if (sendMailSettings.MakeImportant == true)
+                    if (sendMailSettings.MarkAsImportantIfCallIsAnsweredByAnswerMachine == true)
                     {
                         if (isMobile(deviceName))
                         {
@@ -389,6 +380,15 @@ namespace zalnomex.CallIt.Frontend.Modules
 
         public void ProcessEvent(zalnomex.CallIt.Device.Manager.PhoneEvent @event)
         {
+            CallLog callLog = ((CallLogEvent)@event).CallLog;
+            // Answered and missed calls are mailed as HandleAnswered and HandleMissed choose.
+            if (!sendMailSettings.IsEnabled || !(callLog.IsAnswered ? sendMailSettings.HandleAnswered : sendMailSettings.HandleMissed))
+            {
+                return;
+            }
+
+            bool incoming = callLog.Direction == CallDirection.Incoming;
+            SendMail(new PhoneNumber { Number = callLog.FromNumber }, incoming ? callLog.Contact : null, new PhoneNumber { Number = callLog.ToNumber }, incoming ? null : callLog.Contact, callLog.DeviceName, TimeSpan.FromSeconds(callLog.Duration), sendMailSettings, true);
         }
 
         #endregion

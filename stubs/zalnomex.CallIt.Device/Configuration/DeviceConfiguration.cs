@@ -7,7 +7,7 @@ using System.Linq;
 using zalnomex.CallIt.Device.Controller;
 
 namespace zalnomex.CallIt.Device.Configuration {
-    public enum DeviceType { Hook1, MHook1, Hook2, AteqInternal, Dect, Analog, Isdn, Bluetooth }
+    public enum DeviceType { Hook1, MHook1, Hook2, AteqInternal, Dect, Analog, Isdn, Bluetooth, Android }
 
     public static class ExternalDevice {
         public static bool IsOpen(DeviceInfo device) { return device.IsEnabled; }

@@ -29,7 +29,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Settings
 		{
 			_settings = ConfigurationManager.Current.GetSetting<ContactsSettings>();
 			_nameDisplay = new EnumBindingModel();
-			_nameDisplay.Value = _settings.NameDisplayMode;
+			_nameDisplay.Set(_settings.NameDisplayMode);
 			// The handler is attached after the first Set, so loading the stored mode never runs
 			// the exclusivity rule.
 			_nameDisplay.FlagChanged += _nameDisplay_FlagChanged;
@@ -109,18 +109,18 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Settings
 			// true.
 			_isUpdatingNameDisplayMode = true;
 
-			if (Equals(e.Flag, ContactNameDisplayMode.DatSourceOrderBySurname))
+			if (Equals(e.Changedflag, ContactNameDisplayMode.DatSourceOrderBySurname))
 			{
-				if (e.IsSet)
+				if (e.Checked)
 				{
-					_nameDisplay.Value = _nameDisplay.Value.UnsetFlag(ContactNameDisplayMode.DatSourceOrderByFirstname);
+					_nameDisplay.Set(_nameDisplay.Get().UnsetFlag(ContactNameDisplayMode.DatSourceOrderByFirstname));
 				}
 			}
 
-			if (Equals(e.Flag, ContactNameDisplayMode.DatSourceOrderByFirstname))
+			if (Equals(e.Changedflag, ContactNameDisplayMode.DatSourceOrderByFirstname))
 			{
-				if (e.IsSet)
-					_nameDisplay.Value = _nameDisplay.Value.UnsetFlag(ContactNameDisplayMode.DatSourceOrderBySurname);
+				if (e.Checked)
+					_nameDisplay.Set(_nameDisplay.Get().UnsetFlag(ContactNameDisplayMode.DatSourceOrderBySurname));
 			}
 			
 			_isUpdatingNameDisplayMode = false;
@@ -130,7 +130,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Settings
 		{
 			// The combined flags are cast back to the enum, so every flag stays in the stored
 			// value.
-			_settings.NameDisplayMode = (ContactNameDisplayMode)_nameDisplay.Value;
+			_settings.NameDisplayMode = (ContactNameDisplayMode)_nameDisplay.Get();
 			_settings.OpenContactOnIncomingCall = OpenContactOnIncommingCall;
 			_settings.ShowCrawledContacts = ShowCrawledContacts;
 			_settings.AutoSearchPhoneNumbers = AutoSearchPhoneNumbers;

@@ -24,6 +24,17 @@ namespace zalnomex.CallIt.Frontend.Views.Settings
             DataContext = viewModel;
 
             InitializeComponent();
+            Notification.Bind(this, "settings/close", CloseNotification_OnNotified);
+        }
+
+        private void SaveButton_OnClick(object sender, RoutedEventArgs e)
+        {
+            viewModel.Save();
+        }
+
+        private void CancelButton_OnClick(object sender, RoutedEventArgs e)
+        {
+            viewModel.Cancel();
         }
 
         public bool ShowNoticeOnSave

@@ -326,7 +326,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Settings.Modules
 
 		public override void Initialize()
 		{
-			_settings = Shared.Settings.Settings.Current.GetSetting<SendMailSettings>();
+			_settings = ConfigurationManager.Current.GetSetting<SendMailSettings>();
 
 			IsEnabled = _settings.IsEnabled;
 

@@ -1,4 +1,6 @@
+using System.Windows;
 using System.Windows.Controls;
+using zalnomex.CallIt.Frontend.ViewModels.Settings.Modules;
 
 namespace zalnomex.CallIt.Frontend.Views.Settings.Modules
 {
@@ -11,6 +13,11 @@ namespace zalnomex.CallIt.Frontend.Views.Settings.Modules
         {
             // Loads the XAML and wires FirstCheckBox and SecondCheckBox.
             InitializeComponent();
+        }
+
+        private void SendTestEmailButton_OnClick(object sender, RoutedEventArgs e)
+        {
+            ((SendMailSettingsViewModel)DataContext).SendTestEmail();
         }
     }
 }
