@@ -554,8 +554,6 @@ namespace zalnomex.CallIt.Frontend
             logger.Trace("Initializing ModuleManager.");
          }
 
-         HotKeyModule hotKeyModule = DependencyResolver.Resolve<HotKeyModule>();
-         DependencyResolver.AddDependency(new ModuleManager(new System.Collections.Generic.List<IModule> { new AutomaticCallRejectionModule { PhoneManager = DependencyResolver.Resolve<PhoneManager>(@"PhoneManager") }, hotKeyModule, new OutlookJournalModule(), new SendMailModule(), new StartProgramModule(), new VariousModule() }, DependencyResolver.Resolve<PhoneManager>(@"PhoneManager")));
          DependencyResolver.Resolve<ModuleManager>().Initialize();
 
          if (logger.IsTraceEnabled)

@@ -39,6 +39,7 @@ namespace zalnomex.CallIt.Frontend.Modules
         {
             _settings =
                 DependencyResolver.Resolve<IConfigurationManager>().GetSetting<AutomaticCallRejectionSettings>();
+            DependencyResolver.ConfigureObject(this);
         }
 
         public void ProcessEvent(PhoneEvent @event)

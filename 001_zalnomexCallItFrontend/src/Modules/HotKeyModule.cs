@@ -22,6 +22,8 @@ namespace zalnomex.CallIt.Frontend.Modules
         {
             _hotkeySettings =
                 DependencyResolver.Resolve<IConfigurationManager>().GetSetting<HotkeySettings>();
+
+            DependencyResolver.AddDependency(this);
         }
 
         public void UpdateHotKeys()
