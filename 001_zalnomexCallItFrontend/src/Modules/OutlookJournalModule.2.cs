@@ -72,7 +72,7 @@ namespace zalnomex.CallIt.Frontend.Modules {
 				return;
 			}
 			// Incoming calls already got their entry when they rang.
-			if (@event.Call.Outgoing) {
+			if (!@event.Call.IsIncomming) {
 				// A failed creation is only logged, so the entry stays null and the call log is
 				// ignored.
 				try {
