@@ -141,6 +141,11 @@ namespace zalnomex.CallIt.Shared.Database
          get { return contact != null ? contact.DisplayName : string.IsNullOrEmpty(Name) ? Number : Name; }
       }
 
+      public string GetDialableNumber()
+      {
+         return Phone.PhoneNumberHelper.Normalize(Number);
+      }
+
       public static PhoneNumber CreatePhoneNumber(string number, PhoneNumberType numberType)
       {
          return new PhoneNumber { Id = Guid.NewGuid(), Number = number, NumberType = numberType };

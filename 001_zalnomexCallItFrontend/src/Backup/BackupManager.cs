@@ -44,7 +44,7 @@ namespace zalnomex.CallIt.Frontend.Backup
             backup.ApplicationVersion = typeof(Backup).Assembly.GetName().Version.ToString();
 
             if (_Logger.IsTraceEnabled) { _Logger.Trace("Saving current configurations to the backup."); }
-            backup.Configurations = ApplicationManager.Current.ReadConfigurations();
+            backup.Configurations = Configuration.Configuration.Current.ReadConfigurations();
 
             if (_Logger.IsTraceEnabled) { _Logger.Trace("Backup up the DataStore."); }
 
@@ -110,7 +110,7 @@ namespace zalnomex.CallIt.Frontend.Backup
             if (_Logger.IsTraceEnabled) { _Logger.Trace("Checking the backup version."); }
             Version backupVersion = GetBackupVersion(text);
 
-            Version applicationVersion = ApplicationManager.ApplicationVersion;
+            Version applicationVersion = typeof(Backup).Assembly.GetName().Version;
 
             if (_Logger.IsTraceEnabled) { _Logger.Trace("Verfying compatibility between the backup (v{0}) and the application (v{1})", backupVersion, applicationVersion); }
 
@@ -151,11 +151,11 @@ namespace zalnomex.CallIt.Frontend.Backup
                 {
                     if (kvp.Value is ContactCrawlerSettings)
                     {
-                        ApplicationManager.Current.ApplicationSettings.SetSetting(kvp.Key, UpgradeCrawlerSettings(ApplicationManager.Current.ApplicationSettings.GetSetting<ContactCrawlerSettings>(), (ContactCrawlerSettings)kvp.Value));
+                        Configuration.Configuration.Current.SetSetting(kvp.Key, UpgradeCrawlerSettings(Configuration.Configuration.Current.GetSetting<ContactCrawlerSettings>(), (ContactCrawlerSettings)kvp.Value));
                     }
                     else
                     {
-                        ApplicationManager.Current.ApplicationSettings.SetSetting(kvp.Key, kvp.Value);
+                        Configuration.Configuration.Current.SetSetting(kvp.Key, kvp.Value);
                     }
                 }
                                 
@@ -225,31 +225,31 @@ namespace zalnomex.CallIt.Frontend.Backup
 
         private ContactCrawlerSettings UpgradeCrawlerSettings(ContactCrawlerSettings defaults, ContactCrawlerSettings backup)
         {
-            ContactCrawlerSettings upgraded = ApplicationManager.Current.CreateDefaultConfiguration<ContactCrawlerSettings>();
+            ContactCrawlerSettings upgraded = new ContactCrawlerSettings();
             upgraded.CopyFrom(backup);
 
             // Backups from 1.0.1 and earlier do not have the new profiles, so we need to add them in.
-            ContactCrawlerProfiles existing = defaults.Profiles();
-            ContactCrawlerProfiles updated = backup.Profiles();
+            ContactCrawlerProfiles existing = defaults.Profiles;
+            ContactCrawlerProfiles updated = backup.Profiles;
 
             // Add in the defaults
-            upgraded.Profiles().AddRange(existing);
+            upgraded.Profiles.AddRange(existing);
 
             // Add in any new ones from the backup.
-            upgraded.Profiles().AddRange(updated.Where(profile => !upgraded.Profiles().Any(p => p.UniqueId == profile.UniqueId)));
+            upgraded.Profiles.AddRange(updated.Where(profile => !upgraded.Profiles.Any(p => p.UniqueId == profile.UniqueId)));
 
             return upgraded;
         }
 
         private Version GetBackupVersion(string text)
         {
-            if (!text.Contains("<zalnomex_x003A_Backup "))
+            if (!text.Contains("<Backup ") || !text.Contains(" ApplicationVersion=\""))
             {
                 throw new Exception(Errors.Backup_Restore_WrongTypeOrCorruptedBackup);
             }
 
             Version backupVersion;
-            string versionText = text.Remove(0, text.IndexOf("<zalnomex_x003A_Backup ")).Remove(0, "<zalnomex_x003A_Backup ApplicationVersion=\"".Length);
+            string versionText = text.Remove(0, text.IndexOf(" ApplicationVersion=\"") + " ApplicationVersion=\"".Length);
             int quoteIndex = versionText.IndexOf('"');
             if (quoteIndex >= 0)
             {

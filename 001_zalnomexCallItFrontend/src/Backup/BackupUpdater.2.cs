@@ -176,7 +176,7 @@ namespace zalnomex.CallIt.Frontend.Backup
         {
             // Dictionary enumeration order is not guaranteed, so the steps are sorted by version
             // here. Each step expects the layout left by the steps before it.
-            foreach (var updater in updaters.Where(d => d.Key < backupApplicationVersion).OrderBy(d=>d.Key))
+            foreach (var updater in updaters.Where(d => d.Key > backupApplicationVersion).OrderBy(d=>d.Key))
             {
                 // Checking the level first skips the log call and the boxing of the Version when
                 // tracing is off.

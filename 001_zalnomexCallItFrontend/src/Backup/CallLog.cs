@@ -36,7 +36,7 @@ namespace zalnomex.CallIt.Frontend.Backup
 			CallLog retVal = new CallLog()
 			{
 				Id = callLog.Id,
-				Direction = callLog.Direction,
+				Direction = (byte)callLog.Direction,
 				IsAnswered = callLog.IsAnswered,
 				Date = callLog.Date,
 				FromNumber = callLog.FromNumber,
@@ -56,7 +56,7 @@ namespace zalnomex.CallIt.Frontend.Backup
 			zalnomex.CallIt.Shared.Database.CallLog cl = new zalnomex.CallIt.Shared.Database.CallLog();
 			// Id is copied unchanged, so the new record keeps the identity of the backed-up call.
 			cl.Id = callLog.Id;
-			cl.Direction = callLog.Direction;
+			cl.Direction = (CallDirection)callLog.Direction;
 			cl.IsAnswered = callLog.IsAnswered;
 			cl.Date = callLog.Date;
 			cl.FromNumber = callLog.FromNumber;

@@ -115,7 +115,7 @@ namespace zalnomex.CallIt.Frontend.Backup
 			returnValue.City = contact.City;
 			returnValue.Source = contact.Source;
 			returnValue.SyncIdentifier = contact.SyncIdentifier;
-			returnValue.Categories = contact.Categories;
+			returnValue.Categories = string.Join(";", contact.Categories);
 
 			foreach (Shared.Database.PhoneNumber phoneNumber in contact.PhoneNumbers)
 			{
@@ -140,7 +140,7 @@ namespace zalnomex.CallIt.Frontend.Backup
 			returnValue.City = contact.City;
 			returnValue.Source = contact.Source;
 			returnValue.SyncIdentifier = contact.SyncIdentifier;
-			returnValue.Categories = contact.Categories;
+			returnValue.Categories = new System.Collections.Generic.List<string>((contact.Categories ?? string.Empty).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries));
 
 			foreach (PhoneNumber phoneNumber in contact.PhoneNumbers)
 			{

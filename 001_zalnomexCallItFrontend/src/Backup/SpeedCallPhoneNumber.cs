@@ -38,7 +38,7 @@ namespace zalnomex.CallIt.Frontend.Backup
         {
             var newItem = new Shared.Database.SpeedCallPhoneNumber();
             newItem.Id = speedCallPhoneNumber.Id;
-            newItem.Order = speedCallPhoneNumber.Order;
+            newItem.Order = (int)speedCallPhoneNumber.Order;
             newItem.Number = speedCallPhoneNumber.Number;
             newItem.Name = speedCallPhoneNumber.Name;
             return newItem;

@@ -19,6 +19,9 @@ namespace zalnomex.CallIt.Frontend.Outlook
         private static volatile OutlookManager _CurrentInstance;
         private bool _IsOutlookAvailable;
 
+        /// <summary>Finds the running Outlook; a host without COM (the stand-in) puts its own finder here.</summary>
+        public static Func<Outlook.Application> FindApplication = () => (Outlook.Application)System.Runtime.InteropServices.Marshal.GetActiveObject(new Guid("0006F03A-0000-0000-C000-000000000046").ToString());
+
         #endregion
 
         static OutlookManager()
@@ -90,7 +93,7 @@ namespace zalnomex.CallIt.Frontend.Outlook
                 // GetActiveObject attaches to an instance that is already running and never starts
                 // one. If the application is closed, this throws, and the catch turns that into an
                 // OutlookException. The same holds for every method below that starts this way.
-                Outlook.Application o = (Outlook.Application)System.Runtime.InteropServices.Marshal.GetActiveObject(new Guid("0006F03A-0000-0000-C000-000000000046").ToString());
+                Outlook.Application o = FindApplication();
                 Outlook.NameSpace ns = o.GetNamespace("MAPI");
                 Outlook.MAPIFolder f = ns.GetFolderFromID(contactItem.Folder.EntryId, contactItem.Folder.StoreId);
 
@@ -140,7 +143,7 @@ namespace zalnomex.CallIt.Frontend.Outlook
 
                 // Only the created item is released explicitly. The application, namespace and
                 // folder references are left to the runtime.
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(anotherContact);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(anotherContact)) System.Runtime.InteropServices.Marshal.ReleaseComObject(anotherContact);
             }
             catch (Exception ex)
             {
@@ -155,7 +158,7 @@ namespace zalnomex.CallIt.Frontend.Outlook
             try
             {
 
-                Outlook.Application o = (Outlook.Application)System.Runtime.InteropServices.Marshal.GetActiveObject(new Guid("0006F03A-0000-0000-C000-000000000046").ToString());
+                Outlook.Application o = FindApplication();
                 Outlook.ContactItem newContactItemNr1 = o.CreateItem(Outlook.OlItemType.olContactItem);
                 newContactItemNr1.BusinessTelephoneNumber = phoneNumber;
 
@@ -175,7 +178,7 @@ namespace zalnomex.CallIt.Frontend.Outlook
         {
             try
             {
-                Outlook.Application o = (Outlook.Application)System.Runtime.InteropServices.Marshal.GetActiveObject(new Guid("0006F03A-0000-0000-C000-000000000046").ToString());
+                Outlook.Application o = FindApplication();
                 Outlook.NameSpace ns = o.GetNamespace("MAPI");
                 Outlook.MAPIFolder f = ns.GetFolderFromID(folderEntryId, folderStoreId);
 
@@ -196,7 +199,7 @@ namespace zalnomex.CallIt.Frontend.Outlook
         {
             try
             {
-                Outlook.Application o = (Outlook.Application)System.Runtime.InteropServices.Marshal.GetActiveObject(new Guid("0006F03A-0000-0000-C000-000000000046").ToString());
+                Outlook.Application o = FindApplication();
                 Outlook.JournalItem journalItem = o.CreateItem(Outlook.OlItemType.olJournalItem);
                 // This exception is thrown inside the try and caught by the handler below, so
                 // callers receive it wrapped a second time as the inner exception of another
@@ -220,7 +223,7 @@ namespace zalnomex.CallIt.Frontend.Outlook
             try
             {
 
-                Outlook.Application o = (Outlook.Application)System.Runtime.InteropServices.Marshal.GetActiveObject(new Guid("0006F03A-0000-0000-C000-000000000046").ToString());
+                Outlook.Application o = FindApplication();
                 Outlook.MailItem mailItem = o.CreateItem(Outlook.OlItemType.olMailItem);
                 mailItem.Body = body;
                 mailItem.To = to;
@@ -247,7 +250,7 @@ namespace zalnomex.CallIt.Frontend.Outlook
                 // afterwards only on success; on failure it is left for the runtime to collect.
                 olContact.Delete();
                 //Release COM object
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(olContact);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(olContact)) System.Runtime.InteropServices.Marshal.ReleaseComObject(olContact);
             }
             catch (Exception ex)
             {
@@ -265,7 +268,7 @@ namespace zalnomex.CallIt.Frontend.Outlook
         {
             try
             {
-                Outlook.Application o = (Outlook.Application)System.Runtime.InteropServices.Marshal.GetActiveObject(new Guid("0006F03A-0000-0000-C000-000000000046").ToString());
+                Outlook.Application o = FindApplication();
                 Outlook.NameSpace ns = o.GetNamespace("MAPI");
                 var item = ns.GetItemFromID(entryId, storeId);
                 return true;
@@ -280,7 +283,7 @@ namespace zalnomex.CallIt.Frontend.Outlook
         {
             try
             {
-                Outlook.Application o = (Outlook.Application)System.Runtime.InteropServices.Marshal.GetActiveObject(new Guid("0006F03A-0000-0000-C000-000000000046").ToString());
+                Outlook.Application o = FindApplication();
                 Outlook.NameSpace ns = o.GetNamespace("MAPI");
                 Outlook.MAPIFolder folder = ns.GetDefaultFolder(Outlook.OlDefaultFolders.olFolderJournal);
                 // The filter must be valid Items.Restrict syntax. An invalid filter throws and is
@@ -313,7 +316,7 @@ namespace zalnomex.CallIt.Frontend.Outlook
             {
                 string entryId = identifiers[1];
                 string storeId = identifiers[0];
-                return GetContactItem(storeId, entryId) as Outlook.ContactItem;
+                return GetContactItem(entryId, storeId) as Outlook.ContactItem;
             }
             return null;
         }
@@ -322,7 +325,7 @@ namespace zalnomex.CallIt.Frontend.Outlook
         {
             try
             {
-                Outlook.Application o = (Outlook.Application)System.Runtime.InteropServices.Marshal.GetActiveObject(new Guid("0006F03A-0000-0000-C000-000000000046").ToString());
+                Outlook.Application o = FindApplication();
                 Outlook.NameSpace ns = o.GetNamespace("MAPI");
                 // The 'as' cast yields null for an item that exists but is not a contact, so
                 // callers receive null rather than an exception in that case.
@@ -366,7 +369,7 @@ namespace zalnomex.CallIt.Frontend.Outlook
         {
             try
             {
-                Outlook.Application o = (Outlook.Application)System.Runtime.InteropServices.Marshal.GetActiveObject(new Guid("0006F03A-0000-0000-C000-000000000046").ToString());
+                Outlook.Application o = FindApplication();
                 Outlook.NameSpace ns = o.GetNamespace("MAPI");
 
                 Outlook.MAPIFolder f = ns.GetFolderFromID(folder.EntryId, folder.StoreId);
@@ -383,7 +386,7 @@ namespace zalnomex.CallIt.Frontend.Outlook
                     // Every enumerated item is released, whether or not it was a contact. Anything
                     // FromContactItem keeps from the item must therefore be copied out before this
                     // line, because the COM reference is gone afterwards.
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(item);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(item)) System.Runtime.InteropServices.Marshal.ReleaseComObject(item);
                 }
                 return contactItems;
             }
@@ -399,7 +402,7 @@ namespace zalnomex.CallIt.Frontend.Outlook
         {
             try
             {
-                Outlook.Application o = (Outlook.Application)System.Runtime.InteropServices.Marshal.GetActiveObject(new Guid("0006F03A-0000-0000-C000-000000000046").ToString());
+                Outlook.Application o = FindApplication();
                 Outlook.NameSpace ns = o.GetNamespace("MAPI");
                 
                 List<OutlookFolder> folders = new List<OutlookFolder>();
@@ -415,7 +418,7 @@ namespace zalnomex.CallIt.Frontend.Outlook
                     // The folder is released right after conversion, so FromMapiFolder must copy
                     // what it needs (entry and store ids, path) instead of holding on to the
                     // MAPIFolder.
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(folderObject);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(folderObject)) System.Runtime.InteropServices.Marshal.ReleaseComObject(folderObject);
                 }
                 return folders;
             }
@@ -431,7 +434,7 @@ namespace zalnomex.CallIt.Frontend.Outlook
         {
             try
             {
-                Outlook.Application o = (Outlook.Application)System.Runtime.InteropServices.Marshal.GetActiveObject(new Guid("0006F03A-0000-0000-C000-000000000046").ToString());
+                Outlook.Application o = FindApplication();
                 Outlook.NameSpace ns = o.GetNamespace("MAPI");
                 Outlook.MAPIFolder parentMapiFolder = ns.GetFolderFromID(parentFolder.EntryId, parentFolder.StoreId);
 
@@ -445,7 +448,7 @@ namespace zalnomex.CallIt.Frontend.Outlook
                     }
                     // The same release rule applies to subfolders: FromMapiFolder must not keep
                     // the COM reference past this point.
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(folderObject);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(folderObject)) System.Runtime.InteropServices.Marshal.ReleaseComObject(folderObject);
                 }
                 return folders;
             }
@@ -535,7 +538,7 @@ namespace zalnomex.CallIt.Frontend.Outlook
                 contactItem.OutlooCompatibleBirthday = olContact.Birthday;
 
                 //Release COM object
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(olContact);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(olContact)) System.Runtime.InteropServices.Marshal.ReleaseComObject(olContact);
             }
             catch (Exception ex)
             {
@@ -590,7 +593,7 @@ namespace zalnomex.CallIt.Frontend.Outlook
                 olContact.Save();
 
                 //Release COM object
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(olContact);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(olContact)) System.Runtime.InteropServices.Marshal.ReleaseComObject(olContact);
             }
             catch (Exception ex)
             {
@@ -607,13 +610,13 @@ namespace zalnomex.CallIt.Frontend.Outlook
             {
                 Logger.Trace("Detecting if Outlook application is installed...");
             }
-            ConfigManager configManager = ConfigManager.GetInstance();
+            ConfigurationManager configManager = ConfigurationManager.GetInstance();
             Configuration.OutlookSettings configSettings = configManager.GetSetting<Configuration.OutlookSettings>();
             if (Logger.IsTraceEnabled)
             {
-                Logger.Trace("Current Outlook detection setting = {0}", configSettings.OutlookDetection);
+                Logger.Trace("Current Outlook detection setting = {0}", configSettings.OutlookDetectionType);
             }
-            switch (configSettings.OutlookDetection)
+            switch (configSettings.OutlookDetectionType)
             {
                 case zalnomex.CallIt.Configuration.OutlookDetectionType.Automatic:
                     return DetectAutomatically();
@@ -778,7 +781,7 @@ namespace zalnomex.CallIt.Frontend.Outlook
         /// </summary>
         public string GetJournalItemSubject(string fromNumber, string toNumber, zalnomex.CallIt.Frontend.Modules.CallType callType)
         {
-            zalnomex.CallIt.Configuration.OutlookJournalSettings journalSettings = zalnomex.CallIt.Configuration.ConfigManager.GetInstance().GetSetting<Configuration.OutlookJournalSettings>();
+            zalnomex.CallIt.Configuration.OutlookJournalSettings journalSettings = zalnomex.CallIt.Configuration.ConfigurationManager.GetInstance().GetSetting<Configuration.OutlookJournalSettings>();
             PhoneNumber fromNumberDB = ContactManager.Current.FindPhoneNumber(fromNumber);
             PhoneNumber toNumberDB = ContactManager.Current.FindPhoneNumber(toNumber);
             string journalItemSubject = "";
@@ -786,7 +789,7 @@ namespace zalnomex.CallIt.Frontend.Outlook
             {
                 case zalnomex.CallIt.Frontend.Modules.CallType.Incomming:
                     // A null template becomes an empty subject rather than an exception.
-                    journalItemSubject = journalSettings.JournalSubjectIncomming ?? "";
+                    journalItemSubject = journalSettings.IncommingCallTemplate ?? "";
                     // Replace is ordinal and case-sensitive and replaces every occurrence. For
                     // example, the template "Call from %from%" with the dialable number "0301234"
                     // gives "Call from 0301234", while "%FROM%" is left as is.
@@ -794,12 +797,12 @@ namespace zalnomex.CallIt.Frontend.Outlook
                     journalItemSubject = journalItemSubject.Replace(@"%to%", fromNumberDB.GetDialableNumber());
                     break;
                 case zalnomex.CallIt.Frontend.Modules.CallType.Outgoing:
-                    journalItemSubject = journalSettings.JournalSubjectOutgoing ?? "";
+                    journalItemSubject = journalSettings.OutgoingCallTemplate ?? "";
                     journalItemSubject = journalItemSubject.Replace(@"%from%", toNumberDB.GetDialableNumber());
                     journalItemSubject = journalItemSubject.Replace(@"%to%", fromNumberDB.GetDialableNumber());
                     break;
                 case zalnomex.CallIt.Frontend.Modules.CallType.Missed:
-                    journalItemSubject = journalSettings.JournalSubjectMissed ?? "";
+                    journalItemSubject = journalSettings.MissedCallTemplate ?? "";
                     journalItemSubject = journalItemSubject.Replace(@"%from%", fromNumberDB.GetDialableNumber());
                     journalItemSubject = journalItemSubject.Replace(@"%to%", fromNumberDB.GetDialableNumber());
                     break;
