@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using Xunit;
+using zalnomex.CallIt.Configuration;
 using zalnomex.CallIt.Frontend.Backup;
 using zalnomex.CallIt.Shared.Database;
 using Db = zalnomex.CallIt.Shared.Database;
@@ -29,7 +30,10 @@ namespace CallIt.Tests
                 service.AddEntity(new Db.CallLog { FromNumber = "0301111", Direction = CallDirection.Outgoing, Date = new DateTime(2020, 1, 2), Duration = 42 });
                 service.AddEntity(new Db.SpeedCallPhoneNumber { Order = 3, Number = "0302222", Name = "Boss" });
                 service.SaveChanges();
+                Configuration.Current.GetSetting<UpdateSettings>().CheckForUpdatesOnStart = false;
+                Configuration.Current.GetSetting<ContactCrawlerSettings>();
                 BackupManager.Current.CreateBackupFile(file);
+                Configuration.Current.GetSetting<UpdateSettings>().CheckForUpdatesOnStart = true;
             }
             return file;
         }
@@ -53,6 +57,7 @@ namespace CallIt.Tests
                     Assert.Equal(CallDirection.Outgoing, callLog.Direction);
                     Assert.Equal(42, callLog.Duration);
                     Assert.Equal(3, service.CreateQuery<Db.SpeedCallPhoneNumber>().Single().Order);
+                    Assert.False(Configuration.Current.GetSetting<UpdateSettings>().CheckForUpdatesOnStart);
                 }
             }
             File.Delete(file);

@@ -243,13 +243,13 @@ namespace zalnomex.CallIt.Frontend.Backup
 
         private Version GetBackupVersion(string text)
         {
-            if (!text.Contains("<Backup ") || !text.Contains(" ApplicationVersion=\""))
+            if (!text.Contains("<zalnomex_x003A_Backup "))
             {
                 throw new Exception(Errors.Backup_Restore_WrongTypeOrCorruptedBackup);
             }
 
             Version backupVersion;
-            string versionText = text.Remove(0, text.IndexOf(" ApplicationVersion=\"") + " ApplicationVersion=\"".Length);
+            string versionText = text.Remove(0, text.IndexOf("<zalnomex_x003A_Backup ")).Remove(0, "<zalnomex_x003A_Backup ApplicationVersion=\"".Length);
             int quoteIndex = versionText.IndexOf('"');
             if (quoteIndex >= 0)
             {

@@ -1,0 +1,48 @@
+using System.Linq;
+using Xunit;
+using zalnomex.CallIt.Frontend.Outlook;
+using zalnomex.CallIt.Shared.Database;
+using Outlook = Microsoft.Office.Interop.Outlook;
+
+namespace CallIt.Tests
+{
+    public class OutlookTests
+    {
+        private static OutlookFolder ContactsFolder()
+        {
+            var outlook = new Outlook.Application();
+            OutlookManager.FindApplication = () => outlook;
+            var root = OutlookManager.Current.LoadFolderItems().Single();
+            return OutlookManager.Current.LoadFolderItems(root).Single(f => f.DefaultItemType == Outlook.OlItemType.olContactItem);
+        }
+
+        [Fact]
+        public void AnAddedContactIsFoundAgain()
+        {
+            var folder = ContactsFolder();
+            var added = new OutlookContactItem { Folder = folder, FirstName = "Anna", LastName = "Meier", BusinessTelephoneNumber = "0301111" };
+            added.Categories.Add("Work");
+
+            OutlookManager.Current.AddContact(added);
+
+            var found = OutlookManager.Current.LoadContacts(folder).Single();
+            Assert.Equal(added.EntryId, found.EntryId);
+            Assert.Equal("Meier, Anna", found.FileAs);
+            Assert.Equal("0301111", found.BusinessTelephoneNumber);
+            Assert.Equal(new[] { "Work" }, found.Categories);
+            Assert.Null(found.BirthDay);
+        }
+
+        [Fact]
+        public void AContactIsFoundByItsStoreAndEntryId()
+        {
+            var folder = ContactsFolder();
+            var added = new OutlookContactItem { Folder = folder, LastName = "Schulz" };
+            OutlookManager.Current.AddContact(added);
+
+            var item = OutlookManager.Current.GetContactItem(new Contact { OutlookEntryId = folder.StoreId + "|" + added.EntryId });
+
+            Assert.Equal("Schulz", item.LastName);
+        }
+    }
+}
