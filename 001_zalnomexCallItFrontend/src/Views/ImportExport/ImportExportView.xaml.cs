@@ -24,6 +24,7 @@ namespace zalnomex.CallIt.Frontend.Views.ImportExport
 		public ImportExportView()
 		{
 			InitializeComponent();
+			Model = new ImportExportViewModel();
 		}
 
 		#endregion
