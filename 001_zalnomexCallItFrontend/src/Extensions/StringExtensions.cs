@@ -52,6 +52,11 @@ namespace zalnomex.CallIt.Frontend.Extensions
             return value.Substring(0, maximumLength);
         }
 
+        public static string ToLocalized(this string key)
+        {
+            return zalnomex.CallIt.Shared.Localization.Localization.Lookup(key) ?? key;
+        }
+
         public static bool IsNotEmpty(this string value)
         {
             return string.IsNullOrWhiteSpace(value) == false;

@@ -52,7 +52,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 			get {
 				var transferable = new TransferableCollection ();
 
-				var contacts = App.Databases.GetContactsInCategory (_category).Where (d => d.State != ItemState.Deleted);
+				var contacts = App.Databases.GetContactsInCategory (_category).Where (d => d.ItemState != ItemState.Removed);
 
 				foreach (var item in contacts) {
 					transferable.Add (new TransferableContact (item));

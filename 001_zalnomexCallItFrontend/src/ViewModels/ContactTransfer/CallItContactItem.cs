@@ -7,7 +7,6 @@ using zalnomex.CallIt.Shared.Database;
 using zalnomex.CallIt.Shared.Transfer;
 using zalnomex.CallIt.Shared;
 using zalnomex.CallIt.Shared.Properties;
-using zalnomex.CallIt.Configuration.Configuration;
 using zalnomex.CallIt.Device;
 using zalnomex.CallIt.Backend.CommandInterpreter;
 using Telerik.Windows.Controls;
@@ -15,8 +14,6 @@ using System.Windows;
 using zalnomex.CallIt.Frontend.Views.ContactTransfer;
 using System.Windows.Controls;
 using System.Windows.Input;
-using zalnomex.CallIt.Frontend.ViewModels.CallDetails;
-using zalnomex.CallIt.Frontend.Views.CallDetails;
 using zalnomex.CallIt.Configuration;
 using Microsoft.Win32;
 using zalnomex.CallIt.Utilities.Conversions;
@@ -73,7 +70,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             {
                 // A deleted contact yields null. CanAddTransferable on the receiving node then
                 // returns false, and AddTransferable ignores it.
-                if (_contact.ItemState == ItemState.Deleted)
+                if (_contact.ItemState == ItemState.Removed)
                 {
                     return null;
                 }
@@ -183,7 +180,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                 // never null.
                 var col = new TransferableCollection();
                 var allContacts = Datalayer.Context.GetContactList()
-                    .Where(contact => contact.ItemState != ItemState.Deleted);
+                    .Where(contact => contact.ItemState != ItemState.Removed);
                 
                 foreach (var contact in allContacts.Select(contact => new TransferableContact(contact)))
                 {
@@ -307,7 +304,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                 DisplayName = Translator.Translate(text,
                     allContacts.Count(c => c.ItemState == ItemState.Default),
                     allContacts.Count(c => c.ItemState == ItemState.Transferred),
-                    allContacts.Count(c => c.ItemState == ItemState.Deleted));
+                    allContacts.Count(c => c.ItemState == ItemState.Removed));
                 return;
             }
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using zalnomex.CallIt.Frontend.Components.Converters;
-using zalnomex.CallIt.Frontend.ViewModels.Database;
 using zalnomex.CallIt.Shared.Database;
 
 namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer

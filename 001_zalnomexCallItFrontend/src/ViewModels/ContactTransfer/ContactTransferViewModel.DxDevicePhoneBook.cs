@@ -258,7 +258,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             // The number is cut to at most 32 characters, then formatted, before it is matched or
             // stored. Stored numbers are compared in this formatted form, so matching depends on
             // every path storing the same format.
-            number = PhoneHelper.Instance.AsSwissPhoneNumber(Strings.Left(number, 32), false, true);
+            number = PhoneHelper.Instance.AsSwissPhoneNumber(Microsoft.VisualBasic.Strings.Left(number, 32), false, true);
 
             // A dropped number updates whichever non-deleted card already holds it in any of its
             // three slots. Deleted cards are skipped, so dropping a number that sits only on a

@@ -7,7 +7,6 @@ using zalnomex.CallIt.Shared.Async;
 using zalnomex.CallIt.Shared.Database;
 using zalnomex.CallIt.Device.DX.VCards;
 using zalnomex.CallIt.Shared.Extensiablity;
-using zalnomex.CallIt.Frontend.Properties;
 
 namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 {

@@ -245,7 +245,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                 phoneNumber.ItemGuid = Guid.NewGuid();
                 phoneNumber.Contact = contact;
                 phoneNumber.NumberType = PhoneNumberType.Work;
-                phoneNumber.PhoneNumber = phoneBookEntry.PhoneNumber;
+                phoneNumber.Number = phoneBookEntry.PhoneNumber;
                 phoneNumber.ItemState = ItemState.Added;
                 contact.PhoneNumbers.Add(phoneNumber);
                 
@@ -280,13 +280,13 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                     PhoneNumber phoneNumber = new PhoneNumber();
                     phoneNumber.ItemGuid = Guid.NewGuid();
                     phoneNumber.NumberType = numberType;
-                    phoneNumber.PhoneNumber = phoneBookEntry.PhoneNumber;
+                    phoneNumber.Number = phoneBookEntry.PhoneNumber;
                     phoneNumber.ItemState = ItemState.Added;
                     contact.PhoneNumbers.Add(phoneNumber);
                 }
                 else
                 {
-                    existingPhoneNumber.PhoneNumber = phoneBookEntry.PhoneNumber;
+                    existingPhoneNumber.Number = phoneBookEntry.PhoneNumber;
                     existingPhoneNumber.ItemState = ItemState.Modified;
                 }
             });
@@ -307,13 +307,13 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                 PhoneNumber phoneNumber = new PhoneNumber();
                 phoneNumber.ItemGuid = Guid.NewGuid();
                 phoneNumber.NumberType = phoneNumberItem.NumberType;
-                phoneNumber.PhoneNumber = phoneNumberItem.PhoneNumber;
+                phoneNumber.Number = phoneNumberItem.PhoneNumber;
                 contact.PhoneNumbers.Add(phoneNumber);
                 phoneNumber.ItemState = ItemState.Added;
             }
             else
             {
-                existingPhoneNumber.PhoneNumber = phoneNumberItem.PhoneNumber;
+                existingPhoneNumber.Number = phoneNumberItem.PhoneNumber;
                 existingPhoneNumber.ItemState = ItemState.Modified;
             }
         }
@@ -525,8 +525,8 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             Activity activity = ActivityProxy.StartNoNesting(activityName, loadContactsInformation);
             // Phone numbers are fetched together with their contacts, so the loop below can mark
             // them without further queries.
-            IQueryable<Contact> queryContacts = EnumerableExtensions
-                .Include(_dataService.CreateQuery<Contact>(), "PhoneNumbers").AsQueryable();
+            IQueryable<Contact> queryContacts = _dataService.CreateQuery<Contact>()
+                .Include("PhoneNumbers").AsQueryable();
             // The setting is read only on the first load. Changing it later has no effect until
             // Reset.
             if (!LazyClientSettings.Instance.GetSetting<ContactsSettings>().LoadCloudContacts)
@@ -565,8 +565,8 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                 loadContactsForPhoneBookInformation);
 
             // Phone books are not filtered by any setting.
-            List<PhoneBook> phoneBooks = EnumerableExtensions
-                .Include(_dataService.CreateQuery<PhoneBook>(), "PhoneBookEntries").ToList();
+            List<PhoneBook> phoneBooks = _dataService.CreateQuery<PhoneBook>()
+                .Include("PhoneBookEntries").ToList();
 
             foreach (PhoneBook phoneBook in phoneBooks)
             {
@@ -624,13 +624,13 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                     PhoneNumber phoneNumber = new PhoneNumber();
                     phoneNumber.ItemGuid = Guid.NewGuid();
                     phoneNumber.NumberType = numberType;
-                    phoneNumber.PhoneNumber = number;
+                    phoneNumber.Number = number;
                     contact.PhoneNumbers.Add(phoneNumber);
                     phoneNumber.ItemState = ItemState.Added;
                 }
                 else
                 {
-                    existingPhoneNumber.PhoneNumber = number;
+                    existingPhoneNumber.Number = number;
                     existingPhoneNumber.ItemState = ItemState.Modified;
                 }
             }

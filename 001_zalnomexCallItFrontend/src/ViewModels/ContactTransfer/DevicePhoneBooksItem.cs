@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using zalnomex.CallIt.Device;
 using zalnomex.CallIt.Device.Configuration;
-using zalnomex.CallIt.Frontend.Windows.Controls;
 using zalnomex.CallIt.Shared;
 using zalnomex.CallIt.Shared.Localization;
 

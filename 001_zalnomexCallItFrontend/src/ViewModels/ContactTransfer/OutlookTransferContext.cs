@@ -40,14 +40,14 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 
         public event EventHandler ContactsChanged;
 
-        private readonly Dictionary<OutlookFolder, ThreadSafeList<OutlookContactItem>> _folderContacts;
+        private readonly Dictionary<OutlookFolder, ThreadSafeList<Outlook.OutlookContactItem>> _folderContacts;
 
         private OutlookTransferContext()
         {
-            _folderContacts = new Dictionary<OutlookFolder, ThreadSafeList<OutlookContactItem>>();
+            _folderContacts = new Dictionary<OutlookFolder, ThreadSafeList<Outlook.OutlookContactItem>>();
         }
 
-        public void AddContact(OutlookContactItem contact)
+        public void AddContact(Outlook.OutlookContactItem contact)
         {
             // The folder must already be loaded through GetContacts; otherwise the dictionary
             // indexer throws KeyNotFoundException.
@@ -58,9 +58,9 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 
         public void AddContactFromTransferableContact(TransferableContact contact, OutlookFolder folder, string additionalCategory = null)
         {
-            // Matches either on the sync identifier, built as StoreId followed by EntryId, or on
+            // Matches either on the sync identifier, StoreId and EntryId joined by "+" as TransferTools writes it, or on
             // identical first name, last name and company name.
-            OutlookContactItem existingContact = _folderContacts[folder].FirstOrDefault(x => x.ItemState != ItemState.Deleted && x.StoreId + x.EntryId == contact.SyncIdentifier || (x.FirstName == contact.FirstName && x.LastName == contact.LastName && x.CompanyName == contact.CompanyName));
+            Outlook.OutlookContactItem existingContact = _folderContacts[folder].FirstOrDefault(x => x.ItemState != ItemState.Deleted && x.StoreId + "+" + x.EntryId == contact.SyncIdentifier || (x.FirstName == contact.FirstName && x.LastName == contact.LastName && x.CompanyName == contact.CompanyName));
 
             if (existingContact != null)
             {
@@ -127,7 +127,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                 lastName = phoneBookEntry.Name;
             }
 
-            OutlookContactItem existingContact = _folderContacts[folder].FirstOrDefault(x => x.ItemState != ItemState.Deleted && x.FirstName == firstName && x.LastName == lastName);
+            Outlook.OutlookContactItem existingContact = _folderContacts[folder].FirstOrDefault(x => x.ItemState != ItemState.Deleted && x.FirstName == firstName && x.LastName == lastName);
 
             if (existingContact != null)
             {
@@ -137,7 +137,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             }
             else
             {
-                var outlookContact = new OutlookContactItem();
+                var outlookContact = new Outlook.OutlookContactItem();
 
                 outlookContact.FileAs = phoneBookEntry.Name;
                 outlookContact.FirstName = firstName;
@@ -150,14 +150,14 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             }
         }
 
-        public IEnumerable<OutlookContactItem> GetContacts(OutlookFolder folder, string category)
+        public IEnumerable<Outlook.OutlookContactItem> GetContacts(OutlookFolder folder, string category)
         {
             LoadContactsInFolder(folder);
             // Loads the folder on first use, then filters the cached contacts by category.
             return _folderContacts[folder].Where(x => TransferTools.IsContactInCategory(x, category));
         }
 
-        public IEnumerable<OutlookContactItem> GetContacts(OutlookFolder folder)
+        public IEnumerable<Outlook.OutlookContactItem> GetContacts(OutlookFolder folder)
         {
             LoadContactsInFolder(folder);
             return _folderContacts[folder];
@@ -225,7 +225,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             }
         }
 
-        public void SetContactPhoneNumber(OutlookContactItem contactItem, PhoneNumberType numberType, string number)
+        public void SetContactPhoneNumber(Outlook.OutlookContactItem contactItem, PhoneNumberType numberType, string number)
         {
             switch (numberType)
             {
@@ -312,7 +312,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                 contact.PropertyChanged += contact_PropertyChanged;
             }
 
-            _folderContacts.Add(folder, new ThreadSafeList<OutlookContactItem>(contacts));
+            _folderContacts.Add(folder, new ThreadSafeList<Outlook.OutlookContactItem>(contacts));
             subAct.End();
         }
 

@@ -65,7 +65,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                 TransferableCollection col = new TransferableCollection();
 
                 // Deleted entries are left out of what gets copied.
-                foreach (PhoneBookEntry entry in phoneBook.PhoneBookEntries.Where(e => e.ItemState != ItemState.Deleted))
+                foreach (PhoneBookEntry entry in phoneBook.PhoneBookEntries.Where(e => e.ItemState != ItemState.Removed))
                     col.Add(entry.GetTransferable());
 
                 return col;
@@ -82,7 +82,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         {
             // A deleted book accepts nothing. A child that is already loaded here is not offered
             // again.
-            if (phoneBook.ItemState != ItemState.Deleted)
+            if (phoneBook.ItemState != ItemState.Removed)
                 if (!LoadedChildren.Contains(child))
                     return CheckTransferable(child.Transferable);
             return false;
@@ -90,19 +90,19 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 
         public override bool CanCreateChild()
         {
-            return phoneBook.ItemState != ItemState.Deleted;
+            return phoneBook.ItemState != ItemState.Removed;
         }
 
         public override bool CanDeleteChild(TransferItem child)
         {
-            if (phoneBook.ItemState != ItemState.Deleted)
+            if (phoneBook.ItemState != ItemState.Removed)
                 return LoadedChildren.Contains(child);
             return false;
         }
 
         public override bool CanEditChild(TransferItem child)
         {
-            if (phoneBook.ItemState != ItemState.Deleted)
+            if (phoneBook.ItemState != ItemState.Removed)
                 if (LoadedChildren.Contains(child))
                     return child is PhoneBookEntryItem;
             return false;
@@ -124,7 +124,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         public override void DeleteChild(TransferItem child)
         {
             if (child is PhoneBookEntryItem)
-                (child as PhoneBookEntryItem).PhoneBookEntry.ItemState = ItemState.Deleted;
+                (child as PhoneBookEntryItem).PhoneBookEntry.ItemState = ItemState.Removed;
         }
 
         public override void EditChild(TransferItem child)
@@ -201,13 +201,13 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             // formatting, so a 20-character name "ABCDEFGHIJKLMNOPQRST" becomes
             // "EFGHIJKLMNOPQRST". The length cut happens before formatting, so the formatted
             // number may be a different length.
-            name = Strings.Right(name, 16);
-            phone = PhoneNumberFormatter.Current.Format(Strings.Right(phone, 32), false, true);
+            name = Microsoft.VisualBasic.Strings.Right(name, 16);
+            phone = PhoneNumberFormatter.Current.Format(Microsoft.VisualBasic.Strings.Right(phone, 32), false, true);
 
             // Matches on the formatted number among entries that are not deleted. A match is
             // renamed and marked Modified instead of being added twice. A deleted entry with the
             // same number is ignored, so a fresh entry is created beside it.
-            var entry = phoneBook.PhoneBookEntries.FirstOrDefault(p => p.ItemState != ItemState.Deleted && string.Equals(p.Phone, phone));
+            var entry = phoneBook.PhoneBookEntries.FirstOrDefault(p => p.ItemState != ItemState.Removed && string.Equals(p.Phone, phone));
             if (entry == null)
             {
                 var entries = phoneBook.PhoneBookEntries;
@@ -215,7 +215,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                 entry.Id = Guid.NewGuid();
                 entry.Phone = phone;
                 entry.Name = name;
-                entry.ItemState = ItemState.Created;
+                entry.ItemState = ItemState.Added;
                 entries.Add(entry);
             }
             else
@@ -281,7 +281,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         {
             // LoadedChildren is changed only inside the dispatcher call, so the item list is
             // updated on the UI thread whatever thread raised the change.
-            Telerik.Windows.Controls.Dispatcher.Invoke(() =>
+            System.Windows.Application.Current.Dispatcher.Invoke(() =>
             {
                 var entries = phoneBook.PhoneBookEntries;
                 // Iterates over a copy because removing from LoadedChildren while enumerating it
@@ -315,9 +315,9 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                     "2 = Amount of phone numbers which have been changed\r\n" +
                     "3 = Amount of phone numbers which have been deleted"),
                     phoneBook.Name,
-                    phoneBook.PhoneBookEntries.Count(c => c.ItemState == ItemState.Created),
+                    phoneBook.PhoneBookEntries.Count(c => c.ItemState == ItemState.Added),
                     phoneBook.PhoneBookEntries.Count(c => c.ItemState == ItemState.Modified),
-                    phoneBook.PhoneBookEntries.Count(c => c.ItemState == ItemState.Deleted));
+                    phoneBook.PhoneBookEntries.Count(c => c.ItemState == ItemState.Removed));
             else
                 HeaderText = string.Format("{0}".Localize("{0}"), phoneBook.Name);
         }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using zalnomex.CallIt.Frontend.Utilities;
 using zalnomex.CallIt.Shared.Localization;
 using zalnomex.CallIt.Shared.Database;
 
@@ -128,7 +127,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 
         PhoneBook newPhoneBook = new PhoneBook();
 
-        newPhoneBook.State = ItemState.Create;
+        newPhoneBook.ItemState = ItemState.Added;
         newPhoneBook.Name = name;
 
         // No child is added here; UpdateChildren adds it once the phone book appears in the
@@ -150,11 +149,11 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         // Deleting only marks the phone book and each of its entries with ItemState.Delete. The
         // child stays in Children until the context's list drops the book and UpdateChildren
         // removes it. Marked entries return no Transferable.
-        pcPhoneBookItem.PhoneBook.State = ItemState.Delete;
+        pcPhoneBookItem.PhoneBook.ItemState = ItemState.Removed;
 
         foreach (PhoneBookEntry phoneBookEntry in pcPhoneBookItem.PhoneBook.PhoneBookEntries)
           {
-          phoneBookEntry.State = ItemState.Delete;
+          phoneBookEntry.ItemState = ItemState.Removed;
           }
         }
       }
@@ -200,7 +199,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         if (input != string.Empty)
           {
           pcPhoneBookItem.PhoneBook.Name = input;
-          pcPhoneBookItem.PhoneBook.State = ItemState.Change;
+          pcPhoneBookItem.PhoneBook.ItemState = ItemState.Modified;
           }
         }
       }

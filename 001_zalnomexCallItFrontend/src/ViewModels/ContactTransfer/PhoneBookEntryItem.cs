@@ -82,7 +82,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
       {
       get
         {
-        return entry.State;
+        return entry.ItemState;
         }
       }
 
@@ -94,7 +94,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
       get
         {
         // A deleted entry gives null, so nothing is sent to the device for it.
-        if (entry.State != ItemState.Delete)
+        if (entry.ItemState != ItemState.Removed)
           {
           return TransferTools.CreateTransferablePhoneBookEntry(entry);
           }

@@ -236,7 +236,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             var items = LoadChildrenCore().ToList();
 
             //Populate data on UI thread
-            Dispatcher.Invoke(() =>
+            System.Windows.Application.Current.Dispatcher.Invoke(() =>
             {
                 // Items are added in ascending Title order, the same key the view sorts by.
                 Children.AddRange(items.OrderBy(d => d.Title), true);

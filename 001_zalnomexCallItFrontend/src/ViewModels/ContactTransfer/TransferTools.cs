@@ -92,17 +92,16 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         result.PhoneNumbers.Add(
           new PhoneNumber
             {
-              PhoneNumberIdentifier = PhoneNumberIdentifier.New(), 
               NumberType = phoneNumber.NumberType, 
-              PhoneNumber1 = phoneNumber.PhoneNumber
+              Number = phoneNumber.PhoneNumber
             });
       }
       return result;
     }
 
-    public static OutlookContactItem CreateContactItem(TransferableContact transferable)
+    public static Outlook.OutlookContactItem CreateContactItem(TransferableContact transferable)
     {
-      var result = new OutlookContactItem();
+      var result = new Outlook.OutlookContactItem();
 
       // FileAs is "First Last". An empty first name leaves a leading space.
       result.FileAs = string.Concat(transferable.FirstName, " ", transferable.LastName);
@@ -164,9 +163,8 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
     public static PhoneNumber CreatePhoneNumber(TransferablePhoneNumber transferable)
     {
       var result = new PhoneNumber();
-      result.PhoneNumberIdentifier = PhoneNumberIdentifier.New();
       result.NumberType = transferable.NumberType;
-      result.PhoneNumber1 = transferable.PhoneNumber;
+      result.Number = transferable.PhoneNumber;
       return result;
     }
 
@@ -221,12 +219,12 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
       foreach (var phoneNumber in contact.PhoneNumbers)
       {
         result.PhoneNumbers.Add(
-          new TransferablePhoneNumber(result, phoneNumber.NumberType, phoneNumber.PhoneNumber1));
+          new TransferablePhoneNumber(result, phoneNumber.NumberType, phoneNumber.Number));
       }
       return result;
     }
 
-    public static TransferableContact CreateTransferableContact(OutlookContactItem contact)
+    public static TransferableContact CreateTransferableContact(Outlook.OutlookContactItem contact)
     {
       var result = new TransferableContact();
 
@@ -279,7 +277,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 
     public static TransferablePhoneNumber CreateTransferablePhoneNumber(TransferableContact contact, PhoneNumber phoneNumber)
     {
-      var result = new TransferablePhoneNumber(contact, phoneNumber.NumberType, phoneNumber.PhoneNumber1);
+      var result = new TransferablePhoneNumber(contact, phoneNumber.NumberType, phoneNumber.Number);
       return result;
     }
 
@@ -373,7 +371,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
       return contact.Categories.Contains(category);
     }
 
-    public static bool IsContactInCategory(OutlookContactItem contact, string category)
+    public static bool IsContactInCategory(Outlook.OutlookContactItem contact, string category)
     {
       if (category.IsNullOrEmpty())
       {

@@ -6,7 +6,6 @@ using Telerik.Windows.Controls;
 using zalnomex.CallIt.ActionExecution;
 using zalnomex.CallIt.Configuration;
 using zalnomex.CallIt.Frontend.ViewModels.ContactTransfer;
-using zalnomex.CallIt.Frontend.Views.Extensions;
 using zalnomex.CallIt.Shared.Contacts;
 using zalnomex.CallIt.Shared.Extensions;
 

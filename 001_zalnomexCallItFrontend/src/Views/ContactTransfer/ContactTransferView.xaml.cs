@@ -94,7 +94,7 @@ namespace zalnomex.CallIt.Frontend.Views.ContactTransfer
 				message.Append("common", "noCopyDestinationItemSelected");
 				message.Append("common", "noCopyDestinationItemSelected.message");
 				message.Append("common", "noCopyDestinationItemSelected.message");
-				MessageBox.Show(titleString, message.ToString(), MessageBoxButton.OK, MessageBoxImage.Warning);
+				MessageBox.Show(message.ToString(), titleString, MessageBoxButton.OK, MessageBoxImage.Warning);
 
 				return;
 			}
@@ -116,7 +116,7 @@ namespace zalnomex.CallIt.Frontend.Views.ContactTransfer
 				message.Append("common", "noCopyDestinationItemSelected");
 				message.Append("common", "noCopyDestinationItemSelected.message");
 				message.Append("common", "noCopyDestinationItemSelected.message");
-				MessageBox.Show(titleString, message.ToString(), MessageBoxButton.OK, MessageBoxImage.Warning);
+				MessageBox.Show(message.ToString(), titleString, MessageBoxButton.OK, MessageBoxImage.Warning);
 
 				return;
 			}
@@ -134,7 +134,7 @@ namespace zalnomex.CallIt.Frontend.Views.ContactTransfer
 				message.Append("common", "noCopyDestinationItemSelected");
 				message.Append("common", "noCopyDestinationItemSelected.message");
 				message.Append("common", "noCopyDestinationItemSelected.message");
-				MessageBox.Show(titleString, message.ToString(), MessageBoxButton.OK, MessageBoxImage.Warning);
+				MessageBox.Show(message.ToString(), titleString, MessageBoxButton.OK, MessageBoxImage.Warning);
 
 				return;
 			}
@@ -348,6 +348,13 @@ namespace zalnomex.CallIt.Frontend.Views.ContactTransfer
 					transferItem.Parent.EditChild(transferItem);
 				}
 			}
+		}
+
+		private void TreeView_OnItemPrepared(object sender, ZalnomexTreeViewItemPreparedEventArgs e)
+		{
+			var transferItem = e.PreparedItem.DataContext as TransferItem;
+			if (transferItem != null)
+				e.PreparedItem.IsLoadOnDemandEnabled = transferItem.CanLoadChildren;
 		}
 
 		private void TreeView_OnLoadOnDemand(object sender, ZalnomexRoutedEventArgs e)
