@@ -77,7 +77,8 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Settings.Modules
             {
                 return;
             }
-            _phoneNumbers.Add( phoneNumber );
+            // The module compares normalized callers with the list as stored.
+            _phoneNumbers.Add( zalnomex.CallIt.Shared.DependencyResolver.Resolve<zalnomex.CallIt.Shared.IPhoneNumberNormalizer>().Normalize( phoneNumber ) );
         }
 
         /// <summary>
