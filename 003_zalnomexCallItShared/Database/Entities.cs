@@ -54,6 +54,8 @@ namespace zalnomex.CallIt.Shared.Database
       public string Street { get; set; }
       public string ZipCode { get; set; }
       public string City { get; set; }
+      public string Department { get; set; }
+      public string Country { get; set; }
       public string Source { get; set; }
       public string SyncIdentifier { get; set; }
       public List<string> Categories { get; set; }
@@ -147,6 +149,11 @@ namespace zalnomex.CallIt.Shared.Database
       public string DisplayName
       {
          get { return contact != null ? contact.DisplayName : string.IsNullOrEmpty(Name) ? Number : Name; }
+      }
+
+      public string GetDialableNumber()
+      {
+         return Phone.PhoneNumberHelper.Normalize(Number);
       }
 
       public static PhoneNumber CreatePhoneNumber(string number, PhoneNumberType numberType)

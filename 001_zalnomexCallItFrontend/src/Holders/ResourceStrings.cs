@@ -1,11 +1,11 @@
-// The obfuscator's string table is not in the repository: every look-up finds nothing.
+// The obfuscator's hidden string table reader; the table is not in the repository, so nothing is found.
 namespace Holders
 {
     internal static class ResourceStrings
     {
-        public static string GetString(int index)
+        internal static string GetString(int index)
         {
-            return null;
+            return string.Empty;
         }
     }
 }

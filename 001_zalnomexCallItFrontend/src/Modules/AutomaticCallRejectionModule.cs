@@ -39,10 +39,17 @@ namespace zalnomex.CallIt.Frontend.Modules
         {
             _settings =
                 DependencyResolver.Resolve<IConfigurationManager>().GetSetting<AutomaticCallRejectionSettings>();
+            DependencyResolver.ConfigureObject(this);
         }
 
         public void ProcessEvent(PhoneEvent @event)
         {
+            IncommingCallEvent incommingCallEvent = (IncommingCallEvent)@event;
+            if (ShouldCallBeRejected(_settings, incommingCallEvent.PartnerPhoneNumber))
+            {
+                Logger.Info("Rejecting call from {0}.", incommingCallEvent.PartnerPhoneNumber);
+                _phoneManager.RejectCall(incommingCallEvent.Call);
+            }
         }
 
         /// <summary>

@@ -27,7 +27,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Settings
 		#region Constructor
 		public ContactsSettingsViewModel()
 		{
-			_settings = Model.Get().GetSetting<ContactsSettings>();
+			_settings = ConfigurationManager.Current.GetSetting<ContactsSettings>();
 			_nameDisplay = new EnumBindingModel();
 			_nameDisplay.Set(_settings.NameDisplayMode);
 			// The handler is attached after the first Set, so loading the stored mode never runs
@@ -134,8 +134,6 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Settings
 			_settings.OpenContactOnIncomingCall = OpenContactOnIncommingCall;
 			_settings.ShowCrawledContacts = ShowCrawledContacts;
 			_settings.AutoSearchPhoneNumbers = AutoSearchPhoneNumbers;
-
-			Model.SaveSettings(_settings);
 		}
 		#endregion
 	}
