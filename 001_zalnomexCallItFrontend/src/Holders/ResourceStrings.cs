@@ -1,11 +1,11 @@
-// The obfuscator's hidden string table reader; the table is not in the repository, so nothing is found.
+// Reader of the obfuscator's string table: the table is not in the repository, so no string is found.
 namespace Holders
 {
     internal static class ResourceStrings
     {
-        internal static string GetString(int index)
+        public static string GetString(int id)
         {
-            return string.Empty;
+            throw new System.Resources.MissingManifestResourceException("String table entry " + id + " is not in the repository.");
         }
     }
 }
