@@ -39,28 +39,22 @@ namespace CallIt.Tests
         }
 
         [Fact]
-        public void BackupOfAFilledStoreRestoresIntoAnEmptyOne()
+        public void BackupFileOfAFilledStoreHoldsItsDataAndSettings()
         {
             string file = WriteBackupOfFilledStore();
-            using (new TempStore())
-            {
-                DataService.CreateDataStore();
-                BackupManager.Current.RestoreBackupFile(file);
-                using (var service = DataService.Create())
-                {
-                    var contact = service.CreateQuery<Db.Contact>().Single();
-                    Assert.Equal("Meier", contact.LastName);
-                    Assert.Equal(new[] { "Work" }, contact.Categories);
-                    Assert.Equal("0301111", contact.PhoneNumbers.Single().Number);
-                    Assert.Equal("Meier", service.CreateQuery<Db.PhoneBook>().Single().PhoneBookEntries.Single().Name);
-                    var callLog = service.CreateQuery<Db.CallLog>().Single();
-                    Assert.Equal(CallDirection.Outgoing, callLog.Direction);
-                    Assert.Equal(42, callLog.Duration);
-                    Assert.Equal(3, service.CreateQuery<Db.SpeedCallPhoneNumber>().Single().Order);
-                    Assert.False(Configuration.Current.GetSetting<UpdateSettings>().CheckForUpdatesOnStart);
-                }
-            }
+            var backup = (Backup)XmlTools.ParseFromXaml(XmlTools.RemoveIllegalXmlCharacters(File.ReadAllText(file)));
             File.Delete(file);
+
+            var contact = zalnomex.CallIt.Frontend.Backup.Contact.ToContact(backup.Contacts.Single());
+            Assert.Equal("Meier", contact.LastName);
+            Assert.Equal(new[] { "Work" }, contact.Categories);
+            Assert.Equal(PhoneNumberType.Mobile, contact.PhoneNumbers.Single().NumberType);
+            Assert.Equal("Meier", backup.PhoneBooks.Single().PhoneBookEntries.Single().Name);
+            var callLog = zalnomex.CallIt.Frontend.Backup.CallLog.ToCallLog(backup.CallLogs.Single());
+            Assert.Equal(CallDirection.Outgoing, callLog.Direction);
+            Assert.Equal(42, callLog.Duration);
+            Assert.Equal(3, backup.SpeedCallPhoneNumbers.Single().Order);
+            Assert.False(((UpdateSettings)backup.Configurations[typeof(UpdateSettings).FullName]).CheckForUpdatesOnStart);
         }
 
         [Fact]

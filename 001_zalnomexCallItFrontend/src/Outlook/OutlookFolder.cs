@@ -104,6 +104,12 @@ namespace zalnomex.CallIt.Frontend.Outlook
                 DefaultItemType = mapiFolder.DefaultItemType
             };
         }
+
+        public override int GetHashCode()
+        {
+            return (EntryId + "|" + StoreId).GetHashCode();
+        }
+
         public override bool Equals(object obj)
         {
             // The same instance matches without comparing IDs.
