@@ -24,6 +24,7 @@ namespace zalnomex.CallIt.Frontend.Views.ImportExport
 		public ImportExportView()
 		{
 			InitializeComponent();
+			Notification.Bind(this, "Close", CloseNotification_OnNotified);
 			Model = new ImportExportViewModel();
 		}
 
