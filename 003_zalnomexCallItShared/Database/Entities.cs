@@ -30,12 +30,28 @@ namespace zalnomex.CallIt.Shared.Database
       public const string Device = "Device";
    }
 
-   public abstract class Entity
+   public abstract class Entity : System.ComponentModel.INotifyPropertyChanged
    {
+      private ItemState itemState;
+
+      public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+
       public Guid Id { get; set; }
 
       [XmlIgnore]
-      public ItemState ItemState { get; set; }
+      public ItemState ItemState
+      {
+         get { return itemState; }
+         set
+         {
+            itemState = value;
+            System.ComponentModel.PropertyChangedEventHandler handler = PropertyChanged;
+            if (handler != null)
+            {
+               handler(this, new System.ComponentModel.PropertyChangedEventArgs("ItemState"));
+            }
+         }
+      }
    }
 
    public class Contact : Entity
@@ -280,6 +296,8 @@ namespace zalnomex.CallIt.Shared.Database
          this.setOwner = setOwner;
       }
 
+      public event System.ComponentModel.CollectionChangeEventHandler AssociationChanged;
+
       protected override void InsertItem(int index, T item)
       {
          if (Contains(item))
@@ -289,6 +307,7 @@ namespace zalnomex.CallIt.Shared.Database
 
          base.InsertItem(index, item);
          setOwner(item, owner);
+         OnAssociationChanged(System.ComponentModel.CollectionChangeAction.Add, item);
       }
 
       protected override void RemoveItem(int index)
@@ -298,6 +317,17 @@ namespace zalnomex.CallIt.Shared.Database
          if (getOwner(item) == owner)
          {
             setOwner(item, null);
+         }
+
+         OnAssociationChanged(System.ComponentModel.CollectionChangeAction.Remove, item);
+      }
+
+      private void OnAssociationChanged(System.ComponentModel.CollectionChangeAction action, T item)
+      {
+         System.ComponentModel.CollectionChangeEventHandler handler = AssociationChanged;
+         if (handler != null)
+         {
+            handler(this, new System.ComponentModel.CollectionChangeEventArgs(action, item));
          }
       }
 

@@ -7,6 +7,11 @@ namespace zalnomex.CallIt.Frontend.Extensions
     {
         #region Instance methods
 
+        public static string AsEnumKey(this Enum value)
+        {
+            return value.GetType().Name + value;
+        }
+
         /// <summary>
         /// Both arguments must be the same enum type. A zero flag always counts as set.
         /// </summary>

@@ -12,6 +12,12 @@ namespace zalnomex.CallIt.Frontend.Extensions
     /// </summary>
     public static class ObjectExtensions
     {
+        public static T Apply<T>(this T item, Action<T> action)
+        {
+            action(item);
+            return item;
+        }
+
         private const string indexSetExp = @"(.*)\[(.*)\]";
         private static readonly char[] startToken = new[] { '[' };
         private static readonly char[] endToken = new[] { ']' };

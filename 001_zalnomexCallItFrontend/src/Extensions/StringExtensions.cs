@@ -57,6 +57,11 @@ namespace zalnomex.CallIt.Frontend.Extensions
             return zalnomex.CallIt.Shared.Localization.Localization.Lookup(key) ?? key;
         }
 
+        public static bool IsNullOrEmpty(this string value)
+        {
+            return string.IsNullOrEmpty(value);
+        }
+
         public static bool IsNotEmpty(this string value)
         {
             return string.IsNullOrWhiteSpace(value) == false;

@@ -269,7 +269,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         {
             AsyncOperation<PhoneNumberType> phoneNumberTypeOperation = TransferTools.ChoosePhoneNumberType();
 
-            AsyncOperation op = phoneNumberTypeOperation.ContinueWith(() =>
+            Shared.Async.AsyncOperation op = phoneNumberTypeOperation.ContinueWith(() =>
             {
                 PhoneNumberType numberType = phoneNumberTypeOperation.Result;
                 // This matches on type alone, including a number already marked Removed, which is
@@ -529,7 +529,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                 .Include("PhoneNumbers").AsQueryable();
             // The setting is read only on the first load. Changing it later has no effect until
             // Reset.
-            if (!LazyClientSettings.Instance.GetSetting<ContactsSettings>().LoadCloudContacts)
+            if (!zalnomex.CallIt.Configuration.ConfigurationManager.Current.GetSetting<ContactsSettings>().LoadCloudContacts)
             {
                 queryContacts = queryContacts.Where(d => d.Source == ContactSource.Manual
                                                          || d.Source == ContactSource.Import
@@ -642,7 +642,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             _dataService?.Dispose();
         }
 
-        private static ObservableCollection<string> GetContactCategories(Contact d)
+        private static List<string> GetContactCategories(Contact d)
         {
             return d.Categories;
         }
@@ -651,7 +651,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         /// An empty category list is turned into a single null, so uncategorized contacts still
         /// appear once in the flattened category list.
         /// </summary>
-        private static IEnumerable<string> GetCategoriesOrNull(ObservableCollection<string> d)
+        private static IEnumerable<string> GetCategoriesOrNull(List<string> d)
         {
             if (!d.Any())
             {

@@ -17,6 +17,8 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 
   public static partial class TransferTools
   {
+    public const string CategoriesPropertyName = "Categories";
+
     #region Public Methods and Operators
 
     /// <summary>
@@ -28,7 +30,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
     {
       var asyncResult = new AsyncOperation<PhoneNumberType>();
 
-      Dispatch(
+      Application.Current.Dispatcher.Invoke(
         () =>
           {
             ZalnomexContextMenu menu = new ZalnomexContextMenu();
@@ -58,7 +60,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
               icon.HorizontalAlignment = System.Windows.HorizontalAlignment.Stretch;
 
               item.Icon = icon;
-              item.Click += (s, e) => asyncResult.SetTaskCompletionResult(numberType);
+              item.Click += (s, e) => asyncResult.Complete(numberType);
 
               itemCollection.Add(item);
             }
@@ -75,7 +77,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 
       // A new local identifier is created every time. Only SyncIdentifier links back to the
       // source.
-      result.ContactIdentifier = ContactIdentifier.New();
+      result.Id = Guid.NewGuid();
       result.SyncIdentifier = transferable.SyncIdentifier;
       result.Title = transferable.Title;
       result.FirstName = transferable.FirstName;
@@ -137,25 +139,25 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         if (!contact.BusinessTelephoneNumber.IsNullOrEmpty())
         {
           yield return
-            new PhoneBookEntry { PhoneBookEntryIdentifier = PhoneBookEntryIdentifier.New(), Contact = contact }
+            new PhoneBookEntry { Id = Guid.NewGuid() }
               .Apply(item => item.Name = GetPhoneBookEntryName(transferableContact.PhoneNumbers.First(number => number.NumberType == PhoneNumberType.Business)))
-              .Apply(item => item.PhoneNumber = contact.BusinessTelephoneNumber);
+              .Apply(item => item.Number = contact.BusinessTelephoneNumber);
         }
 
         if (!contact.MobileTelephoneNumber.IsNullOrEmpty())
         {
           yield return
-            new PhoneBookEntry { PhoneBookEntryIdentifier = PhoneBookEntryIdentifier.New(), Contact = contact }
+            new PhoneBookEntry { Id = Guid.NewGuid() }
               .Apply(item => item.Name = GetPhoneBookEntryName(transferableContact.PhoneNumbers.First(number => number.NumberType == PhoneNumberType.Mobile)))
-              .Apply(item => item.PhoneNumber = contact.MobileTelephoneNumber);
+              .Apply(item => item.Number = contact.MobileTelephoneNumber);
         }
 
         if (!contact.OtherTelephoneNumber.IsNullOrEmpty())
         {
           yield return
-            new PhoneBookEntry { PhoneBookEntryIdentifier = PhoneBookEntryIdentifier.New(), Contact = contact }
+            new PhoneBookEntry { Id = Guid.NewGuid() }
               .Apply(item => item.Name = GetPhoneBookEntryName(transferableContact.PhoneNumbers.First(number => number.NumberType == PhoneNumberType.Other)))
-              .Apply(item => item.PhoneNumber = contact.OtherTelephoneNumber);
+              .Apply(item => item.Number = contact.OtherTelephoneNumber);
         }
       }
     }
@@ -272,7 +274,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 
     public static TransferablePhoneBookEntry CreateTransferablePhoneBookEntry(PhoneBookEntry phoneBookEntry)
     {
-      return new TransferablePhoneBookEntry { Name = phoneBookEntry.Name, PhoneNumber = phoneBookEntry.PhoneNumber };
+      return new TransferablePhoneBookEntry { Name = phoneBookEntry.Name, PhoneNumber = phoneBookEntry.Number };
     }
 
     public static TransferablePhoneNumber CreateTransferablePhoneNumber(TransferableContact contact, PhoneNumber phoneNumber)
@@ -310,7 +312,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
     public static bool UsePhoneNumberTypeForPhoneBooks(PhoneNumberType numberType)
     {
       var settings =
-        ApplicationSettingsManager.Instance.CurrentConfiguration.GetSetting<ContactTransferSettings>().PhoneBookSettings;
+        ConfigurationManager.Current.GetSetting<ContactTransferSettings>().PhoneBookSettings;
 
       switch (numberType)
       {
@@ -345,7 +347,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
     public static string GetPhoneBookEntryName(TransferablePhoneNumber phoneNumber, ContactTransferPhoneBookSettings settings = null)
     {
       // Without explicit settings, the current configuration is read on every call.
-      var settings_ = settings == null ? ApplicationSettingsManager.Instance.CurrentConfiguration.GetSetting<ContactTransferSettings>().PhoneBookSettings : settings;
+      var settings_ = settings == null ? ConfigurationManager.Current.GetSetting<ContactTransferSettings>().PhoneBookSettings : settings;
 
       var phoneType = GetPhoneNumberTypeText(phoneNumber.NumberType, settings_);
 
@@ -389,7 +391,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
       // captured in group 1. If the suffix parses as an integer, the value is passed to Shorten
       // with it. For example, "{LASTNAME5}" shortens the last name with length 5. "{LASTNAME}" or
       // "{LASTNAMEX}" still match, but they insert the full value.
-      return name.ReplaceRegex(string.Concat("\\{", variable, "([^}]*)}"), (everything) =>
+      return System.Text.RegularExpressions.Regex.Replace(name, string.Concat("\\{", variable, "([^}]*)}"), (everything) =>
       {
         var length = 0;
         if (everything.Groups.Count == 2 && int.TryParse(everything.Groups[1].Value, out length))
