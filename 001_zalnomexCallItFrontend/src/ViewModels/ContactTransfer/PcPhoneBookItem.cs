@@ -66,7 +66,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 
                 // Deleted entries are left out of what gets copied.
                 foreach (PhoneBookEntry entry in phoneBook.PhoneBookEntries.Where(e => e.ItemState != ItemState.Removed))
-                    col.Add(entry.GetTransferable());
+                    col.Add(TransferTools.CreateTransferablePhoneBookEntry(entry));
 
                 return col;
             }
@@ -83,7 +83,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             // A deleted book accepts nothing. A child that is already loaded here is not offered
             // again.
             if (phoneBook.ItemState != ItemState.Removed)
-                if (!LoadedChildren.Contains(child))
+                if (!Children.Contains(child))
                     return CheckTransferable(child.Transferable);
             return false;
         }
@@ -96,14 +96,14 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         public override bool CanDeleteChild(TransferItem child)
         {
             if (phoneBook.ItemState != ItemState.Removed)
-                return LoadedChildren.Contains(child);
+                return Children.Contains(child);
             return false;
         }
 
         public override bool CanEditChild(TransferItem child)
         {
             if (phoneBook.ItemState != ItemState.Removed)
-                if (LoadedChildren.Contains(child))
+                if (Children.Contains(child))
                     return child is PhoneBookEntryItem;
             return false;
         }
@@ -118,13 +118,13 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             bool? result = new Views.ContactTransfer.EditPhoneBookEntryView(entry).ShowDialog();
 
             if (result ?? false)
-                AddChild(entry.Name, entry.Phone);
+                AddChild(entry.Name, entry.Number);
         }
 
         public override void DeleteChild(TransferItem child)
         {
             if (child is PhoneBookEntryItem)
-                (child as PhoneBookEntryItem).PhoneBookEntry.ItemState = ItemState.Removed;
+                (child as PhoneBookEntryItem).Entry.ItemState = ItemState.Removed;
         }
 
         public override void EditChild(TransferItem child)
@@ -132,10 +132,10 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             if (child is PhoneBookEntryItem)
             {
                 PhoneBookEntryItem item = child as PhoneBookEntryItem;
-                bool? result = new Views.ContactTransfer.EditPhoneBookEntryView(item.PhoneBookEntry).ShowDialog();
+                bool? result = new Views.ContactTransfer.EditPhoneBookEntryView(item.Entry).ShowDialog();
 
                 if (result ?? false)
-                    item.PhoneBookEntry.ItemState = ItemState.Modified;
+                    item.Entry.ItemState = ItemState.Modified;
             }
         }
 
@@ -167,13 +167,13 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         /// </summary>
         private void AddChild(TransferablePhoneBookEntry transfEntry)
         {
-            AddChild(transfEntry.Name, transfEntry.Id);
+            AddChild(transfEntry.Name, transfEntry.PhoneNumber);
         }
 
         private void AddChild(TransferablePhoneNumber transfPhone)
         {
             // A missing name is stored as an empty string.
-            string name = transfPhone.Name ?? "";
+            string name = TransferTools.GetPhoneBookEntryName(transfPhone) ?? "";
             AddChild(name, transfPhone.PhoneNumber);
         }
 
@@ -183,9 +183,9 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         private void AddChild(TransferableContact transfContact)
         {
             foreach (var phoneNumber in transfContact.PhoneNumbers)
-                if (phoneNumber.ContainsPhoneNumber)
+                if (!string.IsNullOrEmpty(phoneNumber.PhoneNumber))
                 {
-                    string name = phoneNumber.Name ?? "";
+                    string name = TransferTools.GetPhoneBookEntryName(phoneNumber) ?? "";
                     AddChild(name, phoneNumber.PhoneNumber);
                 }
         }
@@ -198,22 +198,22 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         private void AddChild(string name, string phone)
         {
             // Keeps only the last 16 characters of the name and the last 32 of the number before
-            // formatting, so a 20-character name "ABCDEFGHIJKLMNOPQRST" becomes
-            // "EFGHIJKLMNOPQRST". The length cut happens before formatting, so the formatted
+            // normalizing, so a 20-character name "ABCDEFGHIJKLMNOPQRST" becomes
+            // "EFGHIJKLMNOPQRST". The length cut happens before normalizing, so the normalized
             // number may be a different length.
             name = Microsoft.VisualBasic.Strings.Right(name, 16);
-            phone = PhoneNumberFormatter.Current.Format(Microsoft.VisualBasic.Strings.Right(phone, 32), false, true);
+            phone = zalnomex.CallIt.Shared.Phone.PhoneNumberHelper.Normalize(Microsoft.VisualBasic.Strings.Right(phone, 32));
 
             // Matches on the formatted number among entries that are not deleted. A match is
             // renamed and marked Modified instead of being added twice. A deleted entry with the
             // same number is ignored, so a fresh entry is created beside it.
-            var entry = phoneBook.PhoneBookEntries.FirstOrDefault(p => p.ItemState != ItemState.Removed && string.Equals(p.Phone, phone));
+            var entry = phoneBook.PhoneBookEntries.FirstOrDefault(p => p.ItemState != ItemState.Removed && string.Equals(p.Number, phone));
             if (entry == null)
             {
                 var entries = phoneBook.PhoneBookEntries;
                 entry = new PhoneBookEntry();
                 entry.Id = Guid.NewGuid();
-                entry.Phone = phone;
+                entry.Number = phone;
                 entry.Name = name;
                 entry.ItemState = ItemState.Added;
                 entries.Add(entry);
@@ -279,25 +279,25 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 
         private void AddMissingChildren()
         {
-            // LoadedChildren is changed only inside the dispatcher call, so the item list is
+            // Children is changed only inside the dispatcher call, so the item list is
             // updated on the UI thread whatever thread raised the change.
             System.Windows.Application.Current.Dispatcher.Invoke(() =>
             {
                 var entries = phoneBook.PhoneBookEntries;
-                // Iterates over a copy because removing from LoadedChildren while enumerating it
+                // Iterates over a copy because removing from Children while enumerating it
                 // would throw.
-                foreach (PhoneBookEntryItem item in LoadedChildren.OfType<PhoneBookEntryItem>().ToList())
+                foreach (PhoneBookEntryItem item in Children.OfType<PhoneBookEntryItem>().ToList())
                 {
-                    if (!entries.Contains(item.PhoneBookEntry))
-                        LoadedChildren.Remove(item);
+                    if (!entries.Contains(item.Entry))
+                        Children.Remove(item);
                 }
 
                 // Entries marked Deleted still get an item. Only entries removed from the
                 // collection lose theirs.
                 foreach (var entry in entries)
                 {
-                    if (!LoadedChildren.OfType<PhoneBookEntryItem>().Any(c => c.PhoneBookEntry == entry))
-                        LoadedChildren.Add(new PhoneBookEntryItem(entry));
+                    if (!Children.OfType<PhoneBookEntryItem>().Any(c => c.Entry == entry))
+                        Children.Add(new PhoneBookEntryItem(entry));
                 }
             }
             );
@@ -305,10 +305,10 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 
         private void RefreshNumberSummary()
         {
-            // Only placeholder nodes show counts, for example "Office (2 New, 1 Changed, 0
+            // Only a book with pending changes shows counts, for example "Office (2 New, 1 Changed, 0
             // Deleted)". Other nodes show the bare name.
-            if (IsPlaceholder)
-                HeaderText = string.Format("{0} ({1} New, {2} Changed, {3} Deleted)"
+            if (phoneBook.PhoneBookEntries.Any(c => c.ItemState != ItemState.Unchanged))
+                Title = string.Format("{0} ({1} New, {2} Changed, {3} Deleted)"
                     .Localize("Name of a phone book with number informations\r\n" +
                     "0 = Name of phone book\r\n" +
                     "1 = Amount of phone numbers which have been created\r\n" +
@@ -319,7 +319,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                     phoneBook.PhoneBookEntries.Count(c => c.ItemState == ItemState.Modified),
                     phoneBook.PhoneBookEntries.Count(c => c.ItemState == ItemState.Removed));
             else
-                HeaderText = string.Format("{0}".Localize("{0}"), phoneBook.Name);
+                Title = string.Format("{0}".Localize("{0}"), phoneBook.Name);
         }
 
         protected override bool FilterChild(TransferItem item)
@@ -332,7 +332,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             if (item is PhoneBookEntryItem)
             {
                 var entry = (PhoneBookEntryItem)item;
-                var pbEntry = entry.PhoneBookEntry;
+                var pbEntry = entry.Entry;
                 return pbEntry.Name.ToLower().Contains(FilterText);
             }
             else

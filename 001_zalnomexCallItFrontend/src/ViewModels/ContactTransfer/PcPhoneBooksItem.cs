@@ -118,7 +118,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
       promptLocString.TryAddFallbackPhrase("pc:Name");
       promptLocString.TryAddDefaultPhrase("pc:Name");
 
-      string name = DialogFactory.CreateTextInputDialog(title, promptLocString.GetStringSafe(), "", LocalizationFramework.WordBreakMaxLen, true).ShowDialog();
+      string name = StaticHelper.LocStringShowInputDialog(promptLocString, locString, "", 1, LocalizationFramework.WordBreakMaxLen);
 
       // An empty result creates nothing.
       if (name != string.Empty)
@@ -193,7 +193,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         promptLocString.TryAddFallbackPhrase("pc:Name");
         promptLocString.TryAddDefaultPhrase("pc:Name");
 
-        string input = DialogFactory.CreateTextInputDialog(title, promptLocString.GetStringSafe(), pcPhoneBookItem.PhoneBook.Name, LocalizationFramework.WordBreakMaxLen, true).ShowDialog();
+        string input = StaticHelper.LocStringShowInputDialog(promptLocString, locString, pcPhoneBookItem.PhoneBook.Name, 1, LocalizationFramework.WordBreakMaxLen);
 
         // An empty result leaves the name and the state as they were.
         if (input != string.Empty)
@@ -228,7 +228,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
       {
       // Children is changed only inside this delegate, so additions and removals run through the
       // dispatcher.
-      ExecuteOnDispatcher(delegate
+      System.Windows.Application.Current.Dispatcher.Invoke((System.Action)delegate
         {
         // Get new phone books ...
 

@@ -108,9 +108,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
     /// </summary>
     private void UpdateTitle()
       {
-      // FirstName "Ada" and LastName "King" give "Ada King". A null part concatenates as empty, so
-      // a missing last name leaves a trailing space.
-      Title = entry.FirstName + " " + entry.LastName;
+      Title = entry.Name;
       }
 
     /// <summary>

@@ -1,0 +1,44 @@
+using System.Linq;
+using Xunit;
+using zalnomex.CallIt.Frontend.ViewModels.ContactTransfer;
+using zalnomex.CallIt.Shared.Database;
+
+namespace CallIt.Tests
+{
+    [Collection("DataStore")]
+    public class TransferTests
+    {
+        [Fact]
+        public void ANumberOfALocalContactPutIntoAPcPhoneBookIsSaved()
+        {
+            using (var store = new TempStore())
+            {
+                using (var service = DataService.Create())
+                {
+                    var contact = Contact.CreateContact();
+                    contact.LastName = "Meier";
+                    contact.Source = ContactSource.Manual;
+                    contact.PhoneNumbers.Add(PhoneNumber.CreatePhoneNumber("0301111", PhoneNumberType.Mobile));
+                    var book = PhoneBook.CreatePhoneBook();
+                    book.Name = "Office";
+                    service.AddEntity(contact);
+                    service.AddEntity(book);
+                    service.SaveChanges();
+                }
+
+                DatabaseTransferContext.Reset();
+                var context = DatabaseTransferContext.Current;
+                var number = TransferTools.CreateTransferableContact(context.Contacts.Single()).PhoneNumbers.Single();
+                context.PhoneBooks.Single().PhoneBookEntries.Add(new PhoneBookEntry { Name = "Meier", Number = number.PhoneNumber, ItemState = ItemState.Added });
+                Assert.True(context.HasChanges);
+
+                context.SaveChanges();
+
+                Assert.False(context.HasChanges);
+                store.Restart();
+                using (var service = DataService.Create())
+                    Assert.Equal("0301111", service.CreateQuery<PhoneBook>().Single().PhoneBookEntries.Single().Number);
+            }
+        }
+    }
+}
