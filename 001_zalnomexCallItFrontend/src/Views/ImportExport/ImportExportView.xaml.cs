@@ -25,6 +25,8 @@ namespace zalnomex.CallIt.Frontend.Views.ImportExport
 		{
 			InitializeComponent();
 			Notification.Bind(this, "Close", CloseNotification_OnNotified);
+			// The resolver keeps the window it built; a closed window cannot be shown again.
+			Closed += (sender, args) => zalnomex.CallIt.Shared.DependencyResolver.Release<ImportExportView>();
 			Model = new ImportExportViewModel();
 		}
 
