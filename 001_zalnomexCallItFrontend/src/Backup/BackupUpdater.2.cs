@@ -25,7 +25,7 @@ namespace zalnomex.CallIt.Frontend.Backup
         /// <summary>
         /// A logger for this class
         /// </summary>
-        private static readonly Logger logger = LogManager.GetLogger(ResourceStrings.GetString(9482));
+        private static readonly Logger logger = LogManager.GetLogger(typeof(BackupUpdater).FullName);
 
         /// <summary>
         /// Static constructor for adding all updater functions to the updaters dictionary

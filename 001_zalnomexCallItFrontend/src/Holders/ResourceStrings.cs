@@ -1,11 +1,11 @@
-// The obfuscator's hidden string table reader; the table is not in the repository, so nothing is found.
+// The obfuscator's string table is not in the repository: every look-up finds nothing.
 namespace Holders
 {
     internal static class ResourceStrings
     {
-        internal static string GetString(int index)
+        public static string GetString(int index)
         {
-            return string.Empty;
+            return null;
         }
     }
 }
