@@ -174,7 +174,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
 
         public void OpenContactManagerView()
         {
-            var view = DependencyResolver.Resolve<ContactManagerView>();
+            var view = new ContactManagerView();
             view.ShowDialog();
         }
 

@@ -104,6 +104,17 @@ namespace zalnomex.CallIt.Frontend.Views.Main
             e.ItemsSource = ((ZalnomexGridView)sender).GetDistinctValues(e.Column, true, 50);
         }
 
+        private void DeleteButton_OnClick(object sender, RoutedEventArgs e)
+        {
+            if (_viewModel.CanDeleteContacts(ContactsGrid.SelectedItems))
+                _viewModel.DeleteContacts(ContactsGrid.SelectedItems);
+        }
+
+        private void CloseButton_OnClick(object sender, RoutedEventArgs e)
+        {
+            _viewModel.Close();
+        }
+
         private void ContactManagerView_OnClosing(object sender, CancelEventArgs e)
         {
             // The view model is disposed before the stored layouts are saved.

@@ -62,6 +62,16 @@ namespace zalnomex.CallIt.Frontend.Views.Main
             _viewModel.LoadCallLog(callLogId);
         }
 
+        private void SaveButton_OnClick(object sender, RoutedEventArgs e)
+        {
+            _viewModel.Save();
+        }
+
+        private void CancelButton_OnClick(object sender, RoutedEventArgs e)
+        {
+            _viewModel.Cancel();
+        }
+
         private void OnLoaded(object sender, RoutedEventArgs e)
         {
             // Moves keyboard focus to the log text once the window is loaded.

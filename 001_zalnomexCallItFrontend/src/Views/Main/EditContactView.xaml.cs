@@ -147,6 +147,16 @@ namespace zalnomex.CallIt.Frontend.Views.Main
 			Model.SetPhoto(Model.Contact, data);
         }
 
+        private void SaveButton_OnClick(object sender, RoutedEventArgs e)
+        {
+            Model.Save();
+        }
+
+        private void CancelButton_OnClick(object sender, RoutedEventArgs e)
+        {
+            Model.Cancel();
+        }
+
         private bool DeleteImage()
         {
             return Model.Contact != null && Model.Contact.Photo != null;

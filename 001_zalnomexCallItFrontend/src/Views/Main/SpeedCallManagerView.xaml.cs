@@ -37,6 +37,16 @@ namespace zalnomex.CallIt.Frontend.Views.Main
 			}
 		}
 
+		private void SaveButton_OnClick(object sender, RoutedEventArgs e)
+		{
+			_model.Save();
+		}
+
+		private void CancelButton_OnClick(object sender, RoutedEventArgs e)
+		{
+			_model.Close();
+		}
+
 		private void SpeedCallManagerView_OnLoaded(object sender, RoutedEventArgs e)
 		{
 			WindowExtensions.FitToScreen(this);

@@ -58,9 +58,9 @@ namespace zalnomex.CallIt.Frontend.Views.Main
         {
             if (instance == null)
             {
-                instance = DependencyResolver.Resolve<SpeedCallView>();
+                instance = new SpeedCallView();
                 // A closed WPF window cannot be shown again, so clearing the field lets the next
-                // call create a fresh one.
+                // call create a fresh one (the resolver would hand out the closed one).
                 instance.Closed += (sender, args) => instance = null;
             }
             instance.ShowInTaskbar = true;

@@ -51,6 +51,7 @@ namespace zalnomex.CallIt.Frontend.Views.Main
 			// DataContext is set before InitializeComponent so bindings resolve against the model
 			// as they are created.
 			model=DependencyResolver.Resolve<MainViewModel>();
+			ProfileManager=DependencyResolver.Resolve<ProfileManager>();
 			DataContext=model;
 			InitializeComponent();
 			// No delay during startup, so the initialization activity shows at once.
@@ -217,6 +218,33 @@ namespace zalnomex.CallIt.Frontend.Views.Main
 		private void CloseNotification_OnNotified(object sender,Components.Mvvm.ViewNotificationEventArgs e)
 		{
 			CloseView();
+		}
+
+		/// <summary>
+		/// The main menu's entries name what they open in their Tag; any other Tag is a report name.
+		/// </summary>
+		private void MainMenuItem_OnClick(object sender,Telerik.Windows.ZalnomexRoutedEventArgs e)
+		{
+			var action=(string)((FrameworkElement)sender).Tag;
+			switch(action)
+			{
+				case "ContactManager": model.OpenContactManagerView(); break;
+				case "SpeedCall": SpeedCallView.ShowView(); break;
+				case "SpeedCallManager": model.OpenSpeedCallManagerView(); break;
+				case "ContactTransfer": model.OpenContactTransferView(); break;
+				case "ImportExport": model.OpenImportExportView(); break;
+				case "Settings": model.OpenSettingsView(); break;
+				case "Configuration": model.OpenConfigurationView(); break;
+				case "ProfileManager": model.OpenProfileManagerView(); break;
+				case "ChangeDeviceConnection": model.OpenChangeDeviceConnectionView(); break;
+				case "ResetToFactoryDefaults": model.ResetToFactoryDefaults(); break;
+				case "CheckForUpdate": model.CheckForUpdate(); break;
+				case "Manual": model.OpenManual(); break;
+				case "Website": model.OpenWebsite(); break;
+				case "About": model.ShowAboutView(); break;
+				case "Exit": CloseView(); break;
+				default: model.OpenReport(action); break;
+			}
 		}
 
 		private void Hyperlink_OnRequestNavigate(object sender,RequestNavigateEventArgs e)
