@@ -101,19 +101,19 @@ namespace zalnomex.CallIt.Frontend.Components
         {
             // The cache is copied to a new list, and the whole list is rebuilt on every search
             // text change.
-            var names = App.ApplicationCore.Manager.Cache.Contacts.ToList();
+            var names = zalnomex.CallIt.Shared.Database.DataService.CallItPhoneBook.Contacts.ToList();
 
             // Hidden Contacts
             if (
-                !App.ApplicationCore.ApplicationSettings.GetSetting<ContactsSettings>().ShowHiddenContactsInSearchLists)
+                !ConfigurationManager.Current.GetSetting<ContactsSettings>().ShowHiddenContactsInSearchLists)
             {
                 // When the setting is off, contacts named exactly "?" or "Self (local)" are
                 // dropped; the comparison is case-sensitive.
-                names = names.Where(n => (n.Name != "?") && (n.Name != "Self (local)")).ToList();
+                names = names.Where(n => (n.CompanyName != "?") && (n.CompanyName != "Self (local)")).ToList();
             }
 
             // Convert to Names
-            var distinct = names.Where(n => !string.IsNullOrEmpty(n.Name)).Select(n => n.Name).Distinct()
+            var distinct = names.Where(n => !string.IsNullOrEmpty(n.CompanyName)).Select(n => n.CompanyName).Distinct()
                 .OrderBy(n => n);
 
             var filter = SearchBox.SearchText;

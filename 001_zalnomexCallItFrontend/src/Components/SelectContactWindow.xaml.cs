@@ -80,12 +80,12 @@ namespace zalnomex.CallIt.Frontend.Components
         {
             // Sorting happens before filtering; the Where steps below keep the order, so the list
             // stays sorted by DisplayName.
-            var contacts = this.Context.Contacts.OrderBy(_ => _.DisplayName).ToList();
-            var settings = Singleton<SettingsProvider>.Instance.GetSetting<ContactsSettings>();
+            var contacts = DataService.CallItPhoneBook.Contacts.OrderBy(_ => _.DisplayName).ToList();
+            var settings = ConfigurationManager.Current.GetSetting<ContactsSettings>();
 
-            if ( !settings.ShowOnlyPlantronicsContactProviders )
+            if ( settings.ShowOnlyPlantronicsContactProviders )
             {
-                contacts = contacts.Where(_ => _.ContactProviderType == ContactProviderTypes.Plantronics.ToString()).ToList();
+                contacts = contacts.Where(_ => _.Source == ContactSource.Device).ToList();
             }
 
             var search = this.SearchBox.SearchText;
@@ -96,7 +96,7 @@ namespace zalnomex.CallIt.Frontend.Components
                 contacts = contacts.Where(_ => _.DisplayName.ContainsNullAware(search)
                                                 || _.FirstName.ContainsNullAware(search)
                                                 || _.LastName.ContainsNullAware(search)
-                                                || _.FormattedNumber.ContainsNullAware(search)).ToList();
+                                                || _.PhoneNumbers.Any(n => n.Number.ContainsNullAware(search))).ToList();
             }
 
             // Each call replaces the whole list, so it runs again on every change to the search
