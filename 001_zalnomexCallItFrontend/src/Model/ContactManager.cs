@@ -79,8 +79,9 @@ namespace zalnomex.CallIt.Frontend.Model
             {
                 // use the first result from the crawler
                 var results = crawlContactsAsync.Result;
-                // An empty result list saves nothing; only the first hit is ever used.
-                if (results.Any())
+                // A null (crawler off or lookup failed) or empty result saves nothing; only the
+                // first hit is ever used.
+                if (results != null && results.Any())
                 {
                     var crawlerResult = results.First();
 

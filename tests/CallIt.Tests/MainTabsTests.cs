@@ -1,0 +1,152 @@
+using System;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Threading;
+using Xunit;
+using zalnomex.CallIt.Frontend.Model;
+using zalnomex.CallIt.Frontend.ViewModels.Main;
+using zalnomex.CallIt.Shared.Database;
+using zalnomex.CallIt.Shared.Extensions;
+
+namespace CallIt.Tests
+{
+    [Collection("DataStore")]
+    public class MainTabsTests
+    {
+        private static void Add(params Entity[] entities)
+        {
+            using (var service = DataService.Create())
+            {
+                foreach (var entity in entities)
+                    service.AddEntity(entity);
+                service.SaveChanges();
+            }
+        }
+
+        private static Contact SavedContact(string lastName, string number)
+        {
+            var model = new EditContactViewModel { DataService = DataService.Create() };
+            model.CreateContact(number, PhoneNumberType.Office);
+            model.Contact.LastName = lastName;
+            model.Save();
+            return model.Contact;
+        }
+
+        [Fact]
+        public void EditContactSaveStoresTheContactWithItsNumberAndClosesTheView()
+        {
+            using (new TempStore())
+            {
+                var model = new EditContactViewModel { DataService = DataService.Create() };
+                string key = null;
+                model.ViewNotified += (s, e) => key = e.Key;
+                model.CreateContact("030 1234", PhoneNumberType.Mobile);
+                model.Contact.LastName = "Muster";
+                model.Save();
+
+                DataService.CloseDataStore();
+                var stored = DataService.Create().CreateQuery<Contact>().Single();
+                Assert.Equal("Muster", stored.LastName);
+                Assert.Equal("030 1234", stored.PhoneNumbers.Single().Number);
+                Assert.Equal("SaveContact", key);
+            }
+        }
+
+        [Fact]
+        public void LoadedContactShowsTheCallsOfItsNumbers()
+        {
+            using (new TempStore())
+            {
+                var contact = SavedContact("Muster", "0301234");
+                Add(new CallLog { FromNumber = "0301234", Date = DateTime.Now }, new CallLog { FromNumber = "0309999", Date = DateTime.Now });
+
+                var model = new EditContactViewModel { DataService = DataService.Create() };
+                model.LoadContact(contact.Id);
+                Assert.Equal("0301234", model.CallLogs.Single().FromNumber);
+            }
+        }
+
+        [Fact]
+        public void ContactManagerFindsNumbersWrittenOtherwiseAndCrawlsOnlyUnknownOnes()
+        {
+            using (new TempStore())
+            {
+                SavedContact("Muster", "0301234");
+                Assert.Equal("Muster", ContactManager.Current.FindContact("030/12 34").LastName);
+                Assert.True(ContactManager.Current.ExistsPhoneNumber("030-1234"));
+
+                var crawled = 0;
+                EventHandler<ContactCrawlingEventArgs> handler = (s, e) => crawled++;
+                ContactManager.Current.CrawlingContact += handler;
+                try
+                {
+                    ContactManager.Current.CrawlContactIfNotExists("0301234");
+                    Assert.Equal(0, crawled);
+                    ContactManager.Current.CrawlContactIfNotExists("0305555");
+                    Assert.Equal(1, crawled);
+                }
+                finally
+                {
+                    ContactManager.Current.CrawlingContact -= handler;
+                }
+            }
+        }
+
+        private static CallLog[] Reload(CallLogViewModel model)
+        {
+            var loaded = new ManualResetEventSlim();
+            model.PropertyChanged += (s, e) => loaded.Set();
+            model.ReloadEntries();
+            Assert.True(loaded.Wait(5000));
+            return model.LogEntries.ToArray();
+        }
+
+        [Fact]
+        public void CallLogFilterKeepsLastWeekAndFiltersMissedCalls()
+        {
+            using (new TempStore())
+            {
+                Add(new CallLog { FromNumber = "1", Date = DateTime.Now.AddHours(-1), IsAnswered = false },
+                    new CallLog { FromNumber = "2", Date = DateTime.Now.AddHours(-2), IsAnswered = true },
+                    new CallLog { FromNumber = "3", Date = DateTime.Now.AddDays(-10), IsAnswered = false });
+
+                var model = new CallLogViewModel();
+                Assert.Equal(new[] { "1", "2" }, Reload(model).Select(l => l.FromNumber));
+
+                model.Filter.Missed = bool.TrueString;
+                Assert.Equal(new[] { "1" }, Reload(model).Select(l => l.FromNumber));
+
+                model.Filter.Missed = ExtensionsService.ALL_STRING;
+                model.Filter.FromSearchText = "3";
+                model.Filter.FromDate = DateTime.Now.Date.AddDays(-30);
+                Assert.Equal(new[] { "3" }, Reload(model).Select(l => l.FromNumber));
+            }
+        }
+
+        [Fact]
+        public void SpeedCallSaveKeepsTheListOrderForTheDialKeys()
+        {
+            using (new TempStore())
+            {
+                var a = new SpeedCallPhoneNumber { Number = "111", Order = 0 };
+                var b = new SpeedCallPhoneNumber { Number = "222", Order = 1 };
+                var c = new SpeedCallPhoneNumber { Number = "333", Order = 2 };
+                Add(a, b, c);
+
+                var manager = new SpeedCallManagerViewModel();
+                string key = null;
+                manager.ViewNotified += (s, e) => key = e.Key;
+                c.Order = 0;
+                a.Order = 1;
+                manager.SpeedCallNumbers = new ObservableCollection<SpeedCallPhoneNumber> { c, a };
+                manager.Save();
+
+                DataService.CloseDataStore();
+                var speedCall = new SpeedCallViewModel();
+                speedCall.Initialize();
+                Assert.Equal(new[] { "333", "111" }, speedCall.PhoneNumbers.Select(n => n.Number));
+                Assert.Equal("closeview", key);
+            }
+        }
+    }
+}
