@@ -30,6 +30,7 @@ namespace zalnomex.CallIt.Frontend.Views.Main
         {
             InitializeComponent();
             DataContext = new ContactManagerViewModel();
+            Notification.Bind(this, "Close", CloseNotification_OnNotified);
 
             if (DataHelper.IsDesignerMode())
             {
@@ -55,7 +56,7 @@ namespace zalnomex.CallIt.Frontend.Views.Main
         }
 
         /// <summary>
-        /// Closes on any notification; the key is not checked.
+        /// Closes on the view model's "Close" notification.
         /// </summary>
         private void CloseNotification_OnNotified(object sender, ViewNotificationEventArgs e)
         {

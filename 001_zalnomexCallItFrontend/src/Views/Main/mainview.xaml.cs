@@ -54,6 +54,8 @@ namespace zalnomex.CallIt.Frontend.Views.Main
 			ProfileManager=DependencyResolver.Resolve<ProfileManager>();
 			DataContext=model;
 			InitializeComponent();
+			Components.Mvvm.Notification.Bind(this,"Close",CloseNotification_OnNotified);
+			Components.Mvvm.Notification.Bind(this,"Focus",ShowNotification_OnNotified);
 			// No delay during startup, so the initialization activity shows at once.
 			ActivitiesSection.DisplayDelay=TimeSpan.Zero;
 			StatusBorder.Visibility=Visibility.Collapsed;
@@ -430,7 +432,8 @@ namespace zalnomex.CallIt.Frontend.Views.Main
 		{
 			settings=DependencyResolver.Resolve<IConfigurationManager>().GetSetting<MainViewSettings>();
 			this.FitToScreen(settings.Bounds);
-			ApplicationNotificationIcon.Current.Icon=new System.Drawing.Icon(Application.GetResourceStream(new Uri("/zalnomex.CallIt;component/Themes/Images/ZalnomexGray.ico",UriKind.RelativeOrAbsolute)).Stream);
+			// Themes/Images/ZalnomexGray.ico is not in the repository: the tray shows the program's own icon.
+			ApplicationNotificationIcon.Current.Icon=System.Drawing.Icon.ExtractAssociatedIcon(System.Reflection.Assembly.GetEntryAssembly().Location);
 			// The tray icon text may not exceed 63 characters, so the title is cut to fit.
 			ApplicationNotificationIcon.Current.Text=Title.Substring(0,Math.Min(63,Title.Length));
 			ApplicationNotificationIcon.Current.Show();
