@@ -92,6 +92,32 @@ namespace zalnomex.CallIt.Frontend.Views.Main
             ContactManager.Current.OpenContact(contact, false);
         }
 
+        /// <summary>
+        /// The selected contact's menu: one entry per number (calls it) and the map of its address.
+        /// </summary>
+        private void ContactsGrid_OnContextMenuOpening(object sender, ContextMenuEventArgs e)
+        {
+            var contact = ContactsGrid.SelectedItem as Contact;
+            e.Handled = true;
+            if (contact == null)
+            {
+                return;
+            }
+
+            var menu = new ContextMenu { PlacementTarget = ContactsGrid };
+            foreach (var phoneNumber in contact.PhoneNumbers)
+            {
+                var number = phoneNumber;
+                var item = new MenuItem { Header = number.Number };
+                item.Click += (s, a) => _viewModel.Call(number);
+                menu.Items.Add(item);
+            }
+            var maps = new MenuItem { Header = "Karte" };
+            maps.Click += (s, a) => _viewModel.OpenMaps(contact);
+            menu.Items.Add(maps);
+            menu.IsOpen = true;
+        }
+
         private void ContactsGridView_OnDistinctValuesLoading(object sender, GridViewDistinctValuesLoadingEventArgs e)
         {
             // Distinct filter values are capped at 50.
