@@ -17,6 +17,16 @@ namespace zalnomex.CallIt.Frontend.Components.Mvvm
 
         protected ViewModelBase()
         {
+            Dispatcher = System.Windows.Threading.Dispatcher.CurrentDispatcher;
+        }
+
+        /// <summary>The dispatcher of the thread that created the view model.</summary>
+        public System.Windows.Threading.Dispatcher Dispatcher { get; private set; }
+
+        protected void ExecuteOnDispatcher(Action action)
+        {
+            if (Dispatcher.CheckAccess()) action();
+            else Dispatcher.Invoke(action);
         }
 
         public bool IsInitialized { get; private set; }

@@ -253,7 +253,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
 
         public void AddEntriesToOutlookJournal(IList entries)
         {
-            var showJournalEntries = Configuration.ConfigurationManager.Current.GetSetting<Configuration.OutlookJournalSettings>().OpenEntriesBeforeSaving;
+            var showJournalEntries = CallIt.Configuration.ConfigurationManager.Current.GetSetting<CallIt.Configuration.OutlookJournalSettings>().OpenEntriesBeforeSaving;
 
             foreach (var entry in entries.OfType<CallLog>())
             {
