@@ -66,6 +66,28 @@ namespace zalnomex.CallIt.Frontend.Views.Main
             viewModel.OpenEntry(selectedCallLog);
         }
 
+        private void FilterButton_OnClick(object sender, RoutedEventArgs e)
+        {
+            viewModel.ReloadEntries();
+        }
+
+        private void DeleteButton_OnClick(object sender, RoutedEventArgs e)
+        {
+            if (viewModel.CanDeleteEntries(CallLogsGrid.SelectedItems))
+                viewModel.DeleteEntries(CallLogsGrid.SelectedItems);
+        }
+
+        private void PurgeButton_OnClick(object sender, RoutedEventArgs e)
+        {
+            viewModel.PurgeCallLog();
+        }
+
+        private void JournalButton_OnClick(object sender, RoutedEventArgs e)
+        {
+            if (viewModel.CanAddEntriesToOutlookJournal(CallLogsGrid.SelectedItems))
+                viewModel.AddEntriesToOutlookJournal(CallLogsGrid.SelectedItems);
+        }
+
         private void CallLogsGridView_OnDistinctValuesLoading(object sender, GridViewDistinctValuesLoadingEventArgs e)
         {
             e.ListOfValues = GridViewExtensions.FilterListOfValues((ZalnomexGridView) sender, e.ListOfValues, true, 15);
