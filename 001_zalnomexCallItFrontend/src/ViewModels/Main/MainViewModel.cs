@@ -166,9 +166,9 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
                 Process.Start( string.Format( "https://www.call-it.at/topic/{0}-configuration", ApplicationManager.Current.Version ) );
                 return;
             }
-            // The dialog is resolved through the container and shown modally, so this call returns
-            // only after the dialog closes.
-            var view = DependencyResolver.Resolve<ConfigurationView>();
+            // The dialog is created for each opening (a closed window cannot be shown again) and
+            // shown modally, so this call returns only after the dialog closes.
+            var view = new ConfigurationView();
             view.ShowDialog();
         }
 
@@ -187,7 +187,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
 
         public void OpenImportExportView()
         {
-            var view = DependencyResolver.Resolve<ImportExportView>();
+            var view = new ImportExportView();
             view.ShowDialog();
         }
 
@@ -211,7 +211,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
 
         public void OpenProfileManagerView()
         {
-            var view = DependencyResolver.Resolve<ProfileManagerView>();
+            var view = new ProfileManagerView();
             view.ShowDialog();
         }
 
