@@ -9,6 +9,7 @@ using zalnomex.CallIt.Frontend.Extensions;
 using zalnomex.CallIt.Frontend.ViewModels.Main;
 using zalnomex.CallIt.Shared;
 using zalnomex.CallIt.Configuration;
+using zalnomex.CallIt.Shared.Database;
 
 namespace zalnomex.CallIt.Frontend.Views.Main
 {
@@ -129,6 +130,15 @@ namespace zalnomex.CallIt.Frontend.Views.Main
                 default:
                     // Don't care about this key
                     break;
+            }
+        }
+
+        private void NumbersListBox_OnMouseDoubleClick(object sender, MouseButtonEventArgs e)
+        {
+            var phoneNumber = NumbersListBox.SelectedItem as SpeedCallPhoneNumber;
+            if (phoneNumber != null)
+            {
+                model.StartCall(phoneNumber);
             }
         }
 
