@@ -8,7 +8,6 @@ using zalnomex.CallIt.Frontend.Components.Mvvm;
 using zalnomex.CallIt.Shared.Database;
 using zalnomex.CallIt.Shared.Localization;
 using Telerik.Windows;
-using ZalnomexMessageBox = System.Windows.MessageBox;
 
 namespace zalnomex.CallIt.Frontend.ViewModels.Main
 {
