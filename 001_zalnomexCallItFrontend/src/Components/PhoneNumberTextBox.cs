@@ -88,7 +88,7 @@ namespace zalnomex.CallIt.Frontend.Components {
                 if (selectionChangedEventArgs.RemovedItems.Count == 0) {
                     PhoneNumber phoneNumber = selectionChangedEventArgs.AddedItems[0] as PhoneNumber;
                     if (phoneNumber != null) {
-                        Number = phoneNumber.PhoneString;
+                        Number = phoneNumber.Number;
                     }
                 }
             }
@@ -102,9 +102,9 @@ namespace zalnomex.CallIt.Frontend.Components {
 
             // If the text matches a stored display name, that entry's PhoneString is bound.
             // Otherwise the typed text itself becomes the number.
-            PhoneNumber phoneNumber = Service.Locator.PhoneNumberLocal.GetPhoneNumbers().FirstOrDefault(d=>d.DisplayString == Text);
+            PhoneNumber phoneNumber = DataService.CallItPhoneBook.PhoneNumbers.FirstOrDefault(d=>d.DisplayName == Text);
             if (phoneNumber != null) {
-                Number = phoneNumber.PhoneString;                
+                Number = phoneNumber.Number;                
             } else {
                 Number = Text;
             }
@@ -119,16 +119,16 @@ namespace zalnomex.CallIt.Frontend.Components {
             } else {
                 PhoneNumber phoneNumber;
 
-                string searchText = Service.Locator.PhoneNumberFormatter.Normalize(Number);
+                string searchText = Shared.Phone.PhoneNumberHelper.Normalize(Number);
                 if (!string.IsNullOrEmpty(searchText)) {
-                    var phoneNumbers = Service.Locator.PhoneNumberLocal.GetPhoneNumbers();
+                    var phoneNumbers = DataService.CallItPhoneBook.PhoneNumbers;
                     // A match on either the display name or the normalized form counts, and the
                     // first match in the stored list wins.
-                    phoneNumber = phoneNumbers.FirstOrDefault(d => d.DisplayString == Number || d.NormalizedString == searchText);
+                    phoneNumber = phoneNumbers.FirstOrDefault(d => d.DisplayName == Number || Shared.Phone.PhoneNumberHelper.Normalize(d.Number) == searchText);
                     if (phoneNumber != null) {
                         // Setting Number here runs the change callback again before Text is set.
-                        Number = phoneNumber.PhoneString;
-                        Text = phoneNumber.DisplayString;
+                        Number = phoneNumber.Number;
+                        Text = phoneNumber.DisplayName;
                     } else {
                         Text = Number;
                     }

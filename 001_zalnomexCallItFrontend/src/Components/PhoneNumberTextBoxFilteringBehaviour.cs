@@ -5,6 +5,7 @@ using System.Linq;
 using Telerik.Windows.Controls;
 using zalnomex.CallIt.Shared.Extensions;
 using zalnomex.CallIt.Configuration;
+using zalnomex.CallIt.Frontend.Extensions;
 
 namespace zalnomex.CallIt.Frontend.Components
 {
@@ -15,7 +16,7 @@ namespace zalnomex.CallIt.Frontend.Components
     {
         public override IEnumerable<object> FindMatchingItems(string searchText, IList items, IEnumerable<object> escapedItems, string textSearchPath, TextSearchMode textSearchMode)
         {
-            var contactsSettings = CIApplication.Current.GetSetting<ContactsSettings>();
+            var contactsSettings = ConfigurationManager.Current.GetSetting<ContactsSettings>();
 
             // Disable on empty (blank) or if there are 3 consecutive numbers.
             if(contactsSettings.DisableResultsInPhoneNumberFilteringBehavior == false)
@@ -37,28 +38,28 @@ namespace zalnomex.CallIt.Frontend.Components
             var phoneNumbers = items.Cast<Shared.Database.PhoneNumber>();
             if(contactsSettings.SuggestNonPrimary == false)
             {
-                phoneNumbers = phoneNumbers.Where(d => d.IsMain == true);
+                phoneNumbers = phoneNumbers.Where(d => d.NumberType == Shared.Database.PhoneNumberType.Main);
             }
 
             var phoneNumbersOrdered = phoneNumbers
-                .OrderBy(d => d.AccessContact.Name)
+                .OrderBy(d => d.Contact.DisplayName)
                 .Where(d =>
                     {
-                        if(d.AccessContact == null)
+                        if(d.Contact == null)
                         {
                             return false;
                         }
 
                         // Matches anywhere in the contact name, case-insensitively under the
                         // current culture; the phone number itself is not searched.
-                        return d.AccessContact.Name.IndexOf(searchText, StringComparison.CurrentCultureIgnoreCase) != -1;
+                        return d.Contact.DisplayName.IndexOf(searchText, StringComparison.CurrentCultureIgnoreCase) != -1;
                     })
                 .Take(10);
 
             // Duplicates are removed after Take(10), so repeated numbers can leave fewer than ten
             // suggestions.
             var distinctPhoneNumbers = phoneNumbersOrdered
-                .DistinctBy(number => number.Number)
+                .Distinct(number => number.Number)
                 .ToList();
             return distinctPhoneNumbers;
         }
