@@ -1,5 +1,6 @@
 using Telerik.Windows.Controls;
 using zalnomex.CallIt.Shared.Database;
+using zalnomex.CallIt.Shared.Phone;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows;
@@ -100,7 +101,7 @@ namespace zalnomex.CallIt.Frontend.Components {
                 return;
             }
 
-            // If the text matches a stored display name, that entry's PhoneString is bound.
+            // If the text matches a stored display name, that entry's number is bound.
             // Otherwise the typed text itself becomes the number.
             PhoneNumber phoneNumber = DataService.CallItPhoneBook.PhoneNumbers.FirstOrDefault(d=>d.DisplayName == Text);
             if (phoneNumber != null) {
@@ -119,12 +120,12 @@ namespace zalnomex.CallIt.Frontend.Components {
             } else {
                 PhoneNumber phoneNumber;
 
-                string searchText = Shared.Phone.PhoneNumberHelper.Normalize(Number);
+                string searchText = PhoneNumberHelper.Normalize(Number);
                 if (!string.IsNullOrEmpty(searchText)) {
                     var phoneNumbers = DataService.CallItPhoneBook.PhoneNumbers;
                     // A match on either the display name or the normalized form counts, and the
                     // first match in the stored list wins.
-                    phoneNumber = phoneNumbers.FirstOrDefault(d => d.DisplayName == Number || Shared.Phone.PhoneNumberHelper.Normalize(d.Number) == searchText);
+                    phoneNumber = phoneNumbers.FirstOrDefault(d => d.DisplayName == Number || PhoneNumberHelper.Normalize(d.Number) == searchText);
                     if (phoneNumber != null) {
                         // Setting Number here runs the change callback again before Text is set.
                         Number = phoneNumber.Number;

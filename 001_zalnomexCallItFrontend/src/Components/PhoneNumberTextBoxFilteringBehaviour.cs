@@ -3,9 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Telerik.Windows.Controls;
-using zalnomex.CallIt.Shared.Extensions;
-using zalnomex.CallIt.Configuration;
 using zalnomex.CallIt.Frontend.Extensions;
+using zalnomex.CallIt.Configuration;
 
 namespace zalnomex.CallIt.Frontend.Components
 {
@@ -19,7 +18,7 @@ namespace zalnomex.CallIt.Frontend.Components
             var contactsSettings = ConfigurationManager.Current.GetSetting<ContactsSettings>();
 
             // Disable on empty (blank) or if there are 3 consecutive numbers.
-            if(contactsSettings.DisableResultsInPhoneNumberFilteringBehavior == false)
+            if(contactsSettings.AutoSearchPhoneNumbers == false)
             {
                 return Enumerable.Empty<object>();
             }
@@ -36,13 +35,8 @@ namespace zalnomex.CallIt.Frontend.Components
 
             // Every item must be a PhoneNumber, or the cast throws while the result is enumerated.
             var phoneNumbers = items.Cast<Shared.Database.PhoneNumber>();
-            if(contactsSettings.SuggestNonPrimary == false)
-            {
-                phoneNumbers = phoneNumbers.Where(d => d.NumberType == Shared.Database.PhoneNumberType.Main);
-            }
 
             var phoneNumbersOrdered = phoneNumbers
-                .OrderBy(d => d.Contact.DisplayName)
                 .Where(d =>
                     {
                         if(d.Contact == null)
@@ -54,6 +48,7 @@ namespace zalnomex.CallIt.Frontend.Components
                         // current culture; the phone number itself is not searched.
                         return d.Contact.DisplayName.IndexOf(searchText, StringComparison.CurrentCultureIgnoreCase) != -1;
                     })
+                .OrderBy(d => d.Contact.DisplayName)
                 .Take(10);
 
             // Duplicates are removed after Take(10), so repeated numbers can leave fewer than ten
