@@ -67,6 +67,23 @@ namespace CallIt.Tests
         }
 
         [Fact]
+        public void CancelledPhotoIsNotSavedLater()
+        {
+            using (new TempStore())
+            {
+                var contact = SavedContact("Muster", "0301234");
+                var model = new EditContactViewModel { DataService = DataService.Create() };
+                model.LoadContact(contact.Id);
+                model.SetPhoto(model.Contact, new byte[] { 1 });
+                model.Cancel();
+                SavedContact("Other", "0309999");
+
+                DataService.CloseDataStore();
+                Assert.Null(DataService.Create().CreateQuery<Contact>().Single(c => c.Id == contact.Id).Photo);
+            }
+        }
+
+        [Fact]
         public void ContactManagerFindsNumbersWrittenOtherwiseAndCrawlsOnlyUnknownOnes()
         {
             using (new TempStore())

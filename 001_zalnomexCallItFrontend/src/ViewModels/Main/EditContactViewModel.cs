@@ -14,6 +14,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
     {
         private Contact _contact;
         private List<CallLog> _callLogs = new List<CallLog>();
+        private byte[] _loadedPhoto;
 
         public DataService DataService { get; set; }
 
@@ -60,6 +61,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
         public void LoadContact(Guid contactId)
         {
             Contact = DataService.CreateQuery<Contact>().First(c => c.Id == contactId);
+            _loadedPhoto = Contact.Photo;
             LoadCallLogs();
         }
 
@@ -87,8 +89,12 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
             NotifyView("SaveContact");
         }
 
+        /// <summary>
+        /// The loaded contact is the store's own object: its photo is set back so that no later save writes it.
+        /// </summary>
         public void Cancel()
         {
+            Contact.Photo = _loadedPhoto;
             NotifyView("CancelContact");
         }
 
