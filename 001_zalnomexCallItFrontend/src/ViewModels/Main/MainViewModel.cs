@@ -799,9 +799,9 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
             var result2 = MessageBox.Show( text.Get(), caption.Get(),
                 MessageBoxButton.YesNo, MessageBoxImage.Question);
 
-            // The restart passes /resetConfig along with /ignorelock. The application is restarted
-            // with these arguments to perform the reset.
-            ApplicationManager.Current.RestartApplication( " /ignorelock /resetConfig" );
+            // The restart passes /reset (Constants.RESET_ARG, which Program checks) along with
+            // /ignorelock. The application is restarted with these arguments to perform the reset.
+            ApplicationManager.Current.RestartApplication( " /ignorelock /reset" );
         }
 
         #endregion
