@@ -166,15 +166,15 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
                 Process.Start( string.Format( "https://www.call-it.at/topic/{0}-configuration", ApplicationManager.Current.Version ) );
                 return;
             }
-            // The dialog is resolved through the container and shown modally, so this call returns
-            // only after the dialog closes.
-            var view = DependencyResolver.Resolve<ConfigurationView>();
+            // The dialog is created for each opening (a closed window cannot be shown again) and
+            // shown modally, so this call returns only after the dialog closes.
+            var view = new ConfigurationView();
             view.ShowDialog();
         }
 
         public void OpenContactManagerView()
         {
-            var view = DependencyResolver.Resolve<ContactManagerView>();
+            var view = new ContactManagerView();
             view.ShowDialog();
         }
 
@@ -187,7 +187,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
 
         public void OpenImportExportView()
         {
-            var view = DependencyResolver.Resolve<ImportExportView>();
+            var view = new ImportExportView();
             view.ShowDialog();
         }
 
@@ -211,7 +211,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
 
         public void OpenProfileManagerView()
         {
-            var view = DependencyResolver.Resolve<ProfileManagerView>();
+            var view = new ProfileManagerView();
             view.ShowDialog();
         }
 
@@ -799,9 +799,9 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
             var result2 = MessageBox.Show( text.Get(), caption.Get(),
                 MessageBoxButton.YesNo, MessageBoxImage.Question);
 
-            // The restart passes /resetConfig along with /ignorelock. The application is restarted
-            // with these arguments to perform the reset.
-            ApplicationManager.Current.RestartApplication( " /ignorelock /resetConfig" );
+            // The restart passes /reset (Constants.RESET_ARG, which Program checks) along with
+            // /ignorelock. The application is restarted with these arguments to perform the reset.
+            ApplicationManager.Current.RestartApplication( " /ignorelock /reset" );
         }
 
         #endregion

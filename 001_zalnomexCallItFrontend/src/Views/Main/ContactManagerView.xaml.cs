@@ -30,6 +30,7 @@ namespace zalnomex.CallIt.Frontend.Views.Main
         {
             InitializeComponent();
             DataContext = new ContactManagerViewModel();
+            Notification.Bind(this, "Close", CloseNotification_OnNotified);
 
             if (DataHelper.IsDesignerMode())
             {
@@ -55,7 +56,7 @@ namespace zalnomex.CallIt.Frontend.Views.Main
         }
 
         /// <summary>
-        /// Closes on any notification; the key is not checked.
+        /// Closes on the view model's "Close" notification.
         /// </summary>
         private void CloseNotification_OnNotified(object sender, ViewNotificationEventArgs e)
         {
@@ -102,6 +103,17 @@ namespace zalnomex.CallIt.Frontend.Views.Main
         {
             // Filter lists show at most 50 distinct values per column.
             e.ItemsSource = ((ZalnomexGridView)sender).GetDistinctValues(e.Column, true, 50);
+        }
+
+        private void DeleteButton_OnClick(object sender, RoutedEventArgs e)
+        {
+            if (_viewModel.CanDeleteContacts(ContactsGrid.SelectedItems))
+                _viewModel.DeleteContacts(ContactsGrid.SelectedItems);
+        }
+
+        private void CloseButton_OnClick(object sender, RoutedEventArgs e)
+        {
+            _viewModel.Close();
         }
 
         private void ContactManagerView_OnClosing(object sender, CancelEventArgs e)

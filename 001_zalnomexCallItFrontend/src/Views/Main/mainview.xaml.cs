@@ -51,8 +51,11 @@ namespace zalnomex.CallIt.Frontend.Views.Main
 			// DataContext is set before InitializeComponent so bindings resolve against the model
 			// as they are created.
 			model=DependencyResolver.Resolve<MainViewModel>();
+			ProfileManager=DependencyResolver.Resolve<ProfileManager>();
 			DataContext=model;
 			InitializeComponent();
+			Components.Mvvm.Notification.Bind(this,"Close",CloseNotification_OnNotified);
+			Components.Mvvm.Notification.Bind(this,"Focus",ShowNotification_OnNotified);
 			// No delay during startup, so the initialization activity shows at once.
 			ActivitiesSection.DisplayDelay=TimeSpan.Zero;
 			StatusBorder.Visibility=Visibility.Collapsed;
@@ -217,6 +220,33 @@ namespace zalnomex.CallIt.Frontend.Views.Main
 		private void CloseNotification_OnNotified(object sender,Components.Mvvm.ViewNotificationEventArgs e)
 		{
 			CloseView();
+		}
+
+		/// <summary>
+		/// The main menu's entries name what they open in their Tag; any other Tag is a report name.
+		/// </summary>
+		private void MainMenuItem_OnClick(object sender,Telerik.Windows.ZalnomexRoutedEventArgs e)
+		{
+			var action=(string)((FrameworkElement)sender).Tag;
+			switch(action)
+			{
+				case "ContactManager": model.OpenContactManagerView(); break;
+				case "SpeedCall": SpeedCallView.ShowView(); break;
+				case "SpeedCallManager": model.OpenSpeedCallManagerView(); break;
+				case "ContactTransfer": model.OpenContactTransferView(); break;
+				case "ImportExport": model.OpenImportExportView(); break;
+				case "Settings": model.OpenSettingsView(); break;
+				case "Configuration": model.OpenConfigurationView(); break;
+				case "ProfileManager": model.OpenProfileManagerView(); break;
+				case "ChangeDeviceConnection": model.OpenChangeDeviceConnectionView(); break;
+				case "ResetToFactoryDefaults": model.ResetToFactoryDefaults(); break;
+				case "CheckForUpdate": model.CheckForUpdate(); break;
+				case "Manual": model.OpenManual(); break;
+				case "Website": model.OpenWebsite(); break;
+				case "About": model.ShowAboutView(); break;
+				case "Exit": CloseView(); break;
+				default: model.OpenReport(action); break;
+			}
 		}
 
 		private void Hyperlink_OnRequestNavigate(object sender,RequestNavigateEventArgs e)
@@ -402,7 +432,8 @@ namespace zalnomex.CallIt.Frontend.Views.Main
 		{
 			settings=DependencyResolver.Resolve<IConfigurationManager>().GetSetting<MainViewSettings>();
 			this.FitToScreen(settings.Bounds);
-			ApplicationNotificationIcon.Current.Icon=new System.Drawing.Icon(Application.GetResourceStream(new Uri("/zalnomex.CallIt;component/Themes/Images/ZalnomexGray.ico",UriKind.RelativeOrAbsolute)).Stream);
+			// Themes/Images/ZalnomexGray.ico is not in the repository: the tray shows the program's own icon.
+			ApplicationNotificationIcon.Current.Icon=System.Drawing.Icon.ExtractAssociatedIcon(System.Reflection.Assembly.GetEntryAssembly().Location);
 			// The tray icon text may not exceed 63 characters, so the title is cut to fit.
 			ApplicationNotificationIcon.Current.Text=Title.Substring(0,Math.Min(63,Title.Length));
 			ApplicationNotificationIcon.Current.Show();

@@ -1,0 +1,141 @@
+using System.Linq;
+using System.Threading;
+using Xunit;
+using zalnomex.CallIt.Configuration;
+using zalnomex.CallIt.Device;
+using zalnomex.CallIt.Frontend.ViewModels;
+using zalnomex.CallIt.Frontend.ViewModels.Main;
+using zalnomex.CallIt.Shared.Database;
+using PhoneManager = zalnomex.CallIt.Frontend.Tools.PhoneManager;
+
+namespace CallIt.Tests
+{
+    [Collection("DataStore")]
+    public class CallTests
+    {
+        private static PhoneManager StartPhone()
+        {
+            var phone = new PhoneManager(new zalnomex.CallIt.Device.Manager.PhoneManager());
+            Assert.True(phone.Initialize());
+            return phone;
+        }
+
+        private static IncommingCallsViewModel OpenIncomingCalls(PhoneManager phone, out string[] shown)
+        {
+            var model = new IncommingCallsViewModel(phone);
+            var keys = new string[1];
+            model.ViewNotified += (s, e) => keys[0] = e.Key;
+            model.Initialize();
+            shown = keys;
+            return model;
+        }
+
+        [Fact]
+        public void AnIncomingCallReachesTheWindowWithTheCallersContact()
+        {
+            using (new TempStore())
+            using (var phone = StartPhone())
+            {
+                using (var service = DataService.Create())
+                {
+                    var contact = Contact.CreateContact();
+                    contact.LastName = "Meier";
+                    contact.PhoneNumbers.Add(PhoneNumber.CreatePhoneNumber("0301234", PhoneNumberType.Office));
+                    service.AddEntity(contact);
+                    service.SaveChanges();
+                }
+                string[] shown;
+                var model = OpenIncomingCalls(phone, out shown);
+                var call = SimulatedDevice.RaiseIncomingCall("0301234", "1234567");
+
+                Assert.Equal("0301234", model.CurrentCall.From);
+                Assert.Equal("Meier", model.CurrentCallContact.LastName);
+                Assert.Equal("IncommingCall", shown[0]);
+
+                model.Notes = "call back tomorrow";
+                SimulatedDevice.EndCall(call.Id);
+                model.Dispose();
+                using (var service = DataService.Create())
+                    Assert.Equal("call back tomorrow", service.CreateQuery<CallLog>().Single().Notes);
+            }
+        }
+
+        [Fact]
+        public void ACallerOnTheRejectionListDoesNotOpenTheWindow()
+        {
+            var rules = ConfigurationManager.Current.GetSetting<AutomaticCallRejectionSettings>();
+            rules.IsEnabled = true;
+            rules.SupressIncommingCallsViewForRejectedCalls = true;
+            rules.PhoneNumbers.Add("0309999");
+            using (new TempStore())
+            using (var phone = StartPhone())
+            {
+                string[] shown;
+                var model = OpenIncomingCalls(phone, out shown);
+                try
+                {
+                    var call = SimulatedDevice.RaiseIncomingCall("0309999", "1234567");
+                    SimulatedDevice.EndCall(call.Id);
+                    Assert.Null(shown[0]);
+
+                    call = SimulatedDevice.RaiseIncomingCall("0308888", "1234567");
+                    SimulatedDevice.EndCall(call.Id);
+                    Assert.Equal("IncommingCall", shown[0]);
+                }
+                finally
+                {
+                    model.Dispose();
+                    rules.IsEnabled = false;
+                    rules.PhoneNumbers.Clear();
+                }
+            }
+        }
+
+        [Fact]
+        public void DiallingFromTheCallTabReachesTheDeviceAndHangsUp()
+        {
+            using (new TempStore())
+            using (var phone = StartPhone())
+            {
+                var model = new CallViewModel(phone);
+                model.Initialize();
+                model.Number = "030 1234";
+                Assert.True(model.CanCall());
+
+                var dial = model.Call();
+                Assert.True(dial.Wait(5000));
+                Assert.Equal("0301234", dial.Result.CalledNumber);
+                Assert.True(model.IsCallActive);
+
+                Assert.True(model.Dial("5").Wait(5000));
+                Assert.Equal("5", SimulatedDevice.DialedDigits.Last());
+
+                Assert.True(model.Hangup().Wait(5000));
+                Assert.False(model.IsCallActive);
+                model.Dispose();
+            }
+        }
+
+        [Fact]
+        public void AMissedCallIsListedForCallBackUntilTheNumberIsCalled()
+        {
+            using (new TempStore())
+            using (var phone = StartPhone())
+            {
+                var missed = SimulatedDevice.RaiseIncomingCall("0305555", "1234567");
+                SimulatedDevice.EndCall(missed.Id);
+                var model = new CallBackViewModel();
+                model.Initialize();
+                Assert.Equal("0305555", model.CallBacks.Single().Number);
+
+                Thread.Sleep(20);
+                var callModel = new CallViewModel(phone) { Number = "0305555" };
+                var dial = callModel.Call();
+                Assert.True(dial.Wait(5000));
+                SimulatedDevice.EndCall(dial.Result.Id);
+                Assert.Empty(model.CallBacks);
+                model.Dispose();
+            }
+        }
+    }
+}
