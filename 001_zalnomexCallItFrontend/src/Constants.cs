@@ -19,4 +19,24 @@ public static class Constants
     public static readonly Uri Url_Buy = new("http://edition.callit.example/CallIt.Edition.Web/Edition/Buy.aspx");
 
     public static readonly Uri Url_CallIt = new("http://edition.callit.example/CallIt.Edition.Web/Edition/CallIt.aspx");
+
+    public const string FILE_ARG = "/file:";
+
+    public const string FILE_ARG_SHORT = "/f:";
+
+    public const string FILE_KEY = "/file";
+
+    public const string ARG_PATTERN = "^(/[^:\\s\"]+)(?::(.*))?$";
+
+    public const string ARGSEP = " ";
+
+    public const string BACKUP_ARG = "/backup";
+
+    public const string RESTORE_ARG = "/restore";
+
+    public const string RESET_ARG = "/reset";
+
+    public const string RUN_AS_ADMIN_ARG = "/runasadmin";
+
+    public const string PATH_STYLE_STANDARD = "/CallIt;component/Styles/Standard.xaml";
 }

@@ -61,7 +61,7 @@ namespace zalnomex.CallIt.Frontend.Components
 
 		private void UpgradeHyperlinkOnClick(object sender, RoutedEventArgs routedEventArgs)
 		{
-			Process.Start(Constants.Url_Upgrade);
+			Process.Start(Constants.Url_Upgrade.ToString());
 		}
 
 		#endregion

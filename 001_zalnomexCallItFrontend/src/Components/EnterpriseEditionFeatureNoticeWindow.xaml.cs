@@ -14,7 +14,7 @@ namespace zalnomex.CallIt.Frontend.Components
 
         private void UpgradeHyperlink_OnClick(object sender, RoutedEventArgs e)
         {
-            System.Diagnostics.Process.Start(Constants.Url_Upgrade);
+            System.Diagnostics.Process.Start(Constants.Url_Upgrade.ToString());
         }
 
         /// <summary>

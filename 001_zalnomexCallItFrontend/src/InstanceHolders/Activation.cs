@@ -20,6 +20,15 @@ namespace InstanceHolders
             get { return LicensingExpire; }
         }
 
+        internal static string VersionText
+        {
+            get { return typeof(Activation).Assembly.GetName().Version.ToString(); }
+        }
+
+        internal static LicenseType LicenseType { get; private set; }
+
+        internal static System.TimeSpan TrialTimeLeft { get; private set; }
+
         /// <summary>
         /// Any failure, including an unavailable licence, returns the embedded fallback count
         /// instead of throwing.
@@ -57,6 +66,8 @@ namespace InstanceHolders
                     {
                         LicenseInfo licenseInfo = LicenseInfo.ReadLicense(entry);
                         LicensingIssuer = licenseInfo.TokenIssuer;
+                        LicenseType type;
+                        LicenseType = System.Enum.TryParse(licenseInfo.ProductEdition, out type) ? type : LicenseType.None;
                         // TicksToDateTimeString takes the ticks by ref, so a local copy is passed.
                         long ticks = entry.TicksExpire;
                         LicensingExpire = SharedHolder123.TicksToDateTimeString(ref ticks);

@@ -79,13 +79,13 @@ namespace zalnomex.CallIt.Frontend.Views
 
         private void OpenWebsiteButton_OnClick(object sender, RoutedEventArgs e)
         {
-            Process.Start(Constants.Url_Update);
+            Process.Start(Constants.Url_Update.ToString());
             this.DialogResult = true;
         }
 
 		private void UpdateButton_OnClick(object sender, RoutedEventArgs e)
 		{
-			Process.Start( Constants.Url_Update );
+			Process.Start( Constants.Url_Update.ToString() );
 			this.DialogResult = true;
 		}
     }

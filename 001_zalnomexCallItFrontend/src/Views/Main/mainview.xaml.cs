@@ -137,6 +137,12 @@ namespace zalnomex.CallIt.Frontend.Views.Main
 				return;
 			}
 
+			if(action=="/call")
+			{
+				model.StartCall(pair.Value,false);
+				return;
+			}
+
 			if(action!="/action")
 			{
 				return;

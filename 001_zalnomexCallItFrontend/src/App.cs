@@ -1,0 +1,67 @@
+using System;
+using System.Windows;
+using System.Windows.Threading;
+using zalnomex.CallIt.Frontend.ViewModels.Main;
+using zalnomex.CallIt.Frontend.Views.Main;
+using zalnomex.CallIt.Shared;
+
+namespace zalnomex.CallIt.Frontend
+{
+    public class App : Application
+    {
+        #region Fields
+
+        private MainView mainView;
+
+        #endregion
+
+        #region Properties
+
+        public static new App Current
+        {
+            get { return (App)Application.Current; }
+        }
+
+        public Dispatcher CurrentDispatcher
+        {
+            get { return Dispatcher; }
+        }
+
+        public static MainViewModel MainViewModel
+        {
+            get { return DependencyResolver.Resolve<MainViewModel>(); }
+        }
+
+        #endregion
+
+        #region Methods
+
+        public static void RunOnUiThread(Action action)
+        {
+            if (Current == null || Current.Dispatcher.CheckAccess())
+                action();
+            else
+                Current.Dispatcher.Invoke(action);
+        }
+
+        public new int Run()
+        {
+            Resources.MergedDictionaries.Add(new ResourceDictionary { Source = new Uri(Constants.PATH_STYLE_STANDARD, UriKind.RelativeOrAbsolute) });
+            mainView = new MainView();
+            MainWindow = mainView;
+            return base.Run(mainView);
+        }
+
+        public void ShowMainView()
+        {
+            RunOnUiThread(() =>
+            {
+                mainView.ShowView();
+                mainView.Activate();
+                mainView.ProcessCommandLineArguments();
+            });
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,10 @@
+namespace InstanceHolders
+{
+    internal enum LicenseType
+    {
+        None,
+        Trial,
+        Standard,
+        Professional,
+    }
+}
