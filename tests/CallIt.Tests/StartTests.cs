@@ -1,0 +1,60 @@
+// Not compiled until the client builds and is referenced: define CALLIT_CLIENT then.
+#if CALLIT_CLIENT
+using System;
+using InstanceHolders;
+using Xunit;
+using zalnomex.CallIt.Frontend;
+
+namespace CallIt.Tests
+{
+    public class StartTests
+    {
+        [Fact]
+        public void ExtractCommandLineArguments_ParsesKeysValuesQuotesAndFiles()
+        {
+            var args = Program.ExtractCommandLineArguments(new[] { "/show", "/call:0301234567", "/action:\"12 34/\"", "/file:C:\\b.bak" });
+
+            Assert.Equal(4, args.Count);
+            Assert.Equal(string.Empty, args["/show"]);
+            Assert.Equal("0301234567", args["/call"]);
+            Assert.Equal("12 34/", args["/action"]);
+            Assert.Equal("C:\\b.bak", args[Constants.FILE_KEY]);
+        }
+
+        [Fact]
+        public void ExtractCommandLineArguments_ShortFileFormGivesFileKey()
+        {
+            var args = Program.ExtractCommandLineArguments(new[] { Constants.FILE_ARG_SHORT + "x.bak", Constants.RESET_ARG });
+
+            Assert.Equal("x.bak", args[Constants.FILE_KEY]);
+            Assert.True(args.ContainsKey(Constants.RESET_ARG));
+        }
+
+        [Fact]
+        public void ExtractCommandLineArguments_RepeatedKeyThrows()
+        {
+            Assert.Throws<ArgumentException>(() => Program.ExtractCommandLineArguments(new[] { "/call:1", "/call:2" }));
+        }
+
+        [Fact]
+        public void ExtractCommandLineArguments_UnparseableArgumentThrows()
+        {
+            var ex = Assert.Throws<Exception>(() => Program.ExtractCommandLineArguments(new[] { "call:1" }));
+            Assert.Contains("call:1", ex.Message);
+        }
+
+        [Fact]
+        public void TryActivate_IsRefusedByTheLicenceService()
+        {
+            Assert.False(Activation.TryActivate());
+            Assert.Equal(LicenseType.None, Activation.LicenseType);
+        }
+
+        [Fact]
+        public void CheckTokenIssuer_NeverAcceptsAToken()
+        {
+            Assert.NotEqual(Level.Level6, Activation.CheckTokenIssuer("ANY-TOKEN", "Someone"));
+        }
+    }
+}
+#endif
