@@ -19,7 +19,7 @@ namespace zalnomex.CallIt.Frontend
 
         public static new App Current
         {
-            get { return (App)Application.Current; }
+            get { return Application.Current as App; }
         }
 
         public Dispatcher CurrentDispatcher
@@ -38,10 +38,11 @@ namespace zalnomex.CallIt.Frontend
 
         public static void RunOnUiThread(Action action)
         {
-            if (Current == null || Current.Dispatcher.CheckAccess())
+            Application application = Application.Current;
+            if (application == null || application.Dispatcher.CheckAccess())
                 action();
             else
-                Current.Dispatcher.Invoke(action);
+                application.Dispatcher.Invoke(action);
         }
 
         public new int Run()
