@@ -35,6 +35,10 @@ namespace zalnomex.CallIt.Frontend.Components
 
             // Every item must be a PhoneNumber, or the cast throws while the result is enumerated.
             var phoneNumbers = items.Cast<Shared.Database.PhoneNumber>();
+            if(contactsSettings.SuggestNonPrimary == false)
+            {
+                phoneNumbers = phoneNumbers.Where(d => d.NumberType == Shared.Database.PhoneNumberType.Main);
+            }
 
             var phoneNumbersOrdered = phoneNumbers
                 .Where(d =>
