@@ -26,6 +26,9 @@ namespace CallIt.Tests
             var keys = new string[1];
             model.ViewNotified += (s, e) => keys[0] = e.Key;
             model.Initialize();
+            // Its command requery needs PresentationCore, which Mono lacks.
+            phone.PropertyChanged -= (System.ComponentModel.PropertyChangedEventHandler)System.Delegate.CreateDelegate(
+                typeof(System.ComponentModel.PropertyChangedEventHandler), model, "OnPhoneManagerPropertyChanged");
             shown = keys;
             return model;
         }

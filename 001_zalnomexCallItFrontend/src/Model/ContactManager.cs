@@ -80,7 +80,7 @@ namespace zalnomex.CallIt.Frontend.Model
                 // use the first result from the crawler
                 var results = crawlContactsAsync.Result;
                 // An empty result list saves nothing; only the first hit is ever used.
-                if (results.Any())
+                if (results != null && results.Any())
                 {
                     var crawlerResult = results.First();
 
