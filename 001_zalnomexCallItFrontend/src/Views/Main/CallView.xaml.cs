@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Specialized;
+using System.ComponentModel;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows;
@@ -56,7 +57,7 @@ namespace zalnomex.CallIt.Frontend.Views.Main
         /// </summary>
         private void OnLoaded(object sender, RoutedEventArgs e)
         {
-            if (WindowHelper.IsInDesignMode())
+            if (DesignerProperties.GetIsInDesignMode(this))
             {
                 return;
             }
@@ -67,10 +68,10 @@ namespace zalnomex.CallIt.Frontend.Views.Main
             this.DataContext = this.model;
             this.model.ViewNotified += this.ModelOnViewNotified;
 
-            this.hotkeySettings = ApplicationSettingsManager.Current.Settings.GetSetting<HotkeySettings>();
+            this.hotkeySettings = ConfigurationManager.Current.GetSetting<HotkeySettings>();
 
             this.phoneNumberBox.Focus();
-            this.quickCallForwardSettings = ApplicationSettingsManager.Current.Settings.GetSetting<QuickCallForwardSettings>();
+            this.quickCallForwardSettings = ConfigurationManager.Current.GetSetting<QuickCallForwardSettings>();
             // Unsubscribed in OnUnloaded; this handler rebuilds the quick forwarding UI on
             // whichever thread raises the change.
             this.quickCallForwardSettings.CollectionChanged += QuickCallForwardSettingsOnCollectionChanged;
@@ -123,7 +124,7 @@ namespace zalnomex.CallIt.Frontend.Views.Main
             var currentHotkey = this.hotkeySettings.FindSetting(Keyboard.Modifiers, e.GetKey());
             if (currentHotkey != null)
             {
-                switch (currentHotkey.HandlerMethodName)
+                switch (currentHotkey.Name)
                 {
                     // While the number box has focus, or while its text matches the contact lookup
                     // pattern, the Call hotkey is left unhandled so the box can process the key
@@ -222,7 +223,7 @@ namespace zalnomex.CallIt.Frontend.Views.Main
         /// </summary>
         private void OnUnloaded(object sender, RoutedEventArgs e)
         {
-            if (WindowHelper.IsInDesignMode())
+            if (DesignerProperties.GetIsInDesignMode(this))
             {
                 return;
             }
@@ -275,16 +276,32 @@ namespace zalnomex.CallIt.Frontend.Views.Main
         }
 
         /// <summary>
-        /// The card type passed on is always the same constant. Only the MSN, the mode and the
-        /// destination come from the setting.
+        /// The MSN, the mode and the destination come from the setting.
         /// </summary>
         private void SetCallForwarding(QuickCallForwardSetting setting, bool enable)
         {
             bool enableBool = enable;
-            string msnNo = setting.MsnNo;
-            string destination = setting.Destination;
-            QuickCallForwardMode forwardMode = setting.CallForwardMode;
-            model.SetCallForwarding(msnNo, NativeMethods.T3UCFCARDTYPE_abstract, enableBool, forwardMode, destination);
+            string msnNo = setting.Extension.ToString();
+            string destination = setting.Number.ToString();
+            QuickCallForwardMode forwardMode = setting.Mode;
+            model.SetCallForwarding(msnNo, (byte)setting.Extension, enableBool, forwardMode, destination);
+        }
+
+        /// <summary>
+        /// One toggle per quick call forward setting: checked switches the forward on, unchecked off.
+        /// </summary>
+        private void InitQuickCallForwarding()
+        {
+            this.wrapPanel.Children.Clear();
+            foreach (var setting in this.quickCallForwardSettings)
+            {
+                var toggle = new ZalnomexToggleButton();
+                toggle.Content = setting.Name;
+                var quickCallForwardSetting = setting;
+                toggle.Checked += (sender, args) => this.SetCallForwarding(quickCallForwardSetting, true);
+                toggle.Unchecked += (sender, args) => this.SetCallForwarding(quickCallForwardSetting, false);
+                this.wrapPanel.Children.Add(toggle);
+            }
         }
 
         private void TransferCallInternalButton_OnClick(object sender, RoutedEventArgs e)
@@ -506,7 +523,7 @@ namespace zalnomex.CallIt.Frontend.Views.Main
 
         public void CrawlContacts(string text)
         {
-            var contactCrawlerSettings = ApplicationSettingsManager.Current.Settings.GetSetting<ContactCrawlerSettings>();
+            var contactCrawlerSettings = ConfigurationManager.Current.GetSetting<ContactCrawlerSettings>();
 
             // When auto detection is off, no activity is started and no menu appears.
             if (contactCrawlerSettings.AutoDetect == false)
@@ -532,12 +549,12 @@ namespace zalnomex.CallIt.Frontend.Views.Main
             // found.
             var activity = new Activity("ContactCrawler", string.Format(phoneFormattedText.Original(), text));
 
-            var crawl = ContactCrawler.Current.CrawlContactsAsync(areaCode, number);
+            var crawl = ContactCrawler.Current.CrawlContactsAsync(areaCode + number);
             crawl.OnAfterCompleted(() =>
             {
                 activity.Complete();
                 var results = crawl.Result;
-                if (results.Any())
+                if (results != null && results.Any())
                 {
                     // The completion callback is not assumed to run on the UI thread, so the menu
                     // is built through the Dispatcher.
