@@ -8,6 +8,7 @@ using System.Windows.Threading;
 using NLog;
 
 using zalnomex.CallIt.Configuration;
+using zalnomex.CallIt.Frontend.Components.Mvvm;
 using zalnomex.CallIt.Frontend.ViewModels;
 using zalnomex.CallIt.Shared;
 
@@ -25,6 +26,8 @@ namespace zalnomex.CallIt.Frontend.Views
         {
             InitializeComponent();
             this.DataContext = DependencyResolver.Resolve<IncommingCallsViewModel>();
+            Notification.Bind(this, "ShowNotification", this.ShowNotification_OnNotified);
+            Notification.Bind(this, "IncommingCall", this.IncommingCall_OnNotified);
             this.lockObject = new object();
             this.autoHideTimer = new DispatcherTimer();
             this.autoHideTimer.Tick += this.AutoHideTimerOnTick;
@@ -46,7 +49,6 @@ namespace zalnomex.CallIt.Frontend.Views
             // DataContext must already be an IncommingCallsViewModel, or the next line throws.
             this.viewModel = this.DataContext as IncommingCallsViewModel;
             this.viewModel.PropertyChanged += this.ModelOnPropertyChanged;
-            this.viewModel.ViewNotified += this.ModelOnViewNotified;
             this.viewModel.Initialize();
         }
         #endregion
@@ -117,10 +119,20 @@ namespace zalnomex.CallIt.Frontend.Views
             }
         }
 
-        private void ModelOnViewNotified(object sender, Frontend.Components.Mvvm.ViewNotificationEventArgs args)
+        private void IncommingCall_OnNotified(object sender, ViewNotificationEventArgs e)
         {
-            if(args.Key == "IncommingCall") {
-                this.ShowView();
+            this.ShowView();
+        }
+
+        private void PickupButton_OnClick(object sender, RoutedEventArgs e) {
+            if(this.viewModel.CanPickupCall) {
+                this.viewModel.PickupCall();
+            }
+        }
+
+        private void RejectButton_OnClick(object sender, RoutedEventArgs e) {
+            if(this.viewModel.CanRejectCall()) {
+                this.viewModel.RejectCall();
             }
         }
 
@@ -183,7 +195,7 @@ namespace zalnomex.CallIt.Frontend.Views
             }
         }
 
-        private void ShowNotification_OnNotified(object sender, Frontend.Components.Mvvm.ViewNotificationEventArgs e)
+        private void ShowNotification_OnNotified(object sender, ViewNotificationEventArgs e)
         {
             this.ShowView(true);
         }
