@@ -140,5 +140,46 @@ namespace CallIt.Tests
                 model.Dispose();
             }
         }
+
+        [Fact]
+        public void TheWindowPicksUpAndRejectsTheRingingCall()
+        {
+            using (new TempStore())
+            using (var phone = StartPhone())
+            {
+                string[] shown;
+                var model = OpenIncomingCalls(phone, out shown);
+                var call = SimulatedDevice.RaiseIncomingCall("0307777", "1234567");
+                Assert.True(model.CanPickupCall);
+                model.PickupCall();
+                Assert.True(SpinWait.SpinUntil(() => phone.PhoneStatus.Line1.State == zalnomex.CallIt.Device.Manager.LineState.Connected, 5000));
+                SimulatedDevice.EndCall(call.Id);
+
+                call = SimulatedDevice.RaiseIncomingCall("0307777", "1234567");
+                model.RejectCall();
+                Assert.True(SpinWait.SpinUntil(() => phone.PhoneStatus.Line1.State == zalnomex.CallIt.Device.Manager.LineState.Idle, 5000));
+                model.Dispose();
+            }
+        }
+
+        [Fact]
+        public void QuickCallForwardAndInternalCallsReachTheDevice()
+        {
+            using (new TempStore())
+            using (var phone = StartPhone())
+            {
+                var model = new CallViewModel(phone);
+                Assert.True(model.SetCallForwarding("1234567", 0, true, QuickCallForwardMode.Busy, "0301111").Wait(5000));
+                var forward = SimulatedDevice.CallForwards["1234567"];
+                Assert.True(forward.Active);
+                Assert.Equal(zalnomex.CallIt.Device.Controller.CallForwardMode.Busy, forward.Mode);
+                Assert.Equal("0301111", forward.Target);
+
+                var dial = model.CallInternal(zalnomex.CallIt.Device.Configuration.DeviceType.Dect);
+                Assert.True(dial.Wait(5000));
+                Assert.Equal("22", dial.Result.CalledNumber);
+                SimulatedDevice.EndCall(dial.Result.Id);
+            }
+        }
     }
 }
