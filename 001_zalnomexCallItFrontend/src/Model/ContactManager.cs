@@ -79,7 +79,8 @@ namespace zalnomex.CallIt.Frontend.Model
             {
                 // use the first result from the crawler
                 var results = crawlContactsAsync.Result;
-                // An empty result list saves nothing; only the first hit is ever used.
+                // A null (crawler off or lookup failed) or empty result saves nothing; only the
+                // first hit is ever used.
                 if (results != null && results.Any())
                 {
                     var crawlerResult = results.First();
@@ -285,7 +286,7 @@ namespace zalnomex.CallIt.Frontend.Model
         {
             // Invoke runs the window on the UI thread and is synchronous, so the caller blocks
             // until the modal dialog closes.
-            App.Current.CurrentDispatcher.Invoke(new Action(delegate
+            Application.Current.Dispatcher.Invoke(new Action(delegate
             {
                 EditContactView editContact = new EditContactView();
                 editContact.LoadContact(contact.Id);
@@ -296,7 +297,7 @@ namespace zalnomex.CallIt.Frontend.Model
         {
             // The menu is built on the UI thread because WPF controls can only be created and
             // shown there.
-            App.Current.CurrentDispatcher.Invoke(new Action(delegate
+            Application.Current.Dispatcher.Invoke(new Action(delegate
             {
                 ZalnomexContextMenu zalnomexContextMenu = new ZalnomexContextMenu();
                 zalnomexContextMenu.Placement = System.Windows.Controls.Primitives.PlacementMode.MousePoint;
