@@ -304,6 +304,22 @@ namespace zalnomex.CallIt.Frontend.Views.Main
             }
         }
 
+        /// <summary>
+        /// During a call a key sends its tone, otherwise it is typed into the number.
+        /// </summary>
+        private void KeypadButton_OnClick(object sender, RoutedEventArgs e)
+        {
+            var key = (string)((ContentControl)sender).Content;
+            if (this.model.IsCallActive)
+            {
+                this.model.Dial(key);
+            }
+            else
+            {
+                this.model.Number += key;
+            }
+        }
+
         private void TransferCallInternalButton_OnClick(object sender, RoutedEventArgs e)
         {
             this.transferMenu.PlacementTarget = this.transferButton;
