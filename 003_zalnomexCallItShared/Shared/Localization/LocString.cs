@@ -214,6 +214,11 @@ namespace zalnomex.CallIt.Shared.Localization
             return named.TryGetValue(name, out text) ? text.ToString() : null;
         }
 
+        public void Append(string category, string key)
+        {
+            parts.Add(new LocString(key) { Category = category });
+        }
+
         public void AppendString(string key)
         {
             parts.Add(new LocString(key));
@@ -316,6 +321,11 @@ namespace zalnomex.CallIt.Shared.Localization
         }
 
         public string Replace(params object[] args)
+        {
+            return Format(args);
+        }
+
+        public string ToString(params object[] args)
         {
             return Format(args);
         }

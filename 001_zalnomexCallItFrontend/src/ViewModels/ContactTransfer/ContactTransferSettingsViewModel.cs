@@ -50,7 +50,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         {
             base.Dispose();
             // Assumes Initialize has run, since PhoneBookSettings is only assigned there.
-            PhoneBookSettings.UnregisterPropertyChangedHandler(host_PhoneBookSettings_PropertyChanged);
+            PhoneBookSettings.PropertyChanged -= host_PhoneBookSettings_PropertyChanged;
         }
 
         public override void Initialize()
@@ -60,7 +60,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             // Created before the handler is registered and the first update, since
             // UpdatePhoneBookSampleEntries clears and refills it.
             _sampleEntries = new ObservableCollection<PhoneBookSampleEntry>();
-            PhoneBookSettings.RegisterPropertyChangedHandler(host_PhoneBookSettings_PropertyChanged);
+            PhoneBookSettings.PropertyChanged += host_PhoneBookSettings_PropertyChanged;
             UpdatePhoneBookSampleEntries();
         }
 
@@ -79,12 +79,12 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 
         private void UpdatePhoneBookSampleEntries()
         {
-            var phoneBook = ApplicationManager.Current.GetContactStore().GetContacts();
+            var phoneBook = DataService.CallItPhoneBook.Contacts;
 
             // Only Blackhole contacts with numbers are used; Take(13) caps numbers, not contacts,
             // so one contact with many numbers can fill most of the preview.
-            var contacts = phoneBook.Where((d) => d.AddressBookType == AddressBookGuids.Blackhole.GetGuid()).Where((d)=>d.PhoneNumbers.Count()>0).SelectMany(d => d.PhoneNumbers).Take(13);
-            var phoneBookEntries = contacts.Select(d => new TransferablePhoneNumber(new TransferableContact() { FirstName = d.GetContact().FirstName, LastName = d.GetContact().LastName, CompanyName = d.GetContact().CompanyName }, d.Type, d.Number));
+            var contacts = phoneBook.Where((d)=>d.PhoneNumbers.Count()>0).SelectMany(d => d.PhoneNumbers).Take(13);
+            var phoneBookEntries = contacts.Select(d => new TransferablePhoneNumber(new TransferableContact() { FirstName = d.Contact.FirstName, LastName = d.Contact.LastName, CompanyName = d.Contact.CompanyName }, d.NumberType, d.Number));
             // The same collection is refilled rather than replaced, because PhoneBookSampleEntries
             // raises no change notification of its own.
             _sampleEntries.Clear();

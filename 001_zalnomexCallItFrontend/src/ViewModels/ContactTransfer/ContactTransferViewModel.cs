@@ -33,7 +33,6 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 		{
 			ActivityManager.StartActivity();
 			ProxyManager.OpenAll();
-			DeviceService.OpenAll();
 		}
 
 		#endregion Construction / Initialization
@@ -46,7 +45,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 			{
 				return false;
 			}
-			if (selectedDestinationItem.IsEditable)
+			if (selectedDestinationItem.CanCreateChild())
 			{
 				return true;
 			}
@@ -67,7 +66,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 			{
 				if (null != item?.Parent)
 				{
-					if (item.Parent.CanDeleteItem(item))
+					if (item.Parent.CanDeleteChild(item))
 					{
 						return true;
 					}
@@ -82,7 +81,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 			{
 				if (null != selectedDestinationItem.Parent)
 				{
-					return selectedDestinationItem.Parent.CanEditItem(selectedDestinationItem);
+					return selectedDestinationItem.Parent.CanEditChild(selectedDestinationItem);
 				}
 			}
 			return false;
@@ -131,17 +130,17 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 			ThreadPool.QueueUserWorkItem(_ =>
 			{
 				const string activityName = "TLK";
-				LocString message = ApplicationService.GetMessage();
+				LocString message = new LocString();
 				message.WithCaption = "STR_INFO_CONTACT_TRANSFER_COPY_CAPTION";
 				message.WithMessage = "STR_INFO_CONTACT_TRANSFER_COPY_MESSAGE";
 				message.WithValue = "STR_INFO_CONTACT_TRANSFER_COPY_MESSAGE";
-				Activity copyActivity = ActivityManager.StartActivity(activityName, ApplicationService.GetQuestion(message));
+				Activity copyActivity = ActivityManager.StartActivity(activityName, message.ToString());
 				foreach (TransferItem sourceItem in sourceList)
 				{
 					// Source items the destination refuses are skipped silently.
-					if (destItem.CanCopyItem(sourceItem))
+					if (destItem.CanAddChild(sourceItem))
 					{
-						destItem.CopyItem(sourceItem);
+						destItem.AddChild(sourceItem);
 					}
 				}
 				ActivityManager.FinishActivity(copyActivity);
@@ -155,9 +154,9 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 		/// </summary>
 		public void CreateItem()
 		{
-			if (selectedDestinationItem.IsEditable)
+			if (selectedDestinationItem.CanCreateChild())
 			{
-				selectedDestinationItem.CreateItem();
+				selectedDestinationItem.CreateChild();
 			}
 		}
 
@@ -172,9 +171,9 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 			{
 				if (null != item?.Parent)
 				{
-					if (item.Parent.CanDeleteItem(item))
+					if (item.Parent.CanDeleteChild(item))
 					{
-						item.Parent.DeleteItem(item);
+						item.Parent.DeleteChild(item);
 					}
 				}
 			}
@@ -184,10 +183,10 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 		{
 			ProxyManager.CloseAll(this);
 			// Disposes every item in both trees, not just the roots.
-			sourceItems.Traverse(item => item.Items).ForEach(item => item.Dispose());
-			destinationItems.Traverse(item => item.Items).ForEach(item => item.Dispose());
+			sourceItems.Traverse(item => item.Children).ForEach(item => item.Dispose());
+			destinationItems.Traverse(item => item.Children).ForEach(item => item.Dispose());
 			// Pending phone changes are dropped on close.
-			ContactStorages.Phone.DiscardChanges();
+			DatabaseTransferContext.Reset();
 		}
 
 		/// <summary>
@@ -196,20 +195,20 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 		/// </summary>
 		public void EditItem()
 		{
-			selectedDestinationItem.Parent.EditItem(selectedDestinationItem);
+			selectedDestinationItem.Parent.EditChild(selectedDestinationItem);
 		}
 
 		public override void Initialize()
 		{
 			sourceItems.Add(ProxyManager.Phone);
 			// The device is listed only when present, between phone and Outlook, in both lists.
-			if (DeviceService.GetInstance().IsPresent)
+			if (ProxyManager.Device != null)
 			{
 				sourceItems.Add(ProxyManager.Device);
 			}
 			sourceItems.Add(ProxyManager.Outlook);
 			destinationItems.Add(ProxyManager.Phone);
-			if (DeviceService.GetInstance().IsPresent)
+			if (ProxyManager.Device != null)
 			{
 				destinationItems.Add(ProxyManager.Device);
 			}
@@ -229,11 +228,11 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 		/// </summary>
 		public void SaveChanges()
 		{
-			LocString message = ApplicationService.GetMessage();
-			message.WithCaption = nameof(Resource.STR_INFO_CONTACT_TRANSFER_SAVE_QUESTION);
-			message.WithMessage = nameof(Resource.STR_INFO_CONTACT_TRANSFER_SAVE_QUESTION);
-			message.WithValue = nameof(Resource.STR_INFO_CONTACT_TRANSFER_SAVE_QUESTION);
-			Activity activity = StartActivity(ApplicationService.GetQuestion(message));
+			LocString message = new LocString();
+			message.WithCaption = "STR_INFO_CONTACT_TRANSFER_SAVE_QUESTION";
+			message.WithMessage = "STR_INFO_CONTACT_TRANSFER_SAVE_QUESTION";
+			message.WithValue = "STR_INFO_CONTACT_TRANSFER_SAVE_QUESTION";
+			Activity activity = StartActivity(message.ToString());
 			AsyncOperation operation = AsyncOperation.Run(finished =>
 			{
 				try
@@ -257,10 +256,10 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 				}
 				catch (Exception exception)
 				{
-					LogService.Log(exception);
+					NLog.LogManager.GetCurrentClassLogger().Error(exception);
 				}
 				// Runs on a background thread, so the requery is marshalled to the dispatcher.
-				Application.InvokeOnDispatcherThread(CommandManager.InvalidateRequerySuggested);
+				Components.Mvvm.UiDispatcher.Invoke(CommandManager.InvalidateRequerySuggested);
 				ActivityManager.FinishActivity(activity);
 			});
 		}
@@ -269,7 +268,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 		{
 			// Every property change re-evaluates command states, since the Can* methods depend on
 			// the selections.
-			OnPropertyChanged(this, propertyName);
+			base.OnPropertyChanged(propertyName);
 			CommandManager.InvalidateRequerySuggested();
 		}
 

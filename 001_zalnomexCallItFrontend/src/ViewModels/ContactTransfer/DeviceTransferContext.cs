@@ -68,7 +68,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         /// </summary>
         public bool HasChanges
         {
-            get { return _phoneBookEntriesPerDevice.Any(d => d.Value.Any(e => e.State != ItemState.Unaltered)); }
+            get { return _phoneBookEntriesPerDevice.Any(d => d.Value.Any(e => e.ItemState != ItemState.Unaltered)); }
         }
 
         #endregion
@@ -99,7 +99,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         public void AddPhoneBookEntry(PhoneBookEntry entry, DeviceInfo device)
         {
             _phoneBookEntriesPerDevice[device].Add(entry);
-            entry.State = ItemState.Added;
+            entry.ItemState = ItemState.Added;
 
             entry.PropertyChanged += UpdateBackEndPhoneBookEntryState;
 
@@ -133,7 +133,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                     Logger.Trace("Get entries for drive '{0}'", device);
                     var pbEntries = drivePbEntriesPair.Value;
 
-                    var newPbEntries = pbEntries.Where(e => e.State == ItemState.Added).ToList();
+                    var newPbEntries = pbEntries.Where(e => e.ItemState == ItemState.Added).ToList();
 
                     // Check for duplicate entries and warn the user about them
                     var duplicateEntries = newPbEntries.GroupBy(e => e.Name.ToLower()).Where(g => g.Count() > 1).ToList();
@@ -152,19 +152,19 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 
                     // The device can only append entries, so edits or deletions require rewriting
                     // the full book from every non-deleted entry.
-                    if (pbEntries.Any(e => e.State == ItemState.Updated || e.State == ItemState.Deleted))
+                    if (pbEntries.Any(e => e.ItemState == ItemState.Updated || e.ItemState == ItemState.Deleted))
                     {
                         Logger.Trace("Save complete phone book");
-                        var phoneBookPbEntries = pbEntries.Where(e => e.State == ItemState.Unaltered || e.State == ItemState.Added || e.State == ItemState.Updated).ToList();
+                        var phoneBookPbEntries = pbEntries.Where(e => e.ItemState == ItemState.Unaltered || e.ItemState == ItemState.Added || e.ItemState == ItemState.Updated).ToList();
 
                         Logger.Trace(string.Concat("Entries:", Environment.NewLine, string.Join(Environment.NewLine, phoneBookPbEntries.Select(e => e.ToString()))));
 
                         phoneManager.WritePhoneBookEntries(phoneBookPbEntries.Select(e => new DevicePhoneBookEntry(e.Number, e.Name)).ToList(), device.Id);
                     }
-                    else if (pbEntries.Any(e => e.State == ItemState.Added))
+                    else if (pbEntries.Any(e => e.ItemState == ItemState.Added))
                     {
                         Logger.Trace("Save new entries");
-                        var addedPbEntries = pbEntries.Where(e => e.State == ItemState.Added).ToList();
+                        var addedPbEntries = pbEntries.Where(e => e.ItemState == ItemState.Added).ToList();
 
                         Logger.Trace(string.Concat("Entries:", Environment.NewLine, string.Join(Environment.NewLine, addedPbEntries.Select(e => e.ToString()))));
 
@@ -175,13 +175,13 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                     // inside the loop. This runs only after the device write succeeded.
                     foreach (var pbe in pbEntries.ToList())
                     {
-                        switch (pbe.State)
+                        switch (pbe.ItemState)
                         {
                             case ItemState.Added:
-                                pbe.State = ItemState.Unaltered;
+                                pbe.ItemState = ItemState.Unaltered;
                                 break;
                             case ItemState.Updated:
-                                pbe.State = ItemState.Unaltered;
+                                pbe.ItemState = ItemState.Unaltered;
                                 break;
                             case ItemState.Deleted:
                                 pbe.PropertyChanged -= UpdateBackEndPhoneBookEntryState;
@@ -228,10 +228,8 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 
             var activity = new Activity(name, description.ToString());
   
-            ConfigurationPool.DebugInfoHandle();
             activity.Start();
-            // ReSharper disable once PossibleNullReferenceException
-            _phoneBookDevices.AddRange(ConfigurationPool.Configuration.PhoneBookDevices.Where(d=> d.WriteToPhoneBook), true);
+            _phoneBookDevices.AddRange(zalnomex.CallIt.Device.Caller.DefaultReadOnly.GetPhoneBooks(), true);
         }
 
         private void EnsurePhoneBookEntries(DeviceInfo device)
@@ -245,7 +243,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                 var backEndEntries = DependencyResolver.Resolve<DevicePhoneManager>().GetPhoneBookEntries(device.Id);
                 // Loaded entries start Unaltered. Subscribing lets any edit raise
                 // PhoneBookEntryChanged.
-                var pbEntries = backEndEntries.Select(d => new PhoneBookEntry {Name = d.Name, Number = d.Number, State = ItemState.Unaltered }).ToList();
+                var pbEntries = backEndEntries.Select(d => new PhoneBookEntry {Name = d.Name, Number = d.Number, ItemState = ItemState.Unaltered }).ToList();
 
                 foreach (var pbe in pbEntries)
                     pbe.PropertyChanged += UpdateBackEndPhoneBookEntryState;

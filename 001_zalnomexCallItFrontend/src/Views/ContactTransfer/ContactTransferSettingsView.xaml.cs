@@ -28,7 +28,7 @@ namespace zalnomex.CallIt.Frontend.Views.ContactTransfer
 
         private void CancelButton_OnClick(object sender, RoutedEventArgs e)
         {
-            this.CloseView();
+            this.Close();
         }
 
         private void EntryNameTemplateComboBox_OnSelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
@@ -44,7 +44,7 @@ namespace zalnomex.CallIt.Frontend.Views.ContactTransfer
             // survives.
             if (Convert.ToString(EntryNameTemplateComboBox.SelectedValue) != ContactFolderEntry.Custom)
             {
-                m_viewModel.PhoneBookSettings.EntryNameTemplate = Convert.ToString(EntryNameTemplateComboBox.SelectedValue);
+                m_viewModel.PhoneBookSettings.Format = Convert.ToString(EntryNameTemplateComboBox.SelectedValue);
             }
 
             UpdateUi();
@@ -53,7 +53,7 @@ namespace zalnomex.CallIt.Frontend.Views.ContactTransfer
         private void OkayButton_OnClick(object sender, RoutedEventArgs e)
         {
             m_viewModel.Save();
-            this.CloseView();
+            this.Close();
         }
 
         private void OnClosing(object sender, CancelEventArgs e)
@@ -67,7 +67,7 @@ namespace zalnomex.CallIt.Frontend.Views.ContactTransfer
         {
             m_isLoaded = true;
 
-            var inputItem = EntryNameTemplateComboBox.Items.OfType<ZalnomexComboBoxItem>().FirstOrDefault(item => Convert.ToString(item.Content) == m_viewModel.PhoneBookSettings.EntryNameTemplate);
+            var inputItem = EntryNameTemplateComboBox.Items.OfType<ZalnomexComboBoxItem>().FirstOrDefault(item => Convert.ToString(item.Content) == m_viewModel.PhoneBookSettings.Format);
             if (inputItem != null)
             {
                 EntryNameTemplateComboBox.SelectedItem = inputItem;
@@ -98,5 +98,11 @@ namespace zalnomex.CallIt.Frontend.Views.ContactTransfer
                 EntryNameHintText.Visibility = Visibility.Hidden;
             }
         }
+    }
+
+    /// <summary>The template entry that lets the user type a template of his own.</summary>
+    public static class ContactFolderEntry
+    {
+        public const string Custom = "Custom";
     }
 }
