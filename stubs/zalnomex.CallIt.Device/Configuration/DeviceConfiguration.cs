@@ -58,6 +58,7 @@ namespace zalnomex.CallIt.Device.Configuration {
         public event EventHandler DevicesChanged;
         public event EventHandler MsnsChanged;
         public event EventHandler CallForwardingsChanged;
+        public event EventHandler LanguageChanged;
 
         public ReadOnlyCollection<DeviceInfo> DeviceInfos { get { return ReadDevices().AsReadOnly(); } }
 

@@ -7,20 +7,30 @@ using zalnomex.CallIt.Device.DX.VCards;
 using zalnomex.CallIt.Frontend.Views.ContactTransfer;
 using zalnomex.CallIt.Shared.Database;
 using zalnomex.CallIt.Shared.Localization;
+using zalnomex.CallIt.Shared.Phone;
+using zalnomex.CallIt.Device.Configuration;
+using zalnomex.CallIt.Frontend.Components.Mvvm;
+using zalnomex.CallIt.Frontend.Extensions;
 
 namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 {
-    public class DXDevicePhoneBookItem : TransferItem
+    public class DXDevicePhoneBookItem : TransferItem, ISupportWeakDevicesEvents
     {
         public DXDevicePhoneBookItem()
         {
-            App.DeviceManager.LanguageChanged += DeviceManager_LanguageChanged;
-            App.DeviceManager.DevicesChanged += DeviceManager_DevicesChanged;
+            DeviceManager.Current.LanguageChanged += DeviceManager_LanguageChanged;
+            DeviceManager.Current.DevicesChanged += DeviceManager_DevicesChanged;
+            ((ISupportWeakDevicesEvents)this).RegisterForWeakDevicesEvents();
 
             // Set after subscribing, so the header reflects the registration state at
             // construction.
             UpdateHeader();
         }
+
+        private bool isRegisteredForWeakDevicesEvents;
+        bool ISupportWeakDevicesEvents.IsRegisteredForWeakDevicesEvents { get { return isRegisteredForWeakDevicesEvents; } }
+        void ISupportWeakDevicesEvents.RegisterForWeakDevicesEvents() { isRegisteredForWeakDevicesEvents = true; }
+        void ISupportWeakDevicesEvents.UnregisterForWeakDevicesEvents() { isRegisteredForWeakDevicesEvents = false; }
 
         public override bool CanFilterChildren { get { return true; } }
         public override bool CanLoadChildren { get { return true; } }
@@ -56,9 +66,9 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                 // A new collection is built on every read, and it leaves out cards marked Deleted.
                 var retVal = new TransferableCollection();
 
-                var vcards = App.DeviceManager.GetVCards();
-                foreach (VCard vcard in vcards.Where(d => d.State != ItemState.Deleted))
-                    retVal.Add(new TransferableContact(vcard));
+                var vcards = ContactStorages.Plugin.GetContacts();
+                foreach (VCard vcard in vcards.Where(d => d.State != ItemState.Removed))
+                    retVal.Add(TransferTools.CreateTransferableContact(vcard));
 
                 return retVal;
             }
@@ -81,11 +91,11 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         }
         public override bool CanDeleteChild(TransferItem child)
         {
-            return (Children.Contains(child) && child is DXContactItem && (child as DXContactItem).VCard.State != ItemState.Deleted);
+            return (Children.Contains(child) && child is DXContactItem && (child as DXContactItem).Contact.State != ItemState.Removed);
         }
         public override bool CanEditChild(TransferItem child)
         {
-            return (Children.Contains(child) && child is DXContactItem && (child as DXContactItem).VCard.State != ItemState.Deleted);
+            return (Children.Contains(child) && child is DXContactItem && (child as DXContactItem).Contact.State != ItemState.Removed);
         }
         public override void CreateChild()
         {
@@ -94,7 +104,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             // ShowDialog returns a nullable bool, and only a true result creates the card.
             if (result != null && result.Value)
             {
-                App.DeviceManager.CreateVCard(view.CreatedVCard);
+                ContactStorages.Plugin.AddContact(view.Contact);
             }
         }
         public override void DeleteChild(TransferItem child)
@@ -104,7 +114,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             // edited or deleted.
             if (child is DXContactItem)
             {
-                (child as DXContactItem).VCard.State = ItemState.Deleted;
+                (child as DXContactItem).Contact.State = ItemState.Removed;
             }
         }
         /// <summary>
@@ -114,21 +124,21 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         public override void Dispose()
         {
             ((ISupportWeakDevicesEvents)this).UnregisterForWeakDevicesEvents();
-            App.DeviceManager.LanguageChanged -= DeviceManager_LanguageChanged;
-            App.DeviceManager.DevicesChanged -= DeviceManager_DevicesChanged;
+            DeviceManager.Current.LanguageChanged -= DeviceManager_LanguageChanged;
+            DeviceManager.Current.DevicesChanged -= DeviceManager_DevicesChanged;
         }
         public override void EditChild(TransferItem child)
         {
             if (child is DXContactItem)
             {
                 var item = child as DXContactItem;
-                var view = new EditDXContactView(item.VCard);
+                var view = new EditDXContactView(item.Contact);
                 var result = view.ShowDialog();
                 // ShowDialog returns a nullable bool. Null or false means the dialog was
                 // cancelled, and the state stays unchanged.
                 if (result != null && result.Value)
                 {
-                    item.VCard.State = ItemState.Changed;
+                    item.Contact.State = ItemState.Changed;
                 }
             }
         }
@@ -141,7 +151,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             // A collection is unpacked recursively, so nested collections and mixed item kinds are
             // all added.
             if (t is TransferableCollection)
-                (t as TransferableCollection).Apply((d) => AddToDevice(d));
+                (t as TransferableCollection).ForEach((d) => AddToDevice(d));
 
             if (t is TransferableContact)
                 AddToDevice(t as TransferableContact);
@@ -155,9 +165,9 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             // The entry's single name string is split into first and last name, and its number
             // always goes into the Home slot.
             AddToDevice(
-                NameHelper.GetFirstName(t.Name),
-                NameHelper.GetLastName(t.Name),
-                t.Number,
+                TransferTools.GetFirstname(t.Name),
+                TransferTools.GetLastname(t.Name),
+                t.PhoneNumber,
                 PhoneNumberType.Home
                 );
         }
@@ -165,9 +175,9 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         {
             // The number's owner supplies the name. Title holds the number itself.
             AddToDevice(
-                t.Owner.FirstName,
-                t.Owner.LastName,
-                t.Title,
+                t.Contact.FirstName,
+                t.Contact.LastName,
+                t.PhoneNumber,
                 t.NumberType
                 );
         }
@@ -177,11 +187,11 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             // search covers the shown Children, not GetVCards.
             var item = Children
                 .OfType<DXContactItem>()
-                .FirstOrDefault(d => d.VCard.FirstName == t.FirstName && d.VCard.LastName == t.LastName);
+                .FirstOrDefault(d => d.Contact.FirstName == t.FirstName && d.Contact.LastName == t.LastName);
             if (item != null)
             {
                 // Several types share one slot, so a later number overwrites an earlier one. For
-                // example, Home "A" then Mobile "B" leaves HomeNumber = "B". A type outside the
+                // example, Home "A" then Mobile "B" leaves MobileTelephoneNumber = "B". A type outside the
                 // listed cases throws after earlier numbers are already written, leaving the card
                 // partly updated and not marked Changed.
                 foreach (var number in t.PhoneNumbers)
@@ -190,7 +200,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                     {
                         case PhoneNumberType.Home:
                         case PhoneNumberType.Mobile:
-                            item.VCard.HomeNumber = number.Title;
+                            item.Contact.MobileTelephoneNumber = number.PhoneNumber;
                             break;
                         case PhoneNumberType.Work:
                         case PhoneNumberType.Fax:
@@ -200,10 +210,10 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                         case PhoneNumberType.Assistant:
                         case PhoneNumberType.Other:
                         case PhoneNumberType.Unknown:
-                            item.VCard.BusinessNumber = number.Title;
+                            item.Contact.BusinessTelephoneNumber = number.PhoneNumber;
                             break;
                         case PhoneNumberType.Pager:
-                            item.VCard.PagerNumber = number.Title;
+                            item.Contact.OtherTelephoneNumber = number.PhoneNumber;
                             break;
                         default:
                             throw new NotSupportedException("Der Telefontype wird nicht unterstützt.");
@@ -211,16 +221,16 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                 }
                 // Organization and Email are replaced by the dropped contact's values, whatever
                 // those are.
-                item.VCard.Organization = t.Organization;
-                item.VCard.Email = t.Email;
-                item.VCard.State = ItemState.Changed;
+                item.Contact.Organization = t.CompanyName;
+                item.Contact.Email = t.Email;
+                item.Contact.State = ItemState.Changed;
                 return;
             }
 
             var vcard = new VCard();
             vcard.FirstName = t.FirstName;
             vcard.LastName = t.LastName;
-            vcard.Organization = t.Organization;
+            vcard.Organization = t.CompanyName;
             vcard.Email = t.Email;
 
             // These numbers are stored as given, without the 32-character cut or the formatting
@@ -231,7 +241,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                 {
                     case PhoneNumberType.Home:
                     case PhoneNumberType.Mobile:
-                        vcard.HomeNumber = number.Title;
+                        vcard.MobileTelephoneNumber = number.PhoneNumber;
                         break;
                     case PhoneNumberType.Work:
                     case PhoneNumberType.Fax:
@@ -241,31 +251,31 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                     case PhoneNumberType.Assistant:
                     case PhoneNumberType.Other:
                     case PhoneNumberType.Unknown:
-                        vcard.BusinessNumber = number.Title;
+                        vcard.BusinessTelephoneNumber = number.PhoneNumber;
                         break;
                     case PhoneNumberType.Pager:
-                        vcard.PagerNumber = number.Title;
+                        vcard.OtherTelephoneNumber = number.PhoneNumber;
                         break;
                     default:
                         throw new NotSupportedException("Der Telefontype wird nicht unterstützt.");
                 }
             }
 
-            App.DeviceManager.CreateVCard(vcard);
+            ContactStorages.Plugin.AddContact(vcard);
         }
         private void AddToDevice(string name, string lastName, string number, PhoneNumberType type)
         {
             // The number is cut to at most 32 characters, then formatted, before it is matched or
             // stored. Stored numbers are compared in this formatted form, so matching depends on
             // every path storing the same format.
-            number = PhoneHelper.Instance.AsSwissPhoneNumber(Microsoft.VisualBasic.Strings.Left(number, 32), false, true);
+            number = PhoneNumberHelper.Normalize(Microsoft.VisualBasic.Strings.Left(number, 32));
 
             // A dropped number updates whichever non-deleted card already holds it in any of its
             // three slots. Deleted cards are skipped, so dropping a number that sits only on a
             // deleted card creates a new card.
-            var vcard = App.DeviceManager.GetVCards().FirstOrDefault(d =>
-                d.State != ItemState.Deleted &&
-                (d.HomeNumber == number || d.BusinessNumber == number || d.PagerNumber == number));
+            var vcard = ContactStorages.Plugin.GetContacts().FirstOrDefault(d =>
+                d.State != ItemState.Removed &&
+                (d.MobileTelephoneNumber == number || d.BusinessTelephoneNumber == number || d.OtherTelephoneNumber == number));
             if (vcard == null)
             {
                 vcard = new VCard();
@@ -276,7 +286,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                 {
                     case PhoneNumberType.Home:
                     case PhoneNumberType.Mobile:
-                        vcard.HomeNumber = number;
+                        vcard.MobileTelephoneNumber = number;
                         break;
                     case PhoneNumberType.Work:
                     case PhoneNumberType.Fax:
@@ -286,15 +296,15 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                     case PhoneNumberType.Assistant:
                     case PhoneNumberType.Other:
                     case PhoneNumberType.Unknown:
-                        vcard.BusinessNumber = number;
+                        vcard.BusinessTelephoneNumber = number;
                         break;
                     case PhoneNumberType.Pager:
-                        vcard.PagerNumber = number;
+                        vcard.OtherTelephoneNumber = number;
                         break;
                     default:
                         throw new NotSupportedException("Der Telefontype wird nicht unterstützt.");
                 }
-                App.DeviceManager.CreateVCard(vcard);
+                ContactStorages.Plugin.AddContact(vcard);
             }
             else
             {
@@ -307,7 +317,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                 {
                     case PhoneNumberType.Home:
                     case PhoneNumberType.Mobile:
-                        vcard.HomeNumber = number;
+                        vcard.MobileTelephoneNumber = number;
                         break;
                     case PhoneNumberType.Work:
                     case PhoneNumberType.Fax:
@@ -317,10 +327,10 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                     case PhoneNumberType.Assistant:
                     case PhoneNumberType.Other:
                     case PhoneNumberType.Unknown:
-                        vcard.BusinessNumber = number;
+                        vcard.BusinessTelephoneNumber = number;
                         break;
                     case PhoneNumberType.Pager:
-                        vcard.PagerNumber = number;
+                        vcard.OtherTelephoneNumber = number;
                         break;
                     default:
                         throw new NotSupportedException("Der Telefontype wird nicht unterstützt.");
@@ -359,12 +369,12 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         {
             // Children is changed on the UI thread. Cards are matched with ==, missing ones are
             // added and vanished ones removed, so existing items are kept rather than rebuilt.
-            App.RunOnUiThread(() =>
+            UiDispatcher.Invoke(() =>
             {
-                var vcards = App.DeviceManager.GetVCards().ToList();
+                var vcards = ContactStorages.Plugin.GetContacts().ToList();
                 foreach (var d in vcards)
                 {
-                    if (!Children.OfType<DXContactItem>().Any(cci => cci.VCard == d))
+                    if (!Children.OfType<DXContactItem>().Any(cci => cci.Contact == d))
                     {
                         Children.Add(new DXContactItem(d));
                     }
@@ -373,7 +383,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                 // loop.
                 foreach (var i in Children.OfType<DXContactItem>().ToList())
                 {
-                    if (!vcards.Any(v => v == i.VCard))
+                    if (!vcards.Any(v => v == i.Contact))
                     {
                         Children.Remove(i);
                     }
@@ -386,9 +396,9 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             // cards give "… (2 / 1 / 0)".
             if ((this as ISupportWeakDevicesEvents).IsRegisteredForWeakDevicesEvents)
             {
-                var allContacts = App.DeviceManager.GetVCards().ToList();
+                var allContacts = ContactStorages.Plugin.GetContacts().ToList();
                 #region Header
-                Header = new LocString
+                Title = new LocString
                 {
                     Key = "transfer-contact-type-dx-file",
                     DefaultValue = "{0} ({1} / {2} / {3})",
@@ -396,15 +406,15 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                 }.Format(new object[]
                 {
                     "transfer-contact-type-persistant",
-                    allContacts.Count(d => d.State == ItemState.New),
+                    allContacts.Count(d => d.State == ItemState.Added),
                     allContacts.Count(d => d.State == ItemState.Changed),
-                    allContacts.Count(d => d.State == ItemState.Deleted),
+                    allContacts.Count(d => d.State == ItemState.Removed),
                 });
                 #endregion
             }
             else
             {
-                Header = new LocString
+                Title = new LocString
                 {
                     Key = "transfer-contact-type-persistant",
                     DefaultValue = "transfer-contact-type-persistant",
@@ -421,8 +431,8 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 
             if (item is DXContactItem)
             {
-                var vc = (item as DXContactItem).VCard;
-                return (vc.FirstName.ContainsIgnoreCase(FilterText) || vc.LastName.ContainsIgnoreCase(FilterText));
+                var vc = (item as DXContactItem).Contact;
+                return (vc.FirstName.ContainsNullAware(FilterText) || vc.LastName.ContainsNullAware(FilterText));
             }
             else
                 return false;
@@ -430,7 +440,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         protected override IEnumerable<TransferItem> LoadChildrenCore()
         {
             // All cards are listed here, including those marked Deleted.
-            return App.DeviceManager.GetVCards().Select(v => new DXContactItem(v)).Cast<TransferItem>();
+            return ContactStorages.Plugin.GetContacts().Select(v => new DXContactItem(v)).Cast<TransferItem>();
         }
     }
 }

@@ -21,7 +21,6 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             _contact = contact;
             _contact.PropertyChanged += _contactPropertyChanged;
             CreateTitle();
-            LoadWebservicePhonebooks(false);
         }
 
         public override bool CanLoadChildren
@@ -47,7 +46,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             get
             {
                 if (VCardState.GetState(_contact) != ItemState.Deleted)
-                    return VCardTransferAdapter.CreateTransferable(_contact);
+                    return TransferTools.CreateTransferableContact(_contact);
 
                 return null;
             }
@@ -55,14 +54,14 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 
         public override void AddChild(TransferItem child)
         {
-            ITransferable data = WebserviceFactory.GetTransferable(child);
+            ITransferable data = child.Transferable;
             InsertChildCore(data);
         }
 
         public override bool CanAddChild(TransferItem child)
         {
             if ((!Children.Contains(child)) &&
-                 CanAddChildCore(WebserviceFactory.GetTransferable(child)))
+                 CanAddChildCore(child.Transferable))
                 return true;
 
             return false;
@@ -77,7 +76,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             {
                 TransferablePhoneBookEntry entry = (TransferablePhoneBookEntry)data;
                 AsyncOperation<PhoneNumberType> _asyncConvert;
-                _asyncConvert = new AsyncOperation<PhoneNumberType>();
+                _asyncConvert = TransferTools.ChoosePhoneNumberType();
                 _asyncConvert.Completed(() =>
                 {
                     PhoneNumberType type = _asyncConvert.GetResult();
@@ -85,7 +84,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                     {
                         case PhoneNumberType.Mobile:
                         case PhoneNumberType.Private:
-                            this.Contact.PrivatePhone = entry.PhoneBookEntry;
+                            this.Contact.MobileTelephoneNumber = entry.PhoneNumber;
                             break;
                         case PhoneNumberType.BusinessFax:
                         case PhoneNumberType.Business:
@@ -95,26 +94,26 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                         case PhoneNumberType.Pager:
                         case PhoneNumberType.Other:
                         case PhoneNumberType.Unknown:
-                            this.Contact.BusinessPhone = entry.PhoneBookEntry;
+                            this.Contact.BusinessTelephoneNumber = entry.PhoneNumber;
                             break;
                         case PhoneNumberType.Work:
-                            this.Contact.WorkPhone = entry.PhoneBookEntry;
+                            this.Contact.OtherTelephoneNumber = entry.PhoneNumber;
                             break;
                         default:
                             throw new NotImplementedException("case: ");
                     }
-                    VCardState.SetState(this.Contact, ItemState.Modified);
+                    VCardState.SetState(this.Contact, ItemState.Changed);
                 });
             }
 
             if (data is TransferablePhoneNumber)
             {
                 TransferablePhoneNumber number = (TransferablePhoneNumber)data;
-                switch (number.GetPhoneNumberType())
+                switch (number.NumberType)
                 {
                     case PhoneNumberType.Mobile:
                     case PhoneNumberType.Private:
-                        this.Contact.PrivatePhone = number.PhoneNumber;
+                        this.Contact.MobileTelephoneNumber = number.PhoneNumber;
                         break;
                     case PhoneNumberType.BusinessFax:
                     case PhoneNumberType.Business:
@@ -124,15 +123,15 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                     case PhoneNumberType.Pager:
                     case PhoneNumberType.Other:
                     case PhoneNumberType.Unknown:
-                        this.Contact.BusinessPhone = number.PhoneNumber;
+                        this.Contact.BusinessTelephoneNumber = number.PhoneNumber;
                         break;
                     case PhoneNumberType.Work:
-                        this.Contact.WorkPhone = number.PhoneNumber;
+                        this.Contact.OtherTelephoneNumber = number.PhoneNumber;
                         break;
                     default:
                         throw new NotImplementedException("case: ");
                 }
-                VCardState.SetState(this.Contact, ItemState.Modified);
+                VCardState.SetState(this.Contact, ItemState.Changed);
             }
         }
         private bool CanAddChildCore(ITransferable data)
@@ -150,37 +149,34 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         void _contactPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             CreateTitle();
-            LoadWebservicePhonebooks(true);
-            this.OnDataModified("Title");
+            if (AreChildrenLoaded) LoadChildren(true);
         }
 
         private void CreateTitle()
         {
-            ModelServices services = Services;
-            
-            Contact contact = DXContext.CreateContact();
+            Contact contact = new Contact();
 
             contact.LastName = _contact.LastName;
             contact.FirstName = _contact.FirstName;
             
-            Title = services.GetValue<string>(contact);
+            Title = contact.DisplayName;
         }
 
         protected override IEnumerable<TransferItem> LoadChildrenCore()
         {
-            if (!string.IsNullOrEmpty(this.Contact.BusinessPhone))
+            if (!string.IsNullOrEmpty(this.Contact.BusinessTelephoneNumber))
             {
-                yield return new WebservicePhonebookTransferItem(_contact, PhoneNumberType.Business);
+                yield return new DXPhoneNumberItem(_contact, PhoneNumberType.Business);
             }
 
-            if (!string.IsNullOrEmpty(this.Contact.PrivatePhone))
+            if (!string.IsNullOrEmpty(this.Contact.MobileTelephoneNumber))
             {
-                yield return new WebservicePhonebookTransferItem(_contact, PhoneNumberType.Private);
+                yield return new DXPhoneNumberItem(_contact, PhoneNumberType.Mobile);
             }
 
-            if (!string.IsNullOrEmpty(this.Contact.WorkPhone))
+            if (!string.IsNullOrEmpty(this.Contact.OtherTelephoneNumber))
             {
-                yield return new WebservicePhonebookTransferItem(_contact, PhoneNumberType.Work);
+                yield return new DXPhoneNumberItem(_contact, PhoneNumberType.Other);
             }
         }
     }

@@ -36,14 +36,14 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 				switch (_phoneNumberType) {
 					case PhoneNumberType.Other:
 					case PhoneNumberType.Default:
-						return _contact.Phone;
+						return _contact.OtherTelephoneNumber;
 					case PhoneNumberType.Mobile:
-						return _contact.Mobile;
+						return _contact.MobileTelephoneNumber;
 					default:
 						if (!Enum.IsDefined(typeof(PhoneNumberType), _phoneNumberType)) {
 							throw new Exception("Unknown phone number type");
 						}
-						return _contact.OfficeNumber;
+						return _contact.BusinessTelephoneNumber;
 				}
 			}
 		}
