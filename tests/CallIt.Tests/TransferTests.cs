@@ -40,5 +40,39 @@ namespace CallIt.Tests
                     Assert.Equal("0301111", service.CreateQuery<PhoneBook>().Single().PhoneBookEntries.Single().Number);
             }
         }
+    
+        [Fact]
+        public void ALocalNumberCopiedIntoAPcPhoneBookIsSavedThroughTheViewModel()
+        {
+            using (var store = new TempStore())
+            {
+                using (var service = DataService.Create())
+                {
+                    var contact = Contact.CreateContact();
+                    contact.FirstName = "Eva";
+                    contact.LastName = "Kurz";
+                    contact.PhoneNumbers.Add(PhoneNumber.CreatePhoneNumber("0302222", PhoneNumberType.Home));
+                    var book = PhoneBook.CreatePhoneBook();
+                    book.Name = "Home";
+                    service.AddEntity(contact);
+                    service.AddEntity(book);
+                    service.SaveChanges();
+                }
+
+                var model = new ContactTransferViewModel();
+                var context = ContactStorages.Phone;
+                model.SelectedSourceItems = new[] { new CallItPhoneNumberItem(context.Contacts.Single().PhoneNumbers.Single()) };
+                model.SelectedDestinationItem = new PcPhoneBookItem(context.PhoneBooks.Single());
+                Assert.True(model.CopyItems().Wait(10000));
+                Assert.True(model.CanSaveChanges());
+
+                model.SaveChanges();
+
+                for (int i = 0; i < 100 && model.CanSaveChanges(); i++) System.Threading.Thread.Sleep(100);
+                store.Restart();
+                using (var service = DataService.Create())
+                    Assert.Equal("0302222", service.CreateQuery<PhoneBook>().Single().PhoneBookEntries.Single().Number);
+            }
+        }
     }
 }

@@ -27,7 +27,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         public override bool CanLoadChildren
         {
             // Children load only for numbers whose Id is not zero.
-            get { return PhoneNumber.Id != 0; }
+            get { return PhoneNumber.Id != System.Guid.Empty; }
         }
 
         public override ItemState ItemState
@@ -44,9 +44,9 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         {
             get
             {
-                // Custom items offer nothing to transfer, so callers get null.
-                return m_phoneNumber.ItemState != ItemState.Custom
-                    ? TransferTools.CreateTransferablePhoneNumber(TransferTools.CreateTransferableContact(m_phoneNumber.CallItContact), m_phoneNumber)
+                // Removed numbers offer nothing to transfer, so callers get null.
+                return m_phoneNumber.ItemState != ItemState.Removed
+                    ? TransferTools.CreateTransferablePhoneNumber(TransferTools.CreateTransferableContact(m_phoneNumber.Contact), m_phoneNumber)
                     : null;
             }
         }
@@ -60,13 +60,14 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 
         private void UpdateTitle()
         {
-            Title = "{0} ({1})".FormatWith(EnumTranslationConverter.Convert(m_phoneNumber.NumberType), m_phoneNumber.Number);
+            Title = string.Format("{0} ({1})", EnumTranslationConverter.Convert(m_phoneNumber.NumberType), m_phoneNumber.Number);
         }
 
         protected override IEnumerable<TransferItem> LoadChildrenCore()
         {
-            return from entry in ViewModelFactory.CreatePhoneNumberEntryViewModels(m_phoneNumber)
-                   select new CallItPhoneNumberEntryItem(entry){ ParentTransferItem = this };
+            return from entry in DatabaseTransferContext.Current.PhoneBooks.SelectMany(book => book.PhoneBookEntries)
+                   where entry.PhoneNumberId == m_phoneNumber.Id
+                   select new PhoneBookEntryItem(entry);
         }
     }
 }
