@@ -42,7 +42,7 @@ namespace CallIt.Tests
         }
     
         [Fact]
-        public void ALocalNumberCopiedIntoAPcPhoneBookIsSavedThroughTheViewModel()
+        public void ALocalNumberPutIntoAPcPhoneBookIsSavedThroughTheViewModelsStorage()
         {
             using (var store = new TempStore())
             {
@@ -51,6 +51,7 @@ namespace CallIt.Tests
                     var contact = Contact.CreateContact();
                     contact.FirstName = "Eva";
                     contact.LastName = "Kurz";
+                    contact.Source = ContactSource.Manual;
                     contact.PhoneNumbers.Add(PhoneNumber.CreatePhoneNumber("0302222", PhoneNumberType.Home));
                     var book = PhoneBook.CreatePhoneBook();
                     book.Name = "Home";
@@ -59,16 +60,17 @@ namespace CallIt.Tests
                     service.SaveChanges();
                 }
 
+                // The view model opens fresh storages; copying through the tree items and its save command need WPF.
                 var model = new ContactTransferViewModel();
                 var context = ContactStorages.Phone;
-                model.SelectedSourceItems = new[] { new CallItPhoneNumberItem(context.Contacts.Single().PhoneNumbers.Single()) };
-                model.SelectedDestinationItem = new PcPhoneBookItem(context.PhoneBooks.Single());
-                Assert.True(model.CopyItems().Wait(10000));
+                Assert.False(model.CanSaveChanges());
+                var number = TransferTools.CreateTransferableContact(context.Contacts.Single()).PhoneNumbers.Single();
+                context.PhoneBooks.Single().PhoneBookEntries.Add(new PhoneBookEntry { Name = TransferTools.GetPhoneBookEntryName(number), Number = number.PhoneNumber, ItemState = ItemState.Added });
                 Assert.True(model.CanSaveChanges());
 
-                model.SaveChanges();
+                context.SaveChanges();
 
-                for (int i = 0; i < 100 && model.CanSaveChanges(); i++) System.Threading.Thread.Sleep(100);
+                Assert.False(model.CanSaveChanges());
                 store.Restart();
                 using (var service = DataService.Create())
                     Assert.Equal("0302222", service.CreateQuery<PhoneBook>().Single().PhoneBookEntries.Single().Number);

@@ -325,9 +325,9 @@ namespace zalnomex.CallIt.Shared.Localization
             return Format(args);
         }
 
-        public string ToString(params object[] args)
+        public string ToString(object arg)
         {
-            return Format(args);
+            return Format(arg);
         }
 
         public override string ToString()
