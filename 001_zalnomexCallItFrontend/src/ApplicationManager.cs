@@ -284,7 +284,9 @@ namespace zalnomex.CallIt.Frontend
          ReportManager.Current.UseLiveData = Configuration.PhoneStorageMode == PhoneStorageModes.File;
 
          DependencyResolver.AddDependency<IConfigurationManager>(ConfigurationManager.Current);
-         PhoneManager phoneManager = new PhoneManager(new Device.Manager.PhoneManager());
+         Device.Manager.PhoneManager corePhoneManager = new Device.Manager.PhoneManager();
+         DependencyResolver.AddDependency(corePhoneManager);
+         PhoneManager phoneManager = new PhoneManager(corePhoneManager);
          DependencyResolver.AddDependency(phoneManager);
          DependencyResolver.AddDependency(@"PhoneManager", phoneManager);
          DependencyResolver.AddDependency(new ModuleManager(

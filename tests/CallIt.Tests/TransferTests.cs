@@ -1,6 +1,8 @@
 using System.Linq;
 using Xunit;
 using zalnomex.CallIt.Frontend.ViewModels.ContactTransfer;
+using zalnomex.CallIt.Configuration;
+using DependencyResolver = zalnomex.CallIt.Shared.DependencyResolver;
 using zalnomex.CallIt.Shared.Database;
 
 namespace CallIt.Tests
@@ -74,6 +76,46 @@ namespace CallIt.Tests
                 store.Restart();
                 using (var service = DataService.Create())
                     Assert.Equal("0302222", service.CreateQuery<PhoneBook>().Single().PhoneBookEntries.Single().Number);
+            }
+        }
+
+        private class SourceItem : TransferItem
+        {
+            private readonly ITransferable transferable;
+            public SourceItem(ITransferable transferable) { this.transferable = transferable; }
+            public override bool CanLoadChildren => false;
+            public override ITransferable Transferable => transferable;
+            protected override System.Collections.Generic.IEnumerable<TransferItem> LoadChildrenCore() { yield break; }
+        }
+
+        [Fact]
+        public void ANumberCopiedToTheHandsetIsSavedAsAVCard()
+        {
+            using (new TempStore())
+            {
+                var core = new zalnomex.CallIt.Device.Manager.PhoneManager();
+                core.Initialize();
+                DependencyResolver.AddDependency(core);
+                var connection = Configuration.DeviceConnectionType;
+                Configuration.DeviceConnectionType = DeviceConnectionType.Local;
+                try
+                {
+                    var model = new ContactTransferViewModel();
+                    var owner = new TransferableContact { FirstName = "Ida", LastName = "Handset" };
+                    ProxyManager.Device.AddChild(new SourceItem(new TransferablePhoneNumber(owner, PhoneNumberType.Mobile, "030 3333")));
+                    Assert.True(model.CanSaveChanges());
+
+                    ContactStorages.Plugin.SaveChanges();
+
+                    Assert.False(model.CanSaveChanges());
+                    using (var scope = core.CreateDXObexSessionScope())
+                        Assert.Contains(scope.GetVCards(), v => v.LastName == "Handset" && v.MobileTelephoneNumber == "0303333");
+                }
+                finally
+                {
+                    Configuration.DeviceConnectionType = connection;
+                    DependencyResolver.Release<zalnomex.CallIt.Device.Manager.PhoneManager>();
+                }
             }
         }
     }

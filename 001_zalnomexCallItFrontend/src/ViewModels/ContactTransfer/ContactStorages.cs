@@ -1,6 +1,8 @@
 // The storages of the contact transfer (the contexts the view model saves) and the tree roots both trees show.
 namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 {
+    using Configuration = zalnomex.CallIt.Configuration;
+
     public static class ContactStorages
     {
         public static DatabaseTransferContext Phone => DatabaseTransferContext.Current;
@@ -15,13 +17,17 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         public static TransferItem Device { get; private set; }
         public static TransferItem Outlook { get; private set; }
 
-        /// <summary>Fresh contexts (nothing pending) and roots for one transfer window.</summary>
+        /// <summary>Fresh contexts (nothing pending) and roots for one transfer window; the Outlook tree is not built yet (Outlook stays null).</summary>
         public static void OpenAll()
         {
             DatabaseTransferContext.Reset();
             DXDeviceTransferContext.Reset();
             DeviceTransferContext.Reset();
             Phone = new PcPhoneBooksItem();
+            if (Configuration.Configuration.DeviceConnectionType != Configuration.DeviceConnectionType.None)
+            {
+                Device = new DXDevicePhoneBookItem();
+            }
         }
 
         public static void CloseAll(object owner)

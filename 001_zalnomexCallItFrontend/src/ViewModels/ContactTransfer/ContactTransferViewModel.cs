@@ -206,13 +206,19 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 			{
 				sourceItems.Add(ProxyManager.Device);
 			}
-			sourceItems.Add(ProxyManager.Outlook);
+			if (ProxyManager.Outlook != null)
+			{
+				sourceItems.Add(ProxyManager.Outlook);
+			}
 			destinationItems.Add(ProxyManager.Phone);
 			if (ProxyManager.Device != null)
 			{
 				destinationItems.Add(ProxyManager.Device);
 			}
-			destinationItems.Add(ProxyManager.Outlook);
+			if (ProxyManager.Outlook != null)
+			{
+				destinationItems.Add(ProxyManager.Outlook);
+			}
 			FinishActivity();
 		}
 
