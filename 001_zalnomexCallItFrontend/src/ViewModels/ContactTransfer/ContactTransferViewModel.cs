@@ -31,7 +31,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 
 		public ContactTransferViewModel()
 		{
-			ActivityManager.StartActivity();
+			StartActivity(null);
 			ProxyManager.OpenAll();
 		}
 

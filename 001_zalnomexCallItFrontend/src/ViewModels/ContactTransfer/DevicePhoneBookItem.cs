@@ -217,7 +217,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         {
             string formattedNumber = number.Format();
 
-            AddTransferable(formattedNumber, number.Type);
+            AddTransferable(TransferTools.GetPhoneBookEntryName(number), formattedNumber);
         }
 
         private void AddTransferable(TransferableContact contact)
@@ -229,7 +229,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                 {
                     string formattedNumber = number.Format();
 
-                    AddTransferable(formattedNumber, number.Type);
+                    AddTransferable(TransferTools.GetPhoneBookEntryName(number), formattedNumber);
                 }
             }
         }
