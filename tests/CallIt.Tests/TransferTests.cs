@@ -79,20 +79,21 @@ namespace CallIt.Tests
             }
         }
 
-        private class SourceItem : TransferItem
-        {
-            private readonly ITransferable transferable;
-            public SourceItem(ITransferable transferable) { this.transferable = transferable; }
-            public override bool CanLoadChildren => false;
-            public override ITransferable Transferable => transferable;
-            protected override System.Collections.Generic.IEnumerable<TransferItem> LoadChildrenCore() { yield break; }
-        }
-
         [Fact]
-        public void ANumberCopiedToTheHandsetIsSavedAsAVCard()
+        public void ALocalContactCopiedToTheHandsetIsSavedAsAVCard()
         {
             using (new TempStore())
             {
+                using (var service = DataService.Create())
+                {
+                    var contact = Contact.CreateContact();
+                    contact.FirstName = "Ida";
+                    contact.LastName = "Handset";
+                    contact.Source = ContactSource.Manual;
+                    contact.PhoneNumbers.Add(PhoneNumber.CreatePhoneNumber("0303333", PhoneNumberType.Mobile));
+                    service.AddEntity(contact);
+                    service.SaveChanges();
+                }
                 var core = new zalnomex.CallIt.Device.Manager.PhoneManager();
                 core.Initialize();
                 DependencyResolver.AddDependency(core);
@@ -101,8 +102,9 @@ namespace CallIt.Tests
                 try
                 {
                     var model = new ContactTransferViewModel();
-                    var owner = new TransferableContact { FirstName = "Ida", LastName = "Handset" };
-                    ProxyManager.Device.AddChild(new SourceItem(new TransferablePhoneNumber(owner, PhoneNumberType.Mobile, "030 3333")));
+                    var source = new CallItContactItem(ContactStorages.Phone.Contacts.Single());
+                    Assert.True(ProxyManager.Device.CanAddChild(source));
+                    ProxyManager.Device.AddChild(source);
                     Assert.True(model.CanSaveChanges());
 
                     ContactStorages.Plugin.SaveChanges();

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using zalnomex.CallIt.Shared.Database;
 using zalnomex.CallIt.Shared.Localization;
+using zalnomex.CallIt.Frontend.Components.Mvvm;
 
 namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 {
@@ -15,17 +16,17 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 
 			if (string.IsNullOrWhiteSpace (_category)) {
 				var locString = new LocString ();
-				locString.Add (ContextEn.ContactTransfer, "No category");
-				locString.Add (ContextFr.ContactTransfer, "Aucune catégorie");
-				locString.Add (ContextDe.ContactTransfer, "Keine Kategorie");
+				locString.Add (LangCode.En, "No category");
+				locString.Add (LangCode.Fr, "Aucune catégorie");
+				locString.Add (LangCode.De, "Keine Kategorie");
 
-				Name = locString.ToString ();
+				Title = locString.ToString ();
 			} else {
-				Name = _category;
+				Title = _category;
 			}
 
-			App.Databases.Changed += OnDatabaseChanged_LoadChildren;
-			App.Databases.ContactsInCategoryChanged += HandleContactInCategoryChanged;
+			DatabaseTransferContext.Current.ContactsChanged += OnDatabaseChanged_LoadChildren;
+			DatabaseTransferContext.Current.ContactCategoryChanged += HandleContactInCategoryChanged;
 		}
 
 		public override bool CanFilterChildren {
@@ -52,10 +53,10 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 			get {
 				var transferable = new TransferableCollection ();
 
-				var contacts = App.Databases.GetContactsInCategory (_category).Where (d => d.ItemState != ItemState.Removed);
+				var contacts = DatabaseTransferContext.Current.GetContacts (_category).Where (d => d.ItemState != ItemState.Removed);
 
 				foreach (var item in contacts) {
-					transferable.Add (new TransferableContact (item));
+					transferable.Add (TransferTools.CreateTransferableContact (item));
 				}
 
 				return transferable;
@@ -80,8 +81,8 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 
 		public override void Dispose ()
 		{
-			App.Databases.Changed -= OnDatabaseChanged_LoadChildren;
-			App.Databases.ContactsInCategoryChanged -= HandleContactInCategoryChanged;
+			DatabaseTransferContext.Current.ContactsChanged -= OnDatabaseChanged_LoadChildren;
+			DatabaseTransferContext.Current.ContactCategoryChanged -= HandleContactInCategoryChanged;
 		}
 
 		#endregion
@@ -96,13 +97,13 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 				collection.ForEach (item => DoAddChild (item));
 			}
 			if (transferable is TransferableContact) {
-				App.Databases.AddContactToCategory (
+				DatabaseTransferContext.Current.AddContactFromTransferableContact (
 					(TransferableContact)transferable,
 					_category
 				);
 			}
 			if (transferable is TransferablePhoneBookEntry) {
-				App.Databases.AddPhoneBookEntryToCategory (
+				DatabaseTransferContext.Current.AddContactFromTransferablePhoneBookEntry (
 					(TransferablePhoneBookEntry)transferable,
 					_category
 				);
@@ -130,7 +131,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 
 		void HandleContactInCategoryChanged (object sender, System.EventArgs e)
 		{
-			if (!IsManual) {
+			if (!AreChildrenLoaded) {
 				return;
 			}
 
@@ -139,7 +140,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 
 		void OnDatabaseChanged_LoadChildren (object sender, System.EventArgs e)
 		{
-			if (!IsManual) {
+			if (!AreChildrenLoaded) {
 				return;
 			}
 
@@ -148,8 +149,8 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 
 		void LoadChildrenInBackground ()
 		{
-			System.Windows.Application.Current.Dispatcher.Invoke (new System.Action (() => {
-				var contactsList = App.Databases.GetContactsInCategory (_category).ToList ();
+			UiDispatcher.Invoke (new System.Action (() => {
+				var contactsList = DatabaseTransferContext.Current.GetContacts (_category).ToList ();
 
 				// Add new children.
 				foreach (var item in contactsList) {
@@ -175,17 +176,17 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 
 		protected override bool FilterChild (TransferItem item)
 		{
-			if (string.IsNullOrWhiteSpace (Filter))
+			if (string.IsNullOrWhiteSpace (FilterText))
 				return true;
 
 			if (item is CallItContactItem) {
 				var contact = ((CallItContactItem)item).Contact;
 
-				if (!item.Name.Contains (Filter)) {
-					if (!contact.GetFullName ().Contains (Filter)) {
-						if (!contact.CompanyName.Contains (Filter)) {
-							if (!contact.Department.Contains (Filter)) {
-								if (!contact.Email.Contains (Filter)) {
+				if (!item.Title.Contains (FilterText)) {
+					if (!contact.DisplayName.Contains (FilterText)) {
+						if (!contact.CompanyName.Contains (FilterText)) {
+							if (!contact.Department.Contains (FilterText)) {
+								if (!contact.Email.Contains (FilterText)) {
 									return false;
 								}
 							}
@@ -201,7 +202,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 
 		protected override IEnumerable<TransferItem> LoadChildrenCore ()
 		{
-			var contacts = App.Databases.GetContactsInCategory (_category);
+			var contacts = DatabaseTransferContext.Current.GetContacts (_category);
 
 			return contacts.Select (d => new CallItContactItem (d)).Cast<TransferItem> ();
 		}

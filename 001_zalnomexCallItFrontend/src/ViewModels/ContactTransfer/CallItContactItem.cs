@@ -20,6 +20,7 @@ using zalnomex.CallIt.Utilities.Conversions;
 using Translator = zalnomex.CallIt.Shared.Localization.Translator;
 using zalnomex.CallIt.Backend.Misc;
 using Holders;
+using zalnomex.CallIt.Frontend.Components.Mvvm;
 
 namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 {
@@ -39,9 +40,6 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             _contact.PhoneNumbers.AssociationChanged += OnCollectionChanged;
 
             UpdateDisplayName();
-            // The constructor leaves IsFirstLoad false, and any add or remove on the contact's
-            // PhoneNumbers sets it back to true through OnCollectionChanged.
-            IsFirstLoad = false;
         }
         public override bool CanLoadChildren
         {
@@ -76,7 +74,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                 }
 
                 // Each read returns a new wrapper around the same contact.
-                return new TransferableContact(_contact);
+                return TransferTools.CreateTransferableContact(_contact);
             }
         }
 
@@ -104,11 +102,11 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 
             if (transferable is TransferablePhoneBookEntry)
             {
-                TransferableConverter.FillContactAndAttach(Datalayer.Context, (TransferablePhoneBookEntry)transferable, _contact);
+                DatabaseTransferContext.Current.AddPhoneNumberFromTransferablePhoneBookEntry((TransferablePhoneBookEntry)transferable, _contact);
             }
             if (transferable is TransferablePhoneNumber)
             {
-                TransferableConverter.FillContactDetailsAndAttach(Datalayer.Context, (TransferablePhoneNumber)transferable, _contact);
+                DatabaseTransferContext.Current.AddPhoneNumberFromTransferablePhoneNumber((TransferablePhoneNumber)transferable, _contact);
             }
         }
         private bool CanAddTransferable(ITransferable transferable)
@@ -134,11 +132,11 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         }
         private void OnCollectionChanged(object sender, CollectionChangeEventArgs e)
         {
-            IsFirstLoad = true;
+            if (AreChildrenLoaded) LoadChildren(true);
         }
         private void UpdateDisplayName()
         {
-            DisplayName = _contact.DisplayName;
+            Title = _contact.DisplayName;
         }
 
         protected override IEnumerable<TransferItem> LoadChildrenCore()
@@ -160,9 +158,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         {
             UpdateDisplayName();
 
-            Datalayer.Context.ContactsUpdated += OnContactsUpdated;
-            Datalayer.Context.ConnectedToDataSource += ConnectedToDataSource;
-            Datalayer.Context.DisconnectingFromDataSource += DisconnectingFromDataSource;
+            DatabaseTransferContext.Current.ContactsChanged += OnContactsUpdated;
         }
 
         public override bool CanLoadChildren
@@ -179,10 +175,10 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                 // An empty database or one with only deleted contacts gives an empty collection,
                 // never null.
                 var col = new TransferableCollection();
-                var allContacts = Datalayer.Context.GetContactList()
+                var allContacts = DatabaseTransferContext.Current.GetContacts()
                     .Where(contact => contact.ItemState != ItemState.Removed);
                 
-                foreach (var contact in allContacts.Select(contact => new TransferableContact(contact)))
+                foreach (var contact in allContacts.Select(contact => TransferTools.CreateTransferableContact(contact)))
                 {
                     col.Add(contact);
                 }
@@ -222,11 +218,11 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             if (transferable is TransferableContact)
             {
                 // A null parent attaches the contact at the top level of the database.
-                TransferableConverter.FillAndAttach(Datalayer.Context, (TransferableContact)transferable, null);
+                DatabaseTransferContext.Current.AddContactFromTransferableContact((TransferableContact)transferable);
             }
             if (transferable is TransferablePhoneBookEntry)
             {
-                TransferableConverter.FillAndAttach(Datalayer.Context, (TransferablePhoneBookEntry)transferable, null);
+                DatabaseTransferContext.Current.AddContactFromTransferablePhoneBookEntry((TransferablePhoneBookEntry)transferable);
             }
         }
         private bool CanAddTransferable(ITransferable transferable)
@@ -243,14 +239,12 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             return returnValue;
         }
         /// <summary>
-        /// Datalayer.Context holds these handlers, so without this unsubscribe the context would
+        /// The transfer context holds these handlers, so without this unsubscribe the context would
         /// keep this node alive and keep calling it.
         /// </summary>
         public override void Dispose()
         {
-            Datalayer.Context.ContactsUpdated -= OnContactsUpdated;
-            Datalayer.Context.DisconnectingFromDataSource -= DisconnectingFromDataSource;
-            Datalayer.Context.ConnectedToDataSource -= ConnectedToDataSource;
+            DatabaseTransferContext.Current.ContactsChanged -= OnContactsUpdated;
         }
 
         /// <summary>
@@ -259,7 +253,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         /// </summary>
         private void DisconnectingFromDataSource(object sender, EventArgs e)
         {
-            if (!IsCurrentlyDisplayed)
+            if (!AreChildrenLoaded)
             {
                 return;
             }
@@ -272,7 +266,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         }
         private void OnContactsUpdated(object sender, EventArgs e)
         {
-            if (!IsCurrentlyDisplayed)
+            if (!AreChildrenLoaded)
             {
                 return;
             }
@@ -284,26 +278,26 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         {
             // Invoke is synchronous. The caller waits until Children has been updated on the
             // configuration's dispatcher thread.
-            TransferConfiguration.Instance.Dispatcher.Invoke(new Action(() =>
+            UiDispatcher.Invoke(new Action(() =>
             {
                 UpdateAlphabet();
             }));
         }
         private void UpdateDisplayName()
         {
-            if (IsCurrentlyDisplayed)
+            if (AreChildrenLoaded)
             {
                 // One in-memory snapshot serves all three counts, so they add up to the same
                 // contact list. For example, 10 Default, 3 Transferred and 2 Deleted are passed to
                 // the format in that order.
-                List<Contact> allContacts = Datalayer.Context.Contacts.ToList();
+                List<Contact> allContacts = DatabaseTransferContext.Current.Contacts.ToList();
                 var text = new LocString();
                 text.Key = "owndatabase/name";
                 text.DefaultText = ResourceStrings.GetString(91872);
                 text.Description = ResourceStrings.GetString(91872);
-                DisplayName = Translator.Translate(text,
-                    allContacts.Count(c => c.ItemState == ItemState.Default),
-                    allContacts.Count(c => c.ItemState == ItemState.Transferred),
+                Title = Translator.Translate(text,
+                    allContacts.Count(c => c.ItemState == ItemState.Unchanged),
+                    allContacts.Count(c => c.ItemState == ItemState.Added),
                     allContacts.Count(c => c.ItemState == ItemState.Removed));
                 return;
             }
@@ -314,19 +308,19 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             fallbackText.Key = ResourceStrings.GetString(12620);
             fallbackText.DefaultText = ResourceStrings.GetString(12620);
             fallbackText.Description = ResourceStrings.GetString(12620);
-            DisplayName = Translator.Translate(fallbackText);
+            Title = Translator.Translate(fallbackText);
         }
 
         private void UpdateAlphabet()
         {
             // The initials are materialized once, so the add pass and the remove pass both see the
             // same set.
-            var alphabet = Datalayer.Context.NameInitials.ToList();
+            var alphabet = DatabaseTransferContext.Current.GetContactsCategories().ToList();
             foreach (var initial in alphabet)
             {
                 // Only missing initials get a new category node. Existing nodes are kept as they
                 // are, not rebuilt.
-                var categoryItem = Children.OfType<CallItCategoryItem>().FirstOrDefault(i => i.Initial == initial);
+                var categoryItem = Children.OfType<CallItCategoryItem>().FirstOrDefault(i => i.Category == initial);
                 if (categoryItem == null)
                 {
                     Children.Add(new CallItCategoryItem(initial));
@@ -337,7 +331,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             // live collection while removing from it would throw.
             foreach (var categoryItem in Children.OfType<CallItCategoryItem>().ToList())
             {
-                if (!alphabet.Contains(categoryItem.Initial))
+                if (!alphabet.Contains(categoryItem.Category))
                 {
                     Children.Remove(categoryItem);
                 }
@@ -345,7 +339,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         }
         protected override IEnumerable<TransferItem> LoadChildrenCore()
         {
-            var alphabet = Datalayer.Context.NameInitials;
+            var alphabet = DatabaseTransferContext.Current.GetContactsCategories();
             // The Select is deferred, so the initials are queried again and new category items are
             // created on each enumeration.
             return alphabet.Select(initial => new CallItCategoryItem(initial));

@@ -14,6 +14,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
     public static class ProxyManager
     {
         public static TransferItem Phone { get; private set; }
+        public static TransferItem PhoneBooks { get; private set; }
         public static TransferItem Device { get; private set; }
         public static TransferItem Outlook { get; private set; }
 
@@ -23,7 +24,8 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             DatabaseTransferContext.Reset();
             DXDeviceTransferContext.Reset();
             DeviceTransferContext.Reset();
-            Phone = new PcPhoneBooksItem();
+            Phone = new CallItItem();
+            PhoneBooks = new PcPhoneBooksItem();
             if (Configuration.Configuration.DeviceConnectionType != Configuration.DeviceConnectionType.None)
             {
                 Device = new DXDevicePhoneBookItem();
@@ -32,7 +34,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 
         public static void CloseAll(object owner)
         {
-            Phone = Device = Outlook = null;
+            Phone = PhoneBooks = Device = Outlook = null;
         }
     }
 }

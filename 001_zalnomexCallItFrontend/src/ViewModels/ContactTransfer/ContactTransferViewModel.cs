@@ -201,6 +201,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 		public override void Initialize()
 		{
 			sourceItems.Add(ProxyManager.Phone);
+			sourceItems.Add(ProxyManager.PhoneBooks);
 			// The device is listed only when present, between phone and Outlook, in both lists.
 			if (ProxyManager.Device != null)
 			{
@@ -211,6 +212,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 				sourceItems.Add(ProxyManager.Outlook);
 			}
 			destinationItems.Add(ProxyManager.Phone);
+			destinationItems.Add(ProxyManager.PhoneBooks);
 			if (ProxyManager.Device != null)
 			{
 				destinationItems.Add(ProxyManager.Device);
