@@ -120,5 +120,6 @@ namespace CallIt.Tests
                 }
             }
         }
+
     }
 }

@@ -25,7 +25,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             DXDeviceTransferContext.Reset();
             DeviceTransferContext.Reset();
             Phone = new CallItItem();
-            PhoneBooks = new PcPhoneBooksItem();
+            PhoneBooks = new PhoneBooksItem();
             if (Configuration.Configuration.DeviceConnectionType != Configuration.DeviceConnectionType.None)
             {
                 Device = new DXDevicePhoneBookItem();

@@ -6,6 +6,9 @@ using zalnomex.CallIt.Device.Configuration;
 using zalnomex.CallIt.Frontend.Views.ContactTransfer;
 using zalnomex.CallIt.Shared.Database;
 using zalnomex.CallIt.Shared.Localization;
+using zalnomex.CallIt.Shared.Phone;
+using zalnomex.CallIt.Frontend.Components.Mvvm;
+using zalnomex.CallIt.Frontend.Extensions;
 
 namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 {
@@ -19,8 +22,8 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 
             // These handlers are registered on the shared context. Dispose must remove them, or
             // the context keeps this item alive and keeps refreshing it.
-            DeviceTransferContext.Current.DataChanged += DevicePhoneBookItem_DataChanged;
-            DeviceTransferContext.Current.DataAccessed += DevicePhoneBookItem_DataAccessed;
+            DeviceTransferContext.Current.PhoneBookEntryChanged += DevicePhoneBookItem_DataChanged;
+            DeviceTransferContext.Current.PhoneBookEntriesChanged += DevicePhoneBookItem_DataAccessed;
 
             // This sets the title before any context event arrives.
             RefreshCount();
@@ -40,7 +43,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         {
             get
             {
-                LocString str = Localization.UIStrings;
+                LocString str = new LocString();
                 // Text: {0} phone book entries   Meaning: {0} = number of items within the list ({0} gets replaced by a number)
                 // Text used at: Contact transfer page, tree view item.
                 str.Get("/Translation/TransferItem/DevicePhoneBook/ChildrenTypeName/Translation:{0} phone book entries");
@@ -55,7 +58,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         {
             get
             {
-                LocString str = Localization.UIStrings;
+                LocString str = new LocString();
                 // Text: Phone book   Meaning: Single item in a tree view
                 // Text used at: Contact transfer page, tree view item.
                 str.Get("/Translation/TransferItem/DevicePhoneBook/ItemTypeName/Translation:Phone book");
@@ -75,9 +78,9 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 
                 // Deleted entries are left out, so copying this phone book elsewhere never carries
                 // deletions.
-                foreach (var phoneBookEntry in DeviceTransferContext.Current.GetPhoneBook(m_Device).Where(d => d.State != ItemState.Deleted))
+                foreach (var phoneBookEntry in DeviceTransferContext.Current.GetPhoneBookEntries(m_Device).Where(d => d.ItemState != ItemState.Deleted))
                 {
-                    collection.Add(new TransferablePhoneBookEntry(phoneBookEntry));
+                    collection.Add(TransferTools.CreateTransferablePhoneBookEntry(phoneBookEntry));
                 }
 
                 return collection;
@@ -112,14 +115,14 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             // An entry already marked Deleted cannot be deleted or edited again.
             return Children.Contains(child) && 
                    child is PhoneBookEntryItem && 
-                   ((PhoneBookEntryItem)child).Entry.State != ItemState.Deleted;
+                   ((PhoneBookEntryItem)child).Entry.ItemState != ItemState.Deleted;
         }
 
         public override bool CanEditChild(TransferItem child)
         {
             return Children.Contains(child) &&
                 child is PhoneBookEntryItem &&
-                ((PhoneBookEntryItem)child).Entry.State != ItemState.Deleted;
+                ((PhoneBookEntryItem)child).Entry.ItemState != ItemState.Deleted;
         }
 
         public override void CreateChild()
@@ -136,7 +139,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             if (createEditResult ?? false)
             {
                 // Add the created data and mark everything as new data
-                AddTransferable(entry.Person, entry.PhoneNumber);
+                AddTransferable(entry.Name, entry.Number);
             }
         }
 
@@ -147,16 +150,15 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                 var entry = ((PhoneBookEntryItem)child).Entry;
                 // Deletion only changes the state. The entry stays in the phone book and under
                 // this item, and it is counted as deleted in the title.
-                entry.ChangeState(ItemState.Deleted);
+                entry.ItemState = ItemState.Deleted;
             }
         }
 
         public override void Dispose()
         {
             // The item is removed from TransferManager before the handlers are detached.
-            TransferManager.Remove(this);
-            DeviceTransferContext.Current.DataAccessed -= DevicePhoneBookItem_DataAccessed;
-            DeviceTransferContext.Current.DataChanged -= DevicePhoneBookItem_DataChanged;
+            DeviceTransferContext.Current.PhoneBookEntriesChanged -= DevicePhoneBookItem_DataAccessed;
+            DeviceTransferContext.Current.PhoneBookEntryChanged -= DevicePhoneBookItem_DataChanged;
         }
 
         public override void EditChild(TransferItem child)
@@ -172,7 +174,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                 // the state untouched.
                 if (createEditResult ?? false)
                 {
-                    entry.ChangeState(ItemState.Changed);
+                    entry.ItemState = ItemState.Updated;
                 }
             }
         }
@@ -210,24 +212,24 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 
         private void AddTransferable(TransferablePhoneBookEntry entry)
         {
-            AddTransferable(entry.Person, entry.PhoneNumber);
+            AddTransferable(entry.Name, entry.PhoneNumber);
         }
 
         private void AddTransferable(TransferablePhoneNumber number)
         {
-            string formattedNumber = number.Format();
+            string formattedNumber = number.PhoneNumber;
 
             AddTransferable(TransferTools.GetPhoneBookEntryName(number), formattedNumber);
         }
 
         private void AddTransferable(TransferableContact contact)
         {
-            foreach (var number in contact.Numbers)
+            foreach (var number in contact.PhoneNumbers)
             {
                 // Disabled numbers are skipped. A contact with no enabled numbers adds nothing.
-                if (!number.Disabled)
+                if (TransferTools.UsePhoneNumberTypeForPhoneBooks(number.NumberType))
                 {
-                    string formattedNumber = number.Format();
+                    string formattedNumber = number.PhoneNumber;
 
                     AddTransferable(TransferTools.GetPhoneBookEntryName(number), formattedNumber);
                 }
@@ -239,26 +241,26 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             // The number is limited with TruncateWithEllipsis(32) and then converted, so the
             // duplicate check below compares the converted form. The name is limited with
             // TruncateWithEllipsis(16).
-            number = NumberConverter.Current.Convert(number.TruncateWithEllipsis(32), false, true);
-            string modifiedLabel = name.TruncateWithEllipsis(16);
+            number = PhoneNumberHelper.Normalize(Microsoft.VisualBasic.Strings.Left(number, 32));
+            string modifiedLabel = Microsoft.VisualBasic.Strings.Left(name, 16);
 
             // First check that no entry with the same number is present
-            var entry = DeviceTransferContext.Current.GetPhoneBook(m_Device).FirstOrDefault(d => d.State != ItemState.Deleted && d.PhoneNumber == number);
+            var entry = DeviceTransferContext.Current.GetPhoneBookEntries(m_Device).FirstOrDefault(d => d.ItemState != ItemState.Deleted && d.Number == number);
             // Entries are matched by number among non-deleted entries only. A dropped number that
             // is already present renames that entry and marks it Changed instead of adding a
             // duplicate. A number held only by a Deleted entry gets a new entry.
             if (entry == null)
             {
-                DeviceTransferContext.Current.Add(new PhoneBookEntry
+                DeviceTransferContext.Current.AddPhoneBookEntry(new PhoneBookEntry
                 {
-                    Person = modifiedLabel,
-                    PhoneNumber = number
+                    Name = modifiedLabel,
+                    Number = number
                 }, m_Device);
             }
             else
             {
-                entry.Person = modifiedLabel;
-                entry.ChangeState(ItemState.Changed);
+                entry.Name = modifiedLabel;
+                entry.ItemState = ItemState.Updated;
             }
         }
 
@@ -277,7 +279,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         {
             // Data access only rebuilds the tree while this item is active. DataChanged always
             // refreshes the title, whatever the state.
-            if (!TransferManager.IsActive(this))
+            if (!AreChildrenLoaded)
                 return;
 
             RefreshCount();
@@ -293,9 +295,9 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         {
             // This brings Children in line with the phone book. Missing entries are added and
             // vanished ones removed, while existing items are kept.
-            RunSynchronous(() =>
+            UiDispatcher.Invoke(() =>
             {
-                var entries = DeviceTransferContext.Current.GetPhoneBook(m_Device).ToList();
+                var entries = DeviceTransferContext.Current.GetPhoneBookEntries(m_Device).ToList();
 
                 foreach (var entry in entries)
                 {
@@ -315,9 +317,9 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         private void RefreshCount()
         {
             // While inactive, the title shows only the device name without counts.
-            if (!TransferManager.IsActive(this))
+            if (!AreChildrenLoaded)
             {
-                LocString nameStr = Localization.UIStrings;
+                LocString nameStr = new LocString();
                 nameStr.Get("/Translation/TransferItem/DevicePhoneBook/Item/Name:{0}");
                 nameStr.Get("/Translation/TransferItem/DevicePhoneBook/Item/Name:{0}");
                 nameStr.Get("/Translation/TransferItem/DevicePhoneBook/Item/Name:{0}");
@@ -326,9 +328,9 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                 return;
             }
 
-            var entries = DeviceTransferContext.Current.GetPhoneBook(m_Device).ToList();
+            var entries = DeviceTransferContext.Current.GetPhoneBookEntries(m_Device).ToList();
 
-            LocString str = Localization.UIStrings;
+            LocString str = new LocString();
             str.Get("/Translation/TransferItem/DevicePhoneBook/Item/Translation:{0} phone book entries");
             str.Get("/Translation/TransferItem/DevicePhoneBook/Item/Added:, {0} added");
             str.Get("/Translation/TransferItem/DevicePhoneBook/Item/Changed:, {0} changed");
@@ -337,22 +339,22 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             // Deleted entries.
             Title = str.Format(
                 m_Device.Name,
-                entries.Count(e => e.State == ItemState.New),
-                entries.Count(e => e.State == ItemState.Changed),
-                entries.Count(e => e.State == ItemState.Deleted));
+                entries.Count(e => e.ItemState == ItemState.Added),
+                entries.Count(e => e.ItemState == ItemState.Updated),
+                entries.Count(e => e.ItemState == ItemState.Deleted));
         }
 
         protected override bool FilterChild(TransferItem item)
         {
             // An empty filter shows every child. With a filter set, only phone book entries whose
-            // Person matches are shown.
-            if (String.IsNullOrEmpty(Filter))
+            // Name matches are shown.
+            if (String.IsNullOrEmpty(FilterText))
                 return true;
 
             if (item is PhoneBookEntryItem)
             {
                 var entry = ((PhoneBookEntryItem)item).Entry;
-                return LikeMatch.IsMatch(entry.Person, Filter);
+                return entry.Name.ContainsNullAware(FilterText);
             }
 
             return false;
@@ -363,7 +365,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             // Unlike Transferable, this includes Deleted entries, so they stay visible in the
             // tree.
             return
-                from entry in DeviceTransferContext.Current.GetPhoneBook(m_Device)
+                from entry in DeviceTransferContext.Current.GetPhoneBookEntries(m_Device)
                 select new PhoneBookEntryItem(entry) as TransferItem;
         }
     }

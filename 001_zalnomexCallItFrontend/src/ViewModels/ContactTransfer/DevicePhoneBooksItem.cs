@@ -22,7 +22,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer {
 		protected override IEnumerable<TransferItem> LoadChildrenCore() {
             // With no device connection the device is never queried. A single placeholder child is
             // returned so the tree shows an entry instead of an empty node.
-            if (Settings.Instance.Device.DeviceConnectionType == DeviceConnectionType.None)
+            if (zalnomex.CallIt.Configuration.Configuration.DeviceConnectionType == zalnomex.CallIt.Configuration.DeviceConnectionType.None)
             {
                 var result = new List<TransferItem>();
             	result.Add(new NoPhoneBooksFoundItem());	
@@ -38,5 +38,20 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer {
         private static DevicePhoneBookItem CreateDevicePhoneBookItem(DeviceInfo phoneBook) {
             return new DevicePhoneBookItem(phoneBook);
         }
+	}
+
+	/// <summary>The one child shown under the device phone books when no device is connected.</summary>
+	public class NoPhoneBooksFoundItem : TransferItem {
+		public NoPhoneBooksFoundItem() {
+			Title = new LocString("NoPhoneBooksFound") { DefaultValue = "No phone books found" };
+		}
+
+		public override bool CanLoadChildren {
+			get { return false; }
+		}
+
+		protected override IEnumerable<TransferItem> LoadChildrenCore() {
+			yield break;
+		}
 	}
 }
