@@ -37,6 +37,7 @@ namespace zalnomex.CallIt.Frontend
    using Outlook;
 
    using zalnomex.CallIt.Configuration;
+   using Configuration = zalnomex.CallIt.Configuration.Configuration;
 
    using Reports;
 
@@ -244,7 +245,7 @@ namespace zalnomex.CallIt.Frontend
          {
             // Applies only in TAPI mode with the --simulate argument, and pauses half a second
             // before the phone manager is initialized.
-            if (Program.CommandLineArguments.Contains("--simulate"))
+            if (Program.CommandLineArguments.ContainsKey("--simulate"))
             {
                if (logger.IsTraceEnabled)
                {

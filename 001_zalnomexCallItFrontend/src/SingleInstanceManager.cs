@@ -67,22 +67,22 @@ namespace zalnomex.CallIt.Frontend
                 System.Globalization.CultureInfo cultureInfo = Thread.CurrentThread.CurrentUICulture;
                 if (cultureInfo.TwoLetterISOLanguageName == "de")
                 {
-                    config.SelectedLanguage = "GeneralViewGermanTranslationKey";
+                    config.LanguageIdentifier = "GeneralViewGermanTranslationKey";
                 }
                 else if (cultureInfo.TwoLetterISOLanguageName == "en")
                 {
-                    config.SelectedLanguage = "GeneralViewEnglishTranslateKey";
+                    config.LanguageIdentifier = "GeneralViewEnglishTranslateKey";
                 }
                 else
                 {
-                    config.SelectedLanguage = "GeneralViewAutomaticDetectionTranslationKey";
+                    config.LanguageIdentifier = "GeneralViewAutomaticDetectionTranslationKey";
                 }
 
                 ApplicationManager.Current.SaveConfiguration();
             }
 
             ApplicationManager.Current.InitializeTranslationService();
-            StyleManager.ApplicationTheme = Tools.ThemeManager.GetThemeFromConfiguration();
+            StyleManager.ApplicationTheme = Components.ThemeManager.GetThemeFromConfiguration();
             AnimationManager.IsGlobalAnimationEnabled = false;
 
             Version version = OSVersionHelper.GetOperatingSystemVersion();

@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Media;
+using Telerik.Windows.Controls;
 using zalnomex.CallIt.Configuration;
 using zalnomex.CallIt.Frontend.Tools;
 
@@ -29,6 +30,14 @@ namespace zalnomex.CallIt.Frontend.Components
         }
         return _instance;
       }
+    }
+
+    /// <summary>
+    /// The Telerik theme the application starts with (the configuration names none).
+    /// </summary>
+    public static Theme GetThemeFromConfiguration()
+    {
+      return new Theme();
     }
 
     public Color GetWindowsAccentColor()

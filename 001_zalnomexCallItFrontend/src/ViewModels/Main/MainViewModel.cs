@@ -31,6 +31,7 @@ using zalnomex.CallIt.Shared.Database;
 using zalnomex.CallIt.Shared.Localization;
 using Constants = zalnomex.CallIt.Frontend.Constants;
 using ApplicationType = zalnomex.CallIt.Configuration.ApplicationType;
+using CallLog = zalnomex.CallIt.Shared.Database.CallLog;
 
 namespace zalnomex.CallIt.Frontend.ViewModels.Main
 {

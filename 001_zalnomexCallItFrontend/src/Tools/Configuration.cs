@@ -1,0 +1,35 @@
+// Paths of the helper tools: appSettings of CallIt.exe.config, relative to the executable's folder; null where none is set.
+namespace zalnomex.CallIt.Frontend.Tools
+{
+    using System;
+    using System.IO;
+
+    public static class Configuration
+    {
+        public static string GetConnectionManagerPath()
+        {
+            return GetToolPath("ConnectionManagerPath");
+        }
+
+        public static string GetDriverPath()
+        {
+            return GetToolPath("DriverPath");
+        }
+
+        public static string GetBackupToolPath()
+        {
+            return GetToolPath("BackupToolPath");
+        }
+
+        public static string GetRunAsAdminToolPath()
+        {
+            return GetToolPath("RunAsAdminToolPath");
+        }
+
+        private static string GetToolPath(string key)
+        {
+            string path = System.Configuration.ConfigurationManager.AppSettings[key];
+            return String.IsNullOrEmpty(path) ? null : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, path);
+        }
+    }
+}
