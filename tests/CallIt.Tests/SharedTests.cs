@@ -4,6 +4,7 @@ namespace CallIt.Tests
     using System;
     using System.Threading;
     using Xunit;
+    using Assert = Xunit.Assert;
     using zalnomex.CallIt.Shared;
     using zalnomex.CallIt.Shared.Async;
     using zalnomex.CallIt.Shared.Localization;

@@ -1,4 +1,0 @@
-using System.Windows;
-
-// The default styles of the client's controls are in Themes/Generic.xaml of this assembly.
-[assembly: ThemeInfo(ResourceDictionaryLocation.None, ResourceDictionaryLocation.SourceAssembly)]
