@@ -196,6 +196,13 @@ namespace zalnomex.CallIt.Frontend
                 // e. check for connection manager
                 LOGGER.LogHighlight2(Tools.Configuration.GetConnectionManagerPath());
 
+                // The values written here are read below and inherited by a process started from
+                // this one. An empty value removes the variable, and the getters below then throw for it.
+                Environment.SetEnvironmentVariable("CALLIT_EXECUTABLE_PATH", System.Reflection.Assembly.GetEntryAssembly().Location);
+                Environment.SetEnvironmentVariable("CALLIT_DRIVER_PATH", Tools.Configuration.GetDriverPath() ?? "");
+                Environment.SetEnvironmentVariable("CALLIT_BACKUP_PATH", Tools.Configuration.GetBackupToolPath() ?? "");
+                Environment.SetEnvironmentVariable("CALLIT_RUNASADMIN_PATH", Tools.Configuration.GetRunAsAdminToolPath() ?? "");
+
                 // f. Check for autorun / RunAsAdmin
                 String executablePath = GetExecutablePath();
                 DeviceConnectionType runAsAdmin = ApplicationManager.GetRunAsAdmin(executablePath);
@@ -217,15 +224,6 @@ namespace zalnomex.CallIt.Frontend
                         Shared.RunAdmin.RunAdminManager.SetWorkDir(GetRunAsAdminPath());
                         break;
                 }
-
-                // The variables are read above and only then overwritten, so the run-as-admin
-                // decision uses the values inherited from the launching process. The values
-                // written here are what a process started from this one inherits. An empty value
-                // removes the variable, and the getters above then throw for it.
-                Environment.SetEnvironmentVariable("CALLIT_EXECUTABLE_PATH", System.Reflection.Assembly.GetEntryAssembly().Location);
-                Environment.SetEnvironmentVariable("CALLIT_DRIVER_PATH", Tools.Configuration.GetDriverPath() ?? "");
-                Environment.SetEnvironmentVariable("CALLIT_BACKUP_PATH", Tools.Configuration.GetBackupToolPath() ?? "");
-                Environment.SetEnvironmentVariable("CALLIT_RUNASADMIN_PATH", Tools.Configuration.GetRunAsAdminToolPath() ?? "");
 
                 // g. Extract command line arguments if any
                 CommandLineArguments = Program.ExtractCommandLineArguments(args);

@@ -1,14 +1,38 @@
-// Not compiled until the client builds and is referenced: define CALLIT_CLIENT then.
-#if CALLIT_CLIENT
+// Start: command line arguments, the licence gate, and a second launch's /call reaching the device.
 using System;
+using System.Threading;
 using InstanceHolders;
 using Xunit;
+using zalnomex.CallIt.Device;
 using zalnomex.CallIt.Frontend;
+using zalnomex.CallIt.Frontend.ViewModels.Main;
+using PhoneManager = zalnomex.CallIt.Frontend.Tools.PhoneManager;
 
 namespace CallIt.Tests
 {
+    [Collection("DataStore")]
     public class StartTests
     {
+        [Fact]
+        public void ASecondLaunchWithCallDialsTheNumberThroughTheDevice()
+        {
+            using (new TempStore())
+            using (var phone = new PhoneManager(new zalnomex.CallIt.Device.Manager.PhoneManager()))
+            {
+                Assert.True(phone.Initialize());
+                var model = new MainViewModel(new ContactsViewModel(), new CallViewModel(phone), new CallLogViewModel(), new CallBackViewModel(), phone);
+                model.Initialize();
+                var args = Program.ExtractCommandLineArguments(new[] { "/call:0301234567" });
+
+                model.StartCall(args["/call"], true);
+
+                Assert.True(SpinWait.SpinUntil(() => SimulatedDevice.Status.Line1.Call != null, 5000));
+                Assert.Equal("0301234567", SimulatedDevice.Status.Line1.Call.CalledNumber);
+                Assert.Equal(View.Call, model.SelectedView);
+                SimulatedDevice.EndCall(SimulatedDevice.Status.Line1.Call.Id);
+            }
+        }
+
         [Fact]
         public void ExtractCommandLineArguments_ParsesKeysValuesQuotesAndFiles()
         {
@@ -57,4 +81,3 @@ namespace CallIt.Tests
         }
     }
 }
-#endif

@@ -1,4 +1,5 @@
-// Paths of the helper tools: appSettings of CallIt.exe.config, relative to the executable's folder; null where none is set.
+// Paths of the helper tools: appSettings of CallIt.exe.config, relative to the executable's folder; null where none is set
+// (the run-as-admin work folder is then the executable's own).
 namespace zalnomex.CallIt.Frontend.Tools
 {
     using System;
@@ -23,7 +24,7 @@ namespace zalnomex.CallIt.Frontend.Tools
 
         public static string GetRunAsAdminToolPath()
         {
-            return GetToolPath("RunAsAdminToolPath");
+            return GetToolPath("RunAsAdminToolPath") ?? AppDomain.CurrentDomain.BaseDirectory;
         }
 
         private static string GetToolPath(string key)

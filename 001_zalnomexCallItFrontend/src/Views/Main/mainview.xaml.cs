@@ -143,7 +143,7 @@ namespace zalnomex.CallIt.Frontend.Views.Main
 
 			if(action=="/call")
 			{
-				model.StartCall(pair.Value,false);
+				model.StartCall(pair.Value,true);
 				return;
 			}
 
