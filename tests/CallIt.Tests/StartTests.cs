@@ -20,7 +20,8 @@ namespace CallIt.Tests
             using (var phone = new PhoneManager(new zalnomex.CallIt.Device.Manager.PhoneManager()))
             {
                 Assert.True(phone.Initialize());
-                var model = new MainViewModel(new ContactsViewModel(), new CallViewModel(phone), new CallLogViewModel(), new CallBackViewModel(), phone);
+                // The contacts list is a WPF collection view (no WPF under Mono); the call path does not use it.
+                var model = new MainViewModel(null, new CallViewModel(phone), new CallLogViewModel(), new CallBackViewModel(), phone);
                 model.Initialize();
                 var args = Program.ExtractCommandLineArguments(new[] { "/call:0301234567" });
 
