@@ -1,6 +1,7 @@
 // Start: command line arguments, the licence gate, and a second launch's /call reaching the device.
 using System;
 using System.Threading;
+using Holders;
 using InstanceHolders;
 using Xunit;
 using zalnomex.CallIt.Device;

@@ -1,3 +1,5 @@
+using Holders;
+
 namespace InstanceHolders
 {
     internal static class Activation

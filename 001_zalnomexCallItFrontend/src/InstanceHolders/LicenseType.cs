@@ -1,3 +1,5 @@
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("CallIt.Tests")]
+
 namespace InstanceHolders
 {
     internal enum LicenseType

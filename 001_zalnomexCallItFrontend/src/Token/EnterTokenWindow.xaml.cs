@@ -8,6 +8,7 @@ namespace zalnomex.CallIt.Frontend.Token {
     using zalnomex.CallIt.Configuration;
     using zalnomex.CallIt.Shared.Localization;
     using InstanceHolders;
+    using Holders;
 
     /// <summary>
     /// Interaction logic for EnterTokenWindow.xaml
