@@ -250,6 +250,7 @@ namespace zalnomex.CallIt.Frontend.Views.Main
 				case "Manual": model.OpenManual(); break;
 				case "Website": model.OpenWebsite(); break;
 				case "About": model.ShowAboutView(); break;
+				case "Debug": new DebugView().Show(); break;
 				case "Exit": CloseView(); break;
 				default: model.OpenReport(action); break;
 			}
