@@ -15,8 +15,7 @@ namespace zalnomex.CallIt.Shared.Database
 
    public enum ItemState
    {
-      Unchanged, Added, Modified, Deleted, Removed, Changed, Unaltered, Updated, Delete, New, Created, Transferred,
-      Obsolete, None, Loaded, Default, Custom, Create, Change
+      Unchanged, Added, Modified, Removed, None, Obsolete
    }
 
    public enum CallDirection : byte

@@ -138,7 +138,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                 // cancelled, and the state stays unchanged.
                 if (result != null && result.Value)
                 {
-                    item.Contact.State = ItemState.Changed;
+                    item.Contact.State = ItemState.Modified;
                 }
             }
         }
@@ -223,7 +223,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                 // those are.
                 item.Contact.Organization = t.CompanyName;
                 item.Contact.Email = t.Email;
-                item.Contact.State = ItemState.Changed;
+                item.Contact.State = ItemState.Modified;
                 return;
             }
 
@@ -335,7 +335,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                     default:
                         throw new NotSupportedException("Der Telefontype wird nicht unterstützt.");
                 }
-                vcard.State = ItemState.Changed;
+                vcard.State = ItemState.Modified;
             }
         }
         private bool CanAcceptTransferable(ITransferable t)
@@ -407,7 +407,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                 {
                     "transfer-contact-type-persistant",
                     allContacts.Count(d => d.State == ItemState.Added),
-                    allContacts.Count(d => d.State == ItemState.Changed),
+                    allContacts.Count(d => d.State == ItemState.Modified),
                     allContacts.Count(d => d.State == ItemState.Removed),
                 });
                 #endregion

@@ -45,7 +45,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         {
             get
             {
-                if (VCardState.GetState(_contact) != ItemState.Deleted)
+                if (VCardState.GetState(_contact) != ItemState.Removed)
                     return TransferTools.CreateTransferableContact(_contact);
 
                 return null;
@@ -102,7 +102,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                         default:
                             throw new NotImplementedException("case: ");
                     }
-                    VCardState.SetState(this.Contact, ItemState.Changed);
+                    VCardState.SetState(this.Contact, ItemState.Modified);
                 });
             }
 
@@ -131,7 +131,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                     default:
                         throw new NotImplementedException("case: ");
                 }
-                VCardState.SetState(this.Contact, ItemState.Changed);
+                VCardState.SetState(this.Contact, ItemState.Modified);
             }
         }
         private bool CanAddChildCore(ITransferable data)

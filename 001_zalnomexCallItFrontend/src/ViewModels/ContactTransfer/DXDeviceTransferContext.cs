@@ -75,7 +75,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 								scope.AddVCard(contact);
 								contact.ItemState = ItemState.Unchanged;
 								break;
-							case ItemState.Changed:
+							case ItemState.Modified:
 								scope.UpdateVCard(contact);
 								contact.ItemState = ItemState.Unchanged;
 								break;

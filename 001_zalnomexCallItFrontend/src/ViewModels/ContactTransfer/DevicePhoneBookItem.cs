@@ -78,7 +78,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 
                 // Deleted entries are left out, so copying this phone book elsewhere never carries
                 // deletions.
-                foreach (var phoneBookEntry in DeviceTransferContext.Current.GetPhoneBookEntries(m_Device).Where(d => d.ItemState != ItemState.Deleted))
+                foreach (var phoneBookEntry in DeviceTransferContext.Current.GetPhoneBookEntries(m_Device).Where(d => d.ItemState != ItemState.Removed))
                 {
                     collection.Add(TransferTools.CreateTransferablePhoneBookEntry(phoneBookEntry));
                 }
@@ -115,14 +115,14 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             // An entry already marked Deleted cannot be deleted or edited again.
             return Children.Contains(child) && 
                    child is PhoneBookEntryItem && 
-                   ((PhoneBookEntryItem)child).Entry.ItemState != ItemState.Deleted;
+                   ((PhoneBookEntryItem)child).Entry.ItemState != ItemState.Removed;
         }
 
         public override bool CanEditChild(TransferItem child)
         {
             return Children.Contains(child) &&
                 child is PhoneBookEntryItem &&
-                ((PhoneBookEntryItem)child).Entry.ItemState != ItemState.Deleted;
+                ((PhoneBookEntryItem)child).Entry.ItemState != ItemState.Removed;
         }
 
         public override void CreateChild()
@@ -150,7 +150,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                 var entry = ((PhoneBookEntryItem)child).Entry;
                 // Deletion only changes the state. The entry stays in the phone book and under
                 // this item, and it is counted as deleted in the title.
-                entry.ItemState = ItemState.Deleted;
+                entry.ItemState = ItemState.Removed;
             }
         }
 
@@ -174,7 +174,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                 // the state untouched.
                 if (createEditResult ?? false)
                 {
-                    entry.ItemState = ItemState.Updated;
+                    entry.ItemState = ItemState.Modified;
                 }
             }
         }
@@ -245,7 +245,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             string modifiedLabel = Microsoft.VisualBasic.Strings.Left(name, 16);
 
             // First check that no entry with the same number is present
-            var entry = DeviceTransferContext.Current.GetPhoneBookEntries(m_Device).FirstOrDefault(d => d.ItemState != ItemState.Deleted && d.Number == number);
+            var entry = DeviceTransferContext.Current.GetPhoneBookEntries(m_Device).FirstOrDefault(d => d.ItemState != ItemState.Removed && d.Number == number);
             // Entries are matched by number among non-deleted entries only. A dropped number that
             // is already present renames that entry and marks it Changed instead of adding a
             // duplicate. A number held only by a Deleted entry gets a new entry.
@@ -260,7 +260,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             else
             {
                 entry.Name = modifiedLabel;
-                entry.ItemState = ItemState.Updated;
+                entry.ItemState = ItemState.Modified;
             }
         }
 
@@ -340,8 +340,8 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             Title = str.Format(
                 m_Device.Name,
                 entries.Count(e => e.ItemState == ItemState.Added),
-                entries.Count(e => e.ItemState == ItemState.Updated),
-                entries.Count(e => e.ItemState == ItemState.Deleted));
+                entries.Count(e => e.ItemState == ItemState.Modified),
+                entries.Count(e => e.ItemState == ItemState.Removed));
         }
 
         protected override bool FilterChild(TransferItem item)

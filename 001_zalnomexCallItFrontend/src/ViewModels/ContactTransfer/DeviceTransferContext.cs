@@ -68,7 +68,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         /// </summary>
         public bool HasChanges
         {
-            get { return _phoneBookEntriesPerDevice.Any(d => d.Value.Any(e => e.ItemState != ItemState.Unaltered)); }
+            get { return _phoneBookEntriesPerDevice.Any(d => d.Value.Any(e => e.ItemState != ItemState.Unchanged)); }
         }
 
         #endregion
@@ -152,10 +152,10 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 
                     // The device can only append entries, so edits or deletions require rewriting
                     // the full book from every non-deleted entry.
-                    if (pbEntries.Any(e => e.ItemState == ItemState.Updated || e.ItemState == ItemState.Deleted))
+                    if (pbEntries.Any(e => e.ItemState == ItemState.Modified || e.ItemState == ItemState.Removed))
                     {
                         Logger.Trace("Save complete phone book");
-                        var phoneBookPbEntries = pbEntries.Where(e => e.ItemState == ItemState.Unaltered || e.ItemState == ItemState.Added || e.ItemState == ItemState.Updated).ToList();
+                        var phoneBookPbEntries = pbEntries.Where(e => e.ItemState == ItemState.Unchanged || e.ItemState == ItemState.Added || e.ItemState == ItemState.Modified).ToList();
 
                         Logger.Trace(string.Concat("Entries:", Environment.NewLine, string.Join(Environment.NewLine, phoneBookPbEntries.Select(e => e.ToString()))));
 
@@ -178,12 +178,12 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                         switch (pbe.ItemState)
                         {
                             case ItemState.Added:
-                                pbe.ItemState = ItemState.Unaltered;
+                                pbe.ItemState = ItemState.Unchanged;
                                 break;
-                            case ItemState.Updated:
-                                pbe.ItemState = ItemState.Unaltered;
+                            case ItemState.Modified:
+                                pbe.ItemState = ItemState.Unchanged;
                                 break;
-                            case ItemState.Deleted:
+                            case ItemState.Removed:
                                 pbe.PropertyChanged -= UpdateBackEndPhoneBookEntryState;
                                 pbEntries.Remove(pbe);
                                 break;
@@ -243,7 +243,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                 var backEndEntries = DependencyResolver.Resolve<DevicePhoneManager>().GetPhoneBookEntries(device.Id);
                 // Loaded entries start Unaltered. Subscribing lets any edit raise
                 // PhoneBookEntryChanged.
-                var pbEntries = backEndEntries.Select(d => new PhoneBookEntry {Name = d.Name, Number = d.Number, ItemState = ItemState.Unaltered }).ToList();
+                var pbEntries = backEndEntries.Select(d => new PhoneBookEntry {Name = d.Name, Number = d.Number, ItemState = ItemState.Unchanged }).ToList();
 
                 foreach (var pbe in pbEntries)
                     pbe.PropertyChanged += UpdateBackEndPhoneBookEntryState;

@@ -60,7 +60,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         {
             // Matches either on the sync identifier, StoreId and EntryId joined by "+" as TransferTools writes it, or on
             // identical first name, last name and company name.
-            Outlook.OutlookContactItem existingContact = _folderContacts[folder].FirstOrDefault(x => x.ItemState != ItemState.Deleted && x.StoreId + "+" + x.EntryId == contact.SyncIdentifier || (x.FirstName == contact.FirstName && x.LastName == contact.LastName && x.CompanyName == contact.CompanyName));
+            Outlook.OutlookContactItem existingContact = _folderContacts[folder].FirstOrDefault(x => x.ItemState != ItemState.Removed && x.StoreId + "+" + x.EntryId == contact.SyncIdentifier || (x.FirstName == contact.FirstName && x.LastName == contact.LastName && x.CompanyName == contact.CompanyName));
 
             if (existingContact != null)
             {
@@ -127,7 +127,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                 lastName = phoneBookEntry.Name;
             }
 
-            Outlook.OutlookContactItem existingContact = _folderContacts[folder].FirstOrDefault(x => x.ItemState != ItemState.Deleted && x.FirstName == firstName && x.LastName == lastName);
+            Outlook.OutlookContactItem existingContact = _folderContacts[folder].FirstOrDefault(x => x.ItemState != ItemState.Removed && x.FirstName == firstName && x.LastName == lastName);
 
             if (existingContact != null)
             {
@@ -215,7 +215,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                         OutlookManager.Current.UpdateContact(contact);
                         contact.ItemState = ItemState.Unchanged;
                         break;
-                    case ItemState.Deleted:
+                    case ItemState.Removed:
                         OutlookManager.Current.DeleteContact(contact);
                         // Deleted contacts stay in their folder list until saved, so HasChanges
                         // still counts them. Only here are they dropped from the working copy.

@@ -146,7 +146,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         {
         PcPhoneBookItem pcPhoneBookItem = (PcPhoneBookItem)child;
 
-        // Deleting only marks the phone book and each of its entries with ItemState.Delete. The
+        // Deleting only marks the phone book and each of its entries with ItemState.Removed. The
         // child stays in Children until the context's list drops the book and UpdateChildren
         // removes it. Marked entries return no Transferable.
         pcPhoneBookItem.PhoneBook.ItemState = ItemState.Removed;
