@@ -8,9 +8,8 @@ namespace zalnomex.CallIt.Shared.Database
 
    public enum PhoneNumberType
    {
-      Unknown, Other, Mobile, Business, Home, Work, Pager, Fax, Main, Company, Private, Primary, Personal, Assistant,
-      PrivateFax, Office, FaxHome, FaxBusiness, CompanyMain, BusinessFax, Modem, Car, PrivatePhone, PrivateOther,
-      PrivateMobile, Phone, HomeFax, HomeAlternative, Default, Cell, CarRadio, BusinessAlternative, Business2, Home2
+      Unknown, Other, Mobile, Business, Home, Work, Pager, Fax, Main, Company, Personal, Assistant,
+      PrivateFax, Modem, Car, PrivatePhone, PrivateOther, PrivateMobile, Phone, Business2, Home2
    }
 
    public enum ItemState
@@ -20,7 +19,7 @@ namespace zalnomex.CallIt.Shared.Database
 
    public enum CallDirection : byte
    {
-      Incoming = 0, Outgoing = 1, Incomming = Incoming, Out = Outgoing
+      Incoming = 0, Outgoing = 1
    }
 
    public static class ContactSource

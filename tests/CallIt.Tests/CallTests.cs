@@ -43,7 +43,7 @@ namespace CallIt.Tests
                 {
                     var contact = Contact.CreateContact();
                     contact.LastName = "Meier";
-                    contact.PhoneNumbers.Add(PhoneNumber.CreatePhoneNumber("0301234", PhoneNumberType.Office));
+                    contact.PhoneNumbers.Add(PhoneNumber.CreatePhoneNumber("0301234", PhoneNumberType.Business));
                     service.AddEntity(contact);
                     service.SaveChanges();
                 }

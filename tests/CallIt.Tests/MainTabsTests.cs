@@ -26,7 +26,7 @@ namespace CallIt.Tests
         private static Contact SavedContact(string lastName, string number)
         {
             var model = new EditContactViewModel { DataService = DataService.Create() };
-            model.CreateContact(number, PhoneNumberType.Office);
+            model.CreateContact(number, PhoneNumberType.Business);
             model.Contact.LastName = lastName;
             model.Save();
             return model.Contact;

@@ -3,6 +3,7 @@ using Xunit;
 using zalnomex.CallIt.Frontend.Outlook;
 using zalnomex.CallIt.Shared.Database;
 using Outlook = Microsoft.Office.Interop.Outlook;
+using Transfer = zalnomex.CallIt.Frontend.ViewModels.ContactTransfer;
 
 namespace CallIt.Tests
 {
@@ -43,6 +44,21 @@ namespace CallIt.Tests
             var item = OutlookManager.Current.GetContactItem(new Contact { OutlookEntryId = folder.StoreId + "|" + added.EntryId });
 
             Assert.Equal("Schulz", item.LastName);
+        }
+
+        [Fact]
+        public void EachNumberTypeWrittenToOutlookIsReadBackWithItsType()
+        {
+            var folder = ContactsFolder();
+            var types = new[] { PhoneNumberType.Business, PhoneNumberType.Business2, PhoneNumberType.Home, PhoneNumberType.Home2, PhoneNumberType.Mobile,
+                PhoneNumberType.Main, PhoneNumberType.Company, PhoneNumberType.Fax, PhoneNumberType.PrivateFax, PhoneNumberType.Other };
+            var added = new OutlookContactItem { Folder = folder, LastName = "Numbers" };
+            foreach (var type in types)
+                Transfer.OutlookTransferContext.Current.SetContactPhoneNumber(added, type, type.ToString());
+            OutlookManager.Current.AddContact(added);
+
+            var read = Transfer.TransferTools.CreateTransferableContact(OutlookManager.Current.LoadContacts(folder).Single()).PhoneNumbers;
+            Assert.Equal(types.Select(t => t + ":" + t), read.Select(n => n.NumberType + ":" + n.PhoneNumber));
         }
     }
 }

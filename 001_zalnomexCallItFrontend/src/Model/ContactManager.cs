@@ -103,7 +103,7 @@ namespace zalnomex.CallIt.Frontend.Model
                     {
                         Id = Guid.NewGuid(),
                         Number = number,
-                        NumberType = PhoneNumberType.Office,
+                        NumberType = PhoneNumberType.Business,
                         Contact = contact
                     };
 
@@ -136,7 +136,7 @@ namespace zalnomex.CallIt.Frontend.Model
         public void CreateContact(string phoneNumber)
         {
             var editContact = new EditContactView();
-            editContact.CreateContact(phoneNumber, Shared.Database.PhoneNumberType.Office);
+            editContact.CreateContact(phoneNumber, Shared.Database.PhoneNumberType.Business);
             editContact.ShowDialog();
         }
         /// <summary>

@@ -42,8 +42,8 @@ namespace zalnomex.CallIt.Frontend.Model
                     fa_localisedString.SetFinnishValue("Faksi");
 
                     return fa_localisedString;
-                // Private and PrivatePhone are separate members, and each has its own label.
-                case PhoneNumberType.Private:
+                // Home and PrivatePhone are separate members, and each has its own label.
+                case PhoneNumberType.Home:
                     var pr_localisedString = new LocString();
                     pr_localisedString.SetDefaultValue("Priv. Phone");
                     pr_localisedString.SetGermanValue("Priv. Telefon");

@@ -109,7 +109,7 @@ namespace zalnomex.CallIt.Frontend.Modules {
 			// An unknown direction throws before the entry is released.
 			if (callLog.IsAnswered) {
 				switch (callLog.Direction) {
-					case CallDirection.Incomming:
+					case CallDirection.Incoming:
 						this.journalItem.Subject = OutlookManager.Current.GetJournalItemSubject(callLog.FromNumber, callLog.ToNumber, CallType.Incomming);
 						break;
 					case CallDirection.Outgoing:

@@ -380,7 +380,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels
                 return;
             }
 
-            if (_CallLog.Direction != CallDirection.Incomming)
+            if (_CallLog.Direction != CallDirection.Incoming)
             {
                 return;
             }

@@ -19,7 +19,7 @@ namespace zalnomex.CallIt.Frontend.Components.Converters
 
                 if (find != null)
                 {
-                    if (find.NumberType == Shared.Database.PhoneNumberType.Private)
+                    if (find.NumberType == Shared.Database.PhoneNumberType.Home)
                     {
                         var x = new LocString();
                         x.Key = "lae5ee8e0d0762645fe66934d6122266f";

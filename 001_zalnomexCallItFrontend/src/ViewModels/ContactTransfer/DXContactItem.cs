@@ -83,10 +83,10 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                     switch (type)
                     {
                         case PhoneNumberType.Mobile:
-                        case PhoneNumberType.Private:
+                        case PhoneNumberType.Home:
                             this.Contact.MobileTelephoneNumber = entry.PhoneNumber;
                             break;
-                        case PhoneNumberType.BusinessFax:
+                        case PhoneNumberType.Fax:
                         case PhoneNumberType.Business:
                         case PhoneNumberType.PrivateFax:
                         case PhoneNumberType.Modem:
@@ -112,10 +112,10 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                 switch (number.NumberType)
                 {
                     case PhoneNumberType.Mobile:
-                    case PhoneNumberType.Private:
+                    case PhoneNumberType.Home:
                         this.Contact.MobileTelephoneNumber = number.PhoneNumber;
                         break;
-                    case PhoneNumberType.BusinessFax:
+                    case PhoneNumberType.Fax:
                     case PhoneNumberType.Business:
                     case PhoneNumberType.PrivateFax:
                     case PhoneNumberType.Modem:

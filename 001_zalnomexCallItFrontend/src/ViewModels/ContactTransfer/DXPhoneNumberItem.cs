@@ -31,11 +31,11 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 
 		public string Number {
 			get {
-				// Other and Default both read Phone. Any other defined type reads OfficeNumber,
+				// Other and Phone both read Phone. Any other defined type reads OfficeNumber,
 				// and an undefined value throws.
 				switch (_phoneNumberType) {
 					case PhoneNumberType.Other:
-					case PhoneNumberType.Default:
+					case PhoneNumberType.Phone:
 						return _contact.OtherTelephoneNumber;
 					case PhoneNumberType.Mobile:
 						return _contact.MobileTelephoneNumber;

@@ -232,28 +232,28 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                 case PhoneNumberType.Business:
                     contactItem.BusinessTelephoneNumber = number;
                     break;
-                case PhoneNumberType.BusinessAlternative:
+                case PhoneNumberType.Business2:
                     contactItem.Business2TelephoneNumber = number;
                     break;
                 case PhoneNumberType.Home:
                     contactItem.HomeTelephoneNumber = number;
                     break;
-                case PhoneNumberType.HomeAlternative:
+                case PhoneNumberType.Home2:
                     contactItem.Home2TelephoneNumber = number;
                     break;
                 case PhoneNumberType.Mobile:
                     contactItem.MobileTelephoneNumber = number;
                     break;
-                case PhoneNumberType.Primary:
+                case PhoneNumberType.Main:
                     contactItem.PrimaryTelephoneNumber = number;
                     break;
                 case PhoneNumberType.Company:
                     contactItem.CompanyMainTelephoneNumber = number;
                     break;
-                case PhoneNumberType.BusinessFax:
+                case PhoneNumberType.Fax:
                     contactItem.BusinessFaxNumber = number;
                     break;
-                case PhoneNumberType.HomeFax:
+                case PhoneNumberType.PrivateFax:
                     contactItem.HomeFaxNumber = number;
                     break;
                 case PhoneNumberType.Other:

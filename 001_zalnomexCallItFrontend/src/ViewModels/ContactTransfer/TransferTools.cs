@@ -46,7 +46,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 
             var itemCollection = menu.Items;
 
-            // Every enum value is offered, including CompanyMain, which
+            // Every enum value is offered, including Company, which
             // UsePhoneNumberTypeForPhoneBooks never lets into phone books.
             foreach (PhoneNumberType numberType in typeof(PhoneNumberType).GetEnumValues().OfType<PhoneNumberType>().ToList())
             {
@@ -256,10 +256,10 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
       AddPhoneNumberIfExists(result, contact.HomeTelephoneNumber, PhoneNumberType.Home);
       AddPhoneNumberIfExists(result, contact.Home2TelephoneNumber, PhoneNumberType.Home2);
       AddPhoneNumberIfExists(result, contact.MobileTelephoneNumber, PhoneNumberType.Mobile);
-      AddPhoneNumberIfExists(result, contact.PrimaryTelephoneNumber, PhoneNumberType.Primary);
-      AddPhoneNumberIfExists(result, contact.CompanyMainTelephoneNumber, PhoneNumberType.CompanyMain);
-      AddPhoneNumberIfExists(result, contact.BusinessFaxNumber, PhoneNumberType.FaxBusiness);
-      AddPhoneNumberIfExists(result, contact.HomeFaxNumber, PhoneNumberType.FaxHome);
+      AddPhoneNumberIfExists(result, contact.PrimaryTelephoneNumber, PhoneNumberType.Main);
+      AddPhoneNumberIfExists(result, contact.CompanyMainTelephoneNumber, PhoneNumberType.Company);
+      AddPhoneNumberIfExists(result, contact.BusinessFaxNumber, PhoneNumberType.Fax);
+      AddPhoneNumberIfExists(result, contact.HomeFaxNumber, PhoneNumberType.PrivateFax);
       AddPhoneNumberIfExists(result, contact.OtherTelephoneNumber, PhoneNumberType.Other);
       return result;
     }
@@ -320,22 +320,22 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
           return settings.UseBusiness;
         case PhoneNumberType.Mobile:
           return settings.UseMobile;
-        case PhoneNumberType.Primary:
+        case PhoneNumberType.Main:
           return settings.UsePrimary;
         case PhoneNumberType.Other:
           return settings.UseOther;
-        case PhoneNumberType.FaxBusiness:
+        case PhoneNumberType.Fax:
           return settings.UseFaxBusiness;
         case PhoneNumberType.Business2:
           return settings.UseBusiness2;
-        case PhoneNumberType.FaxHome:
+        case PhoneNumberType.PrivateFax:
           return settings.UseFaxHome;
         case PhoneNumberType.Home:
           return settings.UseHome;
         case PhoneNumberType.Home2:
           return settings.UseHome2;
         // Company main numbers never go into phone books, whatever the settings say.
-        case PhoneNumberType.CompanyMain:
+        case PhoneNumberType.Company:
           return false;
         default:
           // A new PhoneNumberType member needs a case here, or every call for it throws.
@@ -406,7 +406,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
     }
 
     /// <summary>
-    /// Types without a case, and CompanyMain, yield an empty string, so "{LOCATION}" disappears
+    /// Types without a case, and Company, yield an empty string, so "{LOCATION}" disappears
     /// from the name.
     /// </summary>
     private static string GetPhoneNumberTypeText(PhoneNumberType phoneType, ContactTransferPhoneBookSettings settings)
@@ -432,16 +432,16 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         case PhoneNumberType.Business2:
           phoneTypeText = settings.NameForBusiness2;
           break;
-        case PhoneNumberType.FaxHome:
+        case PhoneNumberType.PrivateFax:
           phoneTypeText = settings.NameForFaxHome;
           break;
-        case PhoneNumberType.FaxBusiness:
+        case PhoneNumberType.Fax:
           phoneTypeText = settings.NameForFaxBusiness;
           break;
-        case PhoneNumberType.Primary:
+        case PhoneNumberType.Main:
           phoneTypeText = settings.NameForPrimary;
           break;
-        case PhoneNumberType.CompanyMain:
+        case PhoneNumberType.Company:
           phoneTypeText = String.Empty;
           break;
       }

@@ -43,7 +43,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
 
         public void New()
         {
-            CreateContact(null, PhoneNumberType.Office);
+            CreateContact(null, PhoneNumberType.Business);
         }
 
         public void CreateContact(string number, PhoneNumberType numberType)

@@ -337,7 +337,7 @@ namespace zalnomex.CallIt.Frontend.Views.Main
                 // just 3 numbers, the menu shows 3 entries, even if older calls reached other
                 // numbers.
                 var recentNumbers = dataService.CreateQuery<CallLog>()
-                    .Where(c => c.Direction == CallDirection.Out)
+                    .Where(c => c.Direction == CallDirection.Outgoing)
                     .OrderByDescending(c => c.Date).Take(100)
                     .Select(c => new {c.ToNumber, c.Date}).ToList();
 
