@@ -139,6 +139,21 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
         }
 
         /// <summary>
+        /// Writes the backup into the file the user picks, in the background under an activity.
+        /// </summary>
+        public void CreateBackup()
+        {
+            var dialog = new SaveFileDialog();
+            var result = dialog.ShowDialog();
+            if( result.HasValue && result.Value )
+            {
+                var activity = new Activity( "CreateBackup", new LocString { Key = "Backup_CreateBackupOperation_Title", Text = "Creating backup...", DefaultText = "Creating backup..." }.Get() );
+                var operation = new AsyncOperation( o => BackupManager.Current.CreateBackupFile( dialog.FileName ) );
+                operation.ContinueWithDispatcher( () => activity.Remove() );
+            }
+        }
+
+        /// <summary>
         /// The contact, call and call-log view models are disposed here.
         /// </summary>
         public override void Dispose()
@@ -633,8 +648,11 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
 
                 var result2 = MessageBox.Show( text.Get(), capiton, MessageBoxButton.YesNo, MessageBoxImage.Question );
 
-                // The application restarts with the /ignorelock argument.
-                ApplicationManager.Current.RestartApplication( " /ignorelock" );
+                // On Yes the application restarts with the /ignorelock argument.
+                if( result2 == MessageBoxResult.Yes )
+                {
+                    ApplicationManager.Current.RestartApplication( " /ignorelock" );
+                }
             }
         }
 
@@ -662,6 +680,31 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
             // The activity is removed in the continuation registered on the reset task. This
             // method itself returns without waiting for the reset to finish.
             task.ContinueWithDispatcher( () => activity.Remove() );
+        }
+
+        /// <summary>
+        /// Reads the backup file the user picks back into the store and the configuration, after a
+        /// Yes to the warning; any other answer leaves the current data untouched.
+        /// </summary>
+        public void RestoreBackup()
+        {
+            var dialog = new OpenFileDialog();
+            var result = dialog.ShowDialog();
+            if( result.HasValue && result.Value )
+            {
+                var answer = MessageBox.Show(
+                    new LocString { Key = "Backup_StartRestoreOperation_Description", Text = "The current data will be replaced by the backup. Continue?", DefaultText = "The current data will be replaced by the backup. Continue?" }.Get(),
+                    new LocString { Key = "Backup_StartRestoreOperation_Title", Text = "Restore backup", DefaultText = "Restore backup" }.Get(),
+                    MessageBoxButton.YesNo, MessageBoxImage.Warning );
+                if( answer != MessageBoxResult.Yes )
+                {
+                    return;
+                }
+
+                var activity = new Activity( "RestoreBackup", new LocString { Key = "Backup_RestoreBackupOperation_Title", Text = "Restoring backup...", DefaultText = "Restoring backup..." }.Get() );
+                var operation = new AsyncOperation( o => BackupManager.Current.RestoreBackupFile( dialog.FileName ) );
+                operation.ContinueWithDispatcher( () => activity.Remove() );
+            }
         }
 
         public void ShowAboutView()
@@ -721,7 +764,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
         }
 
         /// <summary>
-        /// A factory reset needs two separate Yes answers. A No or a closed box at either step
+        /// A factory reset needs three separate Yes answers. A No or a closed box at any step
         /// returns before anything is changed.
         /// </summary>
         public void ResetToFactoryDefaults()
@@ -800,9 +843,12 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
             var result2 = MessageBox.Show( text.Get(), caption.Get(),
                 MessageBoxButton.YesNo, MessageBoxImage.Question);
 
-            // The restart passes /reset (Constants.RESET_ARG, which Program checks) along with
+            // On Yes the restart passes /reset (Constants.RESET_ARG, which Program checks) along with
             // /ignorelock. The application is restarted with these arguments to perform the reset.
-            ApplicationManager.Current.RestartApplication( " /ignorelock /reset" );
+            if( result2 == MessageBoxResult.Yes )
+            {
+                ApplicationManager.Current.RestartApplication( " /ignorelock /reset" );
+            }
         }
 
         #endregion

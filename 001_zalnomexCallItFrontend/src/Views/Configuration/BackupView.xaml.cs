@@ -1,4 +1,5 @@
 using zalnomex.CallIt.Frontend.ViewModels.Configuration;
+using System.Windows;
 using System.Windows.Controls;
 
 namespace zalnomex.CallIt.Frontend.Views.Configuration
@@ -26,6 +27,26 @@ namespace zalnomex.CallIt.Frontend.Views.Configuration
                 // what connects the view; null leaves it unbound.
                 DataContext = _model;
             }
+        }
+
+        private void ChooseBackupFileButton_OnClick(object sender, RoutedEventArgs e)
+        {
+            Model.ChooseBackupFile();
+        }
+
+        private void BackupButton_OnClick(object sender, RoutedEventArgs e)
+        {
+            Model.Backup();
+        }
+
+        private void ChooseRestoreFileButton_OnClick(object sender, RoutedEventArgs e)
+        {
+            Model.ChooseRestoreFile();
+        }
+
+        private void RestoreButton_OnClick(object sender, RoutedEventArgs e)
+        {
+            Model.Restore();
         }
     }
 }

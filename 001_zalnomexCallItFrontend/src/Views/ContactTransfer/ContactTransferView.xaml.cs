@@ -49,6 +49,7 @@ namespace zalnomex.CallIt.Frontend.Views.ContactTransfer
 			this.DataContext = new ContactTransferViewModel();
 
 			this.InitializeComponent();
+			this.SearchBox.SearchTextChanged += this.FilterTextBox_OnSearchTextChanged;
 		}
 
 		#endregion
@@ -313,6 +314,16 @@ namespace zalnomex.CallIt.Frontend.Views.ContactTransfer
 					}
 					break;
 			}
+		}
+
+		private void SaveButton_OnClick(object sender, RoutedEventArgs e)
+		{
+			this.model.SaveChanges();
+		}
+
+		private void SettingsButton_OnClick(object sender, RoutedEventArgs e)
+		{
+			this.model.OpenSettingsView();
 		}
 
 		private void SourceTreeView_OnSelectionChanged(object sender, SelectionChangedEventArgs e)

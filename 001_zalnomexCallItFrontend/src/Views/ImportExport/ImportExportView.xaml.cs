@@ -61,6 +61,21 @@ namespace zalnomex.CallIt.Frontend.Views.ImportExport
 			this.FitToScreen();
 		}
 
+		private void NextButton_OnClick(object sender, RoutedEventArgs e)
+		{
+			_model.Next();
+		}
+
+		private void BackButton_OnClick(object sender, RoutedEventArgs e)
+		{
+			_model.Back();
+		}
+
+		private void StartButton_OnClick(object sender, RoutedEventArgs e)
+		{
+			_model.Start();
+		}
+
 		private void CloseNotification_OnNotified(object sender, ViewNotificationEventArgs viewNotificationEventArgs)
 		{
 			Close();

@@ -43,6 +43,20 @@ namespace zalnomex.CallIt.Frontend.Views.Main
         public CallView()
         {
             InitializeComponent();
+            this.phoneNumberBox.KeyDown += this.NumberTextBox_OnKeyDown;
+        }
+
+        private void CallButton_OnClick(object sender, RoutedEventArgs e)
+        {
+            if (this.model.CanCall())
+            {
+                this.model.Call();
+            }
+        }
+
+        private void HangupButton_OnClick(object sender, RoutedEventArgs e)
+        {
+            this.model.Hangup();
         }
 
         private void CallInternalButton_OnClick(object sender, RoutedEventArgs e)

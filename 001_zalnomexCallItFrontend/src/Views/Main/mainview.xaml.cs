@@ -241,6 +241,8 @@ namespace zalnomex.CallIt.Frontend.Views.Main
 				case "SpeedCallManager": model.OpenSpeedCallManagerView(); break;
 				case "ContactTransfer": model.OpenContactTransferView(); break;
 				case "ImportExport": model.OpenImportExportView(); break;
+				case "CreateBackup": model.CreateBackup(); break;
+				case "RestoreBackup": model.RestoreBackup(); break;
 				case "Settings": model.OpenSettingsView(); break;
 				case "Configuration": model.OpenConfigurationView(); break;
 				case "ProfileManager": model.OpenProfileManagerView(); break;

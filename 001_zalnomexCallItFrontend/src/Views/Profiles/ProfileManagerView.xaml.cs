@@ -115,6 +115,16 @@ namespace zalnomex.CallIt.Frontend.Views.Profiles
 			this.model.Initialize();
 		}
 
+		private void CreateProfileButton_OnClick(object sender, RoutedEventArgs e)
+		{
+			this.model.CreateNewProfile();
+		}
+
+		private void DeleteProfileButton_OnClick(object sender, RoutedEventArgs e)
+		{
+			this.model.DeleteSelectedProfile();
+		}
+
 		private void TabControl_OnSelectionChanged(object sender, SelectionChangedEventArgs e)
 		{
 			// SelectionChanged bubbles up from selectors inside the tab pages. Only the tab
