@@ -4,6 +4,8 @@ using zalnomex.CallIt.Frontend.ViewModels.ContactTransfer;
 using zalnomex.CallIt.Configuration;
 using DependencyResolver = zalnomex.CallIt.Shared.DependencyResolver;
 using zalnomex.CallIt.Shared.Database;
+using zalnomex.CallIt.Frontend.Outlook;
+using Outlook = Microsoft.Office.Interop.Outlook;
 
 namespace CallIt.Tests
 {
@@ -117,6 +119,48 @@ namespace CallIt.Tests
                 {
                     Configuration.DeviceConnectionType = connection;
                     DependencyResolver.Release<zalnomex.CallIt.Device.Manager.PhoneManager>();
+                }
+            }
+        }
+
+        [Fact]
+        public void AnOutlookContactPutIntoTheLocalContactsIsSaved()
+        {
+            using (var store = new TempStore())
+            {
+                var outlook = new Outlook.Application();
+                OutlookManager.FindApplication = () => outlook;
+                var settings = ConfigurationManager.Current.GetSetting<OutlookSettings>();
+                var detection = settings.OutlookDetectionType;
+                settings.OutlookDetectionType = OutlookDetectionType.ForceAvailable;
+                OutlookManager.Current.Initialize();
+                try
+                {
+                    var root = OutlookManager.Current.LoadFolderItems().Single();
+                    var folder = OutlookManager.Current.LoadFolderItems(root).Single(f => f.DefaultItemType == Outlook.OlItemType.olContactItem);
+                    var contact = new zalnomex.CallIt.Frontend.Outlook.OutlookContactItem { Folder = folder, FirstName = "Olga", LastName = "Lang", MobileTelephoneNumber = "0304444" };
+                    contact.Categories.Add("Work");
+                    OutlookManager.Current.AddContact(contact);
+
+                    // The tree's loading needs WPF, so the category item is made as the folder item makes it.
+                    var model = new ContactTransferViewModel();
+                    Assert.NotNull(ProxyManager.Outlook);
+                    var source = new OutlookFolderCategoryItem(folder, "Work");
+                    Assert.True(ProxyManager.Phone.CanAddChild(source));
+                    ProxyManager.Phone.AddChild(source);
+                    Assert.True(model.CanSaveChanges());
+
+                    ContactStorages.Phone.SaveChanges();
+
+                    Assert.False(model.CanSaveChanges());
+                    store.Restart();
+                    using (var service = DataService.Create())
+                        Assert.Equal("0304444", service.CreateQuery<Contact>().Single(c => c.LastName == "Lang").PhoneNumbers.Single().Number);
+                }
+                finally
+                {
+                    settings.OutlookDetectionType = detection;
+                    OutlookManager.Current.Initialize();
                 }
             }
         }

@@ -18,7 +18,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         public static TransferItem Device { get; private set; }
         public static TransferItem Outlook { get; private set; }
 
-        /// <summary>Fresh contexts (nothing pending) and roots for one transfer window; the Outlook tree is not built yet (Outlook stays null).</summary>
+        /// <summary>Fresh contexts (nothing pending) and roots for one transfer window; the Outlook root only where Outlook is available.</summary>
         public static void OpenAll()
         {
             DatabaseTransferContext.Reset();
@@ -29,6 +29,10 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             if (Configuration.Configuration.DeviceConnectionType != Configuration.DeviceConnectionType.None)
             {
                 Device = new DXDevicePhoneBookItem();
+            }
+            if (zalnomex.CallIt.Frontend.Outlook.OutlookManager.Current.IsOutlookAvailable)
+            {
+                Outlook = new OutlookItem();
             }
         }
 

@@ -41,10 +41,9 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             // subscription exists.
             _contact.PropertyChanged += OnPropertyChanged;
 
-            // The handler fires only on later changes, so the icon and navigation state are set
-            // once here. The flag is false here and true when Name changes later.
+            // The handler fires only on later changes, so the state and title are set once here.
             OnStateChanged();
-            UpdateNavigationState(false);
+            Title = _contact.FileAs;
         }
 
         #endregion
@@ -76,7 +75,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         /// </summary>
         public override ItemState ItemState
         {
-            get { return _contact.Status; }
+            get { return _contact.ItemState; }
         }
 
         /// <summary>
@@ -86,7 +85,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         {
             // A deleted contact yields null. CanAddTransferable rejects null and AddTransferable
             // ignores it, so a deleted contact can never be dropped elsewhere.
-            get { return ItemState != ItemState.Deleted ? _contact.GetTransferable() : null; }
+            get { return ItemState != ItemState.Removed ? TransferTools.CreateTransferableContact(_contact) : null; }
         }
 
         /// <summary>
@@ -156,7 +155,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         {
             // A dropped phone number keeps its own number type, so no prompt is needed and the add
             // runs at once.
-            CallService.Instance.Add2OutlookContact(_contact, transferable.NumberType, transferable.Number);
+            OutlookTransferContext.Current.SetContactPhoneNumber(_contact, transferable.NumberType, transferable.PhoneNumber);
         }
 
         #endregion
@@ -171,11 +170,11 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         #region AddTransferable body
 
         {
-            var pnTask = UIActions.SelectPhoneNumberType;
+            var pnTask = TransferTools.ChoosePhoneNumberType();
             // The number is added only after the user has picked a number type, so AddChild
             // returns before the contact changes. pnTask.Result is read inside the continuation,
             // once the choice is available.
-            pnTask.ContinueWith(() => CallService.Instance.Add2OutlookContact(_contact, pnTask.Result, transferable.Number));
+            pnTask.ContinueWith(() => OutlookTransferContext.Current.SetContactPhoneNumber(_contact, pnTask.Result, transferable.PhoneNumber));
         }
  
         #endregion
@@ -219,7 +218,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             if (String.Equals(e.PropertyName, "State"))
                 OnStateChanged();
             if (String.Equals(e.PropertyName, "Name"))
-                UpdateNavigationState(true);
+                Title = _contact.FileAs;
             // The contact's DisplayText change is relayed under the same name so bindings on this
             // item refresh.
             if (String.Equals(e.PropertyName, "DisplayText"))
@@ -239,7 +238,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         #region OnStateChanged
 
         {
-            UpdateItemIcon(_contact.State);
+            NotifyPropertyChanged("ItemState");
         }
 
         #endregion
@@ -269,28 +268,28 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         {
             // This runs lazily, again on each enumeration, and creates new child items each time.
             // Null or empty numbers get no child, so a contact without numbers yields an empty
-            // sequence. Children always appear in this fixed order, and the general PhoneNumber is
-            // listed with type Unknown.
-            if (!String.IsNullOrEmpty(_contact.PhoneNumber))
-                yield return new OutlookPhoneNumberItem(_contact, PhoneNumberType.Unknown, _contact.PhoneNumber);
-            if (!String.IsNullOrEmpty(_contact.HomeNumber))
-                yield return new OutlookPhoneNumberItem(_contact, PhoneNumberType.Home, _contact.HomeNumber);
-            if (!String.IsNullOrEmpty(_contact.OfficeNumber))
-                yield return new OutlookPhoneNumberItem(_contact, PhoneNumberType.Office, _contact.OfficeNumber);
-            if (!String.IsNullOrEmpty(_contact.CellNumber))
-                yield return new OutlookPhoneNumberItem(_contact, PhoneNumberType.Cell, _contact.CellNumber);
-            if (!String.IsNullOrEmpty(_contact.OtherNumber))
-                yield return new OutlookPhoneNumberItem(_contact, PhoneNumberType.Other, _contact.OtherNumber);
-            if (!String.IsNullOrEmpty(_contact.Business1Number))
-                yield return new OutlookPhoneNumberItem(_contact, PhoneNumberType.Business1, _contact.Business1Number);
-            if (!String.IsNullOrEmpty(_contact.Business2Number))
-                yield return new OutlookPhoneNumberItem(_contact, PhoneNumberType.Business2, _contact.Business2Number);
-            if (!String.IsNullOrEmpty(_contact.MainNumber))
-                yield return new OutlookPhoneNumberItem(_contact, PhoneNumberType.Main, _contact.MainNumber);
-            if (!String.IsNullOrEmpty(_contact.MobileNumber))
-                yield return new OutlookPhoneNumberItem(_contact, PhoneNumberType.Mobile, _contact.MobileNumber);
-            if (!String.IsNullOrEmpty(_contact.CarRadioNumber))
-                yield return new OutlookPhoneNumberItem(_contact, PhoneNumberType.CarRadio, _contact.CarRadioNumber);
+            // sequence. Children always appear in this fixed order, the numbers and types that
+            // TransferTools.CreateTransferableContact reads.
+            if (!String.IsNullOrEmpty(_contact.BusinessTelephoneNumber))
+                yield return new OutlookPhoneNumberItem(_contact, PhoneNumberType.Business, _contact.BusinessTelephoneNumber);
+            if (!String.IsNullOrEmpty(_contact.Business2TelephoneNumber))
+                yield return new OutlookPhoneNumberItem(_contact, PhoneNumberType.Business2, _contact.Business2TelephoneNumber);
+            if (!String.IsNullOrEmpty(_contact.HomeTelephoneNumber))
+                yield return new OutlookPhoneNumberItem(_contact, PhoneNumberType.Home, _contact.HomeTelephoneNumber);
+            if (!String.IsNullOrEmpty(_contact.Home2TelephoneNumber))
+                yield return new OutlookPhoneNumberItem(_contact, PhoneNumberType.Home2, _contact.Home2TelephoneNumber);
+            if (!String.IsNullOrEmpty(_contact.MobileTelephoneNumber))
+                yield return new OutlookPhoneNumberItem(_contact, PhoneNumberType.Mobile, _contact.MobileTelephoneNumber);
+            if (!String.IsNullOrEmpty(_contact.PrimaryTelephoneNumber))
+                yield return new OutlookPhoneNumberItem(_contact, PhoneNumberType.Primary, _contact.PrimaryTelephoneNumber);
+            if (!String.IsNullOrEmpty(_contact.CompanyMainTelephoneNumber))
+                yield return new OutlookPhoneNumberItem(_contact, PhoneNumberType.CompanyMain, _contact.CompanyMainTelephoneNumber);
+            if (!String.IsNullOrEmpty(_contact.BusinessFaxNumber))
+                yield return new OutlookPhoneNumberItem(_contact, PhoneNumberType.FaxBusiness, _contact.BusinessFaxNumber);
+            if (!String.IsNullOrEmpty(_contact.HomeFaxNumber))
+                yield return new OutlookPhoneNumberItem(_contact, PhoneNumberType.FaxHome, _contact.HomeFaxNumber);
+            if (!String.IsNullOrEmpty(_contact.OtherTelephoneNumber))
+                yield return new OutlookPhoneNumberItem(_contact, PhoneNumberType.Other, _contact.OtherTelephoneNumber);
         }
 
         #endregion

@@ -138,7 +138,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 
         private void ScheduleRefresh()
         {
-            Holders.UiDispatcher.Invoke(new Action(RefreshChildren));
+            Components.Mvvm.UiDispatcher.Invoke(new Action(RefreshChildren));
         }
 
         protected override bool FilterChild(TransferItem item)
@@ -185,7 +185,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 
         private static bool IsNotDeleted(OutlookContact contact)
         {
-            return Holders.InstanceHolder0022.Call(contact) != ItemState.Deleted;
+            return Holders.InstanceHolder0022.Call(contact) != ItemState.Removed;
         }
 
         private void AddNestedTransferable(ITransferable transferable)

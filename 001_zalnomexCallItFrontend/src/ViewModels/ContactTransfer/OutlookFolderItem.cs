@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Holders;
 using Microsoft.Office.Interop.Outlook;
+using zalnomex.CallIt.Frontend.Components.Mvvm;
 using zalnomex.CallIt.Frontend.Outlook;
 using zalnomex.CallIt.Shared.Database;
 using zalnomex.CallIt.Shared.Localization;
@@ -26,9 +27,9 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         public OutlookFolderItem(OutlookFolder folder)
         {
             this._folder = folder;
-            Parent.LocalizationChanged += this.OnLocalizationChanged;
-            Parent.ContactsChanged += this.Parent_ContactsChanged;
-            Parent.LanguageChanged += this.OnLocalize_LanguageChanged;
+            OutlookTransferContext.Current.ContactChanged += this.OnLocalizationChanged;
+            OutlookTransferContext.Current.ContactsChanged += this.Parent_ContactsChanged;
+            OutlookTransferContext.Current.ContactCategoryChanged += this.OnLocalize_LanguageChanged;
             this.UpdateDetails();
         }
 
@@ -49,9 +50,9 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             get
             {
                 var transferables = new TransferableCollection();
-                foreach (var contactItem in Parent.GetContacts(this._folder).Where(d => d.State != ItemState.Deleted))
+                foreach (var contactItem in OutlookTransferContext.Current.GetContacts(this._folder).Where(d => d.ItemState != ItemState.Removed))
                 {
-                    transferables.Add(new TransferableContact(contactItem));
+                    transferables.Add(TransferTools.CreateTransferableContact(contactItem));
                 }
 
                 return transferables;
@@ -70,7 +71,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 
         public override bool CanAddChild(TransferItem child)
         {
-            if (this._folder.ItemType == OlItemType.olContactItem)
+            if (this._folder.DefaultItemType == OlItemType.olContactItem)
             {
                 return this.CanAddTransferable(child.Transferable);
             }
@@ -81,9 +82,9 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         {
             base.Dispose();
 
-            Parent.LocalizationChanged -= this.OnLocalizationChanged;
-            Parent.LanguageChanged -= this.OnLocalize_LanguageChanged;
-            Parent.ContactsChanged -= this.Parent_ContactsChanged;
+            OutlookTransferContext.Current.ContactChanged -= this.OnLocalizationChanged;
+            OutlookTransferContext.Current.ContactCategoryChanged -= this.OnLocalize_LanguageChanged;
+            OutlookTransferContext.Current.ContactsChanged -= this.Parent_ContactsChanged;
         }
 
         #endregion
@@ -104,12 +105,12 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 
             if (transferable is TransferableContact)
             {
-                Parent.AddContactTo((TransferableContact)transferable, this._folder, null);
+                OutlookTransferContext.Current.AddContactFromTransferableContact((TransferableContact)transferable, this._folder, null);
             }
 
             if (transferable is TransferablePhoneBookEntry)
             {
-                Parent.AddPhoneBookEntryTo((TransferablePhoneBookEntry)transferable, this._folder, null);
+                OutlookTransferContext.Current.AddContactFromTransferablePhoneBookEntry((TransferablePhoneBookEntry)transferable, this._folder, null);
             }
         }
 
@@ -122,7 +123,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 
         private void OnLocalize_LanguageChanged(object sender, EventArgs e)
         {
-            if (!this.IsInitialized)
+            if (!this.AreChildrenLoaded)
             {
                 return;
             }
@@ -132,7 +133,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 
         private void OnLocalizationChanged(object sender, EventArgs e)
         {
-            if (!this.IsInitialized)
+            if (!this.AreChildrenLoaded)
             {
                 return;
             }
@@ -148,39 +149,39 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 
         protected override IEnumerable<TransferItem> LoadChildrenCore()
         {
-            foreach (var folder in Parent.GetFolders(this._folder))
+            foreach (var folder in OutlookTransferContext.Current.GetFolders(this._folder))
             {
                 yield return new OutlookFolderItem(folder);
             }
 
-            if (this._folder.ItemType != OlItemType.olContactItem)
+            if (this._folder.DefaultItemType != OlItemType.olContactItem)
             {
                 yield break;
             }
 
-            var categories = Parent.GetContactCategories(this._folder);
+            var categories = OutlookTransferContext.Current.GetContactsCategories(this._folder).Distinct();
             foreach (var category in categories)
             {
-                yield return TransferHelpers.GetOutlookCategoryItem(this._folder, category);
+                yield return new OutlookFolderCategoryItem(this._folder, category);
             }
         }
 
         private void RefreshCategoryItemsSimple()
         {
-            var items = Parent.GetContactCategories(this._folder).ToList();
+            var items = OutlookTransferContext.Current.GetContactsCategories(this._folder).ToList();
             foreach (var name in items)
             {
                 var itemName = name;
-                if (!this.Children.OfType<OutlookFolderCategoryItem>().Any(d => d.CategoryName == itemName))
+                if (!this.Children.OfType<OutlookFolderCategoryItem>().Any(d => d.Category == itemName))
                 {
-                    this.Children.Add(TransferHelpers.GetOutlookCategoryItem(this._folder, itemName));
+                    this.Children.Add(new OutlookFolderCategoryItem(this._folder, itemName));
                 }
             }
 
             var loadedItems = this.Children.OfType<OutlookFolderCategoryItem>().ToList();
             foreach (var loadedItem in loadedItems)
             {
-                if (!items.Contains(loadedItem.CategoryName))
+                if (!items.Contains(loadedItem.Category))
                 {
                     this.Children.Remove(loadedItem);
                 }
@@ -198,9 +199,9 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 
         private void UpdateDetails()
         {
-            if (this.IsInitialized && this._folder.ItemType == OlItemType.olContactItem)
+            if (this.AreChildrenLoaded && this._folder.DefaultItemType == OlItemType.olContactItem)
             {
-                var loadedContacts = Parent.GetContacts(this._folder);
+                var loadedContacts = OutlookTransferContext.Current.GetContacts(this._folder);
                 var format = new LocString
                 {
                     Reference = ResourceStrings.GetString(63234),
@@ -208,11 +209,11 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                     CurrentValue = ResourceStrings.GetString(63317)
                 };
 
-                this.Details = format.GetLocalized(
+                this.Title = format.GetLocalized(
                     this._folder.Name,
-                    loadedContacts.Count(d => d.State == ItemState.Loaded),
-                    loadedContacts.Count(d => d.State == ItemState.Modified),
-                    loadedContacts.Count(d => d.State == ItemState.Deleted));
+                    loadedContacts.Count(d => d.ItemState == ItemState.Unchanged),
+                    loadedContacts.Count(d => d.ItemState == ItemState.Modified),
+                    loadedContacts.Count(d => d.ItemState == ItemState.Removed));
                 return;
             }
 
@@ -223,7 +224,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                 CurrentValue = ResourceStrings.GetString(91959)
             };
 
-            this.Details = folderFormat.GetLocalized(this._folder.Name);
+            this.Title = folderFormat.GetLocalized(this._folder.Name);
         }
 
         #endregion

@@ -5,8 +5,7 @@ using zalnomex.CallIt.Shared.Localization;
 
 namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer {
 	/// <summary>
-	/// Root tree node for Outlook, with one OutlookFolderItem child per folder from
-	/// OutlookPhoneBooks.
+	/// Root tree node for Outlook, with one OutlookFolderItem child per top-level Outlook folder.
 	/// </summary>
 	public class OutlookItem : TransferItem {
 		public OutlookItem() {
@@ -25,7 +24,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer {
 		/// Select is deferred, so folder items are created only when the result is enumerated.
 		/// </summary>
 		protected override IEnumerable<TransferItem> LoadChildrenCore() {
-			var outlookFolders = OutlookPhoneBooks.GetOutlookFolders();
+			var outlookFolders = OutlookTransferContext.Current.GetFolders();
 			return outlookFolders.Select(CreateOutlookFolderItem).Cast<TransferItem>();
 		}
 

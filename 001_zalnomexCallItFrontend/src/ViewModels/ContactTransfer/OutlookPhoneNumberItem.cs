@@ -8,11 +8,11 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 {
     public class OutlookPhoneNumberItem : TransferItem
     {
-        private readonly OutlookContactItem contact;
+        private readonly Outlook.OutlookContactItem contact;
         private readonly PhoneNumberType numberType;
         private string number;
 
-        public OutlookPhoneNumberItem(OutlookContactItem contact, PhoneNumberType numberType, string number)
+        public OutlookPhoneNumberItem(Outlook.OutlookContactItem contact, PhoneNumberType numberType, string number)
         {
             this.contact = contact;
             this.numberType = numberType;
@@ -36,7 +36,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             get { return false; }
         }
 
-        public OutlookContactItem Contact
+        public Outlook.OutlookContactItem Contact
         {
             get { return this.contact; }
         }
@@ -68,9 +68,9 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         {
             get
             {
-                // When the contact is already Updated, no transferable is supplied and null is
-                // returned, so this number is not transferred.
-                if (this.contact.ItemState != ItemState.Updated)
+                // When the contact is Removed, no transferable is supplied and null is returned, so
+                // this number is not transferred.
+                if (this.contact.ItemState != ItemState.Removed)
                 {
                     return TransferTools.CreateTransferablePhoneNumber(TransferTools.CreateTransferableContact(this.contact), this.numberType, this.number);
                 }

@@ -165,8 +165,8 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 
         public IEnumerable<string> GetContactsCategories(OutlookFolder folder)
         {
-            // Reads only folders that are already loaded; an unloaded folder throws
-            // KeyNotFoundException.
+            // Loads the folder on first use, like GetContacts.
+            LoadContactsInFolder(folder);
             var categories = _folderContacts[folder].SelectMany(contact =>
             {
                 // A contact with no categories yields a single null entry. The result is not
