@@ -281,13 +281,13 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             if (!String.IsNullOrEmpty(_contact.MobileTelephoneNumber))
                 yield return new OutlookPhoneNumberItem(_contact, PhoneNumberType.Mobile, _contact.MobileTelephoneNumber);
             if (!String.IsNullOrEmpty(_contact.PrimaryTelephoneNumber))
-                yield return new OutlookPhoneNumberItem(_contact, PhoneNumberType.Primary, _contact.PrimaryTelephoneNumber);
+                yield return new OutlookPhoneNumberItem(_contact, PhoneNumberType.Main, _contact.PrimaryTelephoneNumber);
             if (!String.IsNullOrEmpty(_contact.CompanyMainTelephoneNumber))
-                yield return new OutlookPhoneNumberItem(_contact, PhoneNumberType.CompanyMain, _contact.CompanyMainTelephoneNumber);
+                yield return new OutlookPhoneNumberItem(_contact, PhoneNumberType.Company, _contact.CompanyMainTelephoneNumber);
             if (!String.IsNullOrEmpty(_contact.BusinessFaxNumber))
-                yield return new OutlookPhoneNumberItem(_contact, PhoneNumberType.FaxBusiness, _contact.BusinessFaxNumber);
+                yield return new OutlookPhoneNumberItem(_contact, PhoneNumberType.Fax, _contact.BusinessFaxNumber);
             if (!String.IsNullOrEmpty(_contact.HomeFaxNumber))
-                yield return new OutlookPhoneNumberItem(_contact, PhoneNumberType.FaxHome, _contact.HomeFaxNumber);
+                yield return new OutlookPhoneNumberItem(_contact, PhoneNumberType.PrivateFax, _contact.HomeFaxNumber);
             if (!String.IsNullOrEmpty(_contact.OtherTelephoneNumber))
                 yield return new OutlookPhoneNumberItem(_contact, PhoneNumberType.Other, _contact.OtherTelephoneNumber);
         }
