@@ -198,14 +198,14 @@ namespace zalnomex.CallIt.Frontend
          }
          catch (DatabaseVersionToNewException)
          {
-            LocString locString = Shared.Localization.Localization.GetString("DatabaseVersionErrorCaption");
+            LocString locString = new LocString("DatabaseVersionErrorCaption");
             Debug.Assert(locString != null, "locString != null");
             locString.AddReplacement("@@@APPNAME@@@", AssemblyExtensions.GetAssemblyProduct());
             locString.AddReplacement("{{newversion}}", DataService.DatabaseVersionError.GetNewVersionString());
             locString.AddReplacement("{{oldversion}}", DataService.DatabaseVersionError.GetOldVersionString());
             string s = Shared.Localization.Localization.Format("DatabaseVersionErrorText", locString);
 
-            LocString locString2 = Shared.Localization.Localization.GetString("DatabaseVersionErrorWindowCaption");
+            LocString locString2 = new LocString("DatabaseVersionErrorWindowCaption");
             Debug.Assert(locString2 != null, "locString2 != null");
             locString2.AddReplacement("@@@APPNAME@@@", AssemblyExtensions.GetAssemblyProduct());
             MessageBoxResult result = MessageBox.Show(

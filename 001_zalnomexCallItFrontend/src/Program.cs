@@ -258,7 +258,7 @@ namespace zalnomex.CallIt.Frontend
                         // The reset waits until no other instance is running, so none of them is
                         // using the configuration while it is reset. If both reset and
                         // run-as-admin are given, the wait happens twice.
-                        ApplicationManager.Current.WaitForOtherApplicationProcessesToExit(new LocString { Key = "Reset_WaitForOtherProcesses", DefaultValue = "Please close all other running instances of the application to reset the configuration." }.Value);
+                        ApplicationManager.Current.WaitForOtherApplicationProcessesToExit(new LocString { Key = "Reset_WaitForOtherProcesses", DefaultText = "Please close all other running instances of the application to reset the configuration." }.ToString());
                         ApplicationManager.Current.ResetToFactoryDefaults();
                     }
 
@@ -267,7 +267,7 @@ namespace zalnomex.CallIt.Frontend
                         if (LOGGER.IsTraceEnabled)
                             LOGGER.Trace("Restart as administrator requested, waiting for other processes to exit...");
 
-                        ApplicationManager.Current.WaitForOtherApplicationProcessesToExit(new LocString { Key = "RunAsAdmin_WaitForOtherProcesses", DefaultValue = "Please close all other running instances of the application to continue." }.Value);
+                        ApplicationManager.Current.WaitForOtherApplicationProcessesToExit(new LocString { Key = "RunAsAdmin_WaitForOtherProcesses", DefaultText = "Please close all other running instances of the application to continue." }.ToString());
                     }
 
                     SingleInstanceManager manager = new SingleInstanceManager();

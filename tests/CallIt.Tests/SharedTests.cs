@@ -18,8 +18,8 @@ namespace CallIt.Tests
             bool succeeded = false;
             Exception caught = null;
             var operation = new AsyncOperation(op => { throw new InvalidOperationException("device gone"); });
-            operation.Success(() => succeeded = true);
-            operation.Failed(ex => { caught = ex; failure.Set(); });
+            operation.OnComplete(() => succeeded = true);
+            operation.Failed(() => { caught = operation.Exception; failure.Set(); });
 
             Assert.True(failure.WaitOne(5000));
             Assert.False(succeeded);
@@ -30,7 +30,7 @@ namespace CallIt.Tests
         [Fact]
         public void LocalizedStringFallsBackToItsDefault()
         {
-            var text = new LocString { Key = "Tests.NoSuchKey", DefaultValue = "Sending test e-mail..." };
+            var text = new LocString { Key = "Tests.NoSuchKey", DefaultText = "Sending test e-mail..." };
 
             Assert.Equal("Sending test e-mail...", text.ToString());
             Assert.Equal("Warnung", WithLanguage("de", () => new LocString("RESOURCE_STRING_DES_WARNING_TITLE").ToString()));

@@ -316,18 +316,18 @@ namespace zalnomex.CallIt.Frontend.Components
 				// Happen if the clipboard are locked by an other application
 				// Parse the Localized Messagebox Text
                 LocString copyNumberErrorHeader = new LocString();
-				copyNumberErrorHeader.De = "Fehler beim kopieren der Nummer";
-				copyNumberErrorHeader.En = "Copy Number Error";
-                copyNumberErrorHeader.Fr = "Copy Number Error";
+				copyNumberErrorHeader.German = "Fehler beim kopieren der Nummer";
+				copyNumberErrorHeader.English = "Copy Number Error";
+                copyNumberErrorHeader.French = "Copy Number Error";
 
 				// Both texts are converted to string before MessageBox.Show, since it takes plain
 				// strings.
 				string localizedCaption = copyNumberErrorHeader;
 				
                 LocString copyNumberErrorBody = new LocString();
-				copyNumberErrorBody.De = "Die Nummer konnte nicht in die Zwischenablage kopiert werden. Dies passiert, wenn die Zwischenablage-Ressource von einem anderen Programm verwendet werden.";
-				copyNumberErrorBody.En = "Could not copy the number to the Clipboard. This may occur when the clipboard was locked by an other Process.";
-                copyNumberErrorBody.Fr = "Could not copy the number to the Clipboard. This may occur when the clipboard was locked by an other Process.";
+				copyNumberErrorBody.German = "Die Nummer konnte nicht in die Zwischenablage kopiert werden. Dies passiert, wenn die Zwischenablage-Ressource von einem anderen Programm verwendet werden.";
+				copyNumberErrorBody.English = "Could not copy the number to the Clipboard. This may occur when the clipboard was locked by an other Process.";
+                copyNumberErrorBody.French = "Could not copy the number to the Clipboard. This may occur when the clipboard was locked by an other Process.";
 
 				string localizedContent = copyNumberErrorBody;
 				
@@ -451,9 +451,9 @@ namespace zalnomex.CallIt.Frontend.Components
 	            // An empty Number is treated as a caller without a number, so every action that
 	            // needs a number is disabled.
 	            LocString anonymousTypeName = new LocString();
-	            anonymousTypeName.De = "Telefonnummer wird automatisch abgelehnt";
-	            anonymousTypeName.En = "Phone number is automatically rejected";
-	            anonymousTypeName.Fr = "Phone number is automatically rejected";
+	            anonymousTypeName.German = "Telefonnummer wird automatisch abgelehnt";
+	            anonymousTypeName.English = "Phone number is automatically rejected";
+	            anonymousTypeName.French = "Phone number is automatically rejected";
 
 	            ToolTip = (string)anonymousTypeName;
 	            Text = null;
@@ -593,13 +593,13 @@ namespace zalnomex.CallIt.Frontend.Components
 
                     //Setting the Text for the Item (Number / Label)
                     LocString locString = new LocString();
-                    locString.De = "{0} ({1}) anrufen";
-                    locString.En = "Call {0} ({1})";
-                    locString.Fr = "Appelez {0} ({1})";
+                    locString.German = "{0} ({1}) anrufen";
+                    locString.English = "Call {0} ({1})";
+                    locString.French = "Appelez {0} ({1})";
 
                     // Label goes in {0} and the number in {1}. With label "Mobile" and value "555
                     // 0100", the English text reads "Call Mobile (555 0100)".
-                    menuItemButton.Content = locString.ParseFormat(element.NumberType, element.Number);
+                    menuItemButton.Content = locString.Format(element.NumberType, element.Number);
                     menuItemButton.Margin = new Thickness(0, 0, 0, 5);
                     menuItemButton.Click += (sender, args) => DependencyResolver.Resolve<MainViewModel>().StartCall(number, false);
                     // Looked up in the main window's resources each time a button is built.
@@ -622,11 +622,11 @@ namespace zalnomex.CallIt.Frontend.Components
 
                 //Setting the Text for the Item (Number / Label)
                 LocString locString = new LocString();
-                locString.De = "{0} anrufen";
-                locString.En = "Call {0}";
-                locString.Fr = "Call {0}";
+                locString.German = "{0} anrufen";
+                locString.English = "Call {0}";
+                locString.French = "Call {0}";
 
-                menuItemButton.Content = locString.ParseFormat(Number);
+                menuItemButton.Content = locString.Format(Number);
                 menuItemButton.Margin = new Thickness(0, 0, 0, 5);
                 // This reads Number when the button is clicked, not when it is built. The
                 // container is rebuilt on every Number change, so it normally matches the text

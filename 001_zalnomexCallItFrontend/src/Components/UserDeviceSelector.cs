@@ -115,9 +115,9 @@ namespace zalnomex.CallIt.Frontend.Components
       {
         var noDevicesText = new LocString
         {
-          Section = "DeviceConfiguration",
+          Category = "DeviceConfiguration",
           Key = "NoPhoneDevicesConfigured",
-          Default = "NoPhoneDevicesConfigured",
+          DefaultText = "NoPhoneDevicesConfigured",
         };
         this.Items.Add( new TextBlock
         {

@@ -92,7 +92,7 @@ namespace zalnomex.CallIt.Frontend.Crawler
                 return asyncResult;
             }
 
-            AsyncOperationManager.CreateOperation(delegate(AsyncOperation state)
+            new AsyncOperation(delegate(AsyncOperation state)
                                                   {
                                                       if (logger.IsTraceEnabled)
                                                       {
@@ -130,7 +130,7 @@ namespace zalnomex.CallIt.Frontend.Crawler
                 return asyncResult;
             }
 
-            AsyncOperationManager.CreateOperation(delegate(AsyncOperation state)
+            new AsyncOperation(delegate(AsyncOperation state)
                                                       {
                                                           if (logger.IsTraceEnabled)
                                                           {

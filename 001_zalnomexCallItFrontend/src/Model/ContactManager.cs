@@ -194,8 +194,8 @@ namespace zalnomex.CallIt.Frontend.Model
             // label by a single space, with no database lookup.
             if (String.IsNullOrEmpty(number))
             {
-                LocString locString = LocString.Create();
-                locString.AppendString("LOCApplication:Value.Unknown");
+                LocString locString = new LocString();
+                locString.AddString("LOCApplication:Value.Unknown");
                 locString.Append(" ");
                 locString.AppendDefault("LOCApplication:Value.PhoneNumber");
                 return locString.ToString();
@@ -268,13 +268,13 @@ namespace zalnomex.CallIt.Frontend.Model
             if (!OutlookManager.Current.OpenContactItem(contact))
             {
 
-                LocString locString = LocString.Create();
-                locString.AppendString("LOCApplication:Value.ErrorOutlookIntegration");
+                LocString locString = new LocString();
+                locString.AddString("LOCApplication:Value.ErrorOutlookIntegration");
                 locString.Append("LOCApplication:Value.ErrorOutlookIntegrationMessage");
                 locString.AppendDefault("LOCApplication:Value.ErrorOutlookIntegrationMessage");
                 String message = locString.ToString();
-                locString = LocString.Create();
-                locString.AppendString("LOCApplication:Value.ErrorOutlookIntegrationSolution");
+                locString = new LocString();
+                locString.AddString("LOCApplication:Value.ErrorOutlookIntegrationSolution");
                 locString.Append("LOCApplication:Value.ErrorOutlookIntegrationSolutionMessage");
                 locString.AppendDefault("LOCApplication:Value.ErrorOutlookIntegrationSolutionMessage");
                 // MessageBox.Show takes the text first and the caption second, so the solution
@@ -313,15 +313,15 @@ namespace zalnomex.CallIt.Frontend.Model
                 ZalnomexMenuItem zalnomexMenuItem2 = new ZalnomexMenuItem();
 
                 zalnomexMenuItem=zalnomexMenuItem2;
-                LocString locString = LocString.Create();
-                locString.AppendString("LOCApplication:Value.Open");
+                LocString locString = new LocString();
+                locString.AddString("LOCApplication:Value.Open");
                 locString.Append("LOCApplication:Value.OpenInMessageCenter");
                 locString.AppendDefault("LOCApplication:Value.OpenInMessageCenter");
                 zalnomexMenuItem2.Header = locString;
                 ZalnomexMenuItem zalnomexMenuItem3 = new ZalnomexMenuItem();
                 zalnomexMenuItem1 = zalnomexMenuItem3;
-                LocString locString1 = LocString.Create();
-                locString1.AppendString("LOCApplication:Value.Open");
+                LocString locString1 = new LocString();
+                locString1.AddString("LOCApplication:Value.Open");
                 locString1.Append("LOCApplication:Value.OpenInOutlook");
                 locString1.AppendDefault("LOCApplication:Value.OpenInOutlook");
                 zalnomexMenuItem3.Header = locString1;

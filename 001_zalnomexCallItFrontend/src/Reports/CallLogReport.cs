@@ -60,15 +60,15 @@ namespace zalnomex.CallIt.Frontend.Reports
             {
                 text = new LocString();
                 text.AltLanguage = "Da";
-                text.AltMeaning = "Ja";
-                text.AltDescription = "Ja";
+                text.Text = "Ja";
+                text.Description = "Ja";
             }
             else
             {
                 text = new LocString();
                 text.AltLanguage = "Nein";
-                text.AltMeaning = "Nein";
-                text.AltDescription = "Ja";
+                text.Text = "Nein";
+                text.Description = "Ja";
             }
             return text.ToString();
         }

@@ -109,22 +109,22 @@ namespace zalnomex.CallIt.Frontend.Reports {
                      zalnomex.CallIt.Shared.Localization.LocString globalTk1 = new zalnomex.CallIt.Shared.Localization.LocString();
                      globalTk1.Key = CallLogStatisticsReportConstants.CURRENTDATE_KEY;
                      globalTk1.DefaultText = CallLogStatisticsReportConstants.CURRENTDATE_TEXT;
-                     // Text and DefaultText both start from the same constant before GetValue
+                     // Text and DefaultText both start from the same constant before ToString
                      // resolves the string.
                      globalTk1.Text = CallLogStatisticsReportConstants.CURRENTDATE_TEXT;
-                     return globalTk1.GetValue();
+                     return globalTk1.ToString();
                 case zalnomex.CallIt.Frontend.Presentation.KeyConstants.CURRENTDATETIME:
                      zalnomex.CallIt.Shared.Localization.LocString globalTk2 = new zalnomex.CallIt.Shared.Localization.LocString();
                      globalTk2.Key = CallLogStatisticsReportConstants.CURRENTDATETIME_KEY;
                      globalTk2.DefaultText = CallLogStatisticsReportConstants.CURRENTDATETIME_TEXT;
                      globalTk2.Text = CallLogStatisticsReportConstants.CURRENTDATETIME_TEXT;
-                     return globalTk2.GetValue();
+                     return globalTk2.ToString();
                 case zalnomex.CallIt.Frontend.Presentation.KeyConstants.CURRENTDATETIMEFILE:
                      zalnomex.CallIt.Shared.Localization.LocString globalTk3 = new zalnomex.CallIt.Shared.Localization.LocString();
                      globalTk3.Key = CallLogStatisticsReportConstants.CURRENTDATETIMEFILE_KEY;
                      globalTk3.DefaultText = CallLogStatisticsReportConstants.CURRENTDATETIMEFILE_TEXT;
                      globalTk3.Text = CallLogStatisticsReportConstants.CURRENTDATETIMEFILE_TEXT;
-                     return globalTk3.GetValue();
+                     return globalTk3.ToString();
 
 			}
 			return null;
@@ -158,14 +158,14 @@ namespace zalnomex.CallIt.Frontend.Reports {
                  globalTk1.Key = zalnomex.CallIt.Frontend.Presentation.KeyConstants.SUCCESSFULL;
                  globalTk1.DefaultText = CallLogStatisticsReportConstants.SUCCESSFULL_TEXT;
                  globalTk1.Text = CallLogStatisticsReportConstants.SUCCESSFULL_TEXT;
-                 return globalTk1.GetValue();
+                 return globalTk1.ToString();
             }
 
             zalnomex.CallIt.Shared.Localization.LocString globalTk2 = new zalnomex.CallIt.Shared.Localization.LocString();
             globalTk2.Key = zalnomex.CallIt.Frontend.Presentation.KeyConstants.MISSED;
             globalTk2.DefaultText = CallLogStatisticsReportConstants.MISSED_TEXT;
             globalTk2.Text = CallLogStatisticsReportConstants.MISSED_TEXT;
-            return globalTk2.GetValue();
+            return globalTk2.ToString();
 		}
 		
 		/// <summary>

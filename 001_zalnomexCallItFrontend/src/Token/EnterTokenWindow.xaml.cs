@@ -31,7 +31,7 @@ namespace zalnomex.CallIt.Frontend.Token {
                     Activation.Deactivate(TokenTextBox.Text);
                     var maximumMachines = Activation.GetMaximumMachines(TokenTextBox.Text);
                     NotesTextBlock.Text =
-                        new LocString(LocalizationKeys.Notes_Token).Replace(maximumMachines);
+                        new LocString(LocalizationKeys.Notes_Token).Format(maximumMachines);
                     GotoStep(LocalizationKeys.State_Step2);
                     break;
                 case Level.Level0:
@@ -83,9 +83,9 @@ namespace zalnomex.CallIt.Frontend.Token {
 
         private void OnLoaded(object sender, RoutedEventArgs e) {
             var name = L.Carrier;
-            VersionTextBlock.Text = LocalizationHelper.Localize(Integration.APPLICATION_CONST_NAME,
+            VersionTextBlock.Text = Shared.Localization.Localization.Format(Integration.APPLICATION_CONST_NAME,
                 Integration.Version.ToString());
-            HeaderTextBlock.Text = new LocString(LocalizationKeys.Header_Token).Replace(Integration.Version.Major, name);
+            HeaderTextBlock.Text = new LocString(LocalizationKeys.Header_Token).Format(Integration.Version.Major, name);
         }
 
         private void OrderButton_OnClick(object sender, RoutedEventArgs e) {
@@ -106,7 +106,7 @@ namespace zalnomex.CallIt.Frontend.Token {
         /// The localized reason is inserted into the generic invalid-token message.
         /// </summary>
         private void ShowInvalidTokenMessageBox(string errorReason) {
-            var errorMsg = new LocString(LocalizationKeys.ErrorMsg_InvalidToken).Replace(errorReason);
+            var errorMsg = new LocString(LocalizationKeys.ErrorMsg_InvalidToken).Format(errorReason);
             var caption = new LocString(LocalizationKeys.MsgBoxTokenInvalid_Caption).ToString();
             var result = MessageBox.Show(errorMsg, caption, MessageBoxButton.OK, MessageBoxImage.Information);
         }

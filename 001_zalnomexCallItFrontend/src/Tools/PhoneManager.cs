@@ -121,7 +121,7 @@ namespace zalnomex.CallIt.Frontend.Tools {
                 // Call would normalize a voice call a second time. IsMonitor selects Voice, any
                 // other request dials as Data.
                 AsyncOperation<Device.Controller.Call> result = this.Call(number, (UserDevice)command.DeviceId, false, default(byte?), command.IsMonitor ? CallType.Voice : CallType.Data, true);
-                result.OperationCompletedWithoutException(delegate {
+                result.OnComplete(delegate {
                     // A null call from the device counts as a failed dial, reported with an empty
                     // error message rather than an exception.
                     if (result.Result != null) {
@@ -130,7 +130,7 @@ namespace zalnomex.CallIt.Frontend.Tools {
                         this.TapiInterfaceManager.TriggerEvent(new CommandResultEvent() { Command = new CallResult() { InitialCommand = command, Status = false, ErrorMessage = "" } });
                     }
                 });
-                result.OperationCompletedWithException(delegate { this.TapiInterfaceManager.TriggerEvent(new CommandResultEvent() { Command = new CallResult() { Status = false, ErrorMessage = result.Exception.Message } }); });
+                result.Failed(delegate { this.TapiInterfaceManager.TriggerEvent(new CommandResultEvent() { Command = new CallResult() { Status = false, ErrorMessage = result.Exception.Message } }); });
 
                 // Status true here only means the command was accepted, not that the call was set
                 // up.
@@ -141,8 +141,8 @@ namespace zalnomex.CallIt.Frontend.Tools {
 
                 // CallIndex is passed on as the call id of the call to pick up.
                 AsyncOperation result = this.PickupCall((int) command.CallIndex);
-                result.OperationCompletedWithoutException(delegate { this.TapiInterfaceManager.TriggerEvent(new CommandResultEvent() { Command = new CommandResult() { InitialCommand = command, Status = true } }); });
-                result.OperationCompletedWithException(delegate { this.TapiInterfaceManager.TriggerEvent(new CommandResultEvent() { Command = new CommandResult() { Status = false, ErrorMessage = result.Exception.Message } }); });
+                result.OnComplete(delegate { this.TapiInterfaceManager.TriggerEvent(new CommandResultEvent() { Command = new CommandResult() { InitialCommand = command, Status = true } }); });
+                result.Failed(delegate { this.TapiInterfaceManager.TriggerEvent(new CommandResultEvent() { Command = new CommandResult() { Status = false, ErrorMessage = result.Exception.Message } }); });
 
                 e.Result = new CommandResult() { Status = true };
             }
@@ -150,8 +150,8 @@ namespace zalnomex.CallIt.Frontend.Tools {
                 DialDigitsCommand command = (DialDigitsCommand) e.Command;
 
                 AsyncOperation result = this.DialDTMF(command.Digits);
-                result.OperationCompletedWithoutException(delegate { this.TapiInterfaceManager.TriggerEvent(new CommandResultEvent() { Command = new CommandResult() { InitialCommand = command, Status = true } }); });
-                result.OperationCompletedWithException(delegate { this.TapiInterfaceManager.TriggerEvent(new CommandResultEvent() { Command = new CommandResult() { Status = false, ErrorMessage = result.Exception.Message } }); });
+                result.OnComplete(delegate { this.TapiInterfaceManager.TriggerEvent(new CommandResultEvent() { Command = new CommandResult() { InitialCommand = command, Status = true } }); });
+                result.Failed(delegate { this.TapiInterfaceManager.TriggerEvent(new CommandResultEvent() { Command = new CommandResult() { Status = false, ErrorMessage = result.Exception.Message } }); });
 
                 e.Result = new CommandResult() { Status = true };
             }
@@ -176,23 +176,23 @@ namespace zalnomex.CallIt.Frontend.Tools {
                     CommandResult commandResult = new CommandResult();
                     if (result != null) {
                         commandResult.Status = true;
-                        result.OperationCompletedWithoutException(delegate { this.TapiInterfaceManager.TriggerEvent(new CommandResultEvent() { Command = new CommandResult() { InitialCommand = e.Command, Status = true } }); });
-                        result.OperationCompletedWithException(delegate { this.TapiInterfaceManager.TriggerEvent(new CommandResultEvent() { Command = new CommandResult() { Status = false, ErrorMessage = result.Exception.Message } }); });
+                        result.OnComplete(delegate { this.TapiInterfaceManager.TriggerEvent(new CommandResultEvent() { Command = new CommandResult() { InitialCommand = e.Command, Status = true } }); });
+                        result.Failed(delegate { this.TapiInterfaceManager.TriggerEvent(new CommandResultEvent() { Command = new CommandResult() { Status = false, ErrorMessage = result.Exception.Message } }); });
                     }
                     e.Result = commandResult;
                 }
             }
             if (typeof(HoldCallCommand).IsInstanceOfType(e.Command)) {
                 AsyncOperation result = this.HoldCall();
-                result.OperationCompletedWithoutException(delegate { this.TapiInterfaceManager.TriggerEvent(new CommandResultEvent() { Command = new CommandResult() { InitialCommand = e.Command, Status = true } }); });
-                result.OperationCompletedWithException(delegate { this.TapiInterfaceManager.TriggerEvent(new CommandResultEvent() { Command = new CommandResult() { Status = false, ErrorMessage = result.Exception.Message } }); });
+                result.OnComplete(delegate { this.TapiInterfaceManager.TriggerEvent(new CommandResultEvent() { Command = new CommandResult() { InitialCommand = e.Command, Status = true } }); });
+                result.Failed(delegate { this.TapiInterfaceManager.TriggerEvent(new CommandResultEvent() { Command = new CommandResult() { Status = false, ErrorMessage = result.Exception.Message } }); });
 
                 e.Result = new CommandResult() { Status = true };
             }
             if (typeof(UnholdCallCommand).IsInstanceOfType(e.Command)) {
                 AsyncOperation result = this.UnholdCall();
-                result.OperationCompletedWithoutException(delegate { this.TapiInterfaceManager.TriggerEvent(new CommandResultEvent() { Command = new CommandResult() { InitialCommand = e.Command, Status = true } }); });
-                result.OperationCompletedWithException(delegate { this.TapiInterfaceManager.TriggerEvent(new CommandResultEvent() { Command = new CommandResult() { Status = false, ErrorMessage = result.Exception.Message } }); });
+                result.OnComplete(delegate { this.TapiInterfaceManager.TriggerEvent(new CommandResultEvent() { Command = new CommandResult() { InitialCommand = e.Command, Status = true } }); });
+                result.Failed(delegate { this.TapiInterfaceManager.TriggerEvent(new CommandResultEvent() { Command = new CommandResult() { Status = false, ErrorMessage = result.Exception.Message } }); });
 
                 e.Result = new CommandResult() { Status = true };
             }
@@ -202,8 +202,8 @@ namespace zalnomex.CallIt.Frontend.Tools {
                 // The dial string goes to the device as given, without the number normalization
                 // used for dial and redirect.
                 AsyncOperation result = this.TransferCallInternal(command.DialString);
-                result.OperationCompletedWithoutException(delegate { this.TapiInterfaceManager.TriggerEvent(new CommandResultEvent() { Command = new CommandResult() { InitialCommand = e.Command, Status = true } }); });
-                result.OperationCompletedWithException(delegate { this.TapiInterfaceManager.TriggerEvent(new CommandResultEvent() { Command = new CommandResult() { Status = false, ErrorMessage = result.Exception.Message } }); });
+                result.OnComplete(delegate { this.TapiInterfaceManager.TriggerEvent(new CommandResultEvent() { Command = new CommandResult() { InitialCommand = e.Command, Status = true } }); });
+                result.Failed(delegate { this.TapiInterfaceManager.TriggerEvent(new CommandResultEvent() { Command = new CommandResult() { Status = false, ErrorMessage = result.Exception.Message } }); });
 
                 e.Result = new CommandResult() { Status = true };
             }
@@ -221,8 +221,8 @@ namespace zalnomex.CallIt.Frontend.Tools {
 
                 // command.Call is used as the call id of the call to deflect.
                 AsyncOperation result = this.DeflectCall(command.Call, number);
-                result.OperationCompletedWithoutException(delegate { this.TapiInterfaceManager.TriggerEvent(new CommandResultEvent() { Command = new CommandResult() { InitialCommand = e.Command, Status = true } }); });
-                result.OperationCompletedWithException(delegate { this.TapiInterfaceManager.TriggerEvent(new CommandResultEvent() { Command = new CommandResult() { Status = false, ErrorMessage = result.Exception.Message } }); });
+                result.OnComplete(delegate { this.TapiInterfaceManager.TriggerEvent(new CommandResultEvent() { Command = new CommandResult() { InitialCommand = e.Command, Status = true } }); });
+                result.Failed(delegate { this.TapiInterfaceManager.TriggerEvent(new CommandResultEvent() { Command = new CommandResult() { Status = false, ErrorMessage = result.Exception.Message } }); });
 
                 e.Result = new CommandResult() { Status = true };
             }
@@ -725,14 +725,14 @@ namespace zalnomex.CallIt.Frontend.Tools {
         /// dialog.
         /// </summary>
         public static AsyncOperation DoAsyncWithExceptionHandling(Action<AsyncOperation> action) {
-            AsyncOperation result = Async.Do(action);
-            result.OperationCompletedWithException(delegate { HandleException(result.Exception); });
+            AsyncOperation result = new AsyncOperation(action);
+            result.Failed(delegate { HandleException(result.Exception); });
             return result;
         }
 
         public static AsyncOperation<T> DoAsyncWithExceptionHandling<T>(Func<AsyncOperation, T> action) {
-            AsyncOperation<T> result = Async.Do(action);
-            result.OperationCompletedWithException(delegate { HandleException(result.Exception); });
+            AsyncOperation<T> result = new AsyncOperation<T>(action);
+            result.Failed(delegate { HandleException(result.Exception); });
             return result;
         }
 

@@ -473,7 +473,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels
 
                 _LocString.Category = "Frontend.ControlIncommingCallsViewModel.Phone";
                 _LocString.Key = "Frontend.ControlIncommingCallsViewModel.Automatic";
-                _LocString.DefaultValue = "Frontend.ControlIncommingCallsViewModel.Automatic";
+                _LocString.DefaultText = "Frontend.ControlIncommingCallsViewModel.Automatic";
 
                 String _Type = (String)_LocString;
 
@@ -481,7 +481,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels
 
                 _UTS.Category = "Frontend.ControlIncommingCallsViewModel.ToastSubjectFormat";
                 _UTS.Key = "Frontend.ControlIncommingCallsViewModel.ToastDescriptionFormat";
-                _UTS.DefaultValue = "Frontend.ControlIncommingCallsViewModel.ToastDescriptionFormat";
+                _UTS.DefaultText = "Frontend.ControlIncommingCallsViewModel.ToastDescriptionFormat";
 
                 _Forms.ShowBalloonTip(_TO, _Type, _UTS.Format(_Number.DisplayName, _CalledNumber.DisplayName, DateTime.Now.ToString("Frontend.ControlIncommingCallsViewModel.ToastDescriptionTimeFormat")), ToolTipIcon.Info);
 
@@ -496,7 +496,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels
 
                 _LocString.Category = "Frontend.ControlIncommingCallsViewModel.Phone";
                 _LocString.Key = "Frontend.ControlIncommingCallsViewModel.Manual";
-                _LocString.DefaultValue = "Frontend.ControlIncommingCallsViewModel.Manual";
+                _LocString.DefaultText = "Frontend.ControlIncommingCallsViewModel.Manual";
 
                 String _Type = (String)_LocString;
 
@@ -504,7 +504,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels
 
                 _UTS.Category = "Frontend.ControlIncommingCallsViewModel.ToastSubjectFormat";
                 _UTS.Key = "Frontend.ControlIncommingCallsViewModel.ToastDescriptionFormat";
-                _UTS.DefaultValue = "Frontend.ControlIncommingCallsViewModel.ToastDescriptionFormat";
+                _UTS.DefaultText = "Frontend.ControlIncommingCallsViewModel.ToastDescriptionFormat";
 
                 _Forms.ShowBalloonTip(_TO, _Type, _UTS.Format(_Number.DisplayName, _CalledNumber.DisplayName, DateTime.Now.ToString("Frontend.ControlIncommingCallsViewModel.ToastDescriptionTimeFormat")), ToolTipIcon.Info);
 

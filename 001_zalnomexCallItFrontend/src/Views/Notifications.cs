@@ -44,14 +44,14 @@ namespace zalnomex.CallIt.Frontend.Views
             {
                 LocString locString = new LocString();
                 locString.AddString(EmbeddedStringReader.ReadString(152014));
-                locString.AddHighlightString(EmbeddedStringReader.ReadString(152222));
-                locString.AddSecondaryString(EmbeddedStringReader.ReadString(152222));
+                locString.Append(EmbeddedStringReader.ReadString(152222));
+                locString.Append(EmbeddedStringReader.ReadString(152222));
                 string message = locString.Format(filePath);
 
                 LocString titleString = new LocString();
                 titleString.AddString(EmbeddedStringReader.ReadString(152396));
-                titleString.AddHighlightString(EmbeddedStringReader.ReadString(152467));
-                titleString.AddSecondaryString(EmbeddedStringReader.ReadString(152467));
+                titleString.Append(EmbeddedStringReader.ReadString(152467));
+                titleString.Append(EmbeddedStringReader.ReadString(152467));
 
                 MessageWindowResult result = MessageWindow.ShowWindow(message, titleString.ToString(), MessageBoxButton.OK, "", EmbeddedBinaryReader.ReadInt32(22304) != 0);
             }));
@@ -67,15 +67,15 @@ namespace zalnomex.CallIt.Frontend.Views
             {
                 LocString locString = new LocString();
                 locString.AddString(EmbeddedStringReader.ReadString(152514));
-                locString.AddHighlightString(EmbeddedStringReader.ReadString(153008));
-                locString.AddSecondaryString(EmbeddedStringReader.ReadString(153008));
+                locString.Append(EmbeddedStringReader.ReadString(153008));
+                locString.Append(EmbeddedStringReader.ReadString(153008));
                 // Folder goes first and file name second.
                 string message = locString.Format(folderPath, fileName);
 
                 LocString titleString = new LocString();
                 titleString.AddString(EmbeddedStringReader.ReadString(152396));
-                titleString.AddHighlightString(EmbeddedStringReader.ReadString(152467));
-                titleString.AddSecondaryString(EmbeddedStringReader.ReadString(152467));
+                titleString.Append(EmbeddedStringReader.ReadString(152467));
+                titleString.Append(EmbeddedStringReader.ReadString(152467));
 
                 MessageWindowResult result = MessageWindow.ShowWindow(message, titleString.ToString(), MessageBoxButton.OK, "", EmbeddedBinaryReader.ReadInt32(22312) != 0);
             }));

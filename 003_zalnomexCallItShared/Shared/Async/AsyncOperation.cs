@@ -59,7 +59,7 @@ namespace zalnomex.CallIt.Shared.Async
                 try
                 {
                     work(this);
-                    Finish();
+                    Complete();
                 }
                 catch (Exception ex)
                 {
@@ -81,19 +81,9 @@ namespace zalnomex.CallIt.Shared.Async
 
         #region Ending
 
-        public void Finish()
-        {
-            End(AsyncOperationState.Succeeded, null);
-        }
-
         public void Complete()
         {
-            Finish();
-        }
-
-        public void Succeeded()
-        {
-            Finish();
+            End(AsyncOperationState.Succeeded, null);
         }
 
         public void Fail(Exception exception)
@@ -165,39 +155,16 @@ namespace zalnomex.CallIt.Shared.Async
 
         #region Continuations
 
-        public AsyncOperation Success(Action handler)
+        /// <summary>Runs the handler when the operation succeeds.</summary>
+        public AsyncOperation OnComplete(Action handler)
         {
             return When(successHandlers, handler, () => State == AsyncOperationState.Succeeded, handler);
         }
 
-        public AsyncOperation Succeeded(Action handler)
-        {
-            return Success(handler);
-        }
-
-        public AsyncOperation OperationCompletedWithoutException(Action handler)
-        {
-            return Success(handler);
-        }
-
-        public AsyncOperation OnBackgroundFinish(Action handler)
-        {
-            return Success(handler);
-        }
-
-        public AsyncOperation OnComplete(Action handler)
-        {
-            return Success(handler);
-        }
-
-        public AsyncOperation Failed(Action<Exception> handler)
-        {
-            return When(failureHandlers, handler, () => State == AsyncOperationState.Failed, () => handler(Exception));
-        }
-
+        /// <summary>Runs the handler when the operation fails; the handler reads Exception.</summary>
         public AsyncOperation Failed(Action handler)
         {
-            return Failed(ex => handler());
+            return When<Action<Exception>>(failureHandlers, ex => handler(), () => State == AsyncOperationState.Failed, handler);
         }
 
         public AsyncOperation Canceled(Action handler)
@@ -209,21 +176,6 @@ namespace zalnomex.CallIt.Shared.Async
         public AsyncOperation Completed(Action handler)
         {
             return When(endHandlers, handler, () => true, handler);
-        }
-
-        public AsyncOperation OnCompleted(Action handler)
-        {
-            return Completed(handler);
-        }
-
-        public AsyncOperation OnFinish(Action handler)
-        {
-            return Completed(handler);
-        }
-
-        public AsyncOperation OnAfterCompleted(Action handler)
-        {
-            return Completed(handler);
         }
 
         /// <summary>Runs the handler, when the operation ends, on the synchronization context (UI thread) of the caller.</summary>
@@ -243,27 +195,22 @@ namespace zalnomex.CallIt.Shared.Async
             });
         }
 
-        public AsyncOperation OperationCompletedWithException(Action handler)
-        {
-            return Failed(ex => handler());
-        }
-
         public AsyncOperation ContinueWith(Action continuation)
         {
             var next = new AsyncOperation();
-            Success(() =>
+            OnComplete(() =>
             {
                 try
                 {
                     continuation();
-                    next.Finish();
+                    next.Complete();
                 }
                 catch (Exception ex)
                 {
                     next.Fail(ex);
                 }
             });
-            Failed(next.Fail);
+            Failed(() => next.Fail(Exception));
             Canceled(next.Cancel);
             return next;
         }
@@ -272,11 +219,6 @@ namespace zalnomex.CallIt.Shared.Async
 
         #region Factories
 
-        public static AsyncOperation FromWorkerFunction(Action<AsyncOperation> work)
-        {
-            return new AsyncOperation(work);
-        }
-
         public static AsyncOperation Run(Action<Action> work)
         {
             var operation = new AsyncOperation();
@@ -284,8 +226,8 @@ namespace zalnomex.CallIt.Shared.Async
             {
                 try
                 {
-                    work(operation.Finish);
-                    operation.Finish();
+                    work(operation.Complete);
+                    operation.Complete();
                 }
                 catch (Exception ex)
                 {
@@ -302,11 +244,6 @@ namespace zalnomex.CallIt.Shared.Async
             return operation;
         }
 
-        public static AsyncOperation HandleErrorsIn(AsyncOperation operation, Action onSuccess)
-        {
-            return operation.Success(onSuccess);
-        }
-
         /// <summary>Starts every operation at once; succeeds when all succeed, fails with the first failure.</summary>
         public static AsyncOperation Parallel(IEnumerable<Func<AsyncOperation>> operations)
         {
@@ -315,18 +252,18 @@ namespace zalnomex.CallIt.Shared.Async
             int pending = started.Count;
             if (pending == 0)
             {
-                result.Finish();
+                result.Complete();
             }
             foreach (AsyncOperation operation in started)
             {
-                operation.Success(() =>
+                operation.OnComplete(() =>
                 {
                     if (Interlocked.Decrement(ref pending) == 0)
                     {
-                        result.Finish();
+                        result.Complete();
                     }
                 });
-                operation.Failed(result.Fail);
+                operation.Failed(() => result.Fail(operation.Exception));
             }
             return result;
         }
@@ -355,42 +292,7 @@ namespace zalnomex.CallIt.Shared.Async
         public void Complete(T result)
         {
             Result = result;
-            Finish();
-        }
-    }
-
-    public static class Async
-    {
-        public static AsyncOperation Do(Action<AsyncOperation> action)
-        {
-            return new AsyncOperation(action);
-        }
-
-        public static AsyncOperation<T> Do<T>(Func<AsyncOperation, T> action)
-        {
-            return new AsyncOperation<T>(op => action(op));
-        }
-    }
-
-    public static class AsyncRunner
-    {
-        public static AsyncOperation Run(AsyncOperation operation)
-        {
-            return operation;
-        }
-
-        /// <summary>Runs the continuation once the operation succeeded; the result ends after it.</summary>
-        public static AsyncOperation Run(AsyncOperation operation, Action continuation)
-        {
-            return operation.ContinueWith(continuation);
-        }
-    }
-
-    public static class AsyncOperationManager
-    {
-        public static AsyncOperation CreateOperation(Action<AsyncOperation> work)
-        {
-            return new AsyncOperation(work);
+            Complete();
         }
     }
 }

@@ -17,7 +17,7 @@ namespace zalnomex.CallIt.Shared.Strings
 
         private static LocString Text(string key, string text)
         {
-            return new LocString(key) { DefaultValue = text };
+            return new LocString(key) { DefaultText = text };
         }
     }
 }

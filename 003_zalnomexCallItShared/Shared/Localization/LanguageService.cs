@@ -3,12 +3,7 @@ namespace zalnomex.CallIt.Shared.Localization
 {
     using System.Globalization;
 
-    public interface ILocalizeService
-    {
-        LocString GetString();
-    }
-
-    public class LanguageService : ILocalizeService
+    public class LanguageService
     {
         public LanguageService()
             : this(null)
@@ -26,11 +21,6 @@ namespace zalnomex.CallIt.Shared.Localization
         public string Language
         {
             get { return Localization.Language; }
-        }
-
-        public LocString GetString()
-        {
-            return new LocString();
         }
     }
 

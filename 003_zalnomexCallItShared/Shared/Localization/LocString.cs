@@ -22,59 +22,22 @@ namespace zalnomex.CallIt.Shared.Localization
             Key = key;
         }
 
-        public static LocString Create()
-        {
-            return new LocString();
-        }
-
         #region Key and texts
 
         public string Key { get; set; }
 
         public string Category { get; set; }
 
-        public string DefaultValue { get; set; }
-
-        public string DefaultText
-        {
-            get { return DefaultValue; }
-            set { DefaultValue = value; }
-        }
+        public string DefaultText { get; set; }
 
         public string FallbackKey { get; set; }
 
-        public string Value
-        {
-            get { return ToString(); }
-        }
+        #region Other texts and setters used by callers
 
-        #region Other spellings of the key, category and default used by callers
-
-        public string StringID { get { return Key; } set { Key = value; } }
-
-        public string Reference { get { return Key; } set { Key = value; } }
-
-        public string InputString { get { return Key; } set { Key = value; } }
-
-        public string TextID { get { return Key; } set { Key = Key ?? value; } }
-
+        /// <summary>Sets the key only when none is set yet (the first key given wins).</summary>
         public string StringCode { get { return Key; } set { Key = Key ?? value; } }
 
-        public string NameSpace { get { return Category; } set { Category = value; } }
-
-        public string Namespace { get { return Category; } set { Category = value; } }
-
-        public string Section { get { return Category; } set { Category = value; } }
-
         public string Language { get; set; }
-
-        public string Default { get { return DefaultValue; } set { DefaultValue = value; } }
-
-        public string FallbackValue { get { return DefaultValue; } set { DefaultValue = value; } }
-
-        public string FallBackValue { get { return DefaultValue; } set { DefaultValue = value; } }
-
-        public string CurrentValue { get { return Text; } set { Text = value; } }
 
         public string Description { get; set; }
 
@@ -84,21 +47,11 @@ namespace zalnomex.CallIt.Shared.Localization
 
         public string WithValue { get; set; }
 
-        public string De { get { return German; } set { German = value; } }
-
-        public string En { get { return English; } set { English = value; } }
-
-        public string Fr { get { return French; } set { French = value; } }
-
-        public string AltMeaning { get { return Text; } set { Text = value; } }
-
-        public string AltDescription { get { return Description; } set { Description = value; } }
-
         public string AltLanguage { get; set; }
 
-        public void SetDefaultValue(string text) { DefaultValue = text; }
+        public void SetDefaultValue(string text) { DefaultText = text; }
 
-        public void SetGermanValue(string text) { SetGerman(text); }
+        public void SetGermanValue(string text) { SetLocalization("de", text); }
 
         public void SetFinnishValue(string text) { SetLocalization("fi", text); }
 
@@ -110,14 +63,12 @@ namespace zalnomex.CallIt.Shared.Localization
 
         public void SetSetLocalizedValueBinding(object text) { Text = text == null ? null : text.ToString(); }
 
-        public void LocalizeString(string key) { AppendString(key); }
-
         public void TryAddPhrase(string key) { Key = key; }
 
         public void TryAddFallbackPhrase(string key) { FallbackKey = key; }
 
         /// <summary>Default text from a "scope:text" phrase.</summary>
-        public void TryAddDefaultPhrase(string phrase) { DefaultValue = PhraseText(phrase); }
+        public void TryAddDefaultPhrase(string phrase) { DefaultText = PhraseText(phrase); }
 
         private static string PhraseText(string phrase)
         {
@@ -152,7 +103,7 @@ namespace zalnomex.CallIt.Shared.Localization
             texts[language ?? string.Empty] = text;
         }
 
-        public void Add(LangCode language, string text)
+        public void SetLocalization(LangCode language, string text)
         {
             SetLocalization(language.ToString().ToLowerInvariant(), text);
         }
@@ -166,11 +117,6 @@ namespace zalnomex.CallIt.Shared.Localization
         public void ByZero(string text)
         {
             SetLocalization("zero", text);
-        }
-
-        public void SetGerman(string text)
-        {
-            SetLocalization("de", text);
         }
 
         public void SetEnglish(string text)
@@ -192,14 +138,9 @@ namespace zalnomex.CallIt.Shared.Localization
 
         #region Building from parts
 
-        public void Add(string text)
-        {
-            parts.Add(new LocString { Text = text });
-        }
-
         public void Append(string text)
         {
-            Add(text);
+            parts.Add(new LocString { Text = text });
         }
 
         /// <summary>A named text (e.g. a title) kept beside the main one, read with GetString(name).</summary>
@@ -219,35 +160,20 @@ namespace zalnomex.CallIt.Shared.Localization
             parts.Add(new LocString(key) { Category = category });
         }
 
-        public void AppendString(string key)
+        public void AddString(string key)
         {
             parts.Add(new LocString(key));
         }
 
-        public void AddString(string key)
-        {
-            AppendString(key);
-        }
-
         public void AppendDefault(string phrase)
         {
-            parts.Add(new LocString(phrase) { DefaultValue = PhraseText(phrase) });
-        }
-
-        public void AddHighlightString(string text)
-        {
-            Add(text);
-        }
-
-        public void AddSecondaryString(string text)
-        {
-            Add(text);
+            parts.Add(new LocString(phrase) { DefaultText = PhraseText(phrase) });
         }
 
         /// <summary>A child text whose key is this key and the name.</summary>
         public LocString Descentant(string name)
         {
-            return new LocString(Key + "." + name) { DefaultValue = name };
+            return new LocString(Key + "." + name) { DefaultText = name };
         }
 
         #endregion
@@ -259,7 +185,7 @@ namespace zalnomex.CallIt.Shared.Localization
         {
             int colon = phrase.IndexOf(':');
             Key = Key ?? (colon < 0 ? phrase : phrase.Substring(0, colon));
-            DefaultValue = DefaultValue ?? (colon < 0 ? null : phrase.Substring(colon + 1));
+            DefaultText = DefaultText ?? (colon < 0 ? null : phrase.Substring(colon + 1));
             return ToString();
         }
 
@@ -276,22 +202,7 @@ namespace zalnomex.CallIt.Shared.Localization
             {
                 return string.Concat(parts.Select(p => p.ToString()));
             }
-            return TextIn(Localization.Language) ?? Text ?? Localization.Lookup(Key) ?? Localization.Lookup(FallbackKey) ?? TextIn(fallbackLanguage) ?? TextIn(string.Empty) ?? DefaultValue ?? Key ?? string.Empty;
-        }
-
-        public string Get()
-        {
-            return ToString();
-        }
-
-        public string GetValue()
-        {
-            return ToString();
-        }
-
-        public string GetString()
-        {
-            return ToString();
+            return TextIn(Localization.Language) ?? Text ?? Localization.Lookup(Key) ?? Localization.Lookup(FallbackKey) ?? TextIn(fallbackLanguage) ?? TextIn(string.Empty) ?? DefaultText ?? Key ?? string.Empty;
         }
 
         public string Format(params object[] args)
@@ -299,35 +210,10 @@ namespace zalnomex.CallIt.Shared.Localization
             return string.Format(ToString(), args);
         }
 
-        public string GetStringSafe()
-        {
-            return ToString();
-        }
-
-        public string ParseFormat(params object[] args)
-        {
-            return Format(args);
-        }
-
-        public string GetLocalized(params object[] args)
-        {
-            return Format(args);
-        }
-
         /// <summary>The table's text for this key joined with the suffix, else the suffix.</summary>
         public string GetFormatted(string suffix)
         {
             return Localization.Lookup(Key + suffix) ?? suffix;
-        }
-
-        public string Replace(params object[] args)
-        {
-            return Format(args);
-        }
-
-        public string ToString(object arg)
-        {
-            return Format(arg);
         }
 
         public override string ToString()

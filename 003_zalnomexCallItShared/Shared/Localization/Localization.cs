@@ -22,17 +22,6 @@ namespace zalnomex.CallIt.Shared.Localization
             return string.IsNullOrEmpty(key) ? null : Table.GetString(key, Thread.CurrentThread.CurrentUICulture);
         }
 
-        /// <summary>A new text of the user interface, filled by the caller.</summary>
-        public static LocString UIStrings
-        {
-            get { return new LocString(); }
-        }
-
-        public static LocString GetString(string key)
-        {
-            return new LocString { Key = key };
-        }
-
         public static string Format(string key, params object[] args)
         {
             string format = Lookup(key) ?? key;

@@ -1,4 +1,4 @@
-// The other ways the client reaches the string table: text pools, managers and named texts.
+// The other ways the client reaches the string table: managers, resolvers and named texts.
 namespace zalnomex.CallIt.Shared.Localization
 {
     using System.Globalization;
@@ -27,14 +27,6 @@ namespace zalnomex.CallIt.Shared.Localization
         Report_ResourcenText_View
     }
 
-    public static class LocStr
-    {
-        public static LocString New()
-        {
-            return new LocString();
-        }
-    }
-
     public static class LocResolver
     {
         public static LocString Get(eLocalization group)
@@ -43,22 +35,9 @@ namespace zalnomex.CallIt.Shared.Localization
         }
     }
 
-    public static class LocalizationPool
-    {
-        public static string GetString(string key, params object[] args)
-        {
-            return Localization.Format(key, args);
-        }
-    }
-
     public static class LocalizationService
     {
         public const string ELEMENT_ID = "CALLIT_ELEMENT_ID";
-
-        public static string Translate(string key)
-        {
-            return Localization.Format(key);
-        }
     }
 
     public class LocManager

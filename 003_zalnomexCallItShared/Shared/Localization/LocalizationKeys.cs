@@ -22,11 +22,6 @@ namespace zalnomex.CallIt.Shared.Localization
 
     public static class LocalizationHelper
     {
-        public static string Localize(string key, params object[] args)
-        {
-            return Localization.Format(key, args);
-        }
-
         /// <summary>Gives the window's title and the texts of the element and its logical children the table's text for them, where it has one.</summary>
         public static void Localize(DependencyObject element, Window window)
         {

@@ -14,15 +14,6 @@ namespace zalnomex.CallIt.Shared.Localization
         }
     }
 
-    public static class Translator
-    {
-        /// <summary>The table's text for the key (or the key itself), formatted with the arguments.</summary>
-        public static string Translate(string key, params object[] args)
-        {
-            return Localization.Format(key, args);
-        }
-    }
-
     public static class Strings
     {
         public static LocString CreateNewProfile { get { return new LocString("CreateNewProfile"); } }

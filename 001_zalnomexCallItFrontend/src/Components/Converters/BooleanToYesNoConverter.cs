@@ -31,21 +31,21 @@ namespace zalnomex.CallIt.Frontend.Components.Converters
 			{
 				if ((bool)value == false)
 				{
-					LocString	locString	= LocString.Create();
+					LocString	locString	= new LocString();
 				
-								locString.NameSpace	= "Common";
-								locString.TextID	= "No";
-								locString.StringID	= "Common.No";
+								locString.Category	= "Common";
+								locString.Key	= "No";
+								locString.Key	= "Common.No";
 			
 					return locString;
 				}
 				else
 				{
-					LocString	locString	= LocString.Create();
+					LocString	locString	= new LocString();
 				
-								locString.NameSpace	= "Common";
-								locString.TextID	= "Yes";
-								locString.StringID	= "Common.Yes";
+								locString.Category	= "Common";
+								locString.Key	= "Yes";
+								locString.Key	= "Common.Yes";
 			
 					return locString;
 				}
@@ -70,11 +70,11 @@ namespace zalnomex.CallIt.Frontend.Components.Converters
 			if (value is string)
 			{
 				string	strValue		= (string)value;
-				LocString	locString	= LocString.Create();
+				LocString	locString	= new LocString();
 
-								locString.NameSpace	= "Common";
-								locString.TextID	= "Yes";
-								locString.StringID	= "Common.Yes";
+								locString.Category	= "Common";
+								locString.Key	= "Yes";
+								locString.Key	= "Common.Yes";
 
 				// Compares against LocString's ToString, so the result follows whatever culture
 				// that conversion uses.

@@ -23,7 +23,7 @@ namespace zalnomex.CallIt.Frontend.Components.Converters
                     {
                         var x = new LocString();
                         x.Key = "lae5ee8e0d0762645fe66934d6122266f";
-                        x.Namespace = "localization/frontend/components";
+                        x.Category = "localization/frontend/components";
                         x.Language = "localization/frontend/components";
                         return x;
                     }
@@ -36,7 +36,7 @@ namespace zalnomex.CallIt.Frontend.Components.Converters
                 {
                     var x = new LocString();
                     x.Key = "lae5ee8e0d0762645fe66934d6122266f";
-                    x.Namespace = "localization/frontend/components";
+                    x.Category = "localization/frontend/components";
                     x.Language = "localization/frontend/components";
                     return x;
                 }

@@ -98,7 +98,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Configuration
         private void LoadConfigurations()
         {
             var loadOperation = PhoneManager.DoAsyncWithExceptionHandling(d => _configurationAdapter.ReadConfigurations());
-            AsyncOperation.HandleErrorsIn(loadOperation, () => UiDispatcher.Invoke(() =>
+            loadOperation.OnComplete(() => UiDispatcher.Invoke(() =>
             {
                 // Assigned through the UI dispatcher because bound properties change here. An
                 // empty result leaves the previous selection in place.
@@ -112,7 +112,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Configuration
         {
             // After a successful save the profiles are read again, which replaces the collection
             // and reselects the first profile.
-            return AsyncOperation.FromWorkerFunction(d => _configurationAdapter.SaveConfigurations(_configurations)).Success(LoadConfigurations);
+            return new AsyncOperation(d => _configurationAdapter.SaveConfigurations(_configurations)).OnComplete(LoadConfigurations);
         }
 
         private void EnaleSelectedConfigurationAnnouncement()
@@ -141,11 +141,11 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Configuration
             {
                 // Enabling reloads every profile. Disabling only sets the flag on the passed
                 // instance.
-                AsyncOperation.FromWorkerFunction(d => _configurationAdapter.Enable(answerMachineConfiguration.Id)).Success(LoadConfigurations);
+                new AsyncOperation(d => _configurationAdapter.Enable(answerMachineConfiguration.Id)).OnComplete(LoadConfigurations);
             }
             else
             {
-                AsyncOperation.FromWorkerFunction(d => _configurationAdapter.Disable(answerMachineConfiguration.Id)).Success(() => answerMachineConfiguration.IsDisabled = true);
+                new AsyncOperation(d => _configurationAdapter.Disable(answerMachineConfiguration.Id)).OnComplete(() => answerMachineConfiguration.IsDisabled = true);
             }
         }
 

@@ -168,7 +168,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Configuration
 			_currentBackupOperation = _backupManager.CreateBackup(_filePath);
 			_currentBackupOperation.PropertyChanged += OnCurrentOperationPropertyChanged;
 			_currentBackupOperation.Completed(OnOperationCompleted);
-			_currentBackupOperation.Succeeded(OnBackupSucceeded);
+			_currentBackupOperation.OnComplete(OnBackupSucceeded);
 			_currentBackupOperation.Canceled(OnBackupCanceled);
 			_currentBackupOperation.Failed(OnBackupFailed);
 		}
@@ -186,7 +186,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Configuration
 			_currentBackupOperation = _backupManager.ApplyBackup(_filePath);
 			_currentBackupOperation.PropertyChanged += OnCurrentOperationPropertyChanged;
 			_currentBackupOperation.Completed(OnOperationCompleted);
-			_currentBackupOperation.Succeeded(OnRestoreSucceeded);
+			_currentBackupOperation.OnComplete(OnRestoreSucceeded);
 			_currentBackupOperation.Canceled(OnRestoreCanceled);
 			_currentBackupOperation.Failed(OnRestoreFailed);
 		}

@@ -162,7 +162,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Configuration
             var message = LocService.zalnomex_CallIt_Frontend_Applications_MainApplication_UnregisterDeviceWindowMessage;
 
             // Only an explicit Yes goes on to unregister.
-            if (MessageBox.Show(message.GetString(), title.GetString(),
+            if (MessageBox.Show(message.ToString(), title.ToString(),
                 MessageBoxButton.YesNo, MessageBoxImage.Question) != MessageBoxResult.Yes)
                 return;
 

@@ -16,9 +16,9 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 
 			if (string.IsNullOrWhiteSpace (_category)) {
 				var locString = new LocString ();
-				locString.Add (LangCode.En, "No category");
-				locString.Add (LangCode.Fr, "Aucune catégorie");
-				locString.Add (LangCode.De, "Keine Kategorie");
+				locString.SetLocalization (LangCode.En, "No category");
+				locString.SetLocalization (LangCode.Fr, "Aucune catégorie");
+				locString.SetLocalization (LangCode.De, "Keine Kategorie");
 
 				Title = locString.ToString ();
 			} else {

@@ -17,7 +17,6 @@ using System.Windows.Input;
 using zalnomex.CallIt.Configuration;
 using Microsoft.Win32;
 using zalnomex.CallIt.Utilities.Conversions;
-using Translator = zalnomex.CallIt.Shared.Localization.Translator;
 using zalnomex.CallIt.Backend.Misc;
 using Holders;
 using zalnomex.CallIt.Frontend.Components.Mvvm;
@@ -295,7 +294,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                 text.Key = "owndatabase/name";
                 text.DefaultText = ResourceStrings.GetString(91872);
                 text.Description = ResourceStrings.GetString(91872);
-                Title = Translator.Translate(text,
+                Title = Shared.Localization.Localization.Format(text,
                     allContacts.Count(c => c.ItemState == ItemState.Unchanged),
                     allContacts.Count(c => c.ItemState == ItemState.Added),
                     allContacts.Count(c => c.ItemState == ItemState.Removed));
@@ -308,7 +307,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             fallbackText.Key = ResourceStrings.GetString(12620);
             fallbackText.DefaultText = ResourceStrings.GetString(12620);
             fallbackText.Description = ResourceStrings.GetString(12620);
-            Title = Translator.Translate(fallbackText);
+            Title = Shared.Localization.Localization.Format(fallbackText);
         }
 
         private void UpdateAlphabet()

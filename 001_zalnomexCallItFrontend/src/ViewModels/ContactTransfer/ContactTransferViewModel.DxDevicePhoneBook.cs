@@ -41,8 +41,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                 return new LocString
                 {
                     Key = "transfer-contact-type-dx-file_multiple",
-                    DefaultValue = "transfer-contact-type-file_multiple",
-                    FallbackValue = "transfer-contact-type-file_multiple",
+                    DefaultText = "transfer-contact-type-file_multiple",
                 }.ToString();
             }
         }
@@ -53,8 +52,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                 return new LocString
                 {
                     Key = "transfer-contact-type-dx-file",
-                    DefaultValue = "transfer-contact-type-file",
-                    FallbackValue = "transfer-contact-type-file",
+                    DefaultText = "transfer-contact-type-file",
                 }.ToString();
             }
         }
@@ -401,8 +399,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                 Title = new LocString
                 {
                     Key = "transfer-contact-type-dx-file",
-                    DefaultValue = "{0} ({1} / {2} / {3})",
-                    FallbackValue = "{0} ({1} / {2} / {3})",
+                    DefaultText = "{0} ({1} / {2} / {3})",
                 }.Format(new object[]
                 {
                     "transfer-contact-type-persistant",
@@ -417,8 +414,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                 Title = new LocString
                 {
                     Key = "transfer-contact-type-persistant",
-                    DefaultValue = "transfer-contact-type-persistant",
-                    FallbackValue = "transfer-contact-type-persistant",
+                    DefaultText = "transfer-contact-type-persistant",
                 }.ToString();
             }
         }

@@ -118,13 +118,13 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 			TransferItem destItem = selectedDestinationItem;
 			if ((null == selectedSourceItems) || (null == destItem))
 			{
-				operation.Finish();
+				operation.Complete();
 				return operation;
 			}
 			List<TransferItem> sourceList = selectedSourceItems.OfType<TransferItem>().ToList();
 			if (!sourceList.Any())
 			{
-				operation.Finish();
+				operation.Complete();
 				return operation;
 			}
 			ThreadPool.QueueUserWorkItem(_ =>
@@ -144,7 +144,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 					}
 				}
 				ActivityManager.FinishActivity(copyActivity);
-				operation.Finish();
+				operation.Complete();
 			});
 			return operation;
 		}

@@ -519,7 +519,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             if (_contactsLoaded) return;
             string activityName = "ContactTransfer";
             LocString loadContactsInformation = new LocString();
-            loadContactsInformation.InputString = "activities.device.loadContacts";
+            loadContactsInformation.Key = "activities.device.loadContacts";
             loadContactsInformation.StringCode = "loadContacts";
             loadContactsInformation.DefaultText = "loadContacts";
             Activity activity = ActivityProxy.StartNoNesting(activityName, loadContactsInformation);
@@ -558,7 +558,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             if (_phoneBooksLoaded) return;
             string activityName = "ContactTransfer";
             LocString loadContactsForPhoneBookInformation = new LocString();
-            loadContactsForPhoneBookInformation.InputString = "activities.device.loadContactsForPhoneBook";
+            loadContactsForPhoneBookInformation.Key = "activities.device.loadContactsForPhoneBook";
             loadContactsForPhoneBookInformation.StringCode = "loadContactsForPhoneBook";
             loadContactsForPhoneBookInformation.DefaultText = "loadContactsForPhoneBook";
             Activity activity = ActivityProxy.StartNoNesting(activityName,

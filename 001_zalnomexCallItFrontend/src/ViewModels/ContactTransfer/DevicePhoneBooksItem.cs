@@ -11,7 +11,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer {
 			var locString = new LocString();
 			locString.German = "Device Phone Books";
 			locString.English = "Description_DevicePhoneBooks";
-			locString.Default = "Description_DevicePhoneBooks";
+			locString.DefaultText = "Description_DevicePhoneBooks";
 			Title = locString;
 		}
 
@@ -43,7 +43,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer {
 	/// <summary>The one child shown under the device phone books when no device is connected.</summary>
 	public class NoPhoneBooksFoundItem : TransferItem {
 		public NoPhoneBooksFoundItem() {
-			Title = new LocString("NoPhoneBooksFound") { DefaultValue = "No phone books found" };
+			Title = new LocString("NoPhoneBooksFound") { DefaultText = "No phone books found" };
 		}
 
 		public override bool CanLoadChildren {

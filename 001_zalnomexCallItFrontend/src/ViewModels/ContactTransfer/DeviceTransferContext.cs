@@ -140,8 +140,8 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                     if (duplicateEntries.Any())
                     {
                         var dupEntriesNames = string.Join(Environment.NewLine, duplicateEntries.SelectMany(g => g).Select(e => e.Number + ": " + e.Name).ToArray());
-                        var question = LocalizationPool.GetString("Frontend.ContactTransfer.Messages.DuplicateEntries", device.Name, dupEntriesNames);
-                        var title = LocalizationPool.GetString("Common.Warning");
+                        var question = Shared.Localization.Localization.Format("Frontend.ContactTransfer.Messages.DuplicateEntries", device.Name, dupEntriesNames);
+                        var title = Shared.Localization.Localization.Format("Common.Warning");
 
                         var result = MessageBox.Show(question, title, MessageBoxButton.OK, MessageBoxImage.Warning);
 
@@ -220,7 +220,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 
             _phoneBookDevices = new ThreadSafeList<DeviceInfo>();
 
-            var name = LocalizationPool.GetString("Common.Display");
+            var name = Shared.Localization.Localization.Format("Common.Display");
             var description = new LocString();
             description.AddString("Common.Name");
             description.AddString(": ");

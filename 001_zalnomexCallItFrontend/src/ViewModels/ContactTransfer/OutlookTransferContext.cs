@@ -296,7 +296,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             LocString description = new LocString();
             description.German = "Outlook-Kontakte laden";
             description.English = "Load Outlook contacts";
-            description.Default = "Load Outlook contacts";
+            description.DefaultText = "Load Outlook contacts";
             // The activity spans the Outlook load and is ended after the folder list is stored.
             Activity subAct = new Activity(searchString, description.ToString());
 

@@ -23,7 +23,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
       title.TryAddFallbackPhrase("pc:Phone Books");
       title.TryAddDefaultPhrase("pc:Phone Books");
 
-      Title = title.GetStringSafe();
+      Title = title.ToString();
 
       DatabaseTransferContext.Current.PhoneBooksChanged += HandlePhoneBooksChanged;
       }
@@ -41,7 +41,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         locString.TryAddFallbackPhrase("global:Group");
         locString.TryAddDefaultPhrase("global:Group");
 
-        return locString.GetStringSafe();
+        return locString.ToString();
         }
       }
 
@@ -110,7 +110,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
       locString.TryAddFallbackPhrase("global:Group");
       locString.TryAddDefaultPhrase("global:Group");
 
-      string title = locString.GetStringSafe();
+      string title = locString.ToString();
 
       LocString promptLocString = new LocString();
 
@@ -185,7 +185,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         locString.TryAddFallbackPhrase("global:Group");
         locString.TryAddDefaultPhrase("global:Group");
 
-        string title = locString.GetStringSafe();
+        string title = locString.ToString();
 
         LocString promptLocString = new LocString();
 

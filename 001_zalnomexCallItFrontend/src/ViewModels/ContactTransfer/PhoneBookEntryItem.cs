@@ -47,7 +47,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         locString.TryAddFallbackPhrase("global:Call diversion");
         locString.TryAddDefaultPhrase("global:Call diversion");
 
-        return locString.GetStringSafe();
+        return locString.ToString();
         }
       }
 

@@ -6,10 +6,10 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer {
 	public class PhoneBooksItem : TransferItem {
 		public PhoneBooksItem() {
 			LocString title = new LocString();
-			title.Add(LangCode.De, "Telefonbücher");
-			title.Add(LangCode.En, "Phone books");
-			title.Add(LangCode.Pl, "Phone books");
-			this.Title = title.GetString();
+			title.SetLocalization(LangCode.De, "Telefonbücher");
+			title.SetLocalization(LangCode.En, "Phone books");
+			title.SetLocalization(LangCode.Pl, "Phone books");
+			this.Title = title.ToString();
 		}
 		/// <summary>
 		/// Always true, because this node always has the two child groups, even before they are

@@ -37,13 +37,13 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Diagnostics
 		public void StartDiagnostics()
 		{
 			LocString questionCaption = new LocString();
-			questionCaption.SetGerman("ConfirmStartMessage");
+			questionCaption.SetGermanValue("ConfirmStartMessage");
 			questionCaption.SetEnglish("ConfirmStartMessage");
 			questionCaption.SetInvariant("ConfirmStartMessage");
 			var question = (string)questionCaption;
 
 			LocString warningCaption = new LocString();
-			warningCaption.SetGerman("ConfirmStartWarningCaption");
+			warningCaption.SetGermanValue("ConfirmStartWarningCaption");
 			warningCaption.SetEnglish("ConfirmStartWarningCaption");
 			warningCaption.SetInvariant("ConfirmStartWarningCaption");
 

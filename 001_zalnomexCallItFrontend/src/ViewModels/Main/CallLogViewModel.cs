@@ -183,7 +183,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
         {
             var activity = new Activity("ReloadEntries", LocManager.Current.Get("Main", "ReloadEntriesMessage"));
             Log.Trace("Reload call log entries");
-            var asyncOperation = Async.Do<IEnumerable<CallLog>>(op =>
+            var asyncOperation = new AsyncOperation<IEnumerable<CallLog>>(op =>
             {
                 using (var db = DataService.Create())
                 {
@@ -191,7 +191,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
                 }
             });
 
-            asyncOperation.OnBackgroundFinish(() =>
+            asyncOperation.OnComplete(() =>
             {
                 Log.Trace("Reload of call log entries complete");
                 lock (_syncLogEntries)
@@ -200,7 +200,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
                 }
             });
 
-            asyncOperation.OnFinish(() =>
+            asyncOperation.Completed(() =>
             {
                 activity.Dispose();
             });

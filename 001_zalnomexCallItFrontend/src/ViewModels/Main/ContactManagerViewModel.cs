@@ -224,8 +224,8 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
         {
             const string title = LocalizationService.ELEMENT_ID;
             const string question = "CALLIT_DELETE_QUESTION";
-            MessageBoxResult result = MessageBox.Show(LocalizationService.Translate(question),
-                                                      LocalizationService.Translate(title), MessageBoxButton.YesNo,
+            MessageBoxResult result = MessageBox.Show(Shared.Localization.Localization.Format(question),
+                                                      Shared.Localization.Localization.Format(title), MessageBoxButton.YesNo,
                                                       MessageBoxImage.Warning);
 
             // Any answer but Yes, including closing the box, leaves the data unchanged.

@@ -67,13 +67,13 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
 		public void Delete()
 		{
 			LocString messageText = new LocString();
-			messageText.SetGerman("ConfirmDeleteMessage");
+			messageText.SetGermanValue("ConfirmDeleteMessage");
 			messageText.SetEnglish("ConfirmDeleteMessage");
 			messageText.SetInvariant("ConfirmDeleteMessage");
 			var message = (string)messageText;
 
 			LocString captionText = new LocString();
-			captionText.SetGerman("ConfirmDeleteCaption");
+			captionText.SetGermanValue("ConfirmDeleteCaption");
 			captionText.SetEnglish("ConfirmDeleteCaption");
 			captionText.SetInvariant("ConfirmDeleteCaption");
 

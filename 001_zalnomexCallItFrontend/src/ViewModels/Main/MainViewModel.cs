@@ -332,16 +332,16 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
                                 report.ReportParameters["MaxCount"].AvailableValues.DataSource = new[]
                                                                                                     {
                                                                                                         new ReportParameterValue(
-                                                                                                            new LocString { Key = "Reports_CallLogRankingReport_MaxCount_10", Text = "Top 10", DefaultText = "Top 10" }.Get(),
+                                                                                                            new LocString { Key = "Reports_CallLogRankingReport_MaxCount_10", Text = "Top 10", DefaultText = "Top 10" }.ToString(),
                                                                                                             "10" ),
                                                                                                         new ReportParameterValue(
-                                                                                                            new LocString { Key = "Reports_CallLogRankingReport_MaxCount_25", Text = "Top 25", DefaultText = "Top 25" }.Get(),
+                                                                                                            new LocString { Key = "Reports_CallLogRankingReport_MaxCount_25", Text = "Top 25", DefaultText = "Top 25" }.ToString(),
                                                                                                             "25" ),
                                                                                                         new ReportParameterValue(
-                                                                                                            new LocString { Key = "Reports_CallLogRankingReport_MaxCount_50", Text = "Top 50", DefaultText = "Top 50" }.Get(),
+                                                                                                            new LocString { Key = "Reports_CallLogRankingReport_MaxCount_50", Text = "Top 50", DefaultText = "Top 50" }.ToString(),
                                                                                                             "50" ),
                                                                                                         new ReportParameterValue(
-                                                                                                            new LocString { Key = "Reports_CallLogRankingReport_MaxCount_100", Text = "Top 100", DefaultText = "Top 100" }.Get(),
+                                                                                                            new LocString { Key = "Reports_CallLogRankingReport_MaxCount_100", Text = "Top 100", DefaultText = "Top 100" }.ToString(),
                                                                                                             "100" )
                                                                                                     };
                                 report.ReportParameters["MaxCount"].AvailableValues.ValueMember = "Value";
@@ -376,16 +376,16 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
                                 report.ReportParameters["Interval"].AvailableValues.DataSource = new[]
                                                                                                     {
                                                                                                         new ReportParameterValue(
-                                                                                                            new LocString { Key = "Base_Day", Text = "Day", DefaultText = "Day" }.Get(),
+                                                                                                            new LocString { Key = "Base_Day", Text = "Day", DefaultText = "Day" }.ToString(),
                                                                                                             "Day" ),
                                                                                                         new ReportParameterValue(
-                                                                                                            new LocString { Key = "Base_Week", Text = "Week", DefaultText = "Week" }.Get(),
+                                                                                                            new LocString { Key = "Base_Week", Text = "Week", DefaultText = "Week" }.ToString(),
                                                                                                             "Week" ),
                                                                                                         new ReportParameterValue(
-                                                                                                            new LocString { Key = "Base_Month", Text = "Month", DefaultText = "Month" }.Get(),
+                                                                                                            new LocString { Key = "Base_Month", Text = "Month", DefaultText = "Month" }.ToString(),
                                                                                                             "Month" ),
                                                                                                         new ReportParameterValue(
-                                                                                                            new LocString { Key = "Base_Year", Text = "Year", DefaultText = "Year" }.Get(),
+                                                                                                            new LocString { Key = "Base_Year", Text = "Year", DefaultText = "Year" }.ToString(),
                                                                                                             "Year" )
                                                                                                     };
                                 report.ReportParameters["Interval"].AvailableValues.ValueMember = "Value";
@@ -451,13 +451,13 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
                                 report.ReportParameters["State"].AvailableValues.DataSource = new[]
                                                                                                  {
                                                                                                      new ReportParameterValue(
-                                                                                                         new LocString { Key = "Reports_CallLogClearingReport_State_All", Text = "All", DefaultText = "All" }.Get(),
+                                                                                                         new LocString { Key = "Reports_CallLogClearingReport_State_All", Text = "All", DefaultText = "All" }.ToString(),
                                                                                                          "All" ),
                                                                                                      new ReportParameterValue(
-                                                                                                         new LocString { Key = "Reports_CallLogClearingReport_State_Open", Text = "Open", DefaultText = "Open" }.Get(),
+                                                                                                         new LocString { Key = "Reports_CallLogClearingReport_State_Open", Text = "Open", DefaultText = "Open" }.ToString(),
                                                                                                          "Open" ),
                                                                                                      new ReportParameterValue(
-                                                                                                         new LocString { Key = "Reports_CallLogClearingReport_State_Cleared", Text = "Cleared", DefaultText = "Cleared calls" }.Get(),
+                                                                                                         new LocString { Key = "Reports_CallLogClearingReport_State_Cleared", Text = "Cleared", DefaultText = "Cleared calls" }.ToString(),
                                                                                                          "Cleared" )
                                                                                                  };
                                 report.ReportParameters["State"].AvailableValues.ValueMember = "Value";
@@ -511,13 +511,13 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
                                 report.ReportParameters["State"].AvailableValues.DataSource = new[]
                                                                                                  {
                                                                                                      new ReportParameterValue(
-                                                                                                         new LocString { Key = "Reports_CallLogClearingReport_State_All", Text = "All", DefaultText = "All" }.Get(),
+                                                                                                         new LocString { Key = "Reports_CallLogClearingReport_State_All", Text = "All", DefaultText = "All" }.ToString(),
                                                                                                          "All" ),
                                                                                                      new ReportParameterValue(
-                                                                                                         new LocString { Key = "Reports_CallLogClearingReport_State_Open", Text = "Open", DefaultText = "Open" }.Get(),
+                                                                                                         new LocString { Key = "Reports_CallLogClearingReport_State_Open", Text = "Open", DefaultText = "Open" }.ToString(),
                                                                                                          "Open" ),
                                                                                                      new ReportParameterValue(
-                                                                                                         new LocString { Key = "Reports_CallLogClearingReport_State_Cleared", Text = "Cleared", DefaultText = "Cleared calls" }.Get(),
+                                                                                                         new LocString { Key = "Reports_CallLogClearingReport_State_Cleared", Text = "Cleared", DefaultText = "Cleared calls" }.ToString(),
                                                                                                          "Cleared" )
                                                                                                  };
                                 report.ReportParameters["State"].AvailableValues.ValueMember = "Value";
@@ -578,13 +578,13 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
                                         report.ReportParameters["State"].AvailableValues.DataSource = new[]
                                                                                                          {
                                                                                                              new ReportParameterValue(
-                                                                                                                 new LocString { Key = "Reports_CallLogClearingReport_State_All", Text = "All", DefaultText = "All" }.Get(),
+                                                                                                                 new LocString { Key = "Reports_CallLogClearingReport_State_All", Text = "All", DefaultText = "All" }.ToString(),
                                                                                                                  "All" ),
                                                                                                              new ReportParameterValue(
-                                                                                                                 new LocString { Key = "Reports_CallLogClearingReport_State_Open", Text = "Open", DefaultText = "Open" }.Get(),
+                                                                                                                 new LocString { Key = "Reports_CallLogClearingReport_State_Open", Text = "Open", DefaultText = "Open" }.ToString(),
                                                                                                                  "Open" ),
                                                                                                              new ReportParameterValue(
-                                                                                                                 new LocString { Key = "Reports_CallLogClearingReport_State_Cleared", Text = "Cleared", DefaultText = "Cleared calls" }.Get(),
+                                                                                                                 new LocString { Key = "Reports_CallLogClearingReport_State_Cleared", Text = "Cleared", DefaultText = "Cleared calls" }.ToString(),
                                                                                                                  "Cleared" )
                                                                                                          };
                                         report.ReportParameters["State"].AvailableValues.ValueMember = "Value";
@@ -628,10 +628,10 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
             {
                 var caption = new LocString { Key = "MB_IsRestartNeeded", Text = "A restart is needed.", DefaultText = "A restart is needed." };
 
-                var capiton = caption.Get();
+                var capiton = caption.ToString();
                 var text = new LocString { Key = "MB_IsRestartNeeded_Message", Text = "Restart the application", DefaultText = "Restart the application" };
 
-                var result2 = MessageBox.Show( text.Get(), capiton, MessageBoxButton.YesNo, MessageBoxImage.Question );
+                var result2 = MessageBox.Show( text.ToString(), capiton, MessageBoxButton.YesNo, MessageBoxImage.Question );
 
                 // The application restarts with the /ignorelock argument.
                 ApplicationManager.Current.RestartApplication( " /ignorelock" );
@@ -656,7 +656,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
         {
             var caption = new LocString { Key = "MB_ResetPhoneManager", Text = "Resetting the phone connection...", DefaultText = "Resetting the phone connection..." };
 
-            var activity = new Activity( "ResetPhoneManager", caption.Get() );
+            var activity = new Activity( "ResetPhoneManager", caption.ToString() );
 
             var task = _phoneManager.Reset();
             // The activity is removed in the continuation registered on the reset task. This
@@ -739,8 +739,8 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
             //Warning with validtion 
             var dialogResult =
                 MessageBox.Show(
-                    new LocString { Key = "ResetToFactoryDefaults_Question", Text = "Reset to factory defaults?", DefaultText = "Reset to factory defaults?" }.Get(),
-                    new LocString { Key = "ResetToFactoryDefaults", Text = "Reset to factory defaults", DefaultText = "Reset to factory defaults" }.Get(),
+                    new LocString { Key = "ResetToFactoryDefaults_Question", Text = "Reset to factory defaults?", DefaultText = "Reset to factory defaults?" }.ToString(),
+                    new LocString { Key = "ResetToFactoryDefaults", Text = "Reset to factory defaults", DefaultText = "Reset to factory defaults" }.ToString(),
                     MessageBoxButton.YesNo, MessageBoxImage.Information );
 
             // Any answer other than Yes ends the reset here.
@@ -768,8 +768,8 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
             //Warning Second Time
             var dialogResult2 =
                 MessageBox.Show(
-                    new LocString { Key = "ResetToFactoryDefaults_Description", Text = "All settings will be lost. Continue?", DefaultText = "All settings will be lost. Continue?" }.Get(),
-                    new LocString { Key = "Base_Information", Text = "Information", DefaultText = "Information" }.Get(),
+                    new LocString { Key = "ResetToFactoryDefaults_Description", Text = "All settings will be lost. Continue?", DefaultText = "All settings will be lost. Continue?" }.ToString(),
+                    new LocString { Key = "Base_Information", Text = "Information", DefaultText = "Information" }.ToString(),
                     MessageBoxButton.YesNo, MessageBoxImage.Information );
 
             //if answer no --> Cancel .. setting agian to normal 
@@ -797,7 +797,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
             var caption = new LocString { Key = "ResetToFactoryDefaults_Restart", Text = "Restart", DefaultText = "Restart" };
             var text = new LocString { Key = "ResetToFactoryDefaults_RestartMessage", Text = "The application will be restarted.", DefaultText = "The application will be restarted." };
 
-            var result2 = MessageBox.Show( text.Get(), caption.Get(),
+            var result2 = MessageBox.Show( text.ToString(), caption.ToString(),
                 MessageBoxButton.YesNo, MessageBoxImage.Question);
 
             // The restart passes /reset (Constants.RESET_ARG, which Program checks) along with

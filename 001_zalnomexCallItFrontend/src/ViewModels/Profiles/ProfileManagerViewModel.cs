@@ -202,12 +202,11 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Profiles
 
         public AsyncOperation Save()
         {
-            // With no profiles there is nothing to save into. A cancelled operation still goes
-            // through the runner, so callers always get an operation back.
+            // With no profiles there is nothing to save into. A cancelled operation is returned,
+            // so callers always get an operation back.
             if (!this.Profiles.Any())
             {
                 var operation = AsyncOperation.Cancelled();
-                AsyncRunner.Run(operation);
                 return operation;
             }
 
@@ -227,7 +226,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Profiles
             // order between them.
             var operationResult = AsyncOperation.Parallel(items);
 
-            return AsyncRunner.Run(operationResult, () =>
+            return operationResult.ContinueWith(() =>
             {
                 // The selected profile is written only in the callback, after the page saves. The
                 // profile list is written even when nothing is selected.

@@ -84,13 +84,13 @@ namespace zalnomex.CallIt.Frontend.Views.ContactTransfer
 			ZalnomexTreeViewItem destinationItem = this.DestinationTreeView.SelectedContainer;
 			if (destinationItem == null)
 			{
-				LocString title = LocStr.New();
+				LocString title = new LocString();
 				title.Append("common", "noCopyDestinationItemSelected");
 				title.Append("common", "noCopyDestinationItemSelected.title");
 				title.Append("common", "noCopyDestinationItemSelected.title");
 				string titleString = title.ToString();
 
-				LocString message = LocStr.New();
+				LocString message = new LocString();
 				message.Append("common", "noCopyDestinationItemSelected");
 				message.Append("common", "noCopyDestinationItemSelected.message");
 				message.Append("common", "noCopyDestinationItemSelected.message");
@@ -106,13 +106,13 @@ namespace zalnomex.CallIt.Frontend.Views.ContactTransfer
 
 			if (!selectedItems.Any())
 			{
-				LocString title = LocStr.New();
+				LocString title = new LocString();
 				title.Append("common", "noCopyDestinationItemSelected");
 				title.Append("common", "noCopyDestinationItemSelected.title");
 				title.Append("common", "noCopyDestinationItemSelected.title");
 				string titleString = title.ToString();
 
-				LocString message = LocStr.New();
+				LocString message = new LocString();
 				message.Append("common", "noCopyDestinationItemSelected");
 				message.Append("common", "noCopyDestinationItemSelected.message");
 				message.Append("common", "noCopyDestinationItemSelected.message");
@@ -124,13 +124,13 @@ namespace zalnomex.CallIt.Frontend.Views.ContactTransfer
 			List<TransferItem> selectedTransferItems = selectedItems.Select(item => item.DataContext).OfType<TransferItem>().ToList();
 			if (!selectedTransferItems.Any())
 			{
-				LocString title = LocStr.New();
+				LocString title = new LocString();
 				title.Append("common", "noCopyDestinationItemSelected");
 				title.Append("common", "noCopyDestinationItemSelected.title");
 				title.Append("common", "noCopyDestinationItemSelected.title");
 				string titleString = title.ToString();
 
-				LocString message = LocStr.New();
+				LocString message = new LocString();
 				message.Append("common", "noCopyDestinationItemSelected");
 				message.Append("common", "noCopyDestinationItemSelected.message");
 				message.Append("common", "noCopyDestinationItemSelected.message");
@@ -245,7 +245,7 @@ namespace zalnomex.CallIt.Frontend.Views.ContactTransfer
 						loadedItem.IsLoadOnDemandEnabled = false;
 					}
 					this.IsEnabled = true;
-					completedOperation.Succeeded();
+					completedOperation.Complete();
 				}));
 			});
 
@@ -381,7 +381,7 @@ namespace zalnomex.CallIt.Frontend.Views.ContactTransfer
 			string destinationItemTypeName;
 			if (this.model.SelectedDestinationItem == null)
 			{
-				LocString noTypeName = LocStr.New();
+				LocString noTypeName = new LocString();
 				noTypeName.Append("common", "noSelectedDestinationItemTypeName");
 				noTypeName.Append("common", "noSelectedDestinationItemTypeName.text");
 				noTypeName.Append("common", "noSelectedDestinationItemTypeName.text");
@@ -394,7 +394,7 @@ namespace zalnomex.CallIt.Frontend.Views.ContactTransfer
 			string destinationItemItemTypeName;
 			if (this.model.SelectedDestinationItem == null)
 			{
-				LocString noTypeName = LocStr.New();
+				LocString noTypeName = new LocString();
 				noTypeName.Append("common", "noSelectedDestinationItemTypeName");
 				noTypeName.Append("common", "noSelectedDestinationItemTypeName.text");
 				noTypeName.Append("common", "noSelectedDestinationItemTypeName.text");
@@ -404,17 +404,17 @@ namespace zalnomex.CallIt.Frontend.Views.ContactTransfer
 			{
 				destinationItemItemTypeName = this.model.SelectedDestinationItem.ItemTypeName;
 			}
-			LocString childrenTypeLabelString = LocStr.New();
+			LocString childrenTypeLabelString = new LocString();
 			childrenTypeLabelString.Append("common", "createItem");
 			childrenTypeLabelString.Append("common", "createItem.description");
 			childrenTypeLabelString.Append("common", "createItem.description");
 			// The localized text is formatted with the type name as its argument.
-			this.ChildrenTypeLabel.Text = childrenTypeLabelString.ToString(destinationItemTypeName);
-			LocString itemTypeLabelString = LocStr.New();
+			this.ChildrenTypeLabel.Text = childrenTypeLabelString.Format(destinationItemTypeName);
+			LocString itemTypeLabelString = new LocString();
 			itemTypeLabelString.Append("common", "itemTypeName");
 			itemTypeLabelString.Append("common", "itemTypeName.description");
 			itemTypeLabelString.Append("common", "itemTypeName.description");
-			this.ItemTypeLabel.Text = itemTypeLabelString.ToString(destinationItemItemTypeName);
+			this.ItemTypeLabel.Text = itemTypeLabelString.Format(destinationItemItemTypeName);
 			this.CopyItemsButton.IsEnabled = this.IsDestinationItemNotValid();
 		}
 

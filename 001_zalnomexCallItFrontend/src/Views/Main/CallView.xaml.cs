@@ -566,7 +566,7 @@ namespace zalnomex.CallIt.Frontend.Views.Main
             var activity = new Activity("ContactCrawler", string.Format(phoneFormattedText.Original(), text));
 
             var crawl = ContactCrawler.Current.CrawlContactsAsync(areaCode + number);
-            crawl.OnAfterCompleted(() =>
+            crawl.Completed(() =>
             {
                 activity.Complete();
                 var results = crawl.Result;

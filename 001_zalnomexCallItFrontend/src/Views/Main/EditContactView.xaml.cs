@@ -60,7 +60,7 @@ namespace zalnomex.CallIt.Frontend.Views.Main
                 imageButton.Content = new Image { Source = bitmap, Stretch = Stretch.Uniform };
                 return;
 			}
-			imageButton.Content = new LocString { German = "Kein Bild", English = "No image", Default = "No image" };
+			imageButton.Content = new LocString { German = "Kein Bild", English = "No image", DefaultText = "No image" };
 		}
 
 		private void ModelOnViewNotified(object sender, ViewNotificationEventArgs viewNotificationEventArgs)
@@ -134,7 +134,7 @@ namespace zalnomex.CallIt.Frontend.Views.Main
 			{
 				German = "Bilder|*.jpg;*.jpeg;*.png;*.bmp",
 				English = "Images|*.jpg;*.jpeg;*.png;*.bmp",
-				Default = "Images|*.jpg;*.jpeg;*.png;*.bmp"
+				DefaultText = "Images|*.jpg;*.jpeg;*.png;*.bmp"
 			};
 			dialog.Filter = filter.ToString();
 

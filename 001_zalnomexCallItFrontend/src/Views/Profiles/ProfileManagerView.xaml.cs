@@ -62,7 +62,7 @@ namespace zalnomex.CallIt.Frontend.Views.Profiles
 			// so the second Close passes straight through without saving again.
 			cancelEventArgs.Cancel = true;
 			var saveResult = this.model.Save();
-			saveResult.OnCompleted(() =>
+			saveResult.Completed(() =>
 			{
 				// Close must run on the UI thread, so it is queued to the dispatcher from the save
 				// callback.

@@ -21,14 +21,14 @@ namespace zalnomex.CallIt.Frontend.Views.Settings.Modules
             if (enabledCheckBox.IsChecked != null && enabledCheckBox.IsChecked.Value)
             {
                 var locString = new LocString();
-                locString.LocalizeString("caption_Important");
-                locString.LocalizeString("caption_NotSupportedInstantRemote");
-                locString.LocalizeString("caption_NotSupportedInstantRemote");
+                locString.AddString("caption_Important");
+                locString.AddString("caption_NotSupportedInstantRemote");
+                locString.AddString("caption_NotSupportedInstantRemote");
                 var locString2 = locString.ToString();
                 locString = new LocString();
-                locString.LocalizeString("caption_Important");
-                locString.LocalizeString("caption_NotSupportedInstantRemote");
-                locString.LocalizeString("caption_NotSupportedInstantRemote");
+                locString.AddString("caption_Important");
+                locString.AddString("caption_NotSupportedInstantRemote");
+                locString.AddString("caption_NotSupportedInstantRemote");
                 var locString3 = locString.ToString();
                 // The first argument is the message text, the second the window caption.
                 MessageBox.Show(locString2, locString3);
