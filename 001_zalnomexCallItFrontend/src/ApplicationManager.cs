@@ -20,6 +20,8 @@ namespace zalnomex.CallIt.Frontend
    using System.Windows;
    using System.Windows.Threading;
 
+   using CommandLine;
+
    using Components;
 
    using Crawler;
@@ -53,6 +55,8 @@ namespace zalnomex.CallIt.Frontend
    using Tools;
 
    using Views;
+
+   using Writers;
 
    #endregion
 
@@ -299,6 +303,7 @@ namespace zalnomex.CallIt.Frontend
          this.InitializeConverterts();
          this.InitializeOutlookService();
          this.InitializeModuleManager();
+         this.InitializeDialSettings();
          this.InitializeContactCrawlerService();
 
          if (logger.IsTraceEnabled)
@@ -432,16 +437,21 @@ namespace zalnomex.CallIt.Frontend
             }
          }
 
-         // The contact crawler is refreshed from the configuration just saved, so changes take
-         // effect without a restart.
+         // The dial validator and contact crawler are refreshed from the configuration just saved,
+         // so changes take effect without a restart.
+         this.InitializeDialSettings();
          this.InitializeContactCrawlerService();
       }
 
       /// <summary>
       /// Shuts down this application.
       /// </summary>
-      public void Close()
+      public void Shutdown()
       {
+         // The dialog about open dial windows is shown only in TAPI mode.
+         if(Configuration.DeviceConnectionType == DeviceConnectionType.TapiDevice)
+            StaticVariables.ShowCloseAllDialogsDialogIfAnyDialWindowsAreAvailable();
+
          // A local copy is taken before the null check so that a handler removed in between cannot
          // lead to a call on null. The sender passed is null.
          EventHandler beforeShutdown = this.BeforeShutdown;
@@ -465,7 +475,7 @@ namespace zalnomex.CallIt.Frontend
          DependencyResolver.Resolve<PhoneManager>(@"PhoneManager").Dispose();
 
          // Close the incoming calls view if its open
-         DependencyResolver.Resolve<IncommingCallsView>().Close();
+         StaticVariables.CloseWindow(DependencyResolver.Resolve<IncommingCallsView>());
 
          // Save configuration before shutdonw
          this.SaveConfiguration();
@@ -556,7 +566,7 @@ namespace zalnomex.CallIt.Frontend
                new Action(
                   () =>
                   {
-                     window.Close();
+                     StaticVariables.CloseWindow(window);
                      manualResetEvent.Close();
                   }));
          }
@@ -580,11 +590,11 @@ namespace zalnomex.CallIt.Frontend
          // TAPI devices at all. Example: stored id "A" with TAPI devices "B" and "C" makes "B" the
          // dial device. With no TAPI device the setting stays unchanged.
          if (
-            DeviceManager.Current.DeviceInfos.Where(d => d.IsTapiDevice)
+            ConfigurationManager.Current.GetConfiguration().Where(d => d.IsTapiDevice)
                .All(d => d.StringUniqeId != dialSettings.DeviceStringUniqueId))
          {
             ReadOnlyCollection<DeviceInfo> devices =
-               DeviceManager.Current.DeviceInfos;
+               ConfigurationManager.Current.GetConfiguration();
 
             DeviceInfo device = devices.FirstOrDefault(d => d.IsTapiDevice);
             if (device != null)
@@ -642,6 +652,14 @@ namespace zalnomex.CallIt.Frontend
          // again after every save.
          ContactCrawler.Current.Profiles = contactCrawlerSettings.Profiles;
          ContactCrawler.Current.IsEnabled = contactCrawlerSettings.IsEnabled;
+      }
+
+      private void InitializeDialSettings()
+      {
+         DialSettings dialSettings =
+            Configuration.GetConfiguration().GetSetting<DialSettings>();
+
+         DialValidator.Current.AddSettings(dialSettings);
       }
 
       /// <summary>

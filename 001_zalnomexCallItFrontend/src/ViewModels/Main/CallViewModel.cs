@@ -74,7 +74,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
 
         public bool CanCall()
         {
-            return !string.IsNullOrWhiteSpace(Number);
+            return !string.IsNullOrWhiteSpace(Number) && Tools.DialValidator.Current.IsValid(Number);
         }
 
         public AsyncOperation<Call> Call()

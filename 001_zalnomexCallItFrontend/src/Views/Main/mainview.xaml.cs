@@ -407,7 +407,7 @@ namespace zalnomex.CallIt.Frontend.Views.Main
 
 		private void MainView_OnClosed(object sender,EventArgs e)
 		{
-			ApplicationManager.Current.Close();
+			ApplicationManager.Current.Shutdown();
 		}
 
 		private void MainView_OnClosing(object sender,CancelEventArgs e)

@@ -1,0 +1,8 @@
+// The command-line namespace that ApplicationManager imports while using none of its types: one internal marker so that it exists.
+
+namespace zalnomex.CallIt.Frontend.CommandLine
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
