@@ -62,6 +62,10 @@ namespace zalnomex.CallIt.Device.Configuration {
 
         public ReadOnlyCollection<DeviceInfo> DeviceInfos { get { return ReadDevices().AsReadOnly(); } }
 
+        /// <summary>The simulated device is kept in memory: it is always open, and opening it does nothing.</summary>
+        public bool IsOpen { get { return true; } }
+        public void Open() { }
+
         public static List<DeviceInfo> ReadDevices() { lock (DeviceStore.Sync) { return DeviceStore.Devices.ToList(); } }
 
         internal void OnDevicesChanged() { DevicesChanged?.Invoke(this, EventArgs.Empty); }

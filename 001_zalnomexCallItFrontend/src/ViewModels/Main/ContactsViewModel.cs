@@ -74,7 +74,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
 				// view as it is. The rebuild goes through the dispatcher because it replaces the
 				// bound Contacts collection.
 				if (Equals(e.ChangeType, ChangeType.Inserted) || Equals(e.ChangeType, ChangeType.Deleted))
-					Dispatcher.Invoke(new Action(ReloadContacts));
+					ExecuteOnDispatcher(ReloadContacts);
 			};
         }
 

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading;
 using zalnomex.CallIt.Configuration;
 using zalnomex.CallIt.Device.Configuration;
+using zalnomex.CallIt.Frontend.Common;
 using zalnomex.CallIt.Frontend.Components.Mvvm;
 using zalnomex.CallIt.Frontend.Extensions;
 
@@ -19,6 +20,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Settings
         private readonly ObservableCollection<QuickCallForwardSetting> _quickCallForwardSettings;
         private readonly ObservableCollection<string> _incommingCallsViewPhoneNumbers;
         private bool _isLoaded;
+        private readonly DeviceManager _deviceManager = DeviceManager.Current;
 
         public QuickCallForwardSettingsViewModel()
         {
@@ -53,8 +55,21 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Settings
         {
             base.Initialize();
 
-            // IsLoaded stays false until ExtractData finishes.
-            ExtractData();
+            // Opening the device happens on a pool thread. ExtractData is then routed through
+            // InvokeHelper rather than run on that thread, since it fills collections the view
+            // binds to. IsLoaded stays false until it finishes.
+            if (_deviceManager.IsOpen)
+            {
+                ExtractData();
+            }
+            else
+            {
+                ThreadPool.QueueUserWorkItem( state =>
+                {
+                    _deviceManager.Open();
+                    InvokeHelper.Invoke( ExtractData );
+                } );
+            }
         }
 
         public void Save()
