@@ -27,6 +27,11 @@ namespace zalnomex.CallIt.Frontend
             get { return Dispatcher; }
         }
 
+        public static ApplicationManager ApplicationCore
+        {
+            get { return ApplicationManager.Current; }
+        }
+
         public static MainViewModel MainViewModel
         {
             get { return DependencyResolver.Resolve<MainViewModel>(); }

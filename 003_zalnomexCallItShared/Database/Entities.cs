@@ -72,6 +72,7 @@ namespace zalnomex.CallIt.Shared.Database
       public string Department { get; set; }
       public string Country { get; set; }
       public string Source { get; set; }
+      public string ContactProviderType { get; set; }
       public string SyncIdentifier { get; set; }
       public List<string> Categories { get; set; }
       public string Email { get; set; }

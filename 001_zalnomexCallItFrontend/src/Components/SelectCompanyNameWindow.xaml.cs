@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using zalnomex.CallIt.Configuration;
 using zalnomex.CallIt.Shared.Database;
 using zalnomex.CallIt.Frontend.Extensions;
 
@@ -102,6 +103,15 @@ namespace zalnomex.CallIt.Frontend.Components
             // The cache is copied to a new list, and the whole list is rebuilt on every search
             // text change.
             var names = DataService.CallItPhoneBook.Contacts.ToList();
+
+            // Hidden Contacts
+            if (
+                !App.ApplicationCore.ApplicationSettings.GetSetting<ContactsSettings>().ShowHiddenContactsInSearchLists)
+            {
+                // When the setting is off, contacts named exactly "?" or "Self (local)" are
+                // dropped; the comparison is case-sensitive.
+                names = names.Where(n => (n.CompanyName != "?") && (n.CompanyName != "Self (local)")).ToList();
+            }
 
             // Convert to Names
             var distinct = names.Where(n => !string.IsNullOrEmpty(n.CompanyName)).Select(n => n.CompanyName).Distinct()

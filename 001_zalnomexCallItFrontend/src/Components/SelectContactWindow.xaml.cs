@@ -3,6 +3,8 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using zalnomex.CallIt.Shared.Database;
+using zalnomex.CallIt.Configuration;
+using zalnomex.CallIt.Device.Plantronics;
 using zalnomex.CallIt.Frontend.Extensions;
 
 namespace zalnomex.CallIt.Frontend.Components
@@ -79,6 +81,13 @@ namespace zalnomex.CallIt.Frontend.Components
             // Sorting happens before filtering; the Where steps below keep the order, so the list
             // stays sorted by DisplayName.
             var contacts = DataService.CallItPhoneBook.Contacts.OrderBy(_ => _.DisplayName).ToList();
+            var settings = Singleton<SettingsProvider>.Instance.GetSetting<ContactsSettings>();
+
+            if ( settings.ShowOnlyPlantronicsContactProviders )
+            {
+                contacts = contacts.Where(_ => _.ContactProviderType == ContactProviderTypes.Plantronics.ToString()).ToList();
+            }
+
             var search = this.SearchBox.SearchText;
             // With an empty or null search, every contact left after the provider step is shown.
             if ( !string.IsNullOrEmpty(search) )
