@@ -134,6 +134,8 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Settings
 			_settings.OpenContactOnIncomingCall = OpenContactOnIncommingCall;
 			_settings.ShowCrawledContacts = ShowCrawledContacts;
 			_settings.AutoSearchPhoneNumbers = AutoSearchPhoneNumbers;
+
+			Model.SaveSettings(_settings);
 		}
 		#endregion
 	}
