@@ -21,6 +21,8 @@ namespace zalnomex.CallIt.Device.Configuration {
         public DeviceType Type { get; set; }
         public bool IsEnabled { get; set; }
         public bool IsTapiDevice { get; set; }
+        /// <summary>Every simulated device keeps a phone book the client may write.</summary>
+        public bool WriteToPhoneBook { get; set; } = true;
         public int LineNumber { get { return (int)UserDevice; } }
         public UserDevice DeviceId { get { return UserDevice; } }
         public UserDevice TypeProperty { get; set; }
@@ -40,6 +42,7 @@ namespace zalnomex.CallIt.Device.Configuration {
 
         public ReadOnlyCollection<DeviceInfo> Devices { get; private set; }
         public ReadOnlyCollection<MsnConfiguration> Msns { get; private set; }
+        public ReadOnlyCollection<DeviceInfo> PhoneBookDevices { get { return Devices; } }
 
         public DeviceConfiguration() { Reload(); }
 
@@ -48,6 +51,16 @@ namespace zalnomex.CallIt.Device.Configuration {
                 Devices = DeviceStore.Devices.ToList().AsReadOnly();
                 Msns = DeviceStore.Msns.ToList().AsReadOnly();
             }
+        }
+    }
+
+    /// <summary>The device configuration as the client reads it, freshly from the simulated device.</summary>
+    public static class ConfigurationPool {
+        public static DeviceConfiguration Configuration { get { DeviceConfiguration.Current.Reload(); return DeviceConfiguration.Current; } }
+
+        /// <summary>Writes the configured devices to the debug output.</summary>
+        public static void DebugInfoHandle() {
+            foreach (DeviceInfo device in DeviceManager.ReadDevices()) System.Diagnostics.Debug.WriteLine("Device " + device.StringUniqeId + " " + device.Name);
         }
     }
 

@@ -228,8 +228,10 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 
             var activity = new Activity(name, description.ToString());
   
+            ConfigurationPool.DebugInfoHandle();
             activity.Start();
-            _phoneBookDevices.AddRange(zalnomex.CallIt.Device.Caller.DefaultReadOnly.GetPhoneBooks(), true);
+            // ReSharper disable once PossibleNullReferenceException
+            _phoneBookDevices.AddRange(ConfigurationPool.Configuration.PhoneBookDevices.Where(d=> d.WriteToPhoneBook), true);
         }
 
         private void EnsurePhoneBookEntries(DeviceInfo device)
