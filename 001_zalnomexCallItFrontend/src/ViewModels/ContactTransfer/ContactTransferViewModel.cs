@@ -33,6 +33,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 		{
 			StartActivity(null);
 			ProxyManager.OpenAll();
+			DeviceService.OpenAll();
 		}
 
 		#endregion Construction / Initialization

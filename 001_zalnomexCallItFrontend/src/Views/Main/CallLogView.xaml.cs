@@ -30,7 +30,10 @@ namespace zalnomex.CallIt.Frontend.Views.Main
 
             viewModel.Initialize();
 
-            PermissionButton.Visibility = Visibility.Collapsed;
+            if (!SecurityContextProvider.Instance().IsInformationCenter)
+            {
+                PermissionButton.Visibility = Visibility.Collapsed;
+            }
 
             if (CallIt.Configuration.Configuration.DeviceConnectionType == CallIt.Configuration.DeviceConnectionType.ClickToLan)
             {
