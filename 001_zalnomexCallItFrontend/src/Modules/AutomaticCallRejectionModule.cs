@@ -2,6 +2,8 @@ using System;
 using NLog;
 using zalnomex.CallIt.Configuration;
 using zalnomex.CallIt.Device.Manager;
+using zalnomex.CallIt.Frontend.ViewModels.Communication;
+using zalnomex.CallIt.Frontend.ViewModels.Main;
 using zalnomex.CallIt.Frontend.Views.Main;
 using zalnomex.CallIt.Shared;
 using zalnomex.CallIt.Shared.Async;

@@ -5,6 +5,9 @@ using Holders;
 using ManagedWinapi;
 using zalnomex.CallIt.Configuration;
 using zalnomex.CallIt.Device.Manager;
+using zalnomex.CallIt.Frontend.ViewModels.Activities;
+using zalnomex.CallIt.Frontend.ViewModels.Main;
+using zalnomex.CallIt.Frontend.ViewModels.Root;
 using zalnomex.CallIt.Frontend.Views.Main;
 using zalnomex.CallIt.Shared;
 
@@ -23,6 +26,7 @@ namespace zalnomex.CallIt.Frontend.Modules
             _hotkeySettings =
                 DependencyResolver.Resolve<IConfigurationManager>().GetSetting<HotkeySettings>();
 
+            DependencyResolver.Resolve<IEventAggregator>().Subscribe(this);
             DependencyResolver.AddDependency(this);
         }
 
