@@ -120,6 +120,29 @@ namespace CallIt.Tests
         }
 
         [Fact]
+        public void TheCallTabDialsOnlyNumbersAsLongAsTheSavedDialSettingsAsk()
+        {
+            using (new TempStore())
+            using (var phone = StartPhone())
+            {
+                var dial = ConfigurationManager.Current.GetSetting<DialSettings>();
+                dial.MinimumOutgoingCallNumberLength = 5;
+                try
+                {
+                    zalnomex.CallIt.Frontend.ApplicationManager.Current.SaveConfiguration();
+                    var model = new CallViewModel(phone) { Number = "030 1" };
+                    Assert.False(model.CanCall());
+                    model.Number = "030 12";
+                    Assert.True(model.CanCall());
+                }
+                finally
+                {
+                    dial.MinimumOutgoingCallNumberLength = 3;
+                }
+            }
+        }
+
+        [Fact]
         public void AMissedCallIsListedForCallBackUntilTheNumberIsCalled()
         {
             using (new TempStore())
