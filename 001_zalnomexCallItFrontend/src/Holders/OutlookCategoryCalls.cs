@@ -28,17 +28,17 @@ namespace Holders
 
     internal static class Slot015
     {
-        public static void Call(LocString text, string key) { text.Reference = key; }
+        public static void Call(LocString text, string key) { text.Key = key; }
     }
 
     internal static class SlotHolder096
     {
-        public static void Call(LocString text, string value) { text.FallBackValue = value; }
+        public static void Call(LocString text, string value) { text.DefaultText = value; }
     }
 
     internal static class SingletonHolder1322
     {
-        public static void Call(LocString text, string value) { text.CurrentValue = value; }
+        public static void Call(LocString text, string value) { text.Text = value; }
     }
 
     internal static class InstanceHolder0573

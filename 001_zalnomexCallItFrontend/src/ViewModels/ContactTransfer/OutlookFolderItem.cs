@@ -204,12 +204,12 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                 var loadedContacts = OutlookTransferContext.Current.GetContacts(this._folder);
                 var format = new LocString
                 {
-                    Reference = ResourceStrings.GetString(63234),
-                    FallBackValue = ResourceStrings.GetString(63317),
-                    CurrentValue = ResourceStrings.GetString(63317)
+                    Key = ResourceStrings.GetString(63234),
+                    DefaultText = ResourceStrings.GetString(63317),
+                    Text = ResourceStrings.GetString(63317)
                 };
 
-                this.Title = format.GetLocalized(
+                this.Title = format.Format(
                     this._folder.Name,
                     loadedContacts.Count(d => d.ItemState == ItemState.Unchanged),
                     loadedContacts.Count(d => d.ItemState == ItemState.Modified),
@@ -219,12 +219,12 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 
             var folderFormat = new LocString
             {
-                Reference = ResourceStrings.GetString(91959),
-                FallBackValue = ResourceStrings.GetString(91959),
-                CurrentValue = ResourceStrings.GetString(91959)
+                Key = ResourceStrings.GetString(91959),
+                DefaultText = ResourceStrings.GetString(91959),
+                Text = ResourceStrings.GetString(91959)
             };
 
-            this.Title = folderFormat.GetLocalized(this._folder.Name);
+            this.Title = folderFormat.Format(this._folder.Name);
         }
 
         #endregion

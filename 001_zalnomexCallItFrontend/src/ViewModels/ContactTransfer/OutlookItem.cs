@@ -12,7 +12,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer {
 			var locString = new LocString();
 			locString.German = "Outlook";
 			locString.English = "Outlook";
-			locString.Default = "Outlook";
+			locString.DefaultText = "Outlook";
 			Title = locString;
 		}
 

@@ -147,7 +147,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
             var result = dialog.ShowDialog();
             if( result.HasValue && result.Value )
             {
-                var activity = new Activity( "CreateBackup", new LocString { Key = "Backup_CreateBackupOperation_Title", Text = "Creating backup...", DefaultText = "Creating backup..." }.Get() );
+                var activity = new Activity( "CreateBackup", new LocString { Key = "Backup_CreateBackupOperation_Title", Text = "Creating backup...", DefaultText = "Creating backup..." }.ToString() );
                 var operation = new AsyncOperation( o => BackupManager.Current.CreateBackupFile( dialog.FileName ) );
                 operation.ContinueWithDispatcher( () => activity.Remove() );
             }
@@ -693,15 +693,15 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
             if( result.HasValue && result.Value )
             {
                 var answer = MessageBox.Show(
-                    new LocString { Key = "Backup_StartRestoreOperation_Description", Text = "The current data will be replaced by the backup. Continue?", DefaultText = "The current data will be replaced by the backup. Continue?" }.Get(),
-                    new LocString { Key = "Backup_StartRestoreOperation_Title", Text = "Restore backup", DefaultText = "Restore backup" }.Get(),
+                    new LocString { Key = "Backup_StartRestoreOperation_Description", Text = "The current data will be replaced by the backup. Continue?", DefaultText = "The current data will be replaced by the backup. Continue?" }.ToString(),
+                    new LocString { Key = "Backup_StartRestoreOperation_Title", Text = "Restore backup", DefaultText = "Restore backup" }.ToString(),
                     MessageBoxButton.YesNo, MessageBoxImage.Warning );
                 if( answer != MessageBoxResult.Yes )
                 {
                     return;
                 }
 
-                var activity = new Activity( "RestoreBackup", new LocString { Key = "Backup_RestoreBackupOperation_Title", Text = "Restoring backup...", DefaultText = "Restoring backup..." }.Get() );
+                var activity = new Activity( "RestoreBackup", new LocString { Key = "Backup_RestoreBackupOperation_Title", Text = "Restoring backup...", DefaultText = "Restoring backup..." }.ToString() );
                 var operation = new AsyncOperation( o => BackupManager.Current.RestoreBackupFile( dialog.FileName ) );
                 operation.ContinueWithDispatcher( () => activity.Remove() );
             }
