@@ -20,6 +20,7 @@ namespace zalnomex.CallIt.Frontend.Components
         public SelectCompanyNameWindow()
         {
             InitializeComponent();
+            this.SearchBox.SearchTextChanged += this.SearchTextBox_OnSearchTextChanged;
         }
 
         #endregion

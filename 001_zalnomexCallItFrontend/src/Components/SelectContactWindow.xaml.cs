@@ -24,6 +24,7 @@ namespace zalnomex.CallIt.Frontend.Components
         public SelectContactWindow()
         {
             InitializeComponent();
+            this.SearchBox.SearchTextChanged += this.SearchTextBox_OnSearchTextChanged;
         }
 
         // ===========================================================
