@@ -46,6 +46,16 @@ namespace CallIt.Tests
         }
     
         [Fact]
+        public void TheNoCategoryNodeListsOnlyContactsWithoutACategory()
+        {
+            var plain = Contact.CreateContact();
+            var filed = Contact.CreateContact();
+            filed.Categories.Add("Work");
+            Assert.True(TransferTools.IsContactInCategory(plain, null));
+            Assert.False(TransferTools.IsContactInCategory(filed, null));
+        }
+
+        [Fact]
         public void ALocalNumberPutIntoAPcPhoneBookIsSavedThroughTheViewModelsStorage()
         {
             using (var store = new TempStore())

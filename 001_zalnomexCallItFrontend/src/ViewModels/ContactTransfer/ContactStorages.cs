@@ -24,6 +24,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             DatabaseTransferContext.Reset();
             DXDeviceTransferContext.Reset();
             DeviceTransferContext.Reset();
+            OutlookTransferContext.Reset();
             Phone = new CallItItem();
             PhoneBooks = new PhoneBooksItem();
             if (Configuration.Configuration.DeviceConnectionType != Configuration.DeviceConnectionType.None)

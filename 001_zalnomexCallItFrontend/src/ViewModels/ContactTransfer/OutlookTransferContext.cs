@@ -14,8 +14,8 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
     public class OutlookTransferContext
     {
         /// <summary>
-        /// Single shared instance created by the static constructor; the private constructor
-        /// prevents others.
+        /// Shared instance created by the static constructor and replaced by Reset; the private
+        /// constructor prevents others.
         /// </summary>
         public static OutlookTransferContext Current { get; private set; }
 
@@ -30,6 +30,14 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         }
 
         static OutlookTransferContext()
+        {
+            Current = new OutlookTransferContext();
+        }
+
+        /// <summary>
+        /// Replaces the whole context, so loaded folders and unsaved edits are dropped.
+        /// </summary>
+        public static void Reset()
         {
             Current = new OutlookTransferContext();
         }

@@ -363,12 +363,12 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 
     public static bool IsContactInCategory(Contact contact, string category)
     {
-      // An empty category means the contact belongs to at least one non-empty category. Any other
-      // value needs an exact entry in Categories.
+      // An empty category (the "no category" node) means the contact has no categories or an
+      // empty entry. Any other value needs an exact entry in Categories.
       if (category.IsNullOrEmpty())
       {
-        return contact.Categories.ToList().Count != 0
-          && contact.Categories.Any(t => !t.IsNullOrEmpty());
+        return contact.Categories.ToList().Count == 0
+          || contact.Categories.Any(t => t.IsNullOrEmpty());
       }
       return contact.Categories.Contains(category);
     }
@@ -377,8 +377,8 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
     {
       if (category.IsNullOrEmpty())
       {
-        return contact.Categories.Count != 0
-          && contact.Categories.Any(t => !t.IsNullOrEmpty());
+        return contact.Categories.Count == 0
+          || contact.Categories.Any(t => t.IsNullOrEmpty());
       }
       return contact.Categories.Contains(category);
     }
