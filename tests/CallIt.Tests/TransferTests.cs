@@ -46,6 +46,23 @@ namespace CallIt.Tests
         }
     
         [Fact]
+        public void TwoPhoneBookEntriesOfOneNameCopiedToTheLocalContactsMakeOneSavedContact()
+        {
+            using (var store = new TempStore())
+            {
+                var model = new ContactTransferViewModel();
+                ProxyManager.Phone.AddChild(new PhoneBookEntryItem(new PhoneBookEntry { Name = "Anna,Meyer", Number = "0305551" }));
+                ProxyManager.Phone.AddChild(new PhoneBookEntryItem(new PhoneBookEntry { Name = "Anna,Meyer", Number = "0305552" }));
+
+                ContactStorages.Phone.SaveChanges();
+
+                store.Restart();
+                using (var service = DataService.Create())
+                    Assert.Equal("0305552", service.CreateQuery<Contact>().Single(c => c.LastName == "Meyer").PhoneNumbers.Single().Number);
+            }
+        }
+
+        [Fact]
         public void TheNoCategoryNodeListsOnlyContactsWithoutACategory()
         {
             var plain = Contact.CreateContact();

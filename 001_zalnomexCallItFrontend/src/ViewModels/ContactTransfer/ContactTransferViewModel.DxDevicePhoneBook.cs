@@ -136,7 +136,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                 // cancelled, and the state stays unchanged.
                 if (result != null && result.Value)
                 {
-                    item.Contact.State = ItemState.Modified;
+                    if (item.Contact.State != ItemState.Added) item.Contact.State = ItemState.Modified;
                 }
             }
         }
@@ -221,7 +221,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                 // those are.
                 item.Contact.Organization = t.CompanyName;
                 item.Contact.Email = t.Email;
-                item.Contact.State = ItemState.Modified;
+                if (item.Contact.State != ItemState.Added) item.Contact.State = ItemState.Modified;
                 return;
             }
 
@@ -333,7 +333,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                     default:
                         throw new NotSupportedException("Der Telefontype wird nicht unterstützt.");
                 }
-                vcard.State = ItemState.Modified;
+                if (vcard.State != ItemState.Added) vcard.State = ItemState.Modified;
             }
         }
         private bool CanAcceptTransferable(ITransferable t)

@@ -102,7 +102,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                         default:
                             throw new NotImplementedException("case: ");
                     }
-                    VCardState.SetState(this.Contact, ItemState.Modified);
+                    if (VCardState.GetState(this.Contact) != ItemState.Added) VCardState.SetState(this.Contact, ItemState.Modified);
                 });
             }
 
@@ -131,7 +131,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                     default:
                         throw new NotImplementedException("case: ");
                 }
-                VCardState.SetState(this.Contact, ItemState.Modified);
+                if (VCardState.GetState(this.Contact) != ItemState.Added) VCardState.SetState(this.Contact, ItemState.Modified);
             }
         }
         private bool CanAddChildCore(ITransferable data)

@@ -175,7 +175,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                     SetPhoneNumber(existingContact, phoneNumber.PhoneNumber, phoneNumber.NumberType);
                 }
 
-                existingContact.ItemState = ItemState.Modified;
+                if (existingContact.ItemState != ItemState.Added) existingContact.ItemState = ItemState.Modified;
             }
             else
             {
@@ -287,7 +287,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                 else
                 {
                     existingPhoneNumber.Number = phoneBookEntry.PhoneNumber;
-                    existingPhoneNumber.ItemState = ItemState.Modified;
+                    if (existingPhoneNumber.ItemState != ItemState.Added) existingPhoneNumber.ItemState = ItemState.Modified;
                 }
             });
         }
@@ -314,7 +314,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             else
             {
                 existingPhoneNumber.Number = phoneNumberItem.PhoneNumber;
-                existingPhoneNumber.ItemState = ItemState.Modified;
+                if (existingPhoneNumber.ItemState != ItemState.Added) existingPhoneNumber.ItemState = ItemState.Modified;
             }
         }
 
@@ -603,8 +603,8 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         }
 
         /// <summary>
-        /// Only the first number of the given type is considered. The contact is always marked
-        /// Modified, even when an empty number finds nothing to remove.
+        /// Only the first number of the given type is considered. The contact is marked Modified
+        /// unless it is still Added, even when an empty number finds nothing to remove.
         /// </summary>
         private void SetPhoneNumber(Contact contact, string number, PhoneNumberType numberType)
         {
@@ -631,10 +631,10 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                 else
                 {
                     existingPhoneNumber.Number = number;
-                    existingPhoneNumber.ItemState = ItemState.Modified;
+                    if (existingPhoneNumber.ItemState != ItemState.Added) existingPhoneNumber.ItemState = ItemState.Modified;
                 }
             }
-            contact.ItemState = ItemState.Modified;
+            if (contact.ItemState != ItemState.Added) contact.ItemState = ItemState.Modified;
         }
 
         public void Dispose()

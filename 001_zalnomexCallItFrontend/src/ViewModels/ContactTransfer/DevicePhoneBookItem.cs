@@ -170,11 +170,11 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                 var editView = new EditPhoneBookEntryView(entry);
                 var createEditResult = editView.ShowDialog();
 
-                // Only a confirmed dialog marks the entry Changed. A null or false result leaves
+                // Only a confirmed dialog marks the entry Changed, unless it is still Added. A null or false result leaves
                 // the state untouched.
                 if (createEditResult ?? false)
                 {
-                    entry.ItemState = ItemState.Modified;
+                    if (entry.ItemState != ItemState.Added) entry.ItemState = ItemState.Modified;
                 }
             }
         }
@@ -247,7 +247,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             // First check that no entry with the same number is present
             var entry = DeviceTransferContext.Current.GetPhoneBookEntries(m_Device).FirstOrDefault(d => d.ItemState != ItemState.Removed && d.Number == number);
             // Entries are matched by number among non-deleted entries only. A dropped number that
-            // is already present renames that entry and marks it Changed instead of adding a
+            // is already present renames that entry and marks it Changed (unless still Added) instead of adding a
             // duplicate. A number held only by a Deleted entry gets a new entry.
             if (entry == null)
             {
@@ -260,7 +260,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             else
             {
                 entry.Name = modifiedLabel;
-                entry.ItemState = ItemState.Modified;
+                if (entry.ItemState != ItemState.Added) entry.ItemState = ItemState.Modified;
             }
         }
 

@@ -95,8 +95,8 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                     SetContactPhoneNumber(existingContact, phoneNumber.NumberType, phoneNumber.PhoneNumber);
                 }
 
-                // A matched contact is flagged Modified even if none of the copied values differ.
-                existingContact.ItemState = ItemState.Modified;
+                // A matched contact is flagged Modified, unless still Added, even if none of the copied values differ.
+                if (existingContact.ItemState != ItemState.Added) existingContact.ItemState = ItemState.Modified;
             }
             else
             {
@@ -275,9 +275,9 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                     throw new ArgumentOutOfRangeException("numberType");
             }
 
-            // Any number assignment flags the contact as Modified, even when the value is
-            // unchanged.
-            contactItem.ItemState = ItemState.Modified;
+            // Any number assignment flags the contact as Modified unless it is still Added, even
+            // when the value is unchanged.
+            if (contactItem.ItemState != ItemState.Added) contactItem.ItemState = ItemState.Modified;
         }
 
         private void contact_PropertyChanged(object sender, PropertyChangedEventArgs e)

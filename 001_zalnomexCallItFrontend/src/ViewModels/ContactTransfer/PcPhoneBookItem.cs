@@ -135,7 +135,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                 bool? result = new Views.ContactTransfer.EditPhoneBookEntryView(item.Entry).ShowDialog();
 
                 if (result ?? false)
-                    item.Entry.ItemState = ItemState.Modified;
+                    if (item.Entry.ItemState != ItemState.Added) item.Entry.ItemState = ItemState.Modified;
             }
         }
 
@@ -205,7 +205,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             phone = zalnomex.CallIt.Shared.Phone.PhoneNumberHelper.Normalize(Microsoft.VisualBasic.Strings.Right(phone, 32));
 
             // Matches on the formatted number among entries that are not deleted. A match is
-            // renamed and marked Modified instead of being added twice. A deleted entry with the
+            // renamed and marked Modified (unless still Added) instead of being added twice. A deleted entry with the
             // same number is ignored, so a fresh entry is created beside it.
             var entry = phoneBook.PhoneBookEntries.FirstOrDefault(p => p.ItemState != ItemState.Removed && string.Equals(p.Number, phone));
             if (entry == null)
@@ -221,7 +221,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             else
             {
                 entry.Name = name;
-                entry.ItemState = ItemState.Modified;
+                if (entry.ItemState != ItemState.Added) entry.ItemState = ItemState.Modified;
             }
         }
 

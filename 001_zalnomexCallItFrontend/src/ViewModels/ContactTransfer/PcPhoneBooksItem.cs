@@ -199,7 +199,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         if (input != string.Empty)
           {
           pcPhoneBookItem.PhoneBook.Name = input;
-          pcPhoneBookItem.PhoneBook.ItemState = ItemState.Modified;
+          if (pcPhoneBookItem.PhoneBook.ItemState != ItemState.Added) pcPhoneBookItem.PhoneBook.ItemState = ItemState.Modified;
           }
         }
       }
