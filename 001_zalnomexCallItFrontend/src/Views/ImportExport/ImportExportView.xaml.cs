@@ -76,6 +76,15 @@ namespace zalnomex.CallIt.Frontend.Views.ImportExport
 			_model.Start();
 		}
 
+		private void BrowseButton_OnClick(object sender, RoutedEventArgs e)
+		{
+			Microsoft.Win32.FileDialog dialog = _model.Mode == Mode.ExportContacts || _model.Mode == Mode.ExportCallLogs ? (Microsoft.Win32.FileDialog)new Microsoft.Win32.SaveFileDialog() : new Microsoft.Win32.OpenFileDialog();
+			if (dialog.ShowDialog(this) == true)
+			{
+				_model.FileName = dialog.FileName;
+			}
+		}
+
 		private void CloseNotification_OnNotified(object sender, ViewNotificationEventArgs viewNotificationEventArgs)
 		{
 			Close();
@@ -130,6 +139,9 @@ namespace zalnomex.CallIt.Frontend.Views.ImportExport
 			{
 				return;
 			}
+			// The records are dictionaries (member → text), bound by indexer; the list is read anew on each Next.
+			grid.Columns.Clear();
+			grid.Items.Refresh();
 			switch (_model.Mode)
 			{
 				case Mode.ImportContacts:
@@ -141,7 +153,7 @@ namespace zalnomex.CallIt.Frontend.Views.ImportExport
 																																																																					 {
 																																																																						 GridViewDataColumn column = new GridViewDataColumn();
 																																																																						 column.Header = d.TargetField.DisplayName;
-																																																																						 Binding binding = new Binding(d.TargetField.MemberPath);
+																																																																						 Binding binding = new Binding("[" + d.TargetField.MemberPath + "]");
 																																																																						 binding.Converter = d.TargetField.Converter;
 																																																																						 column.DataMemberBinding = binding;
 																																																																						 return column;
@@ -155,7 +167,7 @@ namespace zalnomex.CallIt.Frontend.Views.ImportExport
 																																																																					 {
 																																																																						 GridViewDataColumn column = new GridViewDataColumn();
 																																																																						 column.Header = d.SourceField.DisplayName;
-																																																																						 Binding binding = new Binding(d.SourceField.MemberPath);
+																																																																						 Binding binding = new Binding("[" + d.SourceField.MemberPath + "]");
 																																																																						 binding.Converter = d.SourceField.Converter;
 																																																																						 column.DataMemberBinding = binding;
 																																																																						 return column;
