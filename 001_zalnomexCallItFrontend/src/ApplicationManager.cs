@@ -133,7 +133,7 @@ namespace zalnomex.CallIt.Frontend
 
       public ApplicationType Type
       {
-         get { return ApplicationType.RunTime; }
+         get { return ApplicationType.Standard; }
       }
 
       public Configuration Configuration

@@ -25,7 +25,7 @@ namespace zalnomex.CallIt.Configuration
 
    public enum ApplicationType
    {
-      RunTime, DesignTime
+      RunTime, Standard
    }
 
    /// <summary>Numbered as the Skype user status.</summary>
@@ -60,6 +60,7 @@ namespace zalnomex.CallIt.Configuration
       public ApplicationSettings()
       {
          IsFirstStart = true;
+         Culture = CultureInfo.CurrentUICulture.Name;
          Colors = new ApplicationColors();
       }
 
@@ -127,7 +128,6 @@ namespace zalnomex.CallIt.Configuration
       public bool UseLineCodeForIncommingCalls { get; set; }
       public bool UseLineCodeForOutgoingCalls { get; set; }
       public int MinimumOutgoingCallNumberLength { get; set; }
-      public bool DirectCallEnabled { get; set; }
    }
 
    public class TapiSettings

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Windows;
 using Xunit;
 using zalnomex.CallIt.Configuration;
+using zalnomex.CallIt.Frontend.ViewModels.Main;
 using zalnomex.CallIt.Shared.Database;
 using Configuration = zalnomex.CallIt.Configuration.Configuration;
 
@@ -94,6 +95,26 @@ namespace CallIt.Tests
                 LoadThroughStore();
                 Assert.Null(send.Host);
                 Assert.True(apps.IsFirstStart);
+            }
+        }
+
+        [Fact]
+        public void TheChosenDeviceConnectionIsWhatTheStoredConfigurationHolds()
+        {
+            using (var store = new TempStore())
+            {
+                Configuration.Reset();
+                var model = new ChangeDeviceConnectionViewModel();
+                model.Initialize();
+                model.DeviceConnectionType = DeviceConnectionType.Remote;
+                model.Save();
+
+                Configuration.DeviceConnectionType = DeviceConnectionType.None;
+                store.Restart();
+                LoadThroughStore();
+                Assert.True(model.HasConnectionChanged);
+                Assert.Equal(DeviceConnectionType.Remote, Configuration.DeviceConnectionType);
+                Configuration.Reset();
             }
         }
     }

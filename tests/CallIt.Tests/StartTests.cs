@@ -7,6 +7,7 @@ using Xunit;
 using zalnomex.CallIt.Device;
 using zalnomex.CallIt.Frontend;
 using zalnomex.CallIt.Frontend.ViewModels.Main;
+using zalnomex.CallIt.Frontend.ViewModels.Settings;
 using PhoneManager = zalnomex.CallIt.Frontend.Tools.PhoneManager;
 
 namespace CallIt.Tests
@@ -32,6 +33,35 @@ namespace CallIt.Tests
                 Assert.Equal("0301234567", SimulatedDevice.Status.Line1.Call.CalledNumber);
                 Assert.Equal(View.Call, model.SelectedView);
                 SimulatedDevice.EndCall(SimulatedDevice.Status.Line1.Call.Id);
+            }
+        }
+
+        [Fact]
+        public void DialDirectlySavedOnTheCallSettingsPageDialsAHandedNumberAtOnce()
+        {
+            using (new TempStore())
+            using (var phone = new PhoneManager(new zalnomex.CallIt.Device.Manager.PhoneManager()))
+            {
+                Assert.True(phone.Initialize());
+                var page = new CallSettingsViewModel();
+                page.Initialize();
+                page.DialingDirectly = true;
+                page.Save();
+                try
+                {
+                    var model = new MainViewModel(null, new CallViewModel(phone), new CallLogViewModel(), new CallBackViewModel(), phone);
+                    model.Initialize();
+                    model.StartCall("0307654321");
+
+                    Assert.True(SpinWait.SpinUntil(() => SimulatedDevice.Status.Line1.Call != null, 5000));
+                    Assert.Equal("0307654321", SimulatedDevice.Status.Line1.Call.CalledNumber);
+                    SimulatedDevice.EndCall(SimulatedDevice.Status.Line1.Call.Id);
+                }
+                finally
+                {
+                    page.DialingDirectly = false;
+                    page.Save();
+                }
             }
         }
 

@@ -748,7 +748,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
             // The number is always put into the dial field and the call view is shown. A call is
             // placed straight away only when the caller forces it or direct calling is enabled,
             // and even then only if CanCall allows it. Otherwise the user starts the call.
-            if( forceDirectCall || _dialSettings.DirectCallEnabled )
+            if( forceDirectCall || _dialSettings.DialingDirectly )
             {
                 if( _callViewModel.CanCall() )
                 {
