@@ -146,11 +146,6 @@ namespace zalnomex.CallIt.Frontend
          get { return Configuration.Current; }
       }
 
-      public ConfigurationManager ConfigurationManager
-      {
-         get { return ConfigurationManager.Current; }
-      }
-
       #endregion
 
       #region Public Methods and Operators
@@ -161,16 +156,6 @@ namespace zalnomex.CallIt.Frontend
       public static DeviceConnectionType GetRunAsAdmin(string executablePath)
       {
          return Configuration.DeviceConnectionType;
-      }
-
-      public Configurations ReadConfigurations()
-      {
-         return Configuration.Current.ReadConfigurations();
-      }
-
-      public T CreateDefaultConfiguration<T>() where T : new()
-      {
-         return new T();
       }
 
       /// <summary>
