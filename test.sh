@@ -7,11 +7,12 @@ cd "$(dirname "$0")"
 dotnet build CallIt.sln -c Debug -nologo -v q
 runner=$(ls "${NUGET_PACKAGES:-$HOME/.nuget/packages}"/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe)
 export MONO_IOMAP=all
+log=$(mktemp)
 set +e
-xvfb-run -a mono "$runner" tests/CallIt.Tests/bin/Debug/net48/CallIt.Tests.dll -noshadow -parallel none | tee /tmp/callit-xunit.log
+xvfb-run -a mono "$runner" tests/CallIt.Tests/bin/Debug/net48/CallIt.Tests.dll -noshadow -parallel none | tee "$log"
 rc=${PIPESTATUS[0]}
 set -e
-summary=$(grep -E "Total: [0-9]+, Errors: [0-9]+, Failed: [0-9]+, Skipped: [0-9]+" /tmp/callit-xunit.log | tail -1)
+summary=$(grep -E "Total: [0-9]+, Errors: [0-9]+, Failed: [0-9]+, Skipped: [0-9]+" "$log" | tail -1)
 total=$(sed -E 's/.*Total: ([0-9]+).*/\1/' <<<"$summary")
 errors=$(sed -E 's/.*Errors: ([0-9]+).*/\1/' <<<"$summary")
 failed=$(sed -E 's/.*Failed: ([0-9]+).*/\1/' <<<"$summary")
