@@ -4,10 +4,12 @@ using System.Threading;
 using Holders;
 using InstanceHolders;
 using Xunit;
+using zalnomex.CallIt.Configuration;
 using zalnomex.CallIt.Device;
 using zalnomex.CallIt.Frontend;
 using zalnomex.CallIt.Frontend.ViewModels.Main;
 using zalnomex.CallIt.Frontend.ViewModels.Settings;
+using zalnomex.CallIt.Shared.Localization;
 using PhoneManager = zalnomex.CallIt.Frontend.Tools.PhoneManager;
 
 namespace CallIt.Tests
@@ -99,11 +101,26 @@ namespace CallIt.Tests
             Assert.Contains("call:1", ex.Message);
         }
 
-        [Fact]
-        public void TryActivate_IsRefusedByTheLicenceService()
+        // The start's steps before the licence gate that run under Mono, in OnStartup's order: configuration, the language
+        // key stored for the UI culture, translations. test.sh runs under a French system (fr_FR); the table has no French.
+        [Theory]
+        [InlineData("GeneralViewGermanTranslationKey", "de", "Ungültiger Token")]
+        [InlineData("GeneralViewEnglishTranslateKey", "en", "Invalid token")]
+        [InlineData("GeneralViewAutomaticDetectionTranslationKey", "fr", "Invalid token")]
+        public void TheStartStopsAtTheTokenWindow_InTheLanguageOfTheStoredKey(string key, string language, string caption)
         {
-            Assert.False(Activation.TryActivate());
-            Assert.Equal(LicenseType.None, Activation.LicenseType);
+            using (new TempStore())
+            {
+                ApplicationManager.Current.LoadConfiguration();
+                ApplicationManager.Current.Configuration.GetSetting<ApplicationSettings>().LanguageIdentifier = key;
+                ApplicationManager.Current.SaveConfiguration();
+                ApplicationManager.Current.InitializeTranslationService();
+
+                Assert.Equal(language, Localization.Language);
+                Assert.Equal(caption, Localization.Lookup(LocalizationKeys.MsgBoxTokenInvalid_Caption));
+                Assert.False(Activation.TryActivate());
+                Assert.Equal(LicenseType.None, Activation.LicenseType);
+            }
         }
 
         [Fact]

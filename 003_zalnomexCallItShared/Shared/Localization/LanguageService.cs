@@ -26,9 +26,11 @@ namespace zalnomex.CallIt.Shared.Localization
 
     public static class LanguageHelper
     {
-        /// <summary>The language of a configured language identifier ("de", "de-DE", "en" …); none gives the system's.</summary>
+        /// <summary>The language of a configured language identifier ("de", "de-DE", "en" … or the start's translation key); none or automatic detection gives the system's.</summary>
         public static string GetLanguageFile(string languageIdentifier)
         {
+            languageIdentifier = languageIdentifier == "GeneralViewGermanTranslationKey" ? "de" : languageIdentifier == "GeneralViewEnglishTranslateKey" ? "en"
+                : languageIdentifier == "GeneralViewAutomaticDetectionTranslationKey" ? null : languageIdentifier;
             return string.IsNullOrEmpty(languageIdentifier)
                 ? CultureInfo.InstalledUICulture.TwoLetterISOLanguageName
                 : new CultureInfo(languageIdentifier).TwoLetterISOLanguageName;
