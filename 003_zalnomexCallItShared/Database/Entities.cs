@@ -8,7 +8,7 @@ namespace zalnomex.CallIt.Shared.Database
 
    public enum PhoneNumberType
    {
-      Unknown, Other, Mobile, Business, Home, Work, Pager, Fax, Main, Company, Personal, Assistant,
+      Unknown, Other, Mobile, Business, Home, Pager, Fax, Main, Company, Personal, Assistant,
       PrivateFax, Modem, Car, PrivatePhone, PrivateOther, PrivateMobile, Phone, Business2, Home2
    }
 
@@ -75,7 +75,6 @@ namespace zalnomex.CallIt.Shared.Database
       public string SyncIdentifier { get; set; }
       public List<string> Categories { get; set; }
       public string Email { get; set; }
-      public string OutlookEntryId { get; set; }
       public DateTime? BirthDay { get; set; }
       public byte[] Photo { get; set; }
       public Guid ItemGuid { get; set; }

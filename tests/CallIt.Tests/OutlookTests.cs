@@ -41,7 +41,7 @@ namespace CallIt.Tests
             var added = new OutlookContactItem { Folder = folder, LastName = "Schulz" };
             OutlookManager.Current.AddContact(added);
 
-            var item = OutlookManager.Current.GetContactItem(new Contact { OutlookEntryId = folder.StoreId + "|" + added.EntryId });
+            var item = OutlookManager.Current.GetContactItem(Transfer.TransferTools.CreateContact(Transfer.TransferTools.CreateTransferableContact(added)));
 
             Assert.Equal("Schulz", item.LastName);
         }

@@ -191,5 +191,84 @@ namespace CallIt.Tests
                 }
             }
         }
+
+        [Fact]
+        public void AHandEnteredContactIsNotOverwrittenByACopyOfAnother()
+        {
+            using (new TempStore())
+            {
+                using (var service = DataService.Create())
+                {
+                    foreach (var name in new[] { "Anna", "Bernd" })
+                    {
+                        var contact = Contact.CreateContact();
+                        contact.FirstName = name;
+                        contact.Source = ContactSource.Manual;
+                        service.AddEntity(contact);
+                    }
+                    service.SaveChanges();
+                }
+
+                var model = new ContactTransferViewModel();
+                var bernd = new CallItContactItem(ContactStorages.Phone.Contacts.Single(c => c.FirstName == "Bernd"));
+                new CallItCategoryItem("Friends").AddChild(bernd);
+
+                Assert.Empty(ContactStorages.Phone.Contacts.Single(c => c.FirstName == "Anna").Categories);
+                Assert.Equal(new[] { "Friends" }, ContactStorages.Phone.Contacts.Single(c => c.FirstName == "Bernd").Categories);
+            }
+        }
+
+        [Fact]
+        public void ABusinessNumberAndAPhoneBookEntrysNumberAreCopiedToTheHandsetADevicePhoneBookAndOutlook()
+        {
+            using (new TempStore())
+            {
+                using (var service = DataService.Create())
+                {
+                    var contact = Contact.CreateContact();
+                    contact.LastName = "Berg";
+                    contact.Source = ContactSource.Manual;
+                    contact.PhoneNumbers.Add(PhoneNumber.CreatePhoneNumber("0306001", PhoneNumberType.Business));
+                    service.AddEntity(contact);
+                    service.SaveChanges();
+                }
+                var core = new zalnomex.CallIt.Device.Manager.PhoneManager();
+                core.Initialize();
+                DependencyResolver.AddDependency(core);
+                var connection = Configuration.DeviceConnectionType;
+                Configuration.DeviceConnectionType = DeviceConnectionType.Local;
+                var outlook = new Outlook.Application();
+                OutlookManager.FindApplication = () => outlook;
+                var settings = ConfigurationManager.Current.GetSetting<OutlookSettings>();
+                var detection = settings.OutlookDetectionType;
+                settings.OutlookDetectionType = OutlookDetectionType.ForceAvailable;
+                OutlookManager.Current.Initialize();
+                try
+                {
+                    var model = new ContactTransferViewModel();
+                    ProxyManager.Phone.AddChild(new PhoneBookEntryItem(new PhoneBookEntry { Name = "Tom,Tal", Number = "0306002" }));
+                    var device = DeviceTransferContext.Current.GetPhoneBookDevices().First();
+                    var root = OutlookManager.Current.LoadFolderItems().Single();
+                    var folder = OutlookManager.Current.LoadFolderItems(root).Single(f => f.DefaultItemType == Outlook.OlItemType.olContactItem);
+                    OutlookTransferContext.Current.GetContacts(folder);
+
+                    ProxyManager.Device.AddChild(ProxyManager.Phone);
+                    new DevicePhoneBookItem(device).AddChild(ProxyManager.Phone);
+                    new OutlookFolderItem(folder).AddChild(ProxyManager.Phone);
+
+                    var numbers = new[] { "0306001", "0306002" };
+                    Assert.Equal(numbers, ContactStorages.Plugin.GetContacts().Select(v => v.BusinessTelephoneNumber).OrderBy(n => n));
+                    Assert.Equal(numbers, DeviceTransferContext.Current.GetPhoneBookEntries(device).Select(e => e.Number).OrderBy(n => n));
+                    Assert.Equal(numbers, OutlookTransferContext.Current.GetContacts(folder).Select(c => c.BusinessTelephoneNumber).OrderBy(n => n));
+                }
+                finally
+                {
+                    settings.OutlookDetectionType = detection;
+                    OutlookManager.Current.Initialize();
+                    Configuration.DeviceConnectionType = connection;
+                    DependencyResolver.Release<zalnomex.CallIt.Device.Manager.PhoneManager>();
+                }
+            }
+        }
     }
 }

@@ -305,13 +305,13 @@ namespace zalnomex.CallIt.Frontend.Outlook
         public Outlook.ContactItem GetContactItem(Contact contact)
         {
             // A null id is rejected before any COM call. An id that does not split into exactly
-            // two parts, for example because of an extra '|', returns null instead of throwing.
-            if (contact.OutlookEntryId == null)
+            // two parts, for example because of an extra '+', returns null instead of throwing.
+            if (contact.SyncIdentifier == null)
             {
                 throw new ArgumentException("The contact has no Outlook EntryId.", "contact");
             }
             //Determines if contactItem with given EntryId/StoreId exists and return it
-            string[] identifiers = contact.OutlookEntryId.Split(new char[] { '|' });
+            string[] identifiers = contact.SyncIdentifier.Split(new char[] { '+' });
             if (identifiers.Length == 2)
             {
                 string entryId = identifiers[1];
@@ -747,7 +747,7 @@ namespace zalnomex.CallIt.Frontend.Outlook
             {
                 if (fromNumberDB != null)
                 {
-                    if (fromNumberDB.Contact.OutlookEntryId != null)
+                    if (fromNumberDB.Contact.SyncIdentifier != null)
                     {
                         Outlook.ContactItem olFromContact = GetContactItem(fromNumberDB.Contact);
                         if (olFromContact != null)
@@ -758,7 +758,7 @@ namespace zalnomex.CallIt.Frontend.Outlook
                 }
                 if (toNumberDB != null)
                 {
-                    if (toNumberDB.Contact.OutlookEntryId != null)
+                    if (toNumberDB.Contact.SyncIdentifier != null)
                     {
                         Outlook.ContactItem olToContact = GetContactItem(toNumberDB.Contact);
                         if (olToContact != null)

@@ -197,11 +197,14 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                     switch (number.NumberType)
                     {
                         case PhoneNumberType.Home:
+                        case PhoneNumberType.Home2:
                         case PhoneNumberType.Mobile:
                             item.Contact.MobileTelephoneNumber = number.PhoneNumber;
                             break;
-                        case PhoneNumberType.Work:
+                        case PhoneNumberType.Business:
+                        case PhoneNumberType.Business2:
                         case PhoneNumberType.Fax:
+                        case PhoneNumberType.PrivateFax:
                         case PhoneNumberType.Personal:
                         case PhoneNumberType.Company:
                         case PhoneNumberType.Main:
@@ -238,11 +241,14 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                 switch (number.NumberType)
                 {
                     case PhoneNumberType.Home:
+                    case PhoneNumberType.Home2:
                     case PhoneNumberType.Mobile:
                         vcard.MobileTelephoneNumber = number.PhoneNumber;
                         break;
-                    case PhoneNumberType.Work:
+                    case PhoneNumberType.Business:
+                    case PhoneNumberType.Business2:
                     case PhoneNumberType.Fax:
+                    case PhoneNumberType.PrivateFax:
                     case PhoneNumberType.Personal:
                     case PhoneNumberType.Company:
                     case PhoneNumberType.Main:
@@ -283,11 +289,14 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                 switch (type)
                 {
                     case PhoneNumberType.Home:
+                    case PhoneNumberType.Home2:
                     case PhoneNumberType.Mobile:
                         vcard.MobileTelephoneNumber = number;
                         break;
-                    case PhoneNumberType.Work:
+                    case PhoneNumberType.Business:
+                    case PhoneNumberType.Business2:
                     case PhoneNumberType.Fax:
+                    case PhoneNumberType.PrivateFax:
                     case PhoneNumberType.Personal:
                     case PhoneNumberType.Company:
                     case PhoneNumberType.Main:
@@ -314,11 +323,14 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                 switch (type)
                 {
                     case PhoneNumberType.Home:
+                    case PhoneNumberType.Home2:
                     case PhoneNumberType.Mobile:
                         vcard.MobileTelephoneNumber = number;
                         break;
-                    case PhoneNumberType.Work:
+                    case PhoneNumberType.Business:
+                    case PhoneNumberType.Business2:
                     case PhoneNumberType.Fax:
+                    case PhoneNumberType.PrivateFax:
                     case PhoneNumberType.Personal:
                     case PhoneNumberType.Company:
                     case PhoneNumberType.Main:

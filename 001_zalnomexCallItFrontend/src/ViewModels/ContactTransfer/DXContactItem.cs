@@ -84,10 +84,14 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                     {
                         case PhoneNumberType.Mobile:
                         case PhoneNumberType.Home:
+                        case PhoneNumberType.Home2:
                             this.Contact.MobileTelephoneNumber = entry.PhoneNumber;
                             break;
                         case PhoneNumberType.Fax:
                         case PhoneNumberType.Business:
+                        case PhoneNumberType.Business2:
+                        case PhoneNumberType.Main:
+                        case PhoneNumberType.Company:
                         case PhoneNumberType.PrivateFax:
                         case PhoneNumberType.Modem:
                         case PhoneNumberType.Car:
@@ -95,9 +99,6 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                         case PhoneNumberType.Other:
                         case PhoneNumberType.Unknown:
                             this.Contact.BusinessTelephoneNumber = entry.PhoneNumber;
-                            break;
-                        case PhoneNumberType.Work:
-                            this.Contact.OtherTelephoneNumber = entry.PhoneNumber;
                             break;
                         default:
                             throw new NotImplementedException("case: ");
@@ -113,10 +114,14 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                 {
                     case PhoneNumberType.Mobile:
                     case PhoneNumberType.Home:
+                    case PhoneNumberType.Home2:
                         this.Contact.MobileTelephoneNumber = number.PhoneNumber;
                         break;
                     case PhoneNumberType.Fax:
                     case PhoneNumberType.Business:
+                    case PhoneNumberType.Business2:
+                    case PhoneNumberType.Main:
+                    case PhoneNumberType.Company:
                     case PhoneNumberType.PrivateFax:
                     case PhoneNumberType.Modem:
                     case PhoneNumberType.Car:
@@ -124,9 +129,6 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                     case PhoneNumberType.Other:
                     case PhoneNumberType.Unknown:
                         this.Contact.BusinessTelephoneNumber = number.PhoneNumber;
-                        break;
-                    case PhoneNumberType.Work:
-                        this.Contact.OtherTelephoneNumber = number.PhoneNumber;
                         break;
                     default:
                         throw new NotImplementedException("case: ");

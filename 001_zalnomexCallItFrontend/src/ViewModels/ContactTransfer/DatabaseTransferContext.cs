@@ -128,14 +128,14 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         }
 
         /// <summary>
-        /// A contact matches on SyncIdentifier, or else on first name, last name and company
-        /// together. Removed contacts are skipped. Reading Contacts loads the database contacts
+        /// A contact matches on its SyncIdentifier when it has one, or else on first name, last
+        /// name and company together. Removed contacts are skipped. Reading Contacts loads the database contacts
         /// first.
         /// </summary>
         public void AddContactFromTransferableContact(TransferableContact contact, string additionalCategory = null)
         {
             Contact existingContact = Contacts.FirstOrDefault(d => d.ItemState != ItemState.Removed &&
-                                                                   (d.SyncIdentifier == contact.SyncIdentifier ||
+                                                                   (!string.IsNullOrEmpty(contact.SyncIdentifier) && d.SyncIdentifier == contact.SyncIdentifier ||
                                                                     (d.FirstName == contact.FirstName &&
                                                                      d.LastName == contact.LastName &&
                                                                      d.CompanyName == contact.CompanyName)));
@@ -226,8 +226,8 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                                                                     && d.LastName == lastName);
             if (existingContact != null)
             {
-                // Phone-book entries carry no number type, so the number is always stored as Work.
-                SetPhoneNumber(existingContact, phoneBookEntry.PhoneNumber, PhoneNumberType.Work);
+                // Phone-book entries carry no number type, so the number is always stored as Business.
+                SetPhoneNumber(existingContact, phoneBookEntry.PhoneNumber, PhoneNumberType.Business);
             }
             else
             {
@@ -244,7 +244,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                 PhoneNumber phoneNumber = new PhoneNumber();
                 phoneNumber.ItemGuid = Guid.NewGuid();
                 phoneNumber.Contact = contact;
-                phoneNumber.NumberType = PhoneNumberType.Work;
+                phoneNumber.NumberType = PhoneNumberType.Business;
                 phoneNumber.Number = phoneBookEntry.PhoneNumber;
                 phoneNumber.ItemState = ItemState.Added;
                 contact.PhoneNumbers.Add(phoneNumber);
