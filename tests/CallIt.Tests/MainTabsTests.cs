@@ -141,6 +141,24 @@ namespace CallIt.Tests
         }
 
         [Fact]
+        public void ACallFromAnUnknownNumberIsAddedToTheOutlookJournal()
+        {
+            var outlook = new Microsoft.Office.Interop.Outlook.Application();
+            zalnomex.CallIt.Frontend.Outlook.OutlookManager.FindApplication = () => outlook;
+            var journal = zalnomex.CallIt.Configuration.ConfigurationManager.Current.GetSetting<zalnomex.CallIt.Configuration.OutlookJournalSettings>();
+            journal.IncommingCallTemplate = "Call from %from%";
+            using (new TempStore())
+            {
+                var entry = new CallLog { FromNumber = "0305555", ToNumber = "1234567", Date = DateTime.Now, IsAnswered = true, Direction = CallDirection.Incoming };
+                new CallLogViewModel().AddEntriesToOutlookJournal(new[] { entry });
+
+                var items = outlook.GetNamespace("MAPI").GetDefaultFolder(Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderJournal).Items;
+                Assert.Equal("Call from 0305555", Assert.Single(items.Cast<Microsoft.Office.Interop.Outlook.JournalItem>()).Subject);
+            }
+            journal.IncommingCallTemplate = null;
+        }
+
+        [Fact]
         public void SpeedCallSaveKeepsTheListOrderForTheDialKeys()
         {
             using (new TempStore())

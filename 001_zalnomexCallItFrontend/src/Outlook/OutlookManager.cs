@@ -747,7 +747,7 @@ namespace zalnomex.CallIt.Frontend.Outlook
             {
                 if (fromNumberDB != null)
                 {
-                    if (fromNumberDB.Contact.OutlookEntryId != null)
+                    if (fromNumberDB.Contact?.OutlookEntryId != null)
                     {
                         Outlook.ContactItem olFromContact = GetContactItem(fromNumberDB.Contact);
                         if (olFromContact != null)
@@ -758,7 +758,7 @@ namespace zalnomex.CallIt.Frontend.Outlook
                 }
                 if (toNumberDB != null)
                 {
-                    if (toNumberDB.Contact.OutlookEntryId != null)
+                    if (toNumberDB.Contact?.OutlookEntryId != null)
                     {
                         Outlook.ContactItem olToContact = GetContactItem(toNumberDB.Contact);
                         if (olToContact != null)
