@@ -179,7 +179,9 @@ namespace CallIt.Tests
                 SimulatedDevice.EndCall(call.Id);
 
                 call = SimulatedDevice.RaiseIncomingCall("0307777", "1234567");
-                model.RejectCall();
+                // as RejectButton_OnClick does
+                if (model.CanRejectCall())
+                    model.RejectCall();
                 Assert.True(SpinWait.SpinUntil(() => phone.PhoneStatus.Line1.State == zalnomex.CallIt.Device.Manager.LineState.Idle, 5000));
                 model.Dispose();
             }

@@ -188,9 +188,9 @@ namespace zalnomex.CallIt.Frontend.ViewModels
             {
                 if ((_CurrentCall.Call.IsIncomming && _CurrentCall.IsEnded == false))
                 {
-                    if (_PhoneManager.PhoneStatus.Line1.State != LineState.OnCall)
+                    if (_PhoneManager.PhoneStatus.Line1.State != LineState.Alerting)
                     {
-                        return (_PhoneManager.PhoneStatus.Line2.State == LineState.OnCall);
+                        return (_PhoneManager.PhoneStatus.Line2.State == LineState.Alerting);
                     }
 
                     return true;
@@ -206,9 +206,9 @@ namespace zalnomex.CallIt.Frontend.ViewModels
             {
                 if ((_CurrentCall.Call.IsIncomming && _CurrentCall.IsEnded == false))
                 {
-                    if (_PhoneManager.PhoneStatus.Line1.State != LineState.OnCall)
+                    if (_PhoneManager.PhoneStatus.Line1.State != LineState.Alerting)
                     {
-                        return (_PhoneManager.PhoneStatus.Line2.State == LineState.OnCall);
+                        return (_PhoneManager.PhoneStatus.Line2.State == LineState.Alerting);
                     }
 
                     return true;
@@ -224,9 +224,9 @@ namespace zalnomex.CallIt.Frontend.ViewModels
             {
                 if ((_CurrentCall.Call.IsIncomming && _CurrentCall.IsEnded == false))
                 {
-                    if (_PhoneManager.PhoneStatus.Line1.State != LineState.OnCall)
+                    if (_PhoneManager.PhoneStatus.Line1.State != LineState.Alerting)
                     {
-                        return (_PhoneManager.PhoneStatus.Line2.State == LineState.OnCall);
+                        return (_PhoneManager.PhoneStatus.Line2.State == LineState.Alerting);
                     }
 
                     return true;
