@@ -304,8 +304,9 @@ namespace zalnomex.CallIt.Configuration
    public class QuickCallForwardSetting
    {
       public int Extension { get; set; }
-      public int Number { get; set; }
-      public QuickCallForwardMode Mode { get; set; }
+      public string MsnNo { get; set; }
+      public string Destination { get; set; }
+      public QuickCallForwardMode CallForwardMode { get; set; }
       public string Name { get; set; }
    }
 

@@ -155,7 +155,7 @@ namespace zalnomex.CallIt.Device {
         private static string OwnNumber(byte? msnIndex) {
             lock (Configuration.DeviceStore.Sync) {
                 var msns = Configuration.DeviceStore.Msns;
-                var msn = msnIndex.HasValue ? msns.FirstOrDefault(m => m.Index == msnIndex.Value) : msns.FirstOrDefault();
+                var msn = msnIndex.HasValue ? msns.FirstOrDefault(m => m.Extension == msnIndex.Value) : msns.FirstOrDefault();
                 return msn != null ? msn.Number : "";
             }
         }

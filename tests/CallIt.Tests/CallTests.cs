@@ -3,8 +3,10 @@ using System.Threading;
 using Xunit;
 using zalnomex.CallIt.Configuration;
 using zalnomex.CallIt.Device;
+using zalnomex.CallIt.Device.Configuration;
 using zalnomex.CallIt.Frontend.ViewModels;
 using zalnomex.CallIt.Frontend.ViewModels.Main;
+using zalnomex.CallIt.Frontend.ViewModels.Settings;
 using zalnomex.CallIt.Shared.Database;
 using PhoneManager = zalnomex.CallIt.Frontend.Tools.PhoneManager;
 
@@ -188,22 +190,43 @@ namespace CallIt.Tests
         }
 
         [Fact]
-        public void QuickCallForwardAndInternalCallsReachTheDevice()
+        public void QuickCallForwardSavedPerMsnAndInternalCallsReachTheDevice()
         {
+            var msns = new MsnConfigurationAdapter();
+            var device = msns.GetConfigurations();
+            msns.UpdateConfigurations(device.Concat(new[] { new MsnConfiguration { Extension = 1, Number = "7654321", Name = "MSN 2" } }).ToList());
+            var saved = ConfigurationManager.Current.GetSetting<QuickCallForwardSettings>();
             using (new TempStore())
             using (var phone = StartPhone())
             {
-                var model = new CallViewModel(phone);
-                Assert.True(model.SetCallForwarding("1234567", 0, true, QuickCallForwardMode.Busy, "0301111").Wait(5000));
-                var forward = SimulatedDevice.CallForwards["1234567"];
-                Assert.True(forward.Active);
-                Assert.Equal(zalnomex.CallIt.Device.Controller.CallForwardMode.Busy, forward.Mode);
-                Assert.Equal("0301111", forward.Target);
+                try
+                {
+                    var page = new QuickCallForwardSettingsViewModel();
+                    page.Initialize();
+                    page.Settings.Single(s => s.Name == "MSN 1" && s.CallForwardMode == QuickCallForwardMode.Normal).Destination = "0301111";
+                    page.Settings.Single(s => s.Name == "MSN 2" && s.CallForwardMode == QuickCallForwardMode.Busy).Destination = "0302222";
+                    page.Save();
+                    Assert.Equal(2, saved.Count);
 
-                var dial = model.CallInternal(zalnomex.CallIt.Device.Configuration.DeviceType.Dect);
-                Assert.True(dial.Wait(5000));
-                Assert.Equal("22", dial.Result.CalledNumber);
-                SimulatedDevice.EndCall(dial.Result.Id);
+                    // The call tab's toggle (CallView.SetCallForwarding, WPF code-behind) hands the saved row to the view model.
+                    var setting = saved.Single(s => s.Name == "MSN 2");
+                    var model = new CallViewModel(phone);
+                    Assert.True(model.SetCallForwarding(setting.MsnNo, NativeMethods.T3UCFCARDTYPE_abstract, true, setting.CallForwardMode, setting.Destination).Wait(5000));
+                    var forward = SimulatedDevice.CallForwards["7654321"];
+                    Assert.True(forward.Active);
+                    Assert.Equal(zalnomex.CallIt.Device.Controller.CallForwardMode.Busy, forward.Mode);
+                    Assert.Equal("0302222", forward.Target);
+
+                    var dial = model.CallInternal(DeviceType.Dect);
+                    Assert.True(dial.Wait(5000));
+                    Assert.Equal("22", dial.Result.CalledNumber);
+                    SimulatedDevice.EndCall(dial.Result.Id);
+                }
+                finally
+                {
+                    msns.UpdateConfigurations(device);
+                    saved.Clear();
+                }
             }
         }
     }

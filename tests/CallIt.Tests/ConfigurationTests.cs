@@ -78,7 +78,7 @@ namespace CallIt.Tests
                 var apps = Configuration.Current.GetSetting<ApplicationSettings>();
                 apps.IsFirstStart = false;
                 apps.Colors.AccentColor = "Pink";
-                Configuration.Current.GetSetting<QuickCallForwardSettings>().Add(new QuickCallForwardSetting { Number = 5 });
+                Configuration.Current.GetSetting<QuickCallForwardSettings>().Add(new QuickCallForwardSetting { Destination = "5" });
                 SaveThroughStore();
 
                 Configuration.Reset();

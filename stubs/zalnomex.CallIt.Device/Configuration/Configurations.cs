@@ -273,7 +273,7 @@ namespace zalnomex.CallIt.Device.Configuration {
                 List<string> lines;
                 lock (DeviceStore.Sync) {
                     lines = DeviceStore.Parameters.Values.Select(p => string.Join("\t", "P", p.Id, p.SubId, p.Group, (int)p.DataType, p.Value)).ToList();
-                    lines.AddRange(DeviceStore.Msns.Select(m => string.Join("\t", "M", m.Index, m.Number, m.Name)));
+                    lines.AddRange(DeviceStore.Msns.Select(m => string.Join("\t", "M", m.Extension, m.Number, m.Name)));
                 }
                 File.WriteAllLines(filePath, lines);
             });
@@ -287,7 +287,7 @@ namespace zalnomex.CallIt.Device.Configuration {
                         var p = new ParameterValue(int.Parse(f[1]), int.Parse(f[2]), int.Parse(f[3]), (ParameterDataType)int.Parse(f[4]), f[5]);
                         DeviceStore.Parameters[p.Group + "/" + p.SubId] = p;
                     }
-                    var msns = fields.Where(f => f[0] == "M" && f.Length == 4).Select(f => new MsnConfiguration { Index = int.Parse(f[1]), Number = f[2], Name = f[3] }).ToList();
+                    var msns = fields.Where(f => f[0] == "M" && f.Length == 4).Select(f => new MsnConfiguration { Extension = int.Parse(f[1]), Number = f[2], Name = f[3] }).ToList();
                     if (msns.Count > 0) { DeviceStore.Msns.Clear(); DeviceStore.Msns.AddRange(msns); }
                 }
                 DeviceManager.Current.OnMsnsChanged();

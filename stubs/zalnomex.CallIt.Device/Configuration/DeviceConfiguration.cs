@@ -31,7 +31,7 @@ namespace zalnomex.CallIt.Device.Configuration {
     }
 
     public class MsnConfiguration {
-        public int Index { get; set; }
+        public int Extension { get; set; }
         public string Number { get; set; }
         public string Name { get; set; }
     }
@@ -81,9 +81,17 @@ namespace zalnomex.CallIt.Device.Configuration {
 
         public static List<DeviceInfo> ReadDevices() { lock (DeviceStore.Sync) { return DeviceStore.Devices.ToList(); } }
 
+        public List<MsnConfiguration> GetMsnConfigurations() { return new MsnConfigurationAdapter().GetConfigurations(); }
+
         internal void OnDevicesChanged() { DevicesChanged?.Invoke(this, EventArgs.Empty); }
         internal void OnMsnsChanged() { MsnsChanged?.Invoke(this, EventArgs.Empty); }
         internal void OnCallForwardingsChanged() { CallForwardingsChanged?.Invoke(this, EventArgs.Empty); }
+    }
+
+    /// <summary>The device library's native constants.</summary>
+    public static class NativeMethods {
+        /// <summary>Call forward card type: the forward is set for the MSN, whatever card carries it.</summary>
+        public const byte T3UCFCARDTYPE_abstract = 0;
     }
 
     internal static class DeviceStore {
@@ -93,7 +101,7 @@ namespace zalnomex.CallIt.Device.Configuration {
             new DeviceInfo { Id = 2, Name = "DECT 1", UserDevice = (UserDevice)22, PhoneDevice = PhoneDevice.Dect, Type = DeviceType.Dect, IsEnabled = true, IsTapiDevice = true, TypeProperty = UserDevice.Phone }
         };
         internal static readonly List<MsnConfiguration> Msns = new List<MsnConfiguration> {
-            new MsnConfiguration { Index = 0, Number = "1234567", Name = "MSN 1" }
+            new MsnConfiguration { Extension = 0, Number = "1234567", Name = "MSN 1" }
         };
         internal static readonly Dictionary<string, ParameterValue> Parameters = new Dictionary<string, ParameterValue>();
         internal static readonly List<CallForwardConfiguration> CallForwards = new List<CallForwardConfiguration>();
@@ -123,7 +131,7 @@ namespace zalnomex.CallIt.Device.Configuration {
         public MsnConfigurationAdapter() { }
         public MsnConfigurationAdapter(CachingDeviceConfigurationController cache) : base(cache) { }
         public List<MsnConfiguration> GetConfigurations() {
-            return Read(() => { lock (DeviceStore.Sync) { return DeviceStore.Msns.Select(m => new MsnConfiguration { Index = m.Index, Number = m.Number, Name = m.Name }).ToList(); } });
+            return Read(() => { lock (DeviceStore.Sync) { return DeviceStore.Msns.Select(m => new MsnConfiguration { Extension = m.Extension, Number = m.Number, Name = m.Name }).ToList(); } });
         }
         public void UpdateConfigurations(List<MsnConfiguration> configurations) {
             Write(configurations, c => {

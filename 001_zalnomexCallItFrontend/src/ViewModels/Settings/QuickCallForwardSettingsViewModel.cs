@@ -79,8 +79,8 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Settings
             // The stored list is rebuilt from the rows on every save.
             generalSettings.Clear();
 
-            // Rows with a Number of zero or less are not stored.
-            foreach (var quickCallForwardSetting in _quickCallForwardSettings.Where( s => s.Number > 0 ))
+            // Rows without a destination are not stored.
+            foreach (var quickCallForwardSetting in _quickCallForwardSettings.Where( s => string.IsNullOrEmpty( s.Destination ) == false ))
             {
                 generalSettings.Add( quickCallForwardSetting );
             }
@@ -98,7 +98,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Settings
 
             // Lines with a blank Number get no rows.
             var msnConfigurations =
-                new MsnConfigurationAdapter().GetConfigurations()
+                _deviceManager.GetMsnConfigurations()
                     .Where( c => string.IsNullOrWhiteSpace( c.Number ) == false );
 
             foreach (var msnConfiguration in msnConfigurations)
@@ -115,23 +115,24 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Settings
                 foreach (QuickCallForwardMode type in types)
                 {
                     // A stored row is matched on Extension and Mode. When none exists, a new one
-                    // starts with the extension as its Number.
+                    // starts with the extension and no destination.
                     var setting =
                         quickCallForwardSettings.FirstOrDefault(
                             s =>
-                                s.Extension == msnConfiguration.Index &&
-                                s.Mode == type );
+                                s.Extension == msnConfiguration.Extension &&
+                                s.CallForwardMode == type );
 
                     if (setting == null)
                     {
                         setting = new QuickCallForwardSetting();
-                        setting.Number = (int) multipleNumbersPerExtensionAndModusSetting.MsnConfiguration.Index;
-                        setting.Mode = type;
+                        setting.Extension = (int) multipleNumbersPerExtensionAndModusSetting.MsnConfiguration.Extension;
+                        setting.CallForwardMode = type;
                     }
 
                     // The name always comes from the current device configuration, even for rows
                     // loaded from settings.
                     setting.Name = multipleNumbersPerExtensionAndModusSetting.MsnConfiguration.Name;
+                    setting.MsnNo = multipleNumbersPerExtensionAndModusSetting.MsnConfiguration.Number;
 
                     _quickCallForwardSettings.Add( setting );
                 }

@@ -290,15 +290,16 @@ namespace zalnomex.CallIt.Frontend.Views.Main
         }
 
         /// <summary>
-        /// The MSN, the mode and the destination come from the setting.
+        /// The card type passed on is always the same constant. Only the MSN, the mode and the
+        /// destination come from the setting.
         /// </summary>
         private void SetCallForwarding(QuickCallForwardSetting setting, bool enable)
         {
             bool enableBool = enable;
-            string msnNo = setting.Extension.ToString();
-            string destination = setting.Number.ToString();
-            QuickCallForwardMode forwardMode = setting.Mode;
-            model.SetCallForwarding(msnNo, (byte)setting.Extension, enableBool, forwardMode, destination);
+            string msnNo = setting.MsnNo;
+            string destination = setting.Destination;
+            QuickCallForwardMode forwardMode = setting.CallForwardMode;
+            model.SetCallForwarding(msnNo, NativeMethods.T3UCFCARDTYPE_abstract, enableBool, forwardMode, destination);
         }
 
         /// <summary>

@@ -1,4 +1,6 @@
+using System.Windows;
 using System.Windows.Controls;
+using zalnomex.CallIt.Frontend.ViewModels.Settings;
 
 namespace zalnomex.CallIt.Frontend.Views.Settings
 {
@@ -14,6 +16,26 @@ namespace zalnomex.CallIt.Frontend.Views.Settings
         {
             // Loads the markup; its x:Class must keep this namespace, not the Modules folder one.
             InitializeComponent();
+        }
+
+        private QuickCallForwardSettingsViewModel ViewModel
+        {
+            get { return (QuickCallForwardSettingsViewModel)DataContext; }
+        }
+
+        private void AddButton_OnClick(object sender, RoutedEventArgs e)
+        {
+            ViewModel.AddIncommingCallsViewDeflectCallToNumber(ForwardTextBox.Text);
+            ForwardTextBox.Clear();
+        }
+
+        private void RemoveButton_OnClick(object sender, RoutedEventArgs e)
+        {
+            var number = ForwardListBox.SelectedItem as string;
+            if (ViewModel.CanRemoveIncommingCallsViewDeflectCallToNumber(number))
+            {
+                ViewModel.RemoveIncommingCallsViewDeflectCallToNumber(number);
+            }
         }
     }
 }
