@@ -1,6 +1,5 @@
 using System;
 using System.Windows;
-using System.Windows.Threading;
 using zalnomex.CallIt.Frontend.ViewModels.Main;
 using zalnomex.CallIt.Frontend.Views.Main;
 using zalnomex.CallIt.Shared;
@@ -16,16 +15,6 @@ namespace zalnomex.CallIt.Frontend
         #endregion
 
         #region Properties
-
-        public static new App Current
-        {
-            get { return Application.Current as App; }
-        }
-
-        public Dispatcher CurrentDispatcher
-        {
-            get { return Dispatcher; }
-        }
 
         public static ApplicationManager ApplicationCore
         {

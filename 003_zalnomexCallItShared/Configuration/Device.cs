@@ -25,13 +25,6 @@ namespace zalnomex.CallIt.Configuration.Device
          ConfigurationValue value = Configuration.Current.GetSetting<DeviceSettings>().Values.FirstOrDefault(v => v.Name == name);
          return value == null ? null : value.Value;
       }
-
-      public static void SetStringValue(string name, string value)
-      {
-         DeviceSettings settings = Configuration.Current.GetSetting<DeviceSettings>();
-         settings.Values.RemoveAll(v => v.Name == name);
-         settings.Values.Add(new ConfigurationValue { Name = name, Value = value });
-      }
    }
 }
 

@@ -214,15 +214,6 @@ namespace zalnomex.CallIt.Shared.Database
          }
       }
 
-      public static void ResetToFactoryDefaults()
-      {
-         lock (sync)
-         {
-            store = new DataStoreFile { Version = DatabaseVersion };
-            Write();
-         }
-      }
-
       public IQueryable<T> CreateQuery<T>() where T : Entity
       {
          lock (sync)

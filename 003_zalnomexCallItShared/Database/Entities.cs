@@ -76,7 +76,6 @@ namespace zalnomex.CallIt.Shared.Database
       public List<string> Categories { get; set; }
       public string Email { get; set; }
       public string OutlookEntryId { get; set; }
-      public DateTime? BirthDay { get; set; }
       public byte[] Photo { get; set; }
       public Guid ItemGuid { get; set; }
 
@@ -110,11 +109,6 @@ namespace zalnomex.CallIt.Shared.Database
       public bool IsBlocked
       {
          get { return PhoneNumbers.Any(n => n.IsBlocked); }
-      }
-
-      public string GetFullName()
-      {
-         return FullName;
       }
 
       public static Contact CreateContact()
@@ -269,7 +263,6 @@ namespace zalnomex.CallIt.Shared.Database
    {
       public CallDirection Direction { get; set; }
       public bool IsAnswered { get; set; }
-      public bool IsFax { get; set; }
       public DateTime Date { get; set; }
       public string FromNumber { get; set; }
       public string ToNumber { get; set; }

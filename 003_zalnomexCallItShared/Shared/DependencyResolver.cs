@@ -1,4 +1,4 @@
-// Service locator of the client: registered instances / factories, otherwise concrete classes built once.
+// Service locator of the client: registered instances, otherwise concrete classes built once.
 namespace zalnomex.CallIt.Shared
 {
     using System;
@@ -9,7 +9,6 @@ namespace zalnomex.CallIt.Shared
     public static class DependencyResolver
     {
         private static readonly object Sync = new object();
-        private static readonly Dictionary<string, Func<object>> Factories = new Dictionary<string, Func<object>>();
         private static readonly Dictionary<string, object> Instances = new Dictionary<string, object>();
 
         private static string KeyOf(Type type, string name)
@@ -26,17 +25,7 @@ namespace zalnomex.CallIt.Shared
         {
             lock (Sync)
             {
-                Factories.Remove(name);
                 Instances[name] = instance;
-            }
-        }
-
-        public static void AddDependency<T>(Func<T> factory)
-        {
-            lock (Sync)
-            {
-                Instances.Remove(typeof(T).FullName);
-                Factories[typeof(T).FullName] = () => factory();
             }
         }
 
@@ -50,7 +39,6 @@ namespace zalnomex.CallIt.Shared
             lock (Sync)
             {
                 Instances.Remove(name);
-                Factories.Remove(name);
             }
         }
 
@@ -67,7 +55,6 @@ namespace zalnomex.CallIt.Shared
         public static object Resolve(Type type, string name)
         {
             string key = KeyOf(type, name);
-            Func<object> factory;
             lock (Sync)
             {
                 object instance;
@@ -75,14 +62,10 @@ namespace zalnomex.CallIt.Shared
                 {
                     return instance;
                 }
-                if (!Factories.TryGetValue(key, out factory) && name != null && Instances.TryGetValue(type.FullName, out instance))
+                if (name != null && Instances.TryGetValue(type.FullName, out instance))
                 {
                     return instance;
                 }
-            }
-            if (factory != null)
-            {
-                return factory();
             }
             if (name == null)
             {

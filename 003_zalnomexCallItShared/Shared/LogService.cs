@@ -8,11 +8,6 @@ namespace zalnomex.CallIt.Shared.Logging
     {
         private static readonly Logger Logger = LogManager.GetLogger("CallIt");
 
-        public static void Log(Exception exception)
-        {
-            Logger.Error(exception);
-        }
-
         public static void Error(Exception exception, params object[] context)
         {
             Logger.Error(exception, context.Length == 0 ? exception?.Message : string.Join(" ", context));

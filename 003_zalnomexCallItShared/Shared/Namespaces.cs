@@ -7,13 +7,6 @@ namespace zalnomex.CallIt.Shared.Extensions
     }
 }
 
-namespace zalnomex.CallIt.Shared.Extensiablity
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace zalnomex.CallIt.Shared.DialingRules
 {
     internal static class NamespaceMarker
@@ -35,7 +28,7 @@ namespace zalnomex.CallIt.Shared.DialingRules.Conditions
     }
 }
 
-namespace zalnomex.CallIt.Shared.Utils
+namespace zalnomex.CallIt.Shared.Events
 {
     internal static class NamespaceMarker
     {

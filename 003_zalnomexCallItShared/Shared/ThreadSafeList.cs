@@ -38,8 +38,6 @@ namespace zalnomex.CallIt.Shared
 
         public void Add(T item) { lock (sync) items.Add(item); }
 
-        public void AddRange(IEnumerable<T> collection) { lock (sync) items.AddRange(collection); }
-
         public void Clear() { lock (sync) items.Clear(); }
 
         public bool Contains(T item) { lock (sync) return items.Contains(item); }

@@ -17,11 +17,6 @@ namespace AddinExpress.MSO
 
     public class ADXErrorEventArgs : EventArgs
     {
-        public ADXErrorEventArgs(Exception error)
-        {
-            ADXError = error;
-        }
-
         public Exception ADXError { get; private set; }
     }
 
@@ -87,11 +82,6 @@ namespace AddinExpress.MSO
         public void RaiseAddinStartupComplete()
         {
             AddinStartupComplete?.Invoke(this, EventArgs.Empty);
-        }
-
-        public void RaiseError(Exception error)
-        {
-            OnError?.Invoke(new ADXErrorEventArgs(error));
         }
 
         private static string ProgIdOf(Type t)

@@ -15,7 +15,6 @@ namespace AddinExpress.MSO
 
     public enum ADXRibbonXControlSize
     {
-        Regular,
         Large
     }
 

@@ -2,7 +2,7 @@
 namespace HigLabo.Net.Mail
 {
     public enum MailPriority { Low, Normal, High }
-    public enum TransferEncoding { SevenBit, EightBit, Base64, QuotedPrintable }
+    public enum TransferEncoding { SevenBit, EightBit, Base64 }
 
     public class MailAddress
     {

@@ -11,7 +11,7 @@ using SysMail = System.Net.Mail;
 
 namespace HigLabo.Net.Smtp
 {
-    public enum SmtpAuthenticateMode { None, Auto, Plain, Login, CramMD5 }
+    public enum SmtpAuthenticateMode { None, Auto }
 
     public enum SendMailResultState
     {
@@ -21,11 +21,9 @@ namespace HigLabo.Net.Smtp
         FailureTransportSecurity = 3,
         FailureSenderRefused = 4,
         InvalidRecipientsOnly = 5,
-        BothSpamAndVirus = 6,
         FailureServerTimeout = 7,
         FailureServerProtocolError = 8,
-        FailureSendProcessFailed = 9,
-        UnknownError = 10
+        FailureSendProcessFailed = 9
     }
 
     public class SendMailResult

@@ -1,4 +1,4 @@
-// Stands in for ManagedWinapi.Hotkey: registers a key combination while Enabled (one owner per combination) and raises HotkeyPressed when Press is called.
+// Stands in for ManagedWinapi.Hotkey: registers a key combination while Enabled (one owner per combination); no key press reaches it here.
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
@@ -25,15 +25,6 @@ namespace ManagedWinapi
         public bool Windows { get { return _windows; } set { _windows = value; Update(); } }
         public Keys KeyCode { get { return _keyCode; } set { _keyCode = value; Update(); } }
         public bool Enabled { get { return _enabled; } set { _enabled = value; Update(); } }
-
-        /// <summary>Simulates the user pressing the combination: raises HotkeyPressed if the hotkey is registered.</summary>
-        public bool Press()
-        {
-            if (_registeredAs == null)
-                return false;
-            HotkeyPressed?.Invoke(this, EventArgs.Empty);
-            return true;
-        }
 
         public void Dispose()
         {

@@ -5,7 +5,6 @@ namespace Microsoft.Office.Interop.Outlook
 
     public interface _Application
     {
-        NameSpace GetNamespace(string type);
         dynamic CreateItem(OlItemType itemType);
         Explorer ActiveExplorer();
         Inspector ActiveInspector();
@@ -70,11 +69,6 @@ namespace Microsoft.Office.Interop.Outlook
             get { return selection; }
         }
 
-        public void ClearSelection()
-        {
-            selection.Items.Clear();
-        }
-
         public void AddToSelection(object item)
         {
             selection.Items.Add(item);
@@ -103,7 +97,6 @@ namespace Microsoft.Office.Interop.Outlook
 
     public interface _Inspector
     {
-        object CurrentItem { get; }
     }
 
     public class Inspector : _Inspector

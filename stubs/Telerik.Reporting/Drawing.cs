@@ -5,7 +5,7 @@ using System.Drawing;
 
 namespace Telerik.Reporting.Drawing
 {
-    public enum UnitType { Pixel, Point, Pica, Inch, Mm, Cm }
+    public enum UnitType { Pixel, Point, Mm, Cm }
 
     public struct Unit
     {
@@ -14,7 +14,6 @@ namespace Telerik.Reporting.Drawing
         public UnitType Type { get; }
         public static Unit Cm(double value) { return new Unit(value, UnitType.Cm); }
         public static Unit Mm(double value) { return new Unit(value, UnitType.Mm); }
-        public static Unit Inch(double value) { return new Unit(value, UnitType.Inch); }
         public static Unit Point(double value) { return new Unit(value, UnitType.Point); }
         public static Unit Pixel(double value) { return new Unit(value, UnitType.Pixel); }
         public override string ToString() { return Value + Type.ToString().ToLowerInvariant(); }
@@ -43,10 +42,10 @@ namespace Telerik.Reporting.Drawing
         public Unit Bottom { get; }
     }
 
-    public enum HorizontalAlign { Left, Center, Right, Justify }
+    public enum HorizontalAlign { Left, Center, Right }
     public enum VerticalAlign { Top, Middle, Bottom }
-    public enum BorderType { None, Solid, Dashed, Dotted, Double, Groove, Ridge, Inset, Outset }
-    public enum ImageSizeMode { AutoSize, Stretch, Center, Normal, ScaleProportional }
+    public enum BorderType { None, Solid }
+    public enum ImageSizeMode { ScaleProportional }
 
     /// <summary>A value per side (border colours, styles, widths, padding); Default applies where no side is set.</summary>
     public class Sides<T> where T : struct
@@ -72,7 +71,6 @@ namespace Telerik.Reporting.Drawing
     {
         public bool Visible { get; set; } = true;
         public Color Color { get; set; }
-        public Color BackgroundColor { get; set; }
         public Color LineColor { get; set; }
         public Unit LineWidth { get; set; }
         public HorizontalAlign TextAlign { get; set; }

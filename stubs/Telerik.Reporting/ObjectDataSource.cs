@@ -11,7 +11,6 @@ namespace Telerik.Reporting
 {
     public class ObjectDataSourceParameter
     {
-        public ObjectDataSourceParameter() { }
         public ObjectDataSourceParameter(string name, Type type, object value) { Name = name; Type = type; Value = value; }
         public string Name { get; set; }
         public Type Type { get; set; }

@@ -8,10 +8,9 @@ using Telerik.Reporting.Drawing;
 
 namespace Telerik.Reporting
 {
-    public enum PageBreak { None, Before, After, BeforeAndAfter }
-    public enum SortDirection { Asc, Desc }
-    public enum FilterOperator { Equal, NotEqual, LessThan, LessOrEqual, GreaterThan, GreaterOrEqual, Like, NotLike, In, NotIn, TopN, BottomN, TopPercent, BottomPercent }
-    public enum ReportParameterType { String, DateTime, Integer, Float, Boolean }
+    public enum SortDirection { Asc }
+    public enum FilterOperator { Equal }
+    public enum ReportParameterType { String, DateTime, Boolean }
 
     public interface IReportDocument { }
     public interface IAction { }
@@ -36,17 +35,13 @@ namespace Telerik.Reporting
         public SizeU Size { get; set; }
         public bool CanGrow { get; set; }
         public bool CanShrink { get; set; }
-        public string DocumentMapText { get; set; }
         public IAction Action { get; set; }
         public List<FormattingRule> ConditionalFormatting { get; } = new List<FormattingRule>();
     }
 
     public class TextBox : ReportItem
     {
-        public string Value { get; set; }
-        public string Format { get; set; }
         public double Angle { get; set; }
-        public bool Multiline { get; set; }
     }
 
     public class PictureBox : ReportItem
@@ -66,11 +61,10 @@ namespace Telerik.Reporting
     public abstract class SectionBase : ReportItemBase
     {
         public Unit Height { get; set; }
-        public PageBreak PageBreak { get; set; }
     }
 
-    public class PageHeaderSection : SectionBase { public bool PrintOnFirstPage { get; set; } = true; }
-    public class PageFooterSection : SectionBase { public bool PrintOnLastPage { get; set; } = true; }
+    public class PageHeaderSection : SectionBase { }
+    public class PageFooterSection : SectionBase { }
     public class ReportHeaderSection : SectionBase { }
     public class ReportFooterSection : SectionBase { }
     public class DetailSection : SectionBase { }
@@ -79,14 +73,12 @@ namespace Telerik.Reporting
 
     public class Grouping
     {
-        public Grouping() { }
         public Grouping(string expression) { Expression = expression; }
         public string Expression { get; set; }
     }
 
     public class Sorting
     {
-        public Sorting() { }
         public Sorting(string expression, SortDirection direction) { Expression = expression; Direction = direction; }
         public string Expression { get; set; }
         public SortDirection Direction { get; set; }
@@ -94,7 +86,6 @@ namespace Telerik.Reporting
 
     public class Filter
     {
-        public Filter() { }
         public Filter(string expression, FilterOperator @operator, string value) { Expression = expression; Operator = @operator; Value = value; }
         public string Expression { get; set; }
         public FilterOperator Operator { get; set; }
@@ -118,7 +109,6 @@ namespace Telerik.Reporting
         public GroupFooterSection GroupFooter { get; set; }
         public GroupingCollection Groupings { get; } = new GroupingCollection();
         public SortingCollection Sortings { get; } = new SortingCollection();
-        public List<Filter> Filters { get; } = new List<Filter>();
     }
 
     public class AvailableValues
@@ -126,8 +116,6 @@ namespace Telerik.Reporting
         public object DataSource { get; set; }
         public string ValueMember { get; set; }
         public string DisplayMember { get; set; }
-        public List<Filter> Filters { get; } = new List<Filter>();
-        public SortingCollection Sortings { get; } = new SortingCollection();
     }
 
     public class ReportParameter
@@ -155,7 +143,6 @@ namespace Telerik.Reporting
     {
         public MarginsU Margins { get; set; }
         public System.Drawing.Printing.PaperKind PaperKind { get; set; }
-        public bool Landscape { get; set; }
     }
 
     public class Report : ReportItemBase, IReportDocument, ISupportInitialize
@@ -165,8 +152,6 @@ namespace Telerik.Reporting
         public ReportParameterCollection ReportParameters { get; } = new ReportParameterCollection();
         public PageSettings PageSettings { get; } = new PageSettings();
         public List<StyleRule> StyleSheet { get; } = new List<StyleRule>();
-        public List<Filter> Filters { get; } = new List<Filter>();
-        public SortingCollection Sortings { get; } = new SortingCollection();
         public UnitType UnitOfMeasure { get; set; }
         public Unit Width { get; set; }
         public CultureInfo Culture { get; set; }
@@ -227,8 +212,5 @@ namespace Telerik.Reporting.Expressions
     public class FunctionAttribute : Attribute
     {
         public bool IsVisible { get; set; }
-        public string Category { get; set; }
-        public string Namespace { get; set; }
-        public string Description { get; set; }
     }
 }

@@ -9,7 +9,6 @@ namespace Telerik.Windows
 {
     public class ZalnomexRoutedEventArgs : RoutedEventArgs
     {
-        public ZalnomexRoutedEventArgs() { }
         public ZalnomexRoutedEventArgs(RoutedEvent routedEvent, object source) : base(routedEvent, source) { }
     }
 }

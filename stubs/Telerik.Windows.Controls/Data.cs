@@ -16,7 +16,6 @@ namespace Telerik.Windows.Data
         IsLessThanOrEqualTo,
         IsEqualTo,
         IsNotEqualTo,
-        IsGreaterThanOrEqualTo,
         IsGreaterThan,
         StartsWith,
         EndsWith,
@@ -52,8 +51,6 @@ namespace Telerik.Windows.Data
 
     public class FilterDescriptor : IFilterDescriptor
     {
-        public FilterDescriptor() { }
-
         public FilterDescriptor(string member, FilterOperator filterOperator, object filterValue)
         {
             Member = member;
@@ -171,7 +168,6 @@ namespace Telerik.Windows.Data
     public class GroupDescriptor : IGroupDescriptor
     {
         public string Member { get; set; }
-        public ListSortDirection? SortDirection { get; set; }
     }
 
     public class GroupDescriptorCollection : ObservableCollection<IGroupDescriptor> { }

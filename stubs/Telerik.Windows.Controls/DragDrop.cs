@@ -11,13 +11,11 @@ namespace Telerik.Windows.Controls.DragDrop
 {
     public enum DragStatus
     {
-        None,
         DragQuery,
         DragInProgress,
         DragComplete,
         DragCancel,
         DropDestinationQuery,
-        DropSourceQuery,
         DropPossible,
         DropImpossible,
         DropComplete,

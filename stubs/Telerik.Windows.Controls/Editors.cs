@@ -203,7 +203,6 @@ namespace Telerik.Windows.Controls
     {
         StartsWith,
         Contains,
-        StartsWithCaseSensitive,
         ContainsCaseSensitive
     }
 

@@ -1,4 +1,4 @@
-// Stand-in for Telerik UI for WPF persistence framework: saves registered objects' properties to isolated storage.
+// Stand-in for Telerik UI for WPF persistence framework: saves registered objects' properties to isolated storage (the client registers none).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -37,8 +37,6 @@ namespace Telerik.Windows.Persistence.Services
     {
         private static readonly Dictionary<Type, ICustomPropertyProvider> Providers = new Dictionary<Type, ICustomPropertyProvider>();
 
-        public static void RegisterPersistenceProvider<T>(Type type, ICustomPropertyProvider provider) => Providers[type] = provider;
-
         internal static ICustomPropertyProvider Find(Type type)
         {
             for (; type != null; type = type.BaseType)
@@ -57,29 +55,11 @@ namespace Telerik.Windows.Persistence
 {
     public class PersistenceManager
     {
-        public static readonly DependencyProperty StorageIdProperty = DependencyProperty.RegisterAttached(
-            "StorageId", typeof(string), typeof(PersistenceManager), new PropertyMetadata(null, OnStorageIdChanged));
-
         private static readonly Dictionary<string, WeakReference> Registered = new Dictionary<string, WeakReference>();
-
-        public static string GetStorageId(DependencyObject element) => (string)element.GetValue(StorageIdProperty);
-        public static void SetStorageId(DependencyObject element, string value) => element.SetValue(StorageIdProperty, value);
 
         internal static IEnumerable<string> StorageIds => Registered.Keys.ToList();
 
         internal static object Find(string storageId) => Registered.TryGetValue(storageId, out var reference) ? reference.Target : null;
-
-        private static void OnStorageIdChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
-        {
-            if (e.OldValue is string oldId)
-            {
-                Registered.Remove(oldId);
-            }
-            if (e.NewValue is string newId)
-            {
-                Registered[newId] = new WeakReference(d);
-            }
-        }
 
         // Writes the values that the object's custom property provider gives.
         public Stream Save(object obj)

@@ -5,8 +5,6 @@ namespace InstanceHolders
     internal enum LicenseType
     {
         None,
-        Trial,
-        Standard,
         Professional,
     }
 }

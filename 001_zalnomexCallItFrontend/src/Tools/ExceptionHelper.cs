@@ -136,11 +136,6 @@ namespace zalnomex.CallIt.Frontend.Tools
             return exceptionToText.ToString();
         }
 
-        public static string GetLoggingPrefix(string name)
-        {
-            return name;
-        }
-
         public static void LogException(object exceptionObject)
         {
             LogException(exceptionObject, null);

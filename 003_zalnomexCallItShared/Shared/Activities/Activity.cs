@@ -24,11 +24,6 @@ namespace zalnomex.CallIt.Shared.Activities
 
         public string Description { get; set; }
 
-        public bool IsRunning
-        {
-            get { lock (Running) return Running.Contains(this); }
-        }
-
         public static ReadOnlyCollection<Activity> Activities
         {
             get { lock (Running) return Running.ToList().AsReadOnly(); }

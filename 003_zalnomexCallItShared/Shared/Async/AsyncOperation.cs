@@ -47,11 +47,6 @@ namespace zalnomex.CallIt.Shared.Async
             get { return State != AsyncOperationState.Running; }
         }
 
-        public bool IsCancelled
-        {
-            get { return State == AsyncOperationState.Cancelled; }
-        }
-
         protected void Start(Action<AsyncOperation> work)
         {
             ThreadPool.QueueUserWorkItem(_ =>
@@ -66,12 +61,6 @@ namespace zalnomex.CallIt.Shared.Async
                     Fail(ex);
                 }
             });
-        }
-
-        public void ReportProgress(double progress)
-        {
-            Progress = progress;
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("Progress"));
         }
 
         public bool Wait(int millisecondsTimeout = Timeout.Infinite)

@@ -5,22 +5,12 @@ namespace zalnomex.CallIt.Shared.Localization
 
     public class LanguageService
     {
-        public LanguageService()
-            : this(null)
-        {
-        }
-
         public LanguageService(string language)
         {
             if (!string.IsNullOrEmpty(language))
             {
                 Localization.Language = language;
             }
-        }
-
-        public string Language
-        {
-            get { return Localization.Language; }
         }
     }
 

@@ -8,7 +8,6 @@ namespace zalnomex.CallIt.Shared.Localization
         De,
         En,
         Fr,
-        It,
         Pl
     }
 

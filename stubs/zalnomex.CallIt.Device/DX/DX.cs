@@ -64,18 +64,9 @@ namespace zalnomex.CallIt.Device.DX.VCards {
         public string Email { get { return Get<string>("Email"); } set { Set("Email", value); } }
         public DateTime? BirthDay { get { return Get<DateTime?>("BirthDay"); } set { Set("BirthDay", value); } }
         public string Number { get { return Get<string>("Number"); } set { Set("Number", value); } }
-        public string Phone { get { return Get<string>("Phone"); } set { Set("Phone", value); } }
-        public string PrivatePhone { get { return Get<string>("PrivatePhone"); } set { Set("PrivatePhone", value); } }
-        public string HomeNumber { get { return Get<string>("HomeNumber"); } set { Set("HomeNumber", value); } }
-        public string Mobile { get { return Get<string>("Mobile"); } set { Set("Mobile", value); } }
         public string MobileTelephoneNumber { get { return Get<string>("MobileTelephoneNumber"); } set { Set("MobileTelephoneNumber", value); } }
-        public string WorkPhone { get { return Get<string>("WorkPhone"); } set { Set("WorkPhone", value); } }
-        public string BusinessPhone { get { return Get<string>("BusinessPhone"); } set { Set("BusinessPhone", value); } }
-        public string BusinessNumber { get { return Get<string>("BusinessNumber"); } set { Set("BusinessNumber", value); } }
         public string BusinessTelephoneNumber { get { return Get<string>("BusinessTelephoneNumber"); } set { Set("BusinessTelephoneNumber", value); } }
-        public string OfficeNumber { get { return Get<string>("OfficeNumber"); } set { Set("OfficeNumber", value); } }
         public string OtherTelephoneNumber { get { return Get<string>("OtherTelephoneNumber"); } set { Set("OtherTelephoneNumber", value); } }
-        public string PagerNumber { get { return Get<string>("PagerNumber"); } set { Set("PagerNumber", value); } }
     }
 
     public static class VCardState {

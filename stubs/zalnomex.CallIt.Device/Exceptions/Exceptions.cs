@@ -11,9 +11,7 @@ namespace zalnomex.CallIt.Device.Exceptions {
     }
     public class DeviceNotAliveException : DeviceException { }
     public class DeviceNotFoundException : DeviceException { }
-    public class DeviceErrorException : DeviceException {
-        public DeviceErrorException(string message) : base(message) { }
-    }
+    public class DeviceErrorException : DeviceException { }
     public class ResponseTimeoutException : DeviceException { }
     public class ResponseErrorException : DeviceException { }
 }

@@ -20,8 +20,6 @@ namespace zalnomex.CallIt.Device.Manager {
             NewPhoneEvent?.Invoke(this, e);
         }
 
-        public PhoneStatus PhoneStatus { get { return SimulatedDevice.Status; } }
-
         public void Initialize() {
             if (!SimulatedDevice.IsConnected) {
                 throw new DeviceInitializationException("No device connected");

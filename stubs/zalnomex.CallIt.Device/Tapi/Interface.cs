@@ -6,7 +6,6 @@ namespace zalnomex.CallIt.Tapi.Interface {
     using zalnomex.CallIt.Tapi.Interface.Events;
 
     public class CommandEventArgs : EventArgs {
-        public CommandEventArgs(Command command) { Command = command; }
         public Command Command { get; private set; }
         public CommandResult Result { get; set; }
     }
@@ -19,12 +18,6 @@ namespace zalnomex.CallIt.Tapi.Interface {
         public void Initialize() { IsInitialized = true; }
 
         public void UnInitializeDevices() { IsInitialized = false; }
-
-        public CommandResult SendCommand(Command command) {
-            var args = new CommandEventArgs(command);
-            OnCommand?.Invoke(this, args);
-            return args.Result;
-        }
 
         public void TriggerEvent(TapiEvent e) {
             OnEvent?.Invoke(this, new TapiEventArgs(e));
@@ -69,7 +62,7 @@ namespace zalnomex.CallIt.Tapi.Interface.Commands {
 namespace zalnomex.CallIt.Tapi.Interface.Events {
     using zalnomex.CallIt.Tapi.Interface.Commands;
 
-    public enum CallState { Idle, Originate, Dialtone, Busy, Connected, Onhold, Disconnected, Offering }
+    public enum CallState { Idle, Originate, Dialtone, Busy, Connected, Onhold, Disconnected }
 
     public abstract class TapiEvent { }
     public class CommandResultEvent : TapiEvent { public CommandResult Command { get; set; } }

@@ -159,11 +159,6 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ImportExport
             ActiveStep = "CompletedState";
         }
 
-        public void Close()
-        {
-            NotifyView("Close");
-        }
-
         private static bool Matches(string[] member, string column)
         {
             return string.Equals(member[0], column.Trim(), StringComparison.OrdinalIgnoreCase) || string.Equals(member[1], column.Trim(), StringComparison.OrdinalIgnoreCase);
