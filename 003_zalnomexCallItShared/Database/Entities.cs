@@ -75,7 +75,6 @@ namespace zalnomex.CallIt.Shared.Database
       public string SyncIdentifier { get; set; }
       public List<string> Categories { get; set; }
       public string Email { get; set; }
-      public DateTime? BirthDay { get; set; }
       public byte[] Photo { get; set; }
       public Guid ItemGuid { get; set; }
 
@@ -109,11 +108,6 @@ namespace zalnomex.CallIt.Shared.Database
       public bool IsBlocked
       {
          get { return PhoneNumbers.Any(n => n.IsBlocked); }
-      }
-
-      public string GetFullName()
-      {
-         return FullName;
       }
 
       public static Contact CreateContact()
@@ -268,7 +262,6 @@ namespace zalnomex.CallIt.Shared.Database
    {
       public CallDirection Direction { get; set; }
       public bool IsAnswered { get; set; }
-      public bool IsFax { get; set; }
       public DateTime Date { get; set; }
       public string FromNumber { get; set; }
       public string ToNumber { get; set; }
