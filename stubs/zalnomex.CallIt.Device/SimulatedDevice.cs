@@ -73,6 +73,7 @@ namespace zalnomex.CallIt.Device {
                 bool wasAnswered;
                 answered.TryGetValue(callId, out wasAnswered);
                 log = new CallLog { Id = Guid.NewGuid(), Date = started[callId], FromNumber = call.CallingNumber, ToNumber = call.CalledNumber, IsAnswered = wasAnswered, Direction = call.Outgoing ? CallDirection.Outgoing : CallDirection.Incoming, Duration = (long)(DateTime.Now - started[callId]).TotalSeconds, IsEnded = true };
+                lock (Configuration.DeviceStore.Sync) log.DeviceName = Configuration.DeviceStore.Msns.Where(m => m.Number == (call.Outgoing ? call.CallingNumber : call.CalledNumber)).Select(m => m.Name).FirstOrDefault();
                 started.Remove(callId);
                 answered.Remove(callId);
             }

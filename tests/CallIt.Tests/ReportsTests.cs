@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Telerik.Reporting;
 using Xunit;
+using zalnomex.CallIt.Device;
 using zalnomex.CallIt.Frontend.Reports;
 using zalnomex.CallIt.Shared.Database;
 
@@ -111,6 +112,51 @@ namespace CallIt.Tests
                 var rows = Rows(report, new CallLogClearingReportData(), "DateStartValue", "DateEndValue", "ContactId", "Number", "CompanyName", "State");
 
                 Assert.True(rows.Cast<CallLogReportItem>().Single().IsMissed);
+            }
+        }
+
+        [Fact]
+        public void StatisticsGroupByTheDateAndByYearAndMonth()
+        {
+            using (new TempStore())
+            {
+                AddCalls(Call("1", new DateTime(2025, 3, 2)), Call("2", new DateTime(2026, 3, 2, 9, 0, 0)), Call("3", new DateTime(2026, 3, 2, 17, 0, 0)), Call("4", new DateTime(2026, 4, 2)));
+                var report = new CallLogStatisticsReport();
+                report.ReportParameters["DateStartValue"].Value = new DateTime(2025, 1, 1);
+                report.ReportParameters["DateEndValue"].Value = new DateTime(2027, 1, 1);
+                var graph = report.Items.SelectMany(i => i.Items).OfType<Graph>().First();
+                foreach (var interval in new[] { "Day", "Month" })
+                {
+                    report.ReportParameters["Interval"].Value = interval;
+                    var rows = Rows(report, new CallLogReportData(), "DateStartValue", "DateEndValue");
+                    var path = graph.CategoryGroups[0].Groupings[0].Expression.Split('.');
+                    Assert.Equal(new[] { 1, 2, 1 }, rows.GroupBy(r => path.Aggregate(r, (o, p) => o.GetType().GetProperty(p).GetValue(o))).Select(g => g.Count()));
+                }
+            }
+        }
+
+        [Fact]
+        public void ClearingReportByContactKeepsTheCallsTheDeviceStoredForItsNumber()
+        {
+            using (new TempStore())
+            {
+                var contact = Contact.CreateContact();
+                contact.PhoneNumbers.Add(PhoneNumber.CreatePhoneNumber("0301234", PhoneNumberType.Business));
+                using (var service = DataService.Create())
+                {
+                    service.AddEntity(contact);
+                    service.SaveChanges();
+                }
+                foreach (var number in new[] { "0301234", "0309999" })
+                    SimulatedDevice.EndCall(SimulatedDevice.RaiseIncomingCall(number, "1234567").Id);
+                var report = new CallLogClearingReport();
+                report.ReportParameters["DateStartValue"].Value = DateTime.Now.AddHours(-1);
+                report.ReportParameters["DateEndValue"].Value = DateTime.Now.AddHours(1);
+                report.ReportParameters["ContactId"].Value = contact.Id.ToString();
+
+                var rows = Rows(report, new CallLogClearingReportData(), "DateStartValue", "DateEndValue", "ContactId", "Number", "CompanyName", "State");
+
+                Assert.Equal(new[] { "0301234" }, rows.Cast<CallLogReportItem>().Select(r => r.Number));
             }
         }
     }

@@ -12,6 +12,7 @@ namespace zalnomex.CallIt.Frontend.Reports
         {
             DateTime = callLog.Date;
             WeekOfYear = CallLogStatisticsReport.GetWeekOfYear(callLog.Date);
+            Month = new DateTime(callLog.Date.Year, callLog.Date.Month, 1);
             IsMissed = !callLog.IsAnswered;
             Direction = callLog.Direction;
             Name = callLog.Name;
@@ -24,6 +25,9 @@ namespace zalnomex.CallIt.Frontend.Reports
         public DateTime DateTime { get; private set; }
 
         public string WeekOfYear { get; private set; }
+
+        /// <summary>The first day of the call's month: the statistics' month group (year and month).</summary>
+        public DateTime Month { get; private set; }
 
         public bool IsMissed { get; private set; }
 

@@ -190,10 +190,10 @@ namespace zalnomex.CallIt.Frontend.Reports {
             {
                 // Each graph needs at least one category group with at least one grouping, or
                 // indexing at 0 throws.
-                this.graph10.CategoryGroups[0].Label = "DateTime.Day ASC";
-                this.graph10.CategoryGroups[0].Groupings[0].Expression = "DateTime.Day";
-                this.graph9.CategoryGroups[0].Label = "DateTime.Day ASC";
-                this.graph9.CategoryGroups[0].Groupings[0].Expression = "DateTime.Day";
+                this.graph10.CategoryGroups[0].Label = "DateTime.Date ASC";
+                this.graph10.CategoryGroups[0].Groupings[0].Expression = "DateTime.Date";
+                this.graph9.CategoryGroups[0].Label = "DateTime.Date ASC";
+                this.graph9.CategoryGroups[0].Groupings[0].Expression = "DateTime.Date";
                 return;
             }
             if (days == zalnomex.CallIt.Frontend.Presentation.KeyConstants.GROUPBYWEEKDAYS)

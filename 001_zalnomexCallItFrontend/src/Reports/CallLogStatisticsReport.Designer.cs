@@ -21,7 +21,7 @@ namespace zalnomex.CallIt.Frontend.Reports
             foreach (Graph graph in new[] { this.graph9, this.graph10 })
             {
                 graph.DataSource = this.objectDataSource3;
-                graph.CategoryGroups.Add(new GraphGroup { Label = "DateTime.Day ASC", Groupings = { new Grouping("DateTime.Day") } });
+                graph.CategoryGroups.Add(new GraphGroup { Label = "DateTime.Date ASC", Groupings = { new Grouping("DateTime.Date") } });
                 this.detailSection1.Items.Add(graph);
             }
             this.Items.Add(this.detailSection1);

@@ -6,7 +6,7 @@ namespace zalnomex.CallIt.Frontend.Reports
     public static class CallLogStatisticsReportConstants
     {
         public const string SELECTEDDAYS = "Interval";
-        public const string MONTHGROUPEXPRESSION = "DateTime.Month";
+        public const string MONTHGROUPEXPRESSION = "Month";
         public const string YEARGROUPEXPRESSION = "DateTime.Year";
         public const string CALENDARWEEK = "{0}/{1}";
         public const string CURRENTDATE_KEY = "Reports_CurrentDate";
