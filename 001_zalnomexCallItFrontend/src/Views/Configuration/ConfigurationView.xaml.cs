@@ -152,6 +152,13 @@ namespace zalnomex.CallIt.Frontend.Views.Configuration
                 return;
             }
 
+            // The MSN page offers CanSave: an empty list is not written to the device.
+            var msnsViewModel = viewModel as MsnsViewModel;
+            if (msnsViewModel != null && !msnsViewModel.CanSave())
+            {
+                return;
+            }
+
             viewModel.Save();
         }
 

@@ -27,5 +27,10 @@ namespace zalnomex.CallIt.Frontend.Views.Configuration
         DataContext = _Model;
       }
     }
+
+    private void SynchronizeButton_OnClick(object sender, RoutedEventArgs e)
+    {
+      _Model.SynchronizeSystemDateTime();
+    }
   }
 }

@@ -1,4 +1,5 @@
 using zalnomex.CallIt.Frontend.ViewModels.Configuration;
+using System.Windows;
 using System.Windows.Controls;
 
 namespace zalnomex.CallIt.Frontend.Views.Configuration
@@ -26,6 +27,17 @@ namespace zalnomex.CallIt.Frontend.Views.Configuration
                 // resolve against it; null leaves it unbound.
                 DataContext = _model;
             }
+        }
+
+        private void RegisterButton_OnClick(object sender, RoutedEventArgs e)
+        {
+            _model.RegisterDevice();
+        }
+
+        private void UnregisterButton_OnClick(object sender, RoutedEventArgs e)
+        {
+            if (_model.CanUnregisterDevice())
+                _model.UnregisterDevice();
         }
     }
 }

@@ -43,6 +43,12 @@ namespace zalnomex.CallIt.Frontend.Views.Diagnostics
 			DetailsView.Show(diagnostic.Result, this);
 		}
 
+		private void StartButton_OnClick(object sender, RoutedEventArgs e)
+		{
+			if (_model.CanStartDiagnostics())
+				_model.StartDiagnostics();
+		}
+
 		private void CloseButton_OnClick(object sender, RoutedEventArgs e)
 		{
 			Close();

@@ -97,9 +97,9 @@ namespace zalnomex.CallIt.Frontend.Views.Profiles
 
 		private void ModelOnPropertyChanged(object sender, PropertyChangedEventArgs args) 
 		{
-			if (string.Equals(args.PropertyName, "SelectedPage"))
+			if (string.Equals(args.PropertyName, "SelectedProfile"))
 			{
-				// Any SelectedPage change selects the Devices tab, whatever the new value is.
+				// Any SelectedProfile change selects the Devices tab, whatever the new value is.
 				this.tabControl.SelectedItem = this.profilesTab;
 			}
 		}
