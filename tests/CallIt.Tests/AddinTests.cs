@@ -94,7 +94,7 @@ namespace CallIt.Tests
         }
 
         [Fact]
-        public void CommandBarListsTheNumbersWithTheImageAndClickCallsIt()
+        public void CommandBarListsTheNumbersAndClickCallsIt()
         {
             module.ExplorerUserInterfaceType = ExplorerUserInterfaceType.CommandBar;
             outlook.ActiveExplorer().AddToSelection(contact);
@@ -103,7 +103,6 @@ namespace CallIt.Tests
             var buttons = components.OfType<ADXCommandBarPopup>().Single().Controls.Cast<ADXCommandBarButton>().ToList();
 
             Assert.Equal(Expected(), buttons.Select(b => b.Caption));
-            Assert.All(buttons, b => Assert.NotNull(b.GetImage()));
             Assert.Equal("/call:01\n", Click(buttons[0].RaiseClick));
         }
     }

@@ -3,8 +3,8 @@ using System.Linq;
 using System.Windows;
 using Xunit;
 using zalnomex.CallIt.Configuration;
+using zalnomex.CallIt.Frontend;
 using zalnomex.CallIt.Frontend.ViewModels.Main;
-using zalnomex.CallIt.Shared.Database;
 using Configuration = zalnomex.CallIt.Configuration.Configuration;
 
 namespace CallIt.Tests
@@ -12,30 +12,6 @@ namespace CallIt.Tests
     [Collection("DataStore")]
     public class ConfigurationTests
     {
-        // The same steps as the client's ApplicationManager.SaveConfiguration / LoadConfiguration.
-        private static void SaveThroughStore()
-        {
-            using (var service = DataService.Create())
-            {
-                var config = service.CreateQuery<Setting>().FirstOrDefault(s => s.Name == "config");
-                if (config == null)
-                {
-                    config = new Setting();
-                    config.Prepare("config");
-                    service.AddEntity(config);
-                }
-                config.Value = Configuration.GetConfiguration().Serialize();
-                service.SaveChanges();
-            }
-        }
-
-        private static void LoadThroughStore()
-        {
-            using (var service = DataService.Create())
-                Configuration.GetConfiguration().Deserialize(
-                    service.CreateQuery<Setting>().Single(s => s.Name == "config").Value);
-        }
-
         [Fact]
         public void ASavedSettingIsReadBackAfterANewLoad()
         {
@@ -48,12 +24,12 @@ namespace CallIt.Tests
                 Configuration.GetConfiguration().GetSetting<MainViewSettings>().Bounds = new Rect(10, 20, 300, 400);
                 Configuration.GetConfiguration().GetSetting<HotkeySettings>().Add(new HotkeySetting { Name = "dial", Control = true, Key = System.Windows.Input.Key.F5 });
                 Configuration.GetConfiguration().GetSetting<ContactCrawlerSettings>().Profiles.Add(new ContactCrawlerProfile { Name = "p1", Rank = 2 });
-                SaveThroughStore();
+                ApplicationManager.Current.SaveConfiguration();
 
                 dial.DialingCodesArea = "not saved";
                 Configuration.Current.GetSetting<HotkeySettings>().Clear();
                 store.Restart();
-                LoadThroughStore();
+                ApplicationManager.Current.LoadConfiguration();
 
                 Assert.Same(dial, Configuration.Current.GetSetting<DialSettings>());
                 Assert.Equal("030", dial.DialingCodesArea);
@@ -79,20 +55,20 @@ namespace CallIt.Tests
                 apps.IsFirstStart = false;
                 apps.Colors.AccentColor = "Pink";
                 Configuration.Current.GetSetting<QuickCallForwardSettings>().Add(new QuickCallForwardSetting { Number = 5 });
-                SaveThroughStore();
+                ApplicationManager.Current.SaveConfiguration();
 
-                Configuration.Reset();
+                ApplicationManager.Current.ResetToFactoryDefaults();
 
                 Assert.Same(send, Configuration.Current.GetSetting<SendMailSettings>());
-                Assert.Equal(new SendMailSettings().Port, send.Port);
+                Assert.Equal(25, send.Port);
                 Assert.Null(send.Host);
                 Assert.True(apps.IsFirstStart);
-                Assert.Equal(new ApplicationColors().AccentColor, apps.Colors.AccentColor);
+                Assert.Equal("SteelBlue", apps.Colors.AccentColor);
                 Assert.Empty(Configuration.Current.GetSetting<QuickCallForwardSettings>());
 
                 send.Host = "changed in memory only";
                 store.Restart();
-                LoadThroughStore();
+                ApplicationManager.Current.LoadConfiguration();
                 Assert.Null(send.Host);
                 Assert.True(apps.IsFirstStart);
             }
@@ -111,7 +87,7 @@ namespace CallIt.Tests
 
                 Configuration.DeviceConnectionType = DeviceConnectionType.None;
                 store.Restart();
-                LoadThroughStore();
+                ApplicationManager.Current.LoadConfiguration();
                 Assert.True(model.HasConnectionChanged);
                 Assert.Equal(DeviceConnectionType.Remote, Configuration.DeviceConnectionType);
                 Configuration.Reset();

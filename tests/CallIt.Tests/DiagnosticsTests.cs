@@ -23,7 +23,7 @@ namespace CallIt.Tests
 
             Assert.True(diagnostic.HasError);
             Assert.False(diagnostic.HasCompleted);
-            Assert.False(string.IsNullOrEmpty(diagnostic.Result));
+            Assert.Equal("Exception of type 'zalnomex.CallIt.Device.Exceptions.DeviceNotFoundException' was thrown." + System.Environment.NewLine, diagnostic.Result);
         }
     }
 }

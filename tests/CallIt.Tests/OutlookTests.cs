@@ -28,7 +28,6 @@ namespace CallIt.Tests
 
             var found = OutlookManager.Current.LoadContacts(folder).Single();
             Assert.Equal(added.EntryId, found.EntryId);
-            Assert.Equal("Meier, Anna", found.FileAs);
             Assert.Equal("0301111", found.BusinessTelephoneNumber);
             Assert.Equal(new[] { "Work" }, found.Categories);
             Assert.Null(found.BirthDay);

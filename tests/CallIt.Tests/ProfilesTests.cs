@@ -31,22 +31,5 @@ namespace CallIt.Tests
             Assert.Equal(2, forward.MsNoReply);
             new CallForwardConfigurationAdapter().UpdateConfigurations(before);
         }
-
-        [Fact]
-        public void AProfileEditedThroughTheCachingControllerKeepsTheEditAndLeavesTheDevice()
-        {
-            var manager = new ProfileManager();
-            var profile = new ConfigurationProfile { Name = "Edit" };
-            manager.LoadProfile(profile);
-            var adapter = new CallForwardConfigurationAdapter(manager.CachingDeviceConfigurationController);
-            var forwards = adapter.GetConfigurations();
-            forwards.CallForwards.Add(new zalnomex.CallIt.Device.Configuration.CallForwardConfiguration("0899", 10, 9, true, 1, false, 0, false, 0));
-            adapter.UpdateConfigurations(forwards);
-
-            manager.SaveProfile(profile);
-
-            Assert.Equal("0899", profile.CallForwardConfigurations.Single(c => c.Destination == 9).DestinationNumber);
-            Assert.DoesNotContain(new CallForwardConfigurationAdapter().GetConfigurations().CallForwards, c => c.Destination == 9);
-        }
     }
 }

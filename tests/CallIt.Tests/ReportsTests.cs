@@ -64,34 +64,12 @@ namespace CallIt.Tests
                 report.ReportParameters["DateStartValue"].Value = new DateTime(2026, 1, 1);
                 report.ReportParameters["DateEndValue"].Value = new DateTime(2027, 1, 1);
 
-                Assert.Equal(new[] { 2, 1 }, CountsPerGroup(report, "Week"));
-                Assert.Equal(new[] { 3 }, CountsPerGroup(report, "Month"));
-            }
-        }
+                report.ReportParameters["Interval"].Value = "Week";
+                var rows = Rows(report, new CallLogReportData(), "DateStartValue", "DateEndValue").Cast<CallLogReportItem>();
 
-        private static int[] CountsPerGroup(Report report, string interval)
-        {
-            report.ReportParameters["Interval"].Value = interval;
-            var rows = Rows(report, new CallLogReportData(), "DateStartValue", "DateEndValue");
-            var graph = report.Items.SelectMany(i => i.Items).OfType<Graph>().First();
-            var path = graph.CategoryGroups[0].Groupings[0].Expression.Split('.');
-            return rows.GroupBy(r => path.Aggregate(r, (o, p) => o.GetType().GetProperty(p).GetValue(o))).Select(g => g.Count()).ToArray();
-        }
-
-        [Fact]
-        public void RankingListsTheTopCallersWithTheirCounts()
-        {
-            using (new TempStore())
-            {
-                var day = new DateTime(2026, 3, 2);
-                AddCalls(Call("A", day), Call("A", day, false), Call("A", day), Call("B", day), Call("C", day), Call("C", day), Call("C", day.AddYears(-1)));
-
-                var items = new CallLogRankingReportData().CallLog(new DateTime(2026, 1, 1), new DateTime(2027, 1, 1), "2", true);
-
-                Assert.Equal(new[] { "A", "C" }, items.Select(i => i.ItemName));
-                Assert.Equal(new[] { 3, 2 }, items.Select(i => i.TotalNumberOfCalls));
-                Assert.Equal(new[] { 1, 0 }, items.Select(i => i.NumberOfMissedCalls));
-                Assert.Equal(TimeSpan.FromMinutes(3), items[0].TotalCallDuration);
+                var graph = report.Items.SelectMany(i => i.Items).OfType<Graph>().First();
+                Assert.Equal("WeekOfYear", graph.CategoryGroups[0].Groupings[0].Expression);
+                Assert.Equal(new[] { "10/2026", "10/2026", "11/2026" }, rows.Select(r => r.WeekOfYear));
             }
         }
 

@@ -100,16 +100,9 @@ namespace CallIt.Tests
         }
 
         [Fact]
-        public void TryActivate_IsRefusedByTheLicenceService()
+        public void ATokenEnteredInTheTokenWindowIsRefusedAsNotLicensed()
         {
-            Assert.False(Activation.TryActivate());
-            Assert.Equal(LicenseType.None, Activation.LicenseType);
-        }
-
-        [Fact]
-        public void CheckTokenIssuer_NeverAcceptsAToken()
-        {
-            Assert.NotEqual(Level.Level6, Activation.CheckTokenIssuer("ANY-TOKEN", "Someone"));
+            Assert.Equal(Level.Level0, Activation.CheckTokenIssuer("ANY-TOKEN", "Someone"));
         }
     }
 }

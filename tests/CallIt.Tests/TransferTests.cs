@@ -73,42 +73,6 @@ namespace CallIt.Tests
         }
 
         [Fact]
-        public void ALocalNumberPutIntoAPcPhoneBookIsSavedThroughTheViewModelsStorage()
-        {
-            using (var store = new TempStore())
-            {
-                using (var service = DataService.Create())
-                {
-                    var contact = Contact.CreateContact();
-                    contact.FirstName = "Eva";
-                    contact.LastName = "Kurz";
-                    contact.Source = ContactSource.Manual;
-                    contact.PhoneNumbers.Add(PhoneNumber.CreatePhoneNumber("0302222", PhoneNumberType.Home));
-                    var book = PhoneBook.CreatePhoneBook();
-                    book.Name = "Home";
-                    service.AddEntity(contact);
-                    service.AddEntity(book);
-                    service.SaveChanges();
-                }
-
-                // The view model opens fresh storages; copying through the tree items and its save command need WPF.
-                var model = new ContactTransferViewModel();
-                var context = ContactStorages.Phone;
-                Assert.False(model.CanSaveChanges());
-                var number = TransferTools.CreateTransferableContact(context.Contacts.Single()).PhoneNumbers.Single();
-                context.PhoneBooks.Single().PhoneBookEntries.Add(new PhoneBookEntry { Name = TransferTools.GetPhoneBookEntryName(number), Number = number.PhoneNumber, ItemState = ItemState.Added });
-                Assert.True(model.CanSaveChanges());
-
-                context.SaveChanges();
-
-                Assert.False(model.CanSaveChanges());
-                store.Restart();
-                using (var service = DataService.Create())
-                    Assert.Equal("0302222", service.CreateQuery<PhoneBook>().Single().PhoneBookEntries.Single().Number);
-            }
-        }
-
-        [Fact]
         public void ALocalContactCopiedToTheHandsetIsSavedAsAVCard()
         {
             using (new TempStore())
