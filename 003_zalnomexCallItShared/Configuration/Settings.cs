@@ -128,6 +128,7 @@ namespace zalnomex.CallIt.Configuration
       public bool UseLineCodeForIncommingCalls { get; set; }
       public bool UseLineCodeForOutgoingCalls { get; set; }
       public int MinimumOutgoingCallNumberLength { get; set; }
+      public bool SuppressedSettingsQuestion { get; set; }
    }
 
    public class TapiSettings

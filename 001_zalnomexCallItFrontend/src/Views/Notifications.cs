@@ -16,24 +16,31 @@ namespace zalnomex.CallIt.Frontend.Views
     public static class Notifications
     {
         /// <summary>
-        /// Without country and area code the user is asked to open the settings; false when they were opened.
+        /// As in Notifications.2.cs: without country and area code the user is asked to open the settings
+        /// (unless "don't ask again" was ticked before); false when they were opened.
         /// </summary>
         public static bool EnsureDialSettingsAreComplete()
         {
             DialSettings setting = ConfigurationManager.Current.GetSetting<DialSettings>();
-            if (!string.IsNullOrEmpty(setting.DialingCodesCountry) && !string.IsNullOrEmpty(setting.DialingCodesArea))
+            if ((!string.IsNullOrEmpty(setting.DialingCodesCountry) && !string.IsNullOrEmpty(setting.DialingCodesArea)) || setting.SuppressedSettingsQuestion)
             {
                 return true;
             }
 
-            MessageWindowResult result = MessageWindow.ShowWindow(Shared.Localization.Localization.Format("CALL_DIAL_SETTINGS_CONTENT"), Shared.Localization.Localization.Format("CALL_DIAL_SETTINGS_HEADER"), MessageBoxButton.YesNo);
-            if (result.Result != MessageBoxResult.Yes)
+            MessageWindowResult result = MessageWindow.ShowWindow(Shared.Localization.Localization.Format("CALL_DIAL_SETTINGS_CONTENT"), Shared.Localization.Localization.Format("CALL_DIAL_SETTINGS_HEADER"), MessageBoxButton.YesNo, "", true);
+            if (result.DontShowAgain == true)
             {
-                return true;
+                setting.SuppressedSettingsQuestion = true;
+                ApplicationManager.Current.SaveConfiguration();
             }
 
-            new SettingsView().ShowDialog();
-            return false;
+            if (result.Result == MessageBoxResult.Yes)
+            {
+                new SettingsView().ShowDialog();
+                return false;
+            }
+
+            return true;
         }
 
         public static void ShowFileLockedMessage(string filePath)

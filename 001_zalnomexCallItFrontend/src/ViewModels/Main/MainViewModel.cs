@@ -143,7 +143,12 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
         /// </summary>
         public void CreateBackup()
         {
+            // Filter, file name (with the date as yyyy-MM-dd) and extension as in MainViewModel.2.cs,
+            // read from the string table under its resource names.
             var dialog = new SaveFileDialog();
+            dialog.Filter = new LocString { Key = "CallIt_Backup_FileType", DefaultText = string.Empty }.ToString();
+            dialog.FileName = new LocString { Key = "CallIt_Backup_FileName", DefaultText = string.Empty }.Format( DateTime.Now.ToString( "yyyy-MM-dd" ) );
+            dialog.DefaultExt = new LocString { Key = "CallIt_Backup_FileExtension", DefaultText = string.Empty }.ToString();
             var result = dialog.ShowDialog();
             if( result.HasValue && result.Value )
             {
@@ -689,6 +694,8 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
         public void RestoreBackup()
         {
             var dialog = new OpenFileDialog();
+            dialog.Filter = new LocString { Key = "CallIt_Backup_FileType", DefaultText = string.Empty }.ToString();
+            dialog.DefaultExt = new LocString { Key = "CallIt_Backup_FileExtension", DefaultText = string.Empty }.ToString();
             var result = dialog.ShowDialog();
             if( result.HasValue && result.Value )
             {
