@@ -124,9 +124,9 @@ namespace CallIt.Tests
         }
 
         [Fact]
-        public void CheckTokenIssuer_NeverAcceptsAToken()
+        public void ATokenEnteredInTheTokenWindowIsRefusedAsNotLicensed()
         {
-            Assert.NotEqual(Level.Level6, Activation.CheckTokenIssuer("ANY-TOKEN", "Someone"));
+            Assert.Equal(Level.Level0, Activation.CheckTokenIssuer("ANY-TOKEN", "Someone"));
         }
     }
 }
