@@ -12,7 +12,6 @@ namespace zalnomex.CallIt.Device.Configuration {
         public ConfigurationList() { }
         public ConfigurationList(IEnumerable<T> items) : base(items) { }
         public event PropertyChangedEventHandler PropertyChanged;
-        public void NotifyChanged(string name) { PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name)); }
     }
 
     public class CallForwardConfiguration {
@@ -120,13 +119,9 @@ namespace zalnomex.CallIt.Device.Configuration {
         public UserDevice UserDevice { get; set; }
         public string Name { get; set; }
         public PhoneDevice PhoneDevice { get; set; }
-        public UserDeviceConfiguration Clone() { return (UserDeviceConfiguration)MemberwiseClone(); }
     }
 
     public class BluetoothDeviceConfiguration {
-        public string Name { get; set; }
-        public string Address { get; set; }
-        public BluetoothDeviceProfile Profile { get; set; }
         public BluetoothDeviceConfiguration Clone() { return (BluetoothDeviceConfiguration)MemberwiseClone(); }
     }
 
@@ -205,7 +200,7 @@ namespace zalnomex.CallIt.Device.Configuration {
         }
     }
 
-    public enum ParameterDataType { Byte, Word, String }
+    public enum ParameterDataType { Byte, String }
 
     public static class Parameter {
         public const int Param_L4_Type = 0x40;

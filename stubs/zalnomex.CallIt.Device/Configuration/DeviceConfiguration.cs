@@ -7,7 +7,7 @@ using System.Linq;
 using zalnomex.CallIt.Device.Controller;
 
 namespace zalnomex.CallIt.Device.Configuration {
-    public enum DeviceType { Hook1, MHook1, Hook2, AteqInternal, Dect, Analog, Isdn, Bluetooth, Android }
+    public enum DeviceType { Hook1, MHook1, Hook2, AteqInternal, Dect, Bluetooth, Android }
 
     public static class ExternalDevice {
         public static bool IsOpen(DeviceInfo device) { return device.IsEnabled; }
@@ -106,7 +106,6 @@ namespace zalnomex.CallIt.Device.Configuration {
         internal static readonly Dictionary<string, ParameterValue> Parameters = new Dictionary<string, ParameterValue>();
         internal static readonly List<CallForwardConfiguration> CallForwards = new List<CallForwardConfiguration>();
         internal static readonly List<InternalCallForwardingConfiguration> InternalCallForwardings = new List<InternalCallForwardingConfiguration>();
-        internal static readonly List<UserDeviceConfiguration> UserDevices = new List<UserDeviceConfiguration>();
         internal static readonly List<BluetoothDeviceConfiguration> BluetoothDevices = new List<BluetoothDeviceConfiguration>();
         internal static readonly List<NightServiceConfiguration> NightServices = new List<NightServiceConfiguration> { new NightServiceConfiguration() };
         internal static readonly List<AnswerMachine.AnswerMachineConfiguration> AnswerMachines = new List<AnswerMachine.AnswerMachineConfiguration> { new AnswerMachine.AnswerMachineConfiguration { Id = 1 } };
