@@ -274,6 +274,7 @@ namespace zalnomex.CallIt.Configuration
       {
          UniqueId = Guid.NewGuid().ToString();
          IsActive = true;
+         Culture = CultureInfo.CurrentCulture.Name;
       }
 
       public string UniqueId { get; set; }
@@ -410,6 +411,12 @@ namespace zalnomex.CallIt.Configuration
 
    public class StartProgramSettings
    {
+      public StartProgramSettings()
+      {
+         IncommingCallArguments = string.Empty;
+         OutgoingCallArguments = string.Empty;
+      }
+
       public bool IsEnabled { get; set; }
       public string IncommingCallExecutable { get; set; }
       public string IncommingCallArguments { get; set; }

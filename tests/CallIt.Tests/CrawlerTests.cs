@@ -1,11 +1,14 @@
 using System;
+using System.Globalization;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using Xunit;
 using zalnomex.CallIt.Configuration;
+using zalnomex.CallIt.Frontend;
 using zalnomex.CallIt.Frontend.Crawler;
+using zalnomex.CallIt.Frontend.ViewModels.Settings;
 
 namespace CallIt.Tests
 {
@@ -14,20 +17,23 @@ namespace CallIt.Tests
         private const string Page = "<html><div class=\"entry\"><b>Anna Muster</b><i>Hauptstr. 1</i><u>10115</u><s>Berlin</s><em>030 1234</em></div>"
             + "<div class=\"entry\"><b>Bernd &amp; Co</b><i>Weg 2</i><u>20095</u><s>Hamburg</s><em>040 5678</em></div></html>";
 
-        private static ContactCrawlerProfile Profile(string url, bool reverse)
+        private static ContactCrawlerProfile Profile(ContactCrawlerProfile profile, string url, bool reverse)
         {
-            return new ContactCrawlerProfile
-            {
-                Name = "Test", Culture = Thread.CurrentThread.CurrentCulture.Name,
-                UrlScheme = reverse ? null : url, UrlReverseScheme = reverse ? url : null,
-                PageMatch = "<div class=\"entry\">", ContactNamePattern = "<b>(.*?)</b>", ContactStreetPattern = "<i>(.*?)</i>",
-                ContactZipCodePattern = "<u>(.*?)</u>", ContactCityPattern = "<s>(.*?)</s>", ContactPhoneNumberPattern = "<em>(.*?)</em>"
-            };
+            profile.Name = "Test";
+            profile.UrlScheme = reverse ? null : url;
+            profile.UrlReverseScheme = reverse ? url : null;
+            profile.PageMatch = "<div class=\"entry\">";
+            profile.ContactNamePattern = "<b>(.*?)</b>";
+            profile.ContactStreetPattern = "<i>(.*?)</i>";
+            profile.ContactZipCodePattern = "<u>(.*?)</u>";
+            profile.ContactCityPattern = "<s>(.*?)</s>";
+            profile.ContactPhoneNumberPattern = "<em>(.*?)</em>";
+            return profile;
         }
 
         /// <summary>Serves the page once on 127.0.0.1 and hands back the query the crawler sent.</summary>
-        private static string Crawl(Func<ContactCrawler, zalnomex.CallIt.Shared.Async.AsyncOperation<System.Collections.Generic.List<ContactCrawlerResult>>> start,
-            bool reverse, out System.Collections.Generic.List<ContactCrawlerResult> results)
+        private static string Crawl(Func<string, zalnomex.CallIt.Shared.Async.AsyncOperation<System.Collections.Generic.List<ContactCrawlerResult>>> start,
+            out System.Collections.Generic.List<ContactCrawlerResult> results)
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
@@ -40,7 +46,9 @@ namespace CallIt.Tests
                 string query = null;
                 var server = new Thread(() =>
                 {
-                    var context = listener.GetContext();
+                    HttpListenerContext context;
+                    try { context = listener.GetContext(); }
+                    catch (HttpListenerException) { return; } // no request came
                     query = context.Request.Url.Query;
                     byte[] body = Encoding.UTF8.GetBytes(Page);
                     context.Response.ContentType = "text/html; charset=utf-8";
@@ -48,9 +56,7 @@ namespace CallIt.Tests
                     context.Response.Close();
                 });
                 server.Start();
-                var crawler = new ContactCrawler { IsEnabled = true };
-                crawler.Profiles.Add(Profile("http://127.0.0.1:" + port + (reverse ? "/r?n={t}" : "/f?t={t}&c={c}"), reverse));
-                var operation = start(crawler);
+                var operation = start("http://127.0.0.1:" + port);
                 Assert.True(operation.Wait(10000));
                 server.Join(5000);
                 results = operation.Result;
@@ -58,11 +64,18 @@ namespace CallIt.Tests
             }
         }
 
+        private static ContactCrawler Crawler(string url, bool reverse)
+        {
+            var crawler = new ContactCrawler { IsEnabled = true };
+            crawler.Profiles.Add(Profile(new ContactCrawlerProfile(), url, reverse));
+            return crawler;
+        }
+
         [Fact]
         public void ReverseLookupParsesEveryEntryOfTheServedPage()
         {
             System.Collections.Generic.List<ContactCrawlerResult> results;
-            string query = Crawl(c => c.CrawlContactsAsync("0301234"), true, out results);
+            string query = Crawl(url => Crawler(url + "/r?n={t}", true).CrawlContactsAsync("0301234"), out results);
 
             Assert.Equal("?n=0301234", query);
             Assert.Equal(2, results.Count);
@@ -78,10 +91,41 @@ namespace CallIt.Tests
         public void ForwardSearchSendsNameAndCityUrlEncoded()
         {
             System.Collections.Generic.List<ContactCrawlerResult> results;
-            string query = Crawl(c => c.CrawlContactsAsync("Anna Muster", "Bad Homburg"), false, out results);
+            string query = Crawl(url => Crawler(url + "/f?t={t}&c={c}", false).CrawlContactsAsync("Anna Muster", "Bad Homburg"), out results);
 
             Assert.Equal("?t=Anna+Muster&c=Bad+Homburg", query);
             Assert.Equal("Hamburg", results[1].City);
+        }
+
+        [Fact]
+        public void AProfileAddedOnTheSettingsPageAnswersUnderAGermanCulture()
+        {
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("de-DE");
+            var page = new ContactCrawlerSettingsViewModel();
+            page.Initialize();
+            try
+            {
+                System.Collections.Generic.List<ContactCrawlerResult> results;
+                Crawl(url =>
+                {
+                    page.AddProfile();
+                    Profile(page.SelectedProfile, url + "/r?n={t}", true);
+                    page.IsCrawlerEnabled = true;
+                    page.Save();
+                    ApplicationManager.Current.SaveConfiguration();
+                    return ContactCrawler.Current.CrawlContactsAsync("0301234");
+                }, out results);
+                Assert.Equal("Anna Muster", results[0].Name);
+            }
+            finally
+            {
+                page.Profiles.Clear();
+                page.IsCrawlerEnabled = false;
+                page.Save();
+                Thread.CurrentThread.CurrentCulture = culture;
+                CultureInfo.DefaultThreadCurrentCulture = null;
+            }
         }
     }
 }

@@ -45,17 +45,23 @@ namespace CallIt.Tests
             }
         }
 
-        [Fact]
-        public void IncomingCallStartsTheProgramTheStartProgramPageSaved()
+        // The script writes its first argument, or "ran" when the page saved no arguments.
+        [Theory]
+        [InlineData(null, "ran")]
+        [InlineData("$p", "+49301234")]
+        public void IncomingCallStartsTheProgramTheStartProgramPageSaved(string arguments, string written)
         {
             using (new TempStore())
             {
                 string output = Path.Combine(Path.GetTempPath(), "callit-start-" + Guid.NewGuid().ToString("N"));
+                File.WriteAllText(output + ".sh", "#!/bin/sh\necho ${1:-ran} > " + output + "\n");
+                Process.Start("chmod", "+x " + output + ".sh").WaitForExit();
                 var page = new StartProgramSettingsViewModel();
                 page.Initialize();
                 page.IsEnabled = true;
-                page.IncommingCallExecutable = "/bin/sh";
-                page.IncommingCallArguments = "-c \"echo $p > " + output + "\"";
+                page.IncommingCallExecutable = output + ".sh";
+                if (arguments != null)
+                    page.IncommingCallArguments = arguments;
                 page.Save();
                 try
                 {
@@ -64,7 +70,7 @@ namespace CallIt.Tests
                         Call call = SimulatedDevice.RaiseIncomingCall("0049 30 1234", "1234567");
                         try
                         {
-                            Assert.True(WaitFor(() => File.Exists(output) && File.ReadAllText(output).Trim() == "+49301234"));
+                            Assert.True(WaitFor(() => File.Exists(output) && File.ReadAllText(output).Trim() == written));
                         }
                         finally
                         {
@@ -74,8 +80,11 @@ namespace CallIt.Tests
                 }
                 finally
                 {
-                    ConfigurationManager.Current.GetSetting<StartProgramSettings>().IsEnabled = false;
+                    page.IsEnabled = false;
+                    page.IncommingCallArguments = string.Empty;
+                    page.Save();
                     File.Delete(output);
+                    File.Delete(output + ".sh");
                 }
             }
         }
@@ -114,6 +123,27 @@ namespace CallIt.Tests
             settings.IsEnabled = true;
             Assert.True(AutomaticCallRejectionModule.ShouldCallBeRejected(settings, "0049 (30) 1234"));
             Assert.False(AutomaticCallRejectionModule.ShouldCallBeRejected(settings, "030 1234"));
+        }
+
+        [Fact]
+        public void AnIncomingCallFromAnUnknownNumberOpensNoContact()
+        {
+            var contacts = ConfigurationManager.Current.GetSetting<ContactsSettings>();
+            contacts.OpenContactOnIncomingCall = true;
+            using (new TempStore())
+            {
+                try
+                {
+                    // as ModuleManager hands it the device's event
+                    var module = new VariousModule();
+                    module.Initialize();
+                    module.ProcessEvent(new zalnomex.CallIt.Device.Manager.IncommingCallEvent { PartnerPhoneNumber = "0305555" });
+                }
+                finally
+                {
+                    contacts.OpenContactOnIncomingCall = false;
+                }
+            }
         }
     }
 }

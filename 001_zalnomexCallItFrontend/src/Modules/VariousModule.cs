@@ -54,7 +54,7 @@ namespace zalnomex.CallIt.Frontend.Modules
                     string numberString = NumberHelper.Normalize(evt.PartnerPhoneNumber);
                     zalnomex.CallIt.Shared.Database.PhoneNumber phoneNumber = ContactManager.Current.FindPhoneNumber(numberString);
                     // A number with no stored match opens nothing.
-                    if (phoneNumber != null)
+                    if (ContactManager.Current.ExistsPhoneNumber(numberString))
                     {
                         ContactManager.Current.OpenContact(phoneNumber.Contact, true);
                     }
