@@ -25,6 +25,7 @@ namespace zalnomex.CallIt.Frontend.Views.Settings
             {
                 this.CountryComboBox.Items.Add(new ZalnomexComboBoxItem { Content = countryCode.Key, DataContext = countryCode.Value });
             }
+            this.StatusComboBox.ItemsSource = System.Enum.GetValues(typeof(zalnomex.CallIt.Configuration.SkypeStatus));
 
             // Handle PBX settings
             if (zalnomex.CallIt.Configuration.Configuration.DeviceConnectionType == zalnomex.CallIt.Configuration.DeviceConnectionType.PBX)

@@ -1,5 +1,7 @@
 using zalnomex.CallIt.Shared.Phone;
+using System.Windows;
 using System.Windows.Controls;
+using zalnomex.CallIt.Frontend.ViewModels.Settings;
 using Telerik.Windows.Controls;
 
 namespace zalnomex.CallIt.Frontend.Views.Settings
@@ -22,6 +24,21 @@ namespace zalnomex.CallIt.Frontend.Views.Settings
                         Tag = item.Value
                     });
             }
+        }
+
+        private ContactCrawlerSettingsViewModel ViewModel
+        {
+            get { return (ContactCrawlerSettingsViewModel)DataContext; }
+        }
+
+        private void AddButton_OnClick(object sender, RoutedEventArgs e)
+        {
+            ViewModel.AddProfile();
+        }
+
+        private void DeleteButton_OnClick(object sender, RoutedEventArgs e)
+        {
+            ViewModel.DeleteProfile(ViewModel.SelectedProfile);
         }
     }
 }

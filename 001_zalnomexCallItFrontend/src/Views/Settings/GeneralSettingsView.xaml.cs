@@ -16,6 +16,7 @@ namespace zalnomex.CallIt.Frontend.Views.Settings
             // Loads GeneralSettingsView.xaml; named fields such as LayoutGrid stay null until this
             // has run.
             InitializeComponent();
+            OutlookDetectionComboBox.ItemsSource = System.Enum.GetValues(typeof(zalnomex.CallIt.Configuration.OutlookDetectionType));
         }
         #endregion
     }

@@ -22,7 +22,12 @@ namespace zalnomex.CallIt.Frontend.Views.Settings
         /// </summary>
         private void UserInterfaceSettingsView_OnLoaded(object sender, RoutedEventArgs e)
         {
-           
+            viewModel = (UserInterfaceSettingsViewModel)DataContext;
+        }
+
+        private void ResetColorsButton_OnClick(object sender, RoutedEventArgs e)
+        {
+            viewModel.ResetColorsToDefault();
         }
     }
 }

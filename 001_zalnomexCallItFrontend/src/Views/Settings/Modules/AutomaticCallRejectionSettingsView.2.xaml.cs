@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
+using zalnomex.CallIt.Frontend.ViewModels.Settings.Modules;
 using zalnomex.CallIt.Shared.Localization;
 
 namespace zalnomex.CallIt.Frontend.Views.Settings.Modules
@@ -9,6 +10,26 @@ namespace zalnomex.CallIt.Frontend.Views.Settings.Modules
         public AutomaticCallRejectionSettingsView()
         {
             InitializeComponent();
+        }
+
+        private AutomaticCallRejectionSettingsViewModel ViewModel
+        {
+            get { return (AutomaticCallRejectionSettingsViewModel)DataContext; }
+        }
+
+        private void AddButton_OnClick(object sender, RoutedEventArgs e)
+        {
+            ViewModel.AddPhoneNumber(valueTextBox.Text);
+            valueTextBox.Clear();
+        }
+
+        private void RemoveButton_OnClick(object sender, RoutedEventArgs e)
+        {
+            var number = rejectionListBox.SelectedItem as string;
+            if (ViewModel.CanRemovePhoneNumber(number))
+            {
+                ViewModel.RemovePhoneNumber(number);
+            }
         }
 
         /// <summary>

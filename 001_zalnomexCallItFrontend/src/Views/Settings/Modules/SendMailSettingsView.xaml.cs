@@ -13,6 +13,14 @@ namespace zalnomex.CallIt.Frontend.Views.Settings.Modules
         {
             // Loads the XAML and wires FirstCheckBox and SecondCheckBox.
             InitializeComponent();
+            DirectionComboBox.ItemsSource = new[] { DirectionValues.Both, DirectionValues.Callee, DirectionValues.Caller };
+            MissedComboBox.ItemsSource = new[] { DirectionValues.Both, MissedValues.Missed, MissedValues.Answered };
+            SecurityComboBox.ItemsSource = System.Enum.GetValues(typeof(zalnomex.CallIt.Configuration.SmtpSecurity));
+        }
+
+        private void PasswordField_OnPasswordChanged(object sender, RoutedEventArgs e)
+        {
+            ((SendMailSettingsViewModel)DataContext).Password = PasswordField.Password;
         }
 
         private void SendTestEmailButton_OnClick(object sender, RoutedEventArgs e)

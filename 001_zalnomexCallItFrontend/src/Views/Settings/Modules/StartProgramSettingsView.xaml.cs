@@ -1,4 +1,6 @@
+using System.Windows;
 using System.Windows.Controls;
+using zalnomex.CallIt.Frontend.ViewModels.Settings.Modules;
 
 namespace zalnomex.CallIt.Frontend.Views.Settings.Modules
 {
@@ -11,6 +13,16 @@ namespace zalnomex.CallIt.Frontend.Views.Settings.Modules
         {
             // Loads the XAML and wires named elements such as ProgramCheckBox.
             InitializeComponent();
+        }
+
+        private void ChooseIncommingButton_OnClick(object sender, RoutedEventArgs e)
+        {
+            ((StartProgramSettingsViewModel)DataContext).ChooseIncommingCallExecutable();
+        }
+
+        private void ChooseOutgoingButton_OnClick(object sender, RoutedEventArgs e)
+        {
+            ((StartProgramSettingsViewModel)DataContext).ChooseOutgoingCallExecutable();
         }
     }
 }
