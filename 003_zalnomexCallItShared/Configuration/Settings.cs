@@ -20,7 +20,7 @@ namespace zalnomex.CallIt.Configuration
 
    public enum DeviceConnectionType
    {
-      None, TapiDevice, CallItAdmin, CallObserverAdmin, NotAvailable, Connected, ClickToLan, Local, Remote, Test, PBX
+      None, TapiDevice, CallItAdmin, CallObserverAdmin, NotAvailable, ClickToLan, Local, Remote, Test, PBX
    }
 
    public enum ApplicationType
@@ -231,7 +231,6 @@ namespace zalnomex.CallIt.Configuration
       public bool ShowContactsWithNoPhones { get; set; }
       public bool ShowHiddenContactsInSearchLists { get; set; }
       public bool ShowOnlyPlantronicsContactProviders { get; set; }
-      public bool DisableResultsInPhoneNumberFilteringBehavior { get; set; }
       public bool SuggestNonPrimary { get; set; }
       public bool LoadCloudContacts { get; set; }
       public bool Enabled { get; set; }
