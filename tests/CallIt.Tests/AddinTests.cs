@@ -64,16 +64,6 @@ namespace CallIt.Tests
         }
 
         [Fact]
-        public void ExplorerMenuListsTheSelectedContactsNumbersByType()
-        {
-            outlook.ActiveExplorer().AddToSelection(contact);
-
-            var captions = Menu(ADXRibbons.ADXRibbon_Explorer).RaiseOnCreate().Select(c => c.Caption);
-
-            Assert.Equal(Expected(), captions);
-        }
-
-        [Fact]
         public void InspectorMenuListsTheOpenContactsNumbersAndClickCallsIt()
         {
             contact.Display(false);
@@ -85,12 +75,13 @@ namespace CallIt.Tests
         }
 
         [Fact]
-        public void ExplorerClickStartsTheClientWithTheNumber()
+        public void ExplorerMenuListsTheSelectedContactsNumbersByTypeAndClickStartsTheClient()
         {
             outlook.ActiveExplorer().AddToSelection(contact);
-            var button = (ADXRibbonButton)Menu(ADXRibbons.ADXRibbon_Explorer).RaiseOnCreate()[1];
+            var buttons = Menu(ADXRibbons.ADXRibbon_Explorer).RaiseOnCreate().Cast<ADXRibbonButton>().ToList();
 
-            Assert.Equal("/call:+49 30 1234567\n", Click(button.RaiseOnClick));
+            Assert.Equal(Expected(), buttons.Select(b => b.Caption));
+            Assert.Equal("/call:+49 30 1234567\n", Click(buttons[1].RaiseOnClick));
         }
 
         [Fact]

@@ -15,7 +15,7 @@ namespace CallIt.Tests
     [Collection("DataStore")]
     public class CallTests
     {
-        private static PhoneManager StartPhone()
+        internal static PhoneManager StartPhone()
         {
             var phone = new PhoneManager(new zalnomex.CallIt.Device.Manager.PhoneManager());
             Assert.True(phone.Initialize());
@@ -41,14 +41,7 @@ namespace CallIt.Tests
             using (new TempStore())
             using (var phone = StartPhone())
             {
-                using (var service = DataService.Create())
-                {
-                    var contact = Contact.CreateContact();
-                    contact.LastName = "Meier";
-                    contact.PhoneNumbers.Add(PhoneNumber.CreatePhoneNumber("0301234", PhoneNumberType.Business));
-                    service.AddEntity(contact);
-                    service.SaveChanges();
-                }
+                TempStore.Add(TempStore.NewContact("Meier", "0301234", PhoneNumberType.Business));
                 string[] shown;
                 var model = OpenIncomingCalls(phone, out shown);
                 var call = SimulatedDevice.RaiseIncomingCall("0301234", "1234567");

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Net;
 using System.Net.Sockets;
@@ -32,8 +33,8 @@ namespace CallIt.Tests
         }
 
         /// <summary>Serves the page once on 127.0.0.1 and hands back the query the crawler sent.</summary>
-        private static string Crawl(Func<string, zalnomex.CallIt.Shared.Async.AsyncOperation<System.Collections.Generic.List<ContactCrawlerResult>>> start,
-            out System.Collections.Generic.List<ContactCrawlerResult> results)
+        private static string Crawl(Func<string, zalnomex.CallIt.Shared.Async.AsyncOperation<List<ContactCrawlerResult>>> start,
+            out List<ContactCrawlerResult> results)
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
@@ -64,41 +65,19 @@ namespace CallIt.Tests
             }
         }
 
-        private static ContactCrawler Crawler(string url, bool reverse)
-        {
-            var crawler = new ContactCrawler { IsEnabled = true };
-            crawler.Profiles.Add(Profile(new ContactCrawlerProfile(), url, reverse));
-            return crawler;
-        }
-
-        [Fact]
-        public void ReverseLookupParsesEveryEntryOfTheServedPage()
-        {
-            System.Collections.Generic.List<ContactCrawlerResult> results;
-            string query = Crawl(url => Crawler(url + "/r?n={t}", true).CrawlContactsAsync("0301234"), out results);
-
-            Assert.Equal("?n=0301234", query);
-            Assert.Equal(2, results.Count);
-            Assert.Equal("Anna Muster", results[0].Name);
-            Assert.Equal("Hauptstr. 1", results[0].Street);
-            Assert.Equal("10115", results[0].ZipCode);
-            Assert.Equal("Berlin", results[0].City);
-            Assert.Equal("030 1234", results[0].PhoneNumber);
-            Assert.Equal("Bernd & Co", results[1].Name);
-        }
-
         [Fact]
         public void ForwardSearchSendsNameAndCityUrlEncoded()
         {
-            System.Collections.Generic.List<ContactCrawlerResult> results;
-            string query = Crawl(url => Crawler(url + "/f?t={t}&c={c}", false).CrawlContactsAsync("Anna Muster", "Bad Homburg"), out results);
+            var crawler = new ContactCrawler { IsEnabled = true };
+            List<ContactCrawlerResult> results;
+            string query = Crawl(url => { crawler.Profiles.Add(Profile(new ContactCrawlerProfile(), url + "/f?t={t}&c={c}", false)); return crawler.CrawlContactsAsync("Anna Muster", "Bad Homburg"); }, out results);
 
             Assert.Equal("?t=Anna+Muster&c=Bad+Homburg", query);
             Assert.Equal("Hamburg", results[1].City);
         }
 
         [Fact]
-        public void AProfileAddedOnTheSettingsPageAnswersUnderAGermanCulture()
+        public void AProfileAddedOnTheSettingsPageLooksUpANumberUnderAGermanCulture()
         {
             var culture = Thread.CurrentThread.CurrentCulture;
             Thread.CurrentThread.CurrentCulture = CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("de-DE");
@@ -106,8 +85,8 @@ namespace CallIt.Tests
             page.Initialize();
             try
             {
-                System.Collections.Generic.List<ContactCrawlerResult> results;
-                Crawl(url =>
+                List<ContactCrawlerResult> results;
+                string query = Crawl(url =>
                 {
                     page.AddProfile();
                     Profile(page.SelectedProfile, url + "/r?n={t}", true);
@@ -116,7 +95,15 @@ namespace CallIt.Tests
                     ApplicationManager.Current.SaveConfiguration();
                     return ContactCrawler.Current.CrawlContactsAsync("0301234");
                 }, out results);
+
+                Assert.Equal("?n=0301234", query);
+                Assert.Equal(2, results.Count);
                 Assert.Equal("Anna Muster", results[0].Name);
+                Assert.Equal("Hauptstr. 1", results[0].Street);
+                Assert.Equal("10115", results[0].ZipCode);
+                Assert.Equal("Berlin", results[0].City);
+                Assert.Equal("030 1234", results[0].PhoneNumber);
+                Assert.Equal("Bernd & Co", results[1].Name);
             }
             finally
             {

@@ -46,14 +46,10 @@ namespace CallIt.Tests
         {
             string file = Path.Combine(Path.GetTempPath(), System.Guid.NewGuid().ToString("N") + ".vcf");
             using (new TempStore())
-            using (var service = DataService.Create())
             {
-                var contact = Contact.CreateContact();
-                contact.LastName = "Schulz";
+                var contact = TempStore.NewContact("Schulz", "0301111", PhoneNumberType.Home);
                 contact.CompanyName = "ACME";
-                contact.PhoneNumbers.Add(PhoneNumber.CreatePhoneNumber("0301111", PhoneNumberType.Home));
-                service.AddEntity(contact);
-                service.SaveChanges();
+                TempStore.Add(contact);
                 Run(Mode.ExportContacts, file);
             }
             using (new TempStore())

@@ -3,6 +3,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading;
 using Xunit;
+using Outlook = Microsoft.Office.Interop.Outlook;
 using zalnomex.CallIt.Frontend.Model;
 using zalnomex.CallIt.Frontend.ViewModels.Main;
 using zalnomex.CallIt.Shared.Database;
@@ -13,16 +14,6 @@ namespace CallIt.Tests
     [Collection("DataStore")]
     public class MainTabsTests
     {
-        private static void Add(params Entity[] entities)
-        {
-            using (var service = DataService.Create())
-            {
-                foreach (var entity in entities)
-                    service.AddEntity(entity);
-                service.SaveChanges();
-            }
-        }
-
         private static Contact SavedContact(string lastName, string number)
         {
             var model = new EditContactViewModel { DataService = DataService.Create() };
@@ -58,7 +49,7 @@ namespace CallIt.Tests
             using (new TempStore())
             {
                 var contact = SavedContact("Muster", "0301234");
-                Add(new CallLog { FromNumber = "0301234", Date = DateTime.Now }, new CallLog { FromNumber = "0309999", Date = DateTime.Now });
+                TempStore.Add(new CallLog { FromNumber = "0301234", Date = DateTime.Now }, new CallLog { FromNumber = "0309999", Date = DateTime.Now });
 
                 var model = new EditContactViewModel { DataService = DataService.Create() };
                 model.LoadContact(contact.Id);
@@ -123,7 +114,7 @@ namespace CallIt.Tests
         {
             using (new TempStore())
             {
-                Add(new CallLog { FromNumber = "1", Date = DateTime.Now.AddHours(-1), IsAnswered = false },
+                TempStore.Add(new CallLog { FromNumber = "1", Date = DateTime.Now.AddHours(-1), IsAnswered = false },
                     new CallLog { FromNumber = "2", Date = DateTime.Now.AddHours(-2), IsAnswered = true },
                     new CallLog { FromNumber = "3", Date = DateTime.Now.AddDays(-10), IsAnswered = false });
 
@@ -143,19 +134,19 @@ namespace CallIt.Tests
         [Fact]
         public void ACallFromAnUnknownNumberIsAddedToTheOutlookJournal()
         {
-            var outlook = new Microsoft.Office.Interop.Outlook.Application();
+            var outlook = new Outlook.Application();
             zalnomex.CallIt.Frontend.Outlook.OutlookManager.FindApplication = () => outlook;
-            var journal = zalnomex.CallIt.Configuration.ConfigurationManager.Current.GetSetting<zalnomex.CallIt.Configuration.OutlookJournalSettings>();
-            journal.IncommingCallTemplate = "Call from %from%";
+            var settings = zalnomex.CallIt.Configuration.ConfigurationManager.Current.GetSetting<zalnomex.CallIt.Configuration.OutlookJournalSettings>();
+            settings.IncommingCallTemplate = "Call from %from%";
             using (new TempStore())
             {
                 var entry = new CallLog { FromNumber = "0305555", ToNumber = "1234567", Date = DateTime.Now, IsAnswered = true, Direction = CallDirection.Incoming };
                 new CallLogViewModel().AddEntriesToOutlookJournal(new[] { entry });
 
-                var items = outlook.GetNamespace("MAPI").GetDefaultFolder(Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderJournal).Items;
-                Assert.Equal("Call from 0305555", Assert.Single(items.Cast<Microsoft.Office.Interop.Outlook.JournalItem>()).Subject);
+                var journal = outlook.GetNamespace("MAPI").GetDefaultFolder(Outlook.OlDefaultFolders.olFolderJournal);
+                Assert.Equal("Call from 0305555", Assert.Single(journal.Items.Cast<Outlook.JournalItem>()).Subject);
             }
-            journal.IncommingCallTemplate = null;
+            settings.IncommingCallTemplate = null;
         }
 
         [Fact]
@@ -166,7 +157,7 @@ namespace CallIt.Tests
                 var a = new SpeedCallPhoneNumber { Number = "111", Order = 0 };
                 var b = new SpeedCallPhoneNumber { Number = "222", Order = 1 };
                 var c = new SpeedCallPhoneNumber { Number = "333", Order = 2 };
-                Add(a, b, c);
+                TempStore.Add(a, b, c);
 
                 var manager = new SpeedCallManagerViewModel();
                 string key = null;

@@ -17,14 +17,6 @@ namespace CallIt.Tests
     [Collection("DataStore")]
     public class ModulesTests
     {
-        private static bool WaitFor(Func<bool> condition)
-        {
-            var watch = Stopwatch.StartNew();
-            while (!condition() && watch.ElapsedMilliseconds < 10000)
-                Thread.Sleep(50);
-            return condition();
-        }
-
         private static void WithModule(IModule module, Action<PhoneManager> test)
         {
             var core = new DevicePhoneManager();
@@ -70,7 +62,7 @@ namespace CallIt.Tests
                         Call call = SimulatedDevice.RaiseIncomingCall("0049 30 1234", "1234567");
                         try
                         {
-                            Assert.True(WaitFor(() => File.Exists(output) && File.ReadAllText(output).Trim() == written));
+                            Assert.True(SpinWait.SpinUntil(() => File.Exists(output) && File.ReadAllText(output).Trim() == written, 10000));
                         }
                         finally
                         {
@@ -100,7 +92,7 @@ namespace CallIt.Tests
                 WithModule(new AutomaticCallRejectionModule(), phone =>
                 {
                     Call listed = SimulatedDevice.RaiseIncomingCall("0049 30 1234", "1234567");
-                    Assert.True(WaitFor(() => SimulatedDevice.Status.Line1.Call == null));
+                    Assert.True(SpinWait.SpinUntil(() => SimulatedDevice.Status.Line1.Call == null, 10000));
                     Call other = SimulatedDevice.RaiseIncomingCall("030 999", "1234567");
                     Thread.Sleep(500);
                     Assert.Same(other, SimulatedDevice.Status.Line1.Call);

@@ -9,7 +9,8 @@ namespace CallIt.Tests
 {
     public class OutlookTests
     {
-        private static OutlookFolder ContactsFolder()
+        /// <summary>A new Outlook that the client finds; its contacts folder.</summary>
+        internal static OutlookFolder ContactsFolder()
         {
             var outlook = new Outlook.Application();
             OutlookManager.FindApplication = () => outlook;

@@ -15,12 +15,7 @@ namespace CallIt.Tests
         private static void AddCalls(params CallLog[] calls)
         {
             DataService.CreateDataStore();
-            using (var service = DataService.Create())
-            {
-                foreach (var call in calls)
-                    service.AddEntity(call);
-                service.SaveChanges();
-            }
+            TempStore.Add(calls);
         }
 
         private static CallLog Call(string number, DateTime date, bool answered = true)
@@ -56,25 +51,6 @@ namespace CallIt.Tests
         }
 
         [Fact]
-        public void StatisticsAreGroupedByTheChosenInterval()
-        {
-            using (new TempStore())
-            {
-                AddCalls(Call("1", new DateTime(2026, 3, 2)), Call("2", new DateTime(2026, 3, 4)), Call("3", new DateTime(2026, 3, 10)));
-                var report = new CallLogStatisticsReport();
-                report.ReportParameters["DateStartValue"].Value = new DateTime(2026, 1, 1);
-                report.ReportParameters["DateEndValue"].Value = new DateTime(2027, 1, 1);
-
-                report.ReportParameters["Interval"].Value = "Week";
-                var rows = Rows(report, new CallLogReportData(), "DateStartValue", "DateEndValue").Cast<CallLogReportItem>();
-
-                var graph = report.Items.SelectMany(i => i.Items).OfType<Graph>().First();
-                Assert.Equal("WeekOfYear", graph.CategoryGroups[0].Groupings[0].Expression);
-                Assert.Equal(new[] { "10/2026", "10/2026", "11/2026" }, rows.Select(r => r.WeekOfYear));
-            }
-        }
-
-        [Fact]
         public void ClearingReportKeepsTheOpenCallsOfTheNumber()
         {
             using (new TempStore())
@@ -94,7 +70,7 @@ namespace CallIt.Tests
         }
 
         [Fact]
-        public void StatisticsGroupByTheDateAndByYearAndMonth()
+        public void StatisticsGroupByTheDateTheWeekAndByYearAndMonth()
         {
             using (new TempStore())
             {
@@ -103,7 +79,7 @@ namespace CallIt.Tests
                 report.ReportParameters["DateStartValue"].Value = new DateTime(2025, 1, 1);
                 report.ReportParameters["DateEndValue"].Value = new DateTime(2027, 1, 1);
                 var graph = report.Items.SelectMany(i => i.Items).OfType<Graph>().First();
-                foreach (var interval in new[] { "Day", "Month" })
+                foreach (var interval in new[] { "Day", "Week", "Month" })
                 {
                     report.ReportParameters["Interval"].Value = interval;
                     var rows = Rows(report, new CallLogReportData(), "DateStartValue", "DateEndValue");
@@ -118,13 +94,8 @@ namespace CallIt.Tests
         {
             using (new TempStore())
             {
-                var contact = Contact.CreateContact();
-                contact.PhoneNumbers.Add(PhoneNumber.CreatePhoneNumber("0301234", PhoneNumberType.Business));
-                using (var service = DataService.Create())
-                {
-                    service.AddEntity(contact);
-                    service.SaveChanges();
-                }
+                var contact = TempStore.NewContact(null, "0301234", PhoneNumberType.Business);
+                TempStore.Add(contact);
                 foreach (var number in new[] { "0301234", "0309999" })
                     SimulatedDevice.EndCall(SimulatedDevice.RaiseIncomingCall(number, "1234567").Id);
                 var report = new CallLogClearingReport();

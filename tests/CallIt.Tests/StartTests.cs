@@ -10,7 +10,6 @@ using zalnomex.CallIt.Frontend;
 using zalnomex.CallIt.Frontend.ViewModels.Main;
 using zalnomex.CallIt.Frontend.ViewModels.Settings;
 using zalnomex.CallIt.Shared.Localization;
-using PhoneManager = zalnomex.CallIt.Frontend.Tools.PhoneManager;
 
 namespace CallIt.Tests
 {
@@ -21,9 +20,8 @@ namespace CallIt.Tests
         public void ASecondLaunchWithCallDialsTheNumberThroughTheDevice()
         {
             using (new TempStore())
-            using (var phone = new PhoneManager(new zalnomex.CallIt.Device.Manager.PhoneManager()))
+            using (var phone = CallTests.StartPhone())
             {
-                Assert.True(phone.Initialize());
                 // The contacts list is a WPF collection view (no WPF under Mono); the call path does not use it.
                 var model = new MainViewModel(null, new CallViewModel(phone), new CallLogViewModel(), new CallBackViewModel(), phone);
                 model.Initialize();
@@ -42,9 +40,8 @@ namespace CallIt.Tests
         public void DialDirectlySavedOnTheCallSettingsPageDialsAHandedNumberAtOnce()
         {
             using (new TempStore())
-            using (var phone = new PhoneManager(new zalnomex.CallIt.Device.Manager.PhoneManager()))
+            using (var phone = CallTests.StartPhone())
             {
-                Assert.True(phone.Initialize());
                 var page = new CallSettingsViewModel();
                 page.Initialize();
                 page.DialingDirectly = true;
@@ -77,28 +74,17 @@ namespace CallIt.Tests
             Assert.Equal("0301234567", args["/call"]);
             Assert.Equal("12 34/", args["/action"]);
             Assert.Equal("C:\\b.bak", args[Constants.FILE_KEY]);
-        }
 
-        [Fact]
-        public void ExtractCommandLineArguments_ShortFileFormGivesFileKey()
-        {
-            var args = Program.ExtractCommandLineArguments(new[] { Constants.FILE_ARG_SHORT + "x.bak", Constants.RESET_ARG });
-
+            args = Program.ExtractCommandLineArguments(new[] { Constants.FILE_ARG_SHORT + "x.bak", Constants.RESET_ARG });
             Assert.Equal("x.bak", args[Constants.FILE_KEY]);
             Assert.True(args.ContainsKey(Constants.RESET_ARG));
         }
 
         [Fact]
-        public void ExtractCommandLineArguments_RepeatedKeyThrows()
+        public void ExtractCommandLineArguments_RepeatedOrUnparseableArgumentThrows()
         {
             Assert.Throws<ArgumentException>(() => Program.ExtractCommandLineArguments(new[] { "/call:1", "/call:2" }));
-        }
-
-        [Fact]
-        public void ExtractCommandLineArguments_UnparseableArgumentThrows()
-        {
-            var ex = Assert.Throws<Exception>(() => Program.ExtractCommandLineArguments(new[] { "call:1" }));
-            Assert.Contains("call:1", ex.Message);
+            Assert.Contains("call:1", Assert.Throws<Exception>(() => Program.ExtractCommandLineArguments(new[] { "call:1" })).Message);
         }
 
         // The start's steps before the licence gate that run under Mono, in OnStartup's order: configuration, the language

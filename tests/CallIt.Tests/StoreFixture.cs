@@ -22,6 +22,27 @@ namespace CallIt.Tests
 
         public string Folder { get; }
 
+        /// <summary>Stores the entities in one save.</summary>
+        public static void Add(params Entity[] entities)
+        {
+            using (var service = DataService.Create())
+            {
+                foreach (var entity in entities)
+                    service.AddEntity(entity);
+                service.SaveChanges();
+            }
+        }
+
+        /// <summary>A contact entered by hand, with one number.</summary>
+        public static Contact NewContact(string lastName, string number, PhoneNumberType type = PhoneNumberType.Mobile)
+        {
+            var contact = Contact.CreateContact();
+            contact.LastName = lastName;
+            contact.Source = ContactSource.Manual;
+            contact.PhoneNumbers.Add(PhoneNumber.CreatePhoneNumber(number, type));
+            return contact;
+        }
+
         public void Restart()
         {
             DataService.CloseDataStore();

@@ -5,7 +5,6 @@ using zalnomex.CallIt.Configuration;
 using DependencyResolver = zalnomex.CallIt.Shared.DependencyResolver;
 using zalnomex.CallIt.Shared.Database;
 using zalnomex.CallIt.Frontend.Outlook;
-using Outlook = Microsoft.Office.Interop.Outlook;
 
 namespace CallIt.Tests
 {
@@ -17,18 +16,9 @@ namespace CallIt.Tests
         {
             using (var store = new TempStore())
             {
-                using (var service = DataService.Create())
-                {
-                    var contact = Contact.CreateContact();
-                    contact.LastName = "Meier";
-                    contact.Source = ContactSource.Manual;
-                    contact.PhoneNumbers.Add(PhoneNumber.CreatePhoneNumber("0301111", PhoneNumberType.Mobile));
-                    var book = PhoneBook.CreatePhoneBook();
-                    book.Name = "Office";
-                    service.AddEntity(contact);
-                    service.AddEntity(book);
-                    service.SaveChanges();
-                }
+                var book = PhoneBook.CreatePhoneBook();
+                book.Name = "Office";
+                TempStore.Add(TempStore.NewContact("Meier", "0301111"), book);
 
                 DatabaseTransferContext.Reset();
                 var context = DatabaseTransferContext.Current;
@@ -73,62 +63,17 @@ namespace CallIt.Tests
         }
 
         [Fact]
-        public void ALocalContactCopiedToTheHandsetIsSavedAsAVCard()
-        {
-            using (new TempStore())
-            {
-                using (var service = DataService.Create())
-                {
-                    var contact = Contact.CreateContact();
-                    contact.FirstName = "Ida";
-                    contact.LastName = "Handset";
-                    contact.Source = ContactSource.Manual;
-                    contact.PhoneNumbers.Add(PhoneNumber.CreatePhoneNumber("0303333", PhoneNumberType.Mobile));
-                    service.AddEntity(contact);
-                    service.SaveChanges();
-                }
-                var core = new zalnomex.CallIt.Device.Manager.PhoneManager();
-                core.Initialize();
-                DependencyResolver.AddDependency(core);
-                var connection = Configuration.DeviceConnectionType;
-                Configuration.DeviceConnectionType = DeviceConnectionType.Local;
-                try
-                {
-                    var model = new ContactTransferViewModel();
-                    var source = new CallItContactItem(ContactStorages.Phone.Contacts.Single());
-                    Assert.True(ProxyManager.Device.CanAddChild(source));
-                    ProxyManager.Device.AddChild(source);
-                    Assert.True(model.CanSaveChanges());
-
-                    ContactStorages.Plugin.SaveChanges();
-
-                    Assert.False(model.CanSaveChanges());
-                    using (var scope = core.CreateDXObexSessionScope())
-                        Assert.Contains(scope.GetVCards(), v => v.LastName == "Handset" && v.MobileTelephoneNumber == "0303333");
-                }
-                finally
-                {
-                    Configuration.DeviceConnectionType = connection;
-                    DependencyResolver.Release<zalnomex.CallIt.Device.Manager.PhoneManager>();
-                }
-            }
-        }
-
-        [Fact]
         public void AnOutlookContactPutIntoTheLocalContactsIsSaved()
         {
             using (var store = new TempStore())
             {
-                var outlook = new Outlook.Application();
-                OutlookManager.FindApplication = () => outlook;
+                var folder = OutlookTests.ContactsFolder();
                 var settings = ConfigurationManager.Current.GetSetting<OutlookSettings>();
                 var detection = settings.OutlookDetectionType;
                 settings.OutlookDetectionType = OutlookDetectionType.ForceAvailable;
                 OutlookManager.Current.Initialize();
                 try
                 {
-                    var root = OutlookManager.Current.LoadFolderItems().Single();
-                    var folder = OutlookManager.Current.LoadFolderItems(root).Single(f => f.DefaultItemType == Outlook.OlItemType.olContactItem);
                     var contact = new zalnomex.CallIt.Frontend.Outlook.OutlookContactItem { Folder = folder, FirstName = "Olga", LastName = "Lang", MobileTelephoneNumber = "0304444" };
                     contact.Categories.Add("Work");
                     OutlookManager.Current.AddContact(contact);
@@ -183,26 +128,17 @@ namespace CallIt.Tests
         }
 
         [Fact]
-        public void ABusinessNumberAndAPhoneBookEntrysNumberAreCopiedToTheHandsetADevicePhoneBookAndOutlook()
+        public void ABusinessNumberAndAPhoneBookEntrysNumberAreCopiedToTheHandsetSavedThereADevicePhoneBookAndOutlook()
         {
             using (new TempStore())
             {
-                using (var service = DataService.Create())
-                {
-                    var contact = Contact.CreateContact();
-                    contact.LastName = "Berg";
-                    contact.Source = ContactSource.Manual;
-                    contact.PhoneNumbers.Add(PhoneNumber.CreatePhoneNumber("0306001", PhoneNumberType.Business));
-                    service.AddEntity(contact);
-                    service.SaveChanges();
-                }
+                TempStore.Add(TempStore.NewContact("Berg", "0306001", PhoneNumberType.Business));
                 var core = new zalnomex.CallIt.Device.Manager.PhoneManager();
                 core.Initialize();
                 DependencyResolver.AddDependency(core);
                 var connection = Configuration.DeviceConnectionType;
                 Configuration.DeviceConnectionType = DeviceConnectionType.Local;
-                var outlook = new Outlook.Application();
-                OutlookManager.FindApplication = () => outlook;
+                var folder = OutlookTests.ContactsFolder();
                 var settings = ConfigurationManager.Current.GetSetting<OutlookSettings>();
                 var detection = settings.OutlookDetectionType;
                 settings.OutlookDetectionType = OutlookDetectionType.ForceAvailable;
@@ -212,8 +148,6 @@ namespace CallIt.Tests
                     var model = new ContactTransferViewModel();
                     ProxyManager.Phone.AddChild(new PhoneBookEntryItem(new PhoneBookEntry { Name = "Tom,Tal", Number = "0306002" }));
                     var device = DeviceTransferContext.Current.GetPhoneBookDevices().First();
-                    var root = OutlookManager.Current.LoadFolderItems().Single();
-                    var folder = OutlookManager.Current.LoadFolderItems(root).Single(f => f.DefaultItemType == Outlook.OlItemType.olContactItem);
                     OutlookTransferContext.Current.GetContacts(folder);
 
                     ProxyManager.Device.AddChild(ProxyManager.Phone);
@@ -221,7 +155,10 @@ namespace CallIt.Tests
                     new OutlookFolderItem(folder).AddChild(ProxyManager.Phone);
 
                     var numbers = new[] { "0306001", "0306002" };
-                    Assert.Equal(numbers, ContactStorages.Plugin.GetContacts().Select(v => v.BusinessTelephoneNumber).OrderBy(n => n));
+                    Assert.True(model.CanSaveChanges());
+                    ContactStorages.Plugin.SaveChanges();
+                    using (var scope = core.CreateDXObexSessionScope())
+                        Assert.Equal(numbers, scope.GetVCards().Select(v => v.BusinessTelephoneNumber).OrderBy(n => n));
                     Assert.Equal(numbers, DeviceTransferContext.Current.GetPhoneBookEntries(device).Select(e => e.Number).OrderBy(n => n));
                     Assert.Equal(numbers, OutlookTransferContext.Current.GetContacts(folder).Select(c => c.BusinessTelephoneNumber).OrderBy(n => n));
                 }

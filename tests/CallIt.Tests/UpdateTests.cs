@@ -1,9 +1,5 @@
 using System;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
-using System.Threading;
 using Xunit;
 using zalnomex.CallIt.Configuration;
 using zalnomex.CallIt.Frontend.Tools.Updates;
@@ -19,35 +15,14 @@ namespace CallIt.Tests
         [Fact]
         public void ANewerUpdateIsOfferedAndAnIgnoredOneIsNot()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            var server = new HttpListener();
-            server.Prefixes.Add("http://localhost:" + port + "/");
-            server.Start();
-            new Thread(() =>
-            {
-                while (server.IsListening)
-                {
-                    try
-                    {
-                        var context = server.GetContext();
-                        var body = Encoding.UTF8.GetBytes(UpdateFile);
-                        context.Response.OutputStream.Write(body, 0, body.Length);
-                        context.Response.Close();
-                    }
-                    catch (HttpListenerException) { return; }
-                    catch (ObjectDisposedException) { return; }
-                }
-            }) { IsBackground = true }.Start();
-
+            string updateFile = Path.Combine(Path.GetTempPath(), "callit-update-" + Guid.NewGuid().ToString("N") + ".xml");
+            File.WriteAllText(updateFile, UpdateFile);
             var settings = ConfigurationManager.Current.GetSetting<UpdateSettings>();
             var manager = UpdateManager.Current;
             string ignoreFile = Path.Combine(Path.GetTempPath(), "callit-ignored-" + Guid.NewGuid().ToString("N") + ".txt");
             try
             {
-                settings.UpdateAddress = "http://localhost:" + port + "/update.xml";
+                settings.UpdateAddress = new Uri(updateFile).AbsoluteUri;
                 UpdateManager.Current = new UpdateManager { CurrentVersion = new Version(2, 0), IgnoreFile = ignoreFile };
                 UpdateManager.Current.UpdateAddress = UpdateNotifier.GetUpdateAddress();
 
@@ -64,7 +39,7 @@ namespace CallIt.Tests
             {
                 settings.UpdateAddress = null;
                 UpdateManager.Current = manager;
-                server.Close();
+                File.Delete(updateFile);
                 File.Delete(ignoreFile);
             }
         }
