@@ -42,7 +42,6 @@ namespace zalnomex.CallIt.Device.Configuration.AnswerMachine {
         public TimeControlSetting TimeControlSettingFriday { get; set; }
         public TimeControlSetting TimeControlSettingSaturday { get; set; }
         public TimeControlSetting TimeControlSettingSunday { get; set; }
-        public AnswerMachineConfiguration Clone() { return (AnswerMachineConfiguration)MemberwiseClone(); }
     }
 
     public static class AnswerMachineExtensions {
@@ -60,13 +59,9 @@ namespace zalnomex.CallIt.Device.Configuration.AnswerMachine {
         public AnswerMachineConfigurationAdapter() { }
         public AnswerMachineConfigurationAdapter(CachingDeviceConfigurationController cache) : base(cache) { }
 
-        public AnswerMachineConfigurations ReadConfigurations() {
-            return Read(() => { lock (DeviceStore.Sync) { return new AnswerMachineConfigurations(DeviceStore.AnswerMachines.Select(a => a.Clone())); } });
-        }
+        public AnswerMachineConfigurations ReadConfigurations() { return Read(Sections.AnswerMachines); }
 
-        public void SaveConfigurations(AnswerMachineConfigurations configurations) {
-            Write(configurations, m => { lock (DeviceStore.Sync) { DeviceStore.AnswerMachines.Clear(); DeviceStore.AnswerMachines.AddRange(m.Select(a => a.Clone())); } });
-        }
+        public void SaveConfigurations(AnswerMachineConfigurations configurations) { Write(Sections.AnswerMachines, configurations); }
 
         public void Enable(int id) { SetDisabled(id, false); }
 
@@ -74,7 +69,9 @@ namespace zalnomex.CallIt.Device.Configuration.AnswerMachine {
 
         private static void SetDisabled(int id, bool disabled) {
             lock (DeviceStore.Sync) {
-                foreach (var a in DeviceStore.AnswerMachines.Where(a => a.Id == id)) a.IsDisabled = disabled;
+                var machines = DeviceStore.Get(Sections.AnswerMachines);
+                foreach (var a in machines.Where(a => a.Id == id)) a.IsDisabled = disabled;
+                DeviceStore.SetParameters(new[] { Sections.AnswerMachines.ToParameter(machines) });
             }
         }
     }

@@ -1,4 +1,6 @@
 // Stands in for the phone device layer: call forward, night service, user device and parameter configuration of the simulated device.
+// A caching controller keeps one value per parameter key and one call forward per destination: an entry added later
+// replaces an earlier one with the same key, so a profile's values loaded over the device's win and none is stored twice.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -57,7 +59,7 @@ namespace zalnomex.CallIt.Device.Configuration {
         public CallForwardConfigurations GetConfigurations() {
             var result = new CallForwardConfigurations();
             if (Cache != null) {
-                result.CallForwards.AddRange(Cache.GetCallForwardConfigurations().Select(c => c.Clone()));
+                lock (Cache) result.CallForwards.AddRange(Cache.GetCallForwardConfigurations().Select(c => c.Clone()));
                 return result;
             }
             lock (DeviceStore.Sync) {
@@ -68,9 +70,11 @@ namespace zalnomex.CallIt.Device.Configuration {
         }
         public void UpdateConfigurations(CallForwardConfigurations configurations) {
             if (Cache != null) {
-                var cached = Cache.GetCallForwardConfigurations();
-                cached.Clear();
-                cached.AddRange(configurations.CallForwards.Select(c => c.Clone()));
+                lock (Cache) {
+                    var cached = Cache.GetCallForwardConfigurations();
+                    cached.Clear();
+                    cached.AddRange(configurations.CallForwards.Select(c => c.Clone()));
+                }
                 return;
             }
             lock (DeviceStore.Sync) {
@@ -96,7 +100,6 @@ namespace zalnomex.CallIt.Device.Configuration {
         public int DayStopHour { get; set; }
         public int DayStopMinute { get; set; }
         public bool UseSeparateTimeForSignOut { get; set; }
-        public NightServiceConfiguration Clone() { return (NightServiceConfiguration)MemberwiseClone(); }
     }
 
     public class NightServiceConfigurations : ConfigurationList<NightServiceConfiguration> {
@@ -107,12 +110,8 @@ namespace zalnomex.CallIt.Device.Configuration {
     public class NightServiceConfigurationAdapter : ConfigurationAdapterBase {
         public NightServiceConfigurationAdapter() { }
         public NightServiceConfigurationAdapter(CachingDeviceConfigurationController cache) : base(cache) { }
-        public NightServiceConfigurations GetConfigurations() {
-            return Read(() => { lock (DeviceStore.Sync) { return new NightServiceConfigurations(DeviceStore.NightServices.Select(c => c.Clone())); } });
-        }
-        public void SetConfigurations(NightServiceConfigurations configurations) {
-            Write(configurations, n => { lock (DeviceStore.Sync) { DeviceStore.NightServices.Clear(); DeviceStore.NightServices.AddRange(n.Select(c => c.Clone())); } });
-        }
+        public NightServiceConfigurations GetConfigurations() { return Read(Sections.NightServices); }
+        public void SetConfigurations(NightServiceConfigurations configurations) { Write(Sections.NightServices, configurations); }
     }
 
     public class UserDeviceConfiguration {
@@ -122,7 +121,6 @@ namespace zalnomex.CallIt.Device.Configuration {
     }
 
     public class BluetoothDeviceConfiguration {
-        public BluetoothDeviceConfiguration Clone() { return (BluetoothDeviceConfiguration)MemberwiseClone(); }
     }
 
     public class DeviceConfigurations {
@@ -137,31 +135,8 @@ namespace zalnomex.CallIt.Device.Configuration {
     public class DeviceConfigurationAdapter : ConfigurationAdapterBase {
         public DeviceConfigurationAdapter() { }
         public DeviceConfigurationAdapter(CachingDeviceConfigurationController cache) : base(cache) { }
-        public DeviceConfigurations GetConfigurations() {
-            return Read(ReadDevice);
-        }
-        private static DeviceConfigurations ReadDevice() {
-            var result = new DeviceConfigurations();
-            lock (DeviceStore.Sync) {
-                result.UserDevices.AddRange(DeviceStore.Devices.Select(d => new UserDeviceConfiguration { UserDevice = d.UserDevice, Name = d.Name, PhoneDevice = d.PhoneDevice }));
-                result.BluetoothDevices.AddRange(DeviceStore.BluetoothDevices.Select(b => b.Clone()));
-            }
-            return result;
-        }
-        public void UpdateConfigurations(DeviceConfigurations configurations) {
-            Write(configurations, WriteDevice);
-        }
-        private static void WriteDevice(DeviceConfigurations configurations) {
-            lock (DeviceStore.Sync) {
-                foreach (var u in configurations.UserDevices) {
-                    var device = DeviceStore.Devices.FirstOrDefault(d => d.UserDevice == u.UserDevice);
-                    if (device != null) { device.Name = u.Name; device.PhoneDevice = u.PhoneDevice; }
-                }
-                DeviceStore.BluetoothDevices.Clear();
-                DeviceStore.BluetoothDevices.AddRange(configurations.BluetoothDevices.Select(b => b.Clone()));
-            }
-            DeviceManager.Current.OnDevicesChanged();
-        }
+        public DeviceConfigurations GetConfigurations() { return Read(Sections.Devices); }
+        public void UpdateConfigurations(DeviceConfigurations configurations) { Write(Sections.Devices, configurations); }
     }
 
     public enum BluetoothDeviceProfile { DialupNetwork, Headset, Handsfree }
@@ -230,62 +205,57 @@ namespace zalnomex.CallIt.Device.Configuration {
     }
 
     public class CachingDeviceConfigurationController {
-        private readonly Dictionary<Type, object> sections = new Dictionary<Type, object>();
-        private List<ParameterValue> parameters;
-        private List<CallForwardConfiguration> callForwards;
-
-        internal T Section<T>(Func<T> read) where T : class {
-            lock (sections) {
-                object section;
-                if (!sections.TryGetValue(typeof(T), out section)) sections[typeof(T)] = section = read();
-                return (T)section;
-            }
-        }
-
-        internal void SetSection<T>(T value) where T : class { lock (sections) { sections[typeof(T)] = value; } }
+        private KeyedList<ParameterValue> parameters;
+        private KeyedList<CallForwardConfiguration> callForwards;
 
         public void DownloadAllParameters() {
             lock (DeviceStore.Sync) {
-                parameters = DeviceStore.Parameters.Values.Select(p => new ParameterValue(p.Id, p.SubId, p.Group, p.DataType, p.Value)).ToList();
-                callForwards = DeviceStore.CallForwards.Select(c => c.Clone()).ToList();
+                parameters = new KeyedList<ParameterValue>(p => p.Group + "/" + p.SubId, DeviceStore.AllParameters().Select(p => new ParameterValue(p.Id, p.SubId, p.Group, p.DataType, p.Value)));
+                callForwards = new KeyedList<CallForwardConfiguration>(c => c.Destination, DeviceStore.CallForwards.Select(c => c.Clone()));
             }
         }
 
-        public List<ParameterValue> GetParameters() {
+        public KeyedList<ParameterValue> GetParameters() {
             if (parameters == null) DownloadAllParameters();
             return parameters;
         }
 
-        public List<CallForwardConfiguration> GetCallForwardConfigurations() {
+        public KeyedList<CallForwardConfiguration> GetCallForwardConfigurations() {
             if (callForwards == null) DownloadAllParameters();
             return callForwards;
+        }
+    }
+
+    /// <summary>A list with one entry per key: an entry added later replaces the earlier one with the same key.</summary>
+    public class KeyedList<T> : List<T> {
+        private readonly Func<T, object> key;
+
+        internal KeyedList(Func<T, object> key, IEnumerable<T> items) {
+            this.key = key;
+            AddRange(items);
+        }
+
+        public new void Add(T item) {
+            int index = FindIndex(e => Equals(key(e), key(item)));
+            if (index < 0) base.Add(item); else this[index] = item;
+        }
+
+        public new void AddRange(IEnumerable<T> items) {
+            foreach (T item in items) Add(item);
         }
     }
 
     public class DeviceConfigurationBackupManager {
         public AsyncOperation CreateBackup(string filePath) {
             return new AsyncOperation(op => {
-                List<string> lines;
-                lock (DeviceStore.Sync) {
-                    lines = DeviceStore.Parameters.Values.Select(p => string.Join("\t", "P", p.Id, p.SubId, p.Group, (int)p.DataType, p.Value)).ToList();
-                    lines.AddRange(DeviceStore.Msns.Select(m => string.Join("\t", "M", m.Extension, m.Number, m.Name)));
-                }
-                File.WriteAllLines(filePath, lines);
+                File.WriteAllLines(filePath, DeviceStore.AllParameters().Select(p => string.Join("\t", "P", p.Id, p.SubId, p.Group, (int)p.DataType, p.Value)));
             });
         }
 
         public AsyncOperation ApplyBackup(string filePath) {
             return new AsyncOperation(op => {
-                var fields = File.ReadAllLines(filePath).Select(l => l.Split('\t')).ToList();
-                lock (DeviceStore.Sync) {
-                    foreach (var f in fields.Where(f => f[0] == "P" && f.Length == 6)) {
-                        var p = new ParameterValue(int.Parse(f[1]), int.Parse(f[2]), int.Parse(f[3]), (ParameterDataType)int.Parse(f[4]), f[5]);
-                        DeviceStore.Parameters[p.Group + "/" + p.SubId] = p;
-                    }
-                    var msns = fields.Where(f => f[0] == "M" && f.Length == 4).Select(f => new MsnConfiguration { Extension = int.Parse(f[1]), Number = f[2], Name = f[3] }).ToList();
-                    if (msns.Count > 0) { DeviceStore.Msns.Clear(); DeviceStore.Msns.AddRange(msns); }
-                }
-                DeviceManager.Current.OnMsnsChanged();
+                DeviceStore.SetParameters(File.ReadAllLines(filePath).Select(l => l.Split('\t')).Where(f => f[0] == "P" && f.Length == 6)
+                    .Select(f => new ParameterValue(int.Parse(f[1]), int.Parse(f[2]), int.Parse(f[3]), (ParameterDataType)int.Parse(f[4]), f[5])).ToList());
             });
         }
     }

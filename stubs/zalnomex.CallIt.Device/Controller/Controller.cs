@@ -32,7 +32,7 @@ namespace zalnomex.CallIt.Device.Controller {
 
         public bool IsReady { get; private set; }
 
-        public DialConfiguration DialParameters { get { lock (DeviceStore.Sync) { return DeviceStore.Dial.Clone(); } } }
+        public DialConfiguration DialParameters { get { return DeviceStore.Get(Sections.Dial); } }
 
         internal void SignalReady() {
             IsReady = true;
@@ -46,16 +46,19 @@ namespace zalnomex.CallIt.Device.Controller {
         public void SetParameter(int subId, int group, string value) {
             var p = new ParameterValue(subId, subId, group, Parameter.GetDataType(subId), value);
             lock (DeviceStore.Sync) {
-                if (inTransfer) pending[group + "/" + subId] = p; else DeviceStore.Parameters[group + "/" + subId] = p;
+                if (inTransfer) { pending[group + "/" + subId] = p; return; }
             }
+            DeviceStore.SetParameters(new[] { p });
         }
 
         public void EndParameterTransfer() {
+            List<ParameterValue> values;
             lock (DeviceStore.Sync) {
-                foreach (var p in pending) DeviceStore.Parameters[p.Key] = p.Value;
+                values = pending.Values.ToList();
                 pending.Clear();
                 inTransfer = false;
             }
+            DeviceStore.SetParameters(values);
         }
 
         public void SetCallForward(byte destination, string destinationNumber, bool active, CallForwardMode mode, ISDNService service, int msns) {

@@ -180,6 +180,13 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Profiles
                         // change notification goes out. Null clears the selection without loading
                         // anything.
                         this.ProfileManager.LoadProfile(this.selectedProfile);
+
+                        // Every page loads again, so it shows, and Save writes back, the selected
+                        // profile's values.
+                        foreach (var page in new ViewModelBase[] { this.AnswerMachinesViewModel, this.CallForwardViewModel, this.DialViewModel, this.IsdnViewModel, this.MsnsViewModel, this.NightServiceViewModel, this.SystemViewModel, this.UserDevicesViewModel })
+                        {
+                            page.Initialize();
+                        }
                     }
 
                     this.OnPropertyChanged("SelectedProfile");
