@@ -351,6 +351,7 @@ namespace zalnomex.CallIt.Frontend
           {
             progressWindow.Close();
             processExitEvent.Close();
+            progressWindow.Dispatcher.BeginInvokeShutdown(DispatcherPriority.Background);
           }));
       }
 

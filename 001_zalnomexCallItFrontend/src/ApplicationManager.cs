@@ -553,6 +553,7 @@ namespace zalnomex.CallIt.Frontend
                   {
                      StaticVariables.CloseWindow(window);
                      manualResetEvent.Close();
+                     dispatcher.BeginInvokeShutdown(DispatcherPriority.Background);
                   }));
          }
 
