@@ -8,6 +8,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using System.Transactions;
 using Db = zalnomex.CallIt.Shared.Database;
 
 namespace zalnomex.CallIt.Frontend.Backup
@@ -252,6 +253,7 @@ namespace zalnomex.CallIt.Frontend.Backup
                 ProgramFileCache.Instance.Clear();
 
                 // Clear database
+                using (var scope = new TransactionScope())
                 using (var entityContext = new Db.DataService())
                 {
                     if (logger.IsEnabled(LogLevel.Trace))
@@ -293,7 +295,7 @@ namespace zalnomex.CallIt.Frontend.Backup
                         logger.Trace("RestoreBackupFile() Saving changes.");
 
                     // The deletions are saved on their own, before any record is added. If an add
-                    // or the second SaveChanges fails, the tables stay empty.
+                    // or the second SaveChanges fails, the transaction scope rolls the deletions back.
                     entityContext.SaveChanges();
 
                     if (logger.IsEnabled(LogLevel.Trace))
@@ -326,6 +328,8 @@ namespace zalnomex.CallIt.Frontend.Backup
                         logger.Trace("RestoreBackupFile() Saving changes.");
 
                     entityContext.SaveChanges();
+
+                    scope.Complete();
                 }
 
                 if (logger.IsEnabled(LogLevel.Trace))
@@ -336,9 +340,9 @@ namespace zalnomex.CallIt.Frontend.Backup
                 if (logger.IsEnabled(LogLevel.Warn))
                     logger.Warn("RestoreBackupFile() Error restoring backup, reverting settings.");
 
-                // Only the settings file on disk is rewritten from the snapshot. Deletions already
-                // saved by the first SaveChanges remain. "throw;" keeps the original exception and
-                // stack trace.
+                // Only the settings file on disk is rewritten from the snapshot. Database changes
+                // are rolled back by the uncompleted transaction scope. "throw;" keeps the original
+                // exception and stack trace.
                 File.WriteAllBytes(settingsFilePath, settingsContent);
 
                 throw;
