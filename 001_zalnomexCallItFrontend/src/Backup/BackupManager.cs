@@ -141,6 +141,7 @@ namespace zalnomex.CallIt.Frontend.Backup
                        
             string backupDataStore = DataManager.Current.GetDataStoreLocationAndName();
             byte[] currentDataStore = File.ReadAllBytes(backupDataStore);
+            string currentConfigurations = Configuration.Configuration.Current.Serialize();
 
             try
             {
@@ -217,8 +218,11 @@ namespace zalnomex.CallIt.Frontend.Backup
             }
             catch (Exception)
             {
-                if (_Logger.IsWarnEnabled) { _Logger.Warn("There was a problem during the restore process, so the application data store is being restored from memory."); }
+                if (_Logger.IsWarnEnabled) { _Logger.Warn("There was a problem during the restore process, so the application data store and configuration(s) are being restored from memory."); }
                 File.WriteAllBytes(backupDataStore, currentDataStore);
+                Configuration.Configuration.Current.Deserialize(currentConfigurations);
+                ApplicationManager.Current.SaveConfiguration();
+                ThemeManager.Current.UpdateColors();
                 throw;
             }
         }
