@@ -154,9 +154,9 @@ namespace zalnomex.CallIt.Frontend.Components
 		/// </summary>
 		private void FilterItemsPresenterOnPreviewMouseUp(object sender, MouseButtonEventArgs args)
 		{
-			// Commits only when the element directly under the pointer is the list box itself, not
-			// some element inside it.
-			if (Mouse.DirectlyOver == _autoCompleteListBox)
+			// Commits only when the element under the pointer belongs to one of the list's items.
+			DependencyObject source = args.OriginalSource as DependencyObject;
+			if (source != null && _autoCompleteListBox.ContainerFromElement(source) is ListBoxItem)
 			{
 				CommitAutoCompleteSelection();
 				args.Handled = true;
