@@ -32,9 +32,12 @@ namespace zalnomex.CallIt.Frontend.Components
             // Sorting by contact name happens before the cap, so the earliest names win.
             // Duplicates are removed after the cap, so the list can be shorter than the limit when
             // taken entries share a number.
+            var matchContains = ApplicationModel.Singleton.ApplicationInfo.Settings.GetSetting<Configuration.ContactsSettings>().IsMatchPhoneNumberContainsSearchTerm;
             var r = phoneNumbers
                         .OrderBy(d => d.Contact.Name)
-                        .Where(d => d.PhoneNumberParsed.WithoutInternationalIndicatorSymbol().StartsWith(searchText, StringComparison.CurrentCultureIgnoreCase))
+                        .Where(d => matchContains
+                            ? d.PhoneNumberParsed.WithoutInternationalIndicatorSymbol().IndexOf(searchText, StringComparison.CurrentCultureIgnoreCase) >= 0
+                            : d.PhoneNumberParsed.WithoutInternationalIndicatorSymbol().StartsWith(searchText, StringComparison.CurrentCultureIgnoreCase))
                         .Take(Constants.Database_QueryMax_Result)
                         .DistinctBy(d => d.PhoneNumberParsed)
                         .ToList();
