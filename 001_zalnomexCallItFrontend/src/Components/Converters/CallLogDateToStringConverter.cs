@@ -66,7 +66,7 @@ namespace zalnomex.CallIt.Frontend.Components.Converters
                     // the 10th, this covers the 4th to the 8th, since the 9th returned above.
                     if (!(d.Date < midnightDateTime.AddDays(-6)))
                     {
-                        return string.Format("{0}", d);
+                        return string.Format("{0:dddd}", d);
                     }
                 }
             }
