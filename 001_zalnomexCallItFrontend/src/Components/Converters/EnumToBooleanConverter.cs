@@ -39,6 +39,8 @@ namespace zalnomex.CallIt.Frontend.Components.Converters
             var param = parameter as string;
             if (param == null) return null;
 
+            if (Equals(value, false)) return Binding.DoNothing;
+
             return Enum.Parse(targetType, param);
         }
     }
