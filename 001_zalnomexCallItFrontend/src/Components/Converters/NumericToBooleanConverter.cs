@@ -54,6 +54,10 @@ namespace zalnomex.CallIt.Frontend.Components.Converters
                 return null;
             }
 
+            if(value is bool && !(bool)value) {
+                return Binding.DoNothing;
+            }
+
             return Convert(stringValue, targetType);
         }
 
@@ -76,15 +80,15 @@ namespace zalnomex.CallIt.Frontend.Components.Converters
             }
 
             if(e == typeof(decimal)) {
-                return decimal.Parse(d);
+                return decimal.Parse(d, System.Globalization.CultureInfo.InvariantCulture);
             }
 
             if(e == typeof(double)) {
-                return double.Parse(d);
+                return double.Parse(d, System.Globalization.CultureInfo.InvariantCulture);
             }
 
             if(e == typeof(float)) {
-                return float.Parse(d);
+                return float.Parse(d, System.Globalization.CultureInfo.InvariantCulture);
             }
 
             throw new ArgumentException("Unknown type: " + e.ToString());
