@@ -11,7 +11,7 @@ namespace zalnomex.CallIt.Frontend.Components.Converters
         {
             if(value is double) {
                 if(parameter is string) {
-                    return ((double)value) + double.Parse((string)parameter);
+                    return ((double)value) + double.Parse((string)parameter, System.Globalization.CultureInfo.InvariantCulture);
                 }
             }
 
