@@ -51,7 +51,7 @@ namespace zalnomex.CallIt.Frontend.Components.Localization
 
             if (localizedString == null)
             {
-                return Thread.CurrentThread.Name;
+                return TryGetLocalizedString(CultureInfo.InvariantCulture);
             }
 
             return localizedString;
