@@ -15,12 +15,19 @@ namespace zalnomex.CallIt.Frontend.Components.Mvvm
         {
             this.source = source;
 
-            // The subscription is never removed, so the wrapper stays reachable for as long as
-            // source is.
-            this.source.CollectionChanged += delegate(object sender, NotifyCollectionChangedEventArgs e)
+            // The subscription holds the wrapper only weakly and is removed on the first change
+            // after the wrapper has been collected.
+            var weakSelf = new WeakReference(this);
+            NotifyCollectionChangedEventHandler forward = null;
+            forward = delegate(object sender, NotifyCollectionChangedEventArgs e)
                 {
-                    this.OnCollectionChanged(e);
+                    var self = weakSelf.Target as DispatchingCollectionWrapper<T>;
+                    if (self != null)
+                        self.OnCollectionChanged(e);
+                    else
+                        source.CollectionChanged -= forward;
                 };
+            this.source.CollectionChanged += forward;
         }
 
         public event NotifyCollectionChangedEventHandler CollectionChanged;
