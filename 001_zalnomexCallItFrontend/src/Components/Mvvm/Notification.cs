@@ -23,6 +23,7 @@ namespace zalnomex.CallIt.Frontend.Components.Mvvm
 
             // Bindings are subscribed again on every DataContext change, so a view model assigned
             // after the bindings are set still gets connected.
+            element.DataContextChanged -= ElementOnDataContextChanged;
             element.DataContextChanged += ElementOnDataContextChanged;
             UpdateBindings(element);
         }

@@ -18,8 +18,8 @@ namespace zalnomex.CallIt.Frontend.Components.Mvvm
                                                 new PropertyMetadata(OnNotificationBindingsPropertyChanged));
 
         /// <summary>
-        /// This runs on every change of Bindings, and each run adds another DataContextChanged
-        /// handler.
+        /// This runs on every change of Bindings, and keeps a single DataContextChanged
+        /// handler on the element.
         /// </summary>
         static void OnNotificationBindingsPropertyChanged(DependencyObject o, DependencyPropertyChangedEventArgs args)
         {
@@ -27,6 +27,7 @@ namespace zalnomex.CallIt.Frontend.Components.Mvvm
             if (element == null)
                 return;
 
+            element.DataContextChanged -= new DependencyPropertyChangedEventHandler(ElementOnDataContextChanged);
             element.DataContextChanged += new DependencyPropertyChangedEventHandler(ElementOnDataContextChanged);
             RegisterBindings(element);
         }
