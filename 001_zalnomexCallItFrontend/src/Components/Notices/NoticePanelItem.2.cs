@@ -91,7 +91,10 @@ namespace zalnomex.CallIt.Frontend.Components.Notices
             if (_hideStoryboard != null)
             {
                 // Disabled so a second click cannot restart the fade while it runs.
-                _closeButton.IsEnabled = false;
+                if (_closeButton != null)
+                {
+                    _closeButton.IsEnabled = false;
+                }
                 _hideStoryboard.Begin(_panel);
             }
         }

@@ -111,7 +111,10 @@ namespace zalnomex.CallIt.Frontend.Components.Notices
         {
             if (_hideAnimation != null)
             {
-                _closeButton.IsEnabled = false;
+                if (_closeButton != null)
+                {
+                    _closeButton.IsEnabled = false;
+                }
                 _hideAnimation.Begin(_rootPanel);
             }
         }
