@@ -63,7 +63,8 @@ namespace zalnomex.CallIt.Frontend.Components.Notices
             EventHandler<NoticeEventArgs> noticeAdded = _NoticeAdded;
             if (noticeAdded != null)
             {
-                Dispatcher.CurrentDispatcher.Invoke(new Action(() => noticeAdded(this, new NoticeEventArgs(notice))), DispatcherPriority.Send);
+                Dispatcher dispatcher = System.Windows.Application.Current != null ? System.Windows.Application.Current.Dispatcher : Dispatcher.CurrentDispatcher;
+                dispatcher.Invoke(new Action(() => noticeAdded(this, new NoticeEventArgs(notice))), DispatcherPriority.Send);
             }
         }
     }
