@@ -532,6 +532,7 @@ namespace zalnomex.CallIt.Frontend.Components
 				        {
 				            // The number is an own msn
 				            ToolTip = currentMsn.Name;
+				            Text = null;
 				            _openContactButton.IsEnabled = false;
 				            _openMapsButton.IsEnabled = false;
 				            _createContactButton.IsEnabled = true;
@@ -540,9 +541,9 @@ namespace zalnomex.CallIt.Frontend.Components
 				        }
 				        else
 				        {
-				            // Only the device and contact branches set Text, so here it keeps
-				            // whatever value it had before.
+				            // No device or contact name is known, so Text is cleared.
 				            ToolTip = Number;
+				            Text = null;
 				            _openContactButton.IsEnabled = false;
 				            _openMapsButton.IsEnabled = false;
 				            _createContactButton.IsEnabled = true;
