@@ -63,7 +63,7 @@ namespace zalnomex.CallIt.Frontend.Components
         {
             var contacts = CallIt.Instance.Model.Contacts.ToList();
             if (!ConfiguratorApp.Instance.GetSetting <ContactsSettings>().IncludeHiddenContacts)
-                contacts = contacts.Where(c => c.ContactFlags != ContactFlags.IsHidden).ToList();
+                contacts = contacts.Where(c => (c.ContactFlags & ContactFlags.IsHidden) == 0).ToList();
 
             // Null and empty names are dropped. Distinct compares ordinally, so "Acme" and "ACME"
             // both appear, while OrderBy sorts by the current culture.
