@@ -74,6 +74,7 @@ namespace zalnomex.CallIt.Frontend.Components
       // lines throw.
       if (!DesignerProperties.GetIsInDesignMode(this))
       {
+        PART_ColorSelector.SelectedColor = SelectedColor;
         PART_ColorSelector.SelectedColorChanged += ColorSelectorOnSelectedColorChanged;
         PART_DefaultColorButton.Click += DefaultColorButtonOnClick;
         PART_MoreColorsButton.Click += MoreColorsButtonOnClick;
@@ -110,12 +111,16 @@ namespace zalnomex.CallIt.Frontend.Components
 
     private void UpdateHandler()
     {
-      PART_ColorChooserButton.IsOpen = false;
+      if (PART_ColorChooserButton != null)
+        PART_ColorChooserButton.IsOpen = false;
       // The flag must wrap the assignment, because setting the selector raises its change event
       // synchronously.
-      _isUpdating = true;
-      PART_ColorSelector.SelectedColor = SelectedColor;
-      _isUpdating = false;
+      if (PART_ColorSelector != null)
+      {
+        _isUpdating = true;
+        PART_ColorSelector.SelectedColor = SelectedColor;
+        _isUpdating = false;
+      }
       if (SelectedColorChanged != null)
       {
         SelectedColorChanged(this, EventArgs.Empty);
