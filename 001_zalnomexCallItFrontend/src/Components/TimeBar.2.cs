@@ -20,8 +20,6 @@ namespace zalnomex.CallIt.Frontend.Components
             Loaded += OnLoaded;
             SizeChanged += OnSizeChanged;
             Items = new TimeBarItemCollection();
-            
-            this.Items.CollectionChanged += OnItemsOnCollectionChanged;
         }
 
         #region Items
