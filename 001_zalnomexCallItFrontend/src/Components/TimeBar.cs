@@ -21,7 +21,6 @@ public class TimeBar : Canvas
         SizeChanged += OnSizeChanged;
 
         Items = new TimeBarItemCollection();
-        Items.CollectionChanged += OnItemsOnCollectionChanged;
     }
 
     public TimeBarItemCollection? Items
