@@ -182,14 +182,16 @@ namespace zalnomex.CallIt.Frontend.Crawler
         }
 
         /// <summary>
-        /// Each piece runs from its match to the end of the page, so a field pattern finds its
-        /// first hit at or after that record's start.
+        /// Each piece runs from its match to the next match or the end of the page, so a field
+        /// pattern finds its first hit within that record.
         /// </summary>
         private IEnumerable<string> SplitText(string content, string regex)
         {
-            foreach (Match match in Regex.Matches(content, regex, RegexOptions.Multiline | RegexOptions.Singleline))
+            var matches = Regex.Matches(content, regex, RegexOptions.Multiline | RegexOptions.Singleline);
+            for (int i = 0; i < matches.Count; i++)
             {
-                yield return content.Substring(match.Index);
+                var end = (i + 1 < matches.Count) ? matches[i + 1].Index : content.Length;
+                yield return content.Substring(matches[i].Index, end - matches[i].Index);
             }
         }
         /// <summary>

@@ -293,12 +293,13 @@ namespace zalnomex.CallIt.Frontend.Crawler
 
         private IEnumerable<string> AllMatches(string html, string pattern)
         {
-            foreach (Match pageMatch in Regex.Matches(html, pattern, RegexOptions.Singleline | RegexOptions.IgnoreCase))
+            MatchCollection pageMatches = Regex.Matches(html, pattern, RegexOptions.Singleline | RegexOptions.IgnoreCase);
+            for (int i = 0; i < pageMatches.Count; i++)
             {
-                // Each slice runs from the start of its entry to the end of the page. A field
-                // pattern therefore finds its first hit at or after that entry, not within the
-                // entry alone.
-                yield return html.Substring(pageMatch.Index);
+                // Each slice runs from the start of its entry to the start of the next entry or
+                // the end of the page, so a field pattern finds its hit within that entry only.
+                int end = (i + 1 < pageMatches.Count) ? pageMatches[i + 1].Index : html.Length;
+                yield return html.Substring(pageMatches[i].Index, end - pageMatches[i].Index);
             }
         }
 
