@@ -12,9 +12,9 @@ namespace zalnomex.CallIt.Frontend.Extensions
             hotkey.Control = setting.Control;
             hotkey.Windows = setting.Windows;
             hotkey.Shift = setting.Shift;
-            // Key is cast directly to Windows Forms Keys, so stored values must use that
-            // numbering.
-            hotkey.KeyCode = (Keys)setting.Key;
+            // Key holds a WPF key value, so it is converted to its virtual key code
+            // before being used as Windows Forms Keys.
+            hotkey.KeyCode = (Keys)System.Windows.Input.KeyInterop.VirtualKeyFromKey((System.Windows.Input.Key)setting.Key);
             hotkey.Enabled = setting.IsActive;
         }
     }
