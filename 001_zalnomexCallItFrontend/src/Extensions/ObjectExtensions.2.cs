@@ -186,16 +186,17 @@ namespace zalnomex.CallIt.Frontend.Extensions
             var part = type;
 
             PropertyInfo info = null;
+            var indexed = false;
             foreach (var part1 in parts)
             {
-                if (part.IsArray) part = part.GetElementType();
-                // Collection types are unwrapped before each segment is resolved, so a segment
+                if (indexed && part.IsArray) part = part.GetElementType();
+                // Collection types are unwrapped only after an indexed segment, so a segment
                 // that follows an indexed one is looked up on the element or value type. Only
                 // these exact generic definitions are unwrapped, and derived collection types are
                 // not.
-                if (part.IsGenericType && part.GetGenericTypeDefinition() == typeof(Dictionary<,>))
+                if (indexed && part.IsGenericType && part.GetGenericTypeDefinition() == typeof(Dictionary<,>))
                     part = part.GetGenericArguments()[1];
-                if (part.IsGenericType && (part.GetGenericTypeDefinition() == typeof(IList<>) || part.GetGenericTypeDefinition() == typeof(List<>) || part.GetGenericTypeDefinition() == typeof(ICollection<>) || part.GetGenericTypeDefinition() == typeof(Collection<>)))
+                if (indexed && part.IsGenericType && (part.GetGenericTypeDefinition() == typeof(IList<>) || part.GetGenericTypeDefinition() == typeof(List<>) || part.GetGenericTypeDefinition() == typeof(ICollection<>) || part.GetGenericTypeDefinition() == typeof(Collection<>)))
                     part = part.GetGenericArguments()[0];
 
                 if (Regex.IsMatch(part1, IsIndexer))
@@ -215,6 +216,7 @@ namespace zalnomex.CallIt.Frontend.Extensions
                     throw new MissingMemberException(string.Format("{0} could not be found in {1}", propertyPath, type.Name));
 
                 part = info.PropertyType;
+                indexed = Regex.IsMatch(part1, IsIndexer);
             }
 
             return info;
