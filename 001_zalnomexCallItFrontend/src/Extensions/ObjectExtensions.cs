@@ -191,17 +191,18 @@ namespace zalnomex.CallIt.Frontend.Extensions
             string[] parts = currentPath.Split(pathDelim);
             Type currentType = type;
             PropertyInfo prop = null;
+            bool indexed = false;
 
             foreach (string part in parts)
             {
                 // For "Items[0].Name", the part "Items[0]" leaves List<T> as currentType. The next
                 // part then unwraps it to T before "Name" is looked up. A path that ends on an
                 // indexed part returns the collection property itself.
-                if (currentType.IsArray)
+                if (indexed && currentType.IsArray)
                 {
                     currentType = currentType.GetElementType();
                 }
-                if (currentType.IsGenericType)
+                if (indexed && currentType.IsGenericType)
                 {
                     // Only the exact Dictionary<,> definition is unwrapped, and this step takes
                     // its value type.
@@ -210,7 +211,7 @@ namespace zalnomex.CallIt.Frontend.Extensions
                         currentType = currentType.GetGenericArguments()[1];
                     }
                 }
-                if (currentType.IsGenericType)
+                if (indexed && currentType.IsGenericType)
                 {
                     // Only these exact generic definitions are unwrapped, and only one level per
                     // part. A type such as ObservableCollection<T> keeps its own type.
@@ -240,6 +241,7 @@ namespace zalnomex.CallIt.Frontend.Extensions
                     throw new MissingMemberException(string.Format("Cannot find the property {0} on the type {1}.", propertyPath, type.Name));
                 }
                 currentType = prop.PropertyType;
+                indexed = Regex.IsMatch(part, indexSetExp);
             }
             return prop;
         }
