@@ -96,7 +96,7 @@ namespace zalnomex.CallIt.Frontend.Extensions
                 return string.Empty;
             }
 
-            foreach (var mapping in escapeCharacterMapping)
+            foreach (var mapping in escapeCharacterMapping.Reverse())
             {
                 value = value.Replace(mapping.Value, mapping.Key);
             }
