@@ -57,7 +57,7 @@ namespace InstanceHolders
         public override int Read(byte[] buffer, int offset, int count)
         {
             int read = baseStream.Read(buffer, offset, count);
-            for(int i = 0; i < count; i++) {
+            for(int i = 0; i < read; i++) {
                 buffer[offset + i] = (byte)~buffer[offset + i];
             }
 
@@ -76,11 +76,12 @@ namespace InstanceHolders
 
         public override void Write(byte[] buffer, int offset, int count)
         {
+            byte[] inverted = new byte[count];
             for(int i = 0; i < count; i++) {
-                buffer[offset + i] = (byte)~buffer[offset + i];
+                inverted[i] = (byte)~buffer[offset + i];
             }
 
-            baseStream.Write(buffer, offset, count);
+            baseStream.Write(inverted, 0, count);
         }
     }
 }
