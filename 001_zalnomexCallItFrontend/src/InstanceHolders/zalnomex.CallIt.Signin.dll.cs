@@ -255,10 +255,9 @@ namespace zalnomex.CallIt.Frontend.Components.Mvvm {
         /// <param name="source">The collection to wrap.</param>
         public DispatchingCollectionWrapper(System.Collections.ObjectModel.ObservableCollection<T> source) {
             this.collection = source;
-            // Through this handler the source keeps a reference to the wrapper, so the wrapper
-            // stays reachable as long as the source does. A null source throws
-            // NullReferenceException here.
-            this.collection.CollectionChanged += new System.Collections.Specialized.NotifyCollectionChangedEventHandler(this.OnSourceCollectionChanged);
+            // The handler is registered weakly, so the source does not keep the wrapper
+            // reachable. A null source throws ArgumentNullException here.
+            System.Collections.Specialized.CollectionChangedEventManager.AddHandler(this.collection, new System.EventHandler<System.Collections.Specialized.NotifyCollectionChangedEventArgs>(this.OnSourceCollectionChanged));
         }
         
         /// <summary>
