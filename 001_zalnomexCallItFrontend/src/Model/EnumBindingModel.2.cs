@@ -44,9 +44,10 @@ namespace zalnomex.CallIt.Frontend.Model
                 Enum flagVal = (Enum)Enum.Parse(_value.GetType(), flag);
                 if (value) _value = _value.AddFlag(flagVal);
                 else _value = _value.RemoveFlag(flagVal);
-                // Only the binding for this flag is refreshed. FlagChanged is raised after the new
+                // Value and every flag binding are refreshed. FlagChanged is raised after the new
                 // value is stored, and on every set, even when the flag already had that state.
-                OnPropertyChanged("Item[" + flag + "]");
+                OnPropertyChanged("Value");
+                OnPropertyChanged("Item[]");
                 OnFlagChanged(flagVal, value);
             }
         }
