@@ -66,7 +66,7 @@ namespace zalnomex.CallIt.Frontend.Model
                 else
                     _value = _value.UnsetFlag(enumValue);
 
-                OnPropertyChanged(String.Concat("Value[", flag, "]"));
+                OnPropertyChanged("Item[]");
                 // Raised after _value is replaced, so FlagChanged handlers see the new value.
                 OnFlagChanged(enumValue, value);
             }
