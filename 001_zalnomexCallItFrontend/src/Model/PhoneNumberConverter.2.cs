@@ -134,7 +134,7 @@ namespace zalnomex.CallIt.Frontend.Model
                 var loc = new LocString();
                 loc.AppendText(Res.PhoneNumber_Unnamed);
                 loc.AppendSpace();
-                loc.AppendText(Res.PhoneNumber_Unnamed);
+                loc.AppendText("(" + phoneNumber.DisplayType + ")");
                 return loc;
             }
             else return phoneNumber.Name;
@@ -152,7 +152,7 @@ namespace zalnomex.CallIt.Frontend.Model
                 var loc = new LocString();
                 loc.AppendText(Res.PhoneNumber_Unnamed);
                 loc.AppendSpace();
-                loc.AppendText(Res.PhoneNumber_Unnamed);
+                loc.AppendText("(" + phoneNumber.DisplayType + ")");
                 return loc;
             }
             else return phoneNumber.Name;
