@@ -93,40 +93,43 @@ namespace zalnomex.CallIt.Frontend.Modules {
 			if (this.journalItem == null) {
 				return;
 			}
-			this.journalItem.Start = callLog.Date;
-			// Calls under 30 seconds get a one-minute entry, e.g. 20 s from 10:00:00 ends at
-			// 10:01:00, while 45 s ends at 10:00:45.
-			if (TimeSpan.FromSeconds(callLog.Duration) < TimeSpan.FromSeconds(30d)) {
-				JournalItem item = this.journalItem;
-				DateTime begin = callLog.Date;
-				item.End = begin.AddMinutes(1d);
-			} else {
-				JournalItem item = this.journalItem;
-				DateTime begin = callLog.Date;
-				item.End = begin.Add(TimeSpan.FromSeconds(callLog.Duration));
-			}
-			// Answered calls get the subject of their direction and missed calls the missed one.
-			// An unknown direction throws before the entry is released.
-			if (callLog.IsAnswered) {
-				switch (callLog.Direction) {
-					case CallDirection.Incoming:
-						this.journalItem.Subject = OutlookManager.Current.GetJournalItemSubject(callLog.FromNumber, callLog.ToNumber, CallType.Incomming);
-						break;
-					case CallDirection.Outgoing:
-						this.journalItem.Subject = OutlookManager.Current.GetJournalItemSubject(callLog.FromNumber, callLog.ToNumber, CallType.Outgoing);
-						break;
-					default:
-						throw new ArgumentOutOfRangeException();
+			try {
+				this.journalItem.Start = callLog.Date;
+				// Calls under 30 seconds get a one-minute entry, e.g. 20 s from 10:00:00 ends at
+				// 10:01:00, while 45 s ends at 10:00:45.
+				if (TimeSpan.FromSeconds(callLog.Duration) < TimeSpan.FromSeconds(30d)) {
+					JournalItem item = this.journalItem;
+					DateTime begin = callLog.Date;
+					item.End = begin.AddMinutes(1d);
+				} else {
+					JournalItem item = this.journalItem;
+					DateTime begin = callLog.Date;
+					item.End = begin.Add(TimeSpan.FromSeconds(callLog.Duration));
 				}
-			} else {
-				this.journalItem.Subject = OutlookManager.Current.GetJournalItemSubject(callLog.FromNumber, callLog.ToNumber, CallType.Missed);
+				// Answered calls get the subject of their direction and missed calls the missed one.
+				// An unknown direction throws; the finally block still releases the entry.
+				if (callLog.IsAnswered) {
+					switch (callLog.Direction) {
+						case CallDirection.Incoming:
+							this.journalItem.Subject = OutlookManager.Current.GetJournalItemSubject(callLog.FromNumber, callLog.ToNumber, CallType.Incomming);
+							break;
+						case CallDirection.Outgoing:
+							this.journalItem.Subject = OutlookManager.Current.GetJournalItemSubject(callLog.FromNumber, callLog.ToNumber, CallType.Outgoing);
+							break;
+						default:
+							throw new ArgumentOutOfRangeException();
+					}
+				} else {
+					this.journalItem.Subject = OutlookManager.Current.GetJournalItemSubject(callLog.FromNumber, callLog.ToNumber, CallType.Missed);
+				}
+				if (logger.IsEnabled(LogLevel.Trace))
+					logger.Log(LogLevel.Trace, "OutlookJournalModule: Finished Journal entry.");
+				this.journalItem.Save();
+			} finally {
+				// Releasing the entry lets the next ring or connect open a new one, even when
+				// writing it failed; while it is set, both creation handlers return early.
+				this.journalItem = null;
 			}
-			if (logger.IsEnabled(LogLevel.Trace))
-				logger.Log(LogLevel.Trace, "OutlookJournalModule: Finished Journal entry.");
-			// Releasing the entry lets the next ring or connect open a new one; while it is set,
-			// both creation handlers return early.
-			this.journalItem.Save();
-			this.journalItem = null;
 		}
 		#endregion
 

@@ -132,6 +132,8 @@ namespace zalnomex.CallIt.Frontend.Modules
 			{
 				return;
 			}
+			try
+			{
 			journalItem.Start = Sentinel087.Invoke(callLog);
 			if (SharedHolder031.Call(InstanceHolder1083.Invoke(callLog), InstanceHolder39.Call(EmbeddedBinaryReader.ReadDouble(5784))))
 			{
@@ -163,13 +165,21 @@ namespace zalnomex.CallIt.Frontend.Modules
 			{
 				journalItem.Subject = OutlookManager.Current.GetJournalItemSubject(Singleton69.Invoke(callLog), InstanceHolder003.Invoke(callLog), (CallType)EmbeddedBinaryReader.ReadInt32(5808));
 			}
+			if (!InstanceHolder1175.Invoke(settings))
+			{
+				journalItem.Save();
+			}
 			if (LogLevelGuard.Invoke(logger, LogLevel.Trace))
 			{
 				ValueHolder09.Invoke(logger, LogLevel.Trace, EmbeddedStringReader.ReadString(32061));
 			}
-			// Clearing the item only after the times and subject are written lets the next
+			}
+			finally
+			{
+			// Clearing the item once the call log has been handled, even when writing fails, lets the next
 			// incoming or connected call create a fresh entry. Until then, new calls are ignored.
 			journalItem = null;
+			}
 		}
 
 		private void OnIncomingCall(IncommingCallEvent aEvent)
