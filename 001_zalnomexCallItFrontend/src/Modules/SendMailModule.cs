@@ -62,8 +62,8 @@ namespace zalnomex.CallIt.Frontend.Modules
             contact.Custom4 = EmbeddedStringReader.ReadString(33008);
             contact.Custom5 = EmbeddedStringReader.ReadString(33008);
 
-            // First() throws if the new contact has no phone numbers.
-            var phoneNumber = contact.PhoneNumbers.First();
+            // Falls back to an empty number if the new contact has no phone numbers.
+            var phoneNumber = contact.PhoneNumbers.FirstOrDefault() ?? new PhoneNumber();
             // Passes false so the send runs synchronously and the result is never null. The same
             // number and contact fill both the caller and the called fields. The sample duration
             // is 1 h 16 min 13 s.
