@@ -105,11 +105,6 @@ namespace zalnomex.CallIt.Frontend.Outlook
             };
         }
 
-        public override int GetHashCode()
-        {
-            return (EntryId + "|" + StoreId).GetHashCode();
-        }
-
         public override bool Equals(object obj)
         {
             // The same instance matches without comparing IDs.
@@ -130,6 +125,12 @@ namespace zalnomex.CallIt.Frontend.Outlook
                 return testObj.StoreId == this.StoreId;
             }
             return false;
+        }
+        public override int GetHashCode()
+        {
+            // Built from the same IDs that Equals compares, so equal folders hash alike.
+            int hash = this.EntryId == null ? 0 : this.EntryId.GetHashCode();
+            return (hash * 397) ^ (this.StoreId == null ? 0 : this.StoreId.GetHashCode());
         }
     }
 }
