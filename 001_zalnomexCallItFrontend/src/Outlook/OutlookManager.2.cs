@@ -41,7 +41,7 @@ namespace zalnomex.CallIt.Frontend.Outlook
 
 			// Auto probes the registry, while Enabled and Disabled force the result without
 			// probing. Initialize does not catch the exception thrown for an unknown value, so it
-			// reaches whoever first reads Current.
+			// reaches whoever reads Current.
 			switch (outlookSettings.DetectionType)
 			{
 				case OutlookDetectionType.Auto:
@@ -162,12 +162,12 @@ namespace zalnomex.CallIt.Frontend.Outlook
 						if (_Current == null)
 						{
 							OutlookManager outlookManager = new OutlookManager();
-							_Current = outlookManager;
 
 							// Initialize runs once, inside the lock, for the lifetime of this
 							// instance. A change to the detection type in the settings is not read
 							// again while the instance lives.
-							_Current.Initialize();
+							outlookManager.Initialize();
+							_Current = outlookManager;
 						}
 					}
 				}

@@ -55,11 +55,12 @@ namespace zalnomex.CallIt.Frontend.Outlook
                         System.Threading.Monitor.Enter(Padlock, ref locked);
                         if (_CurrentInstance == null)
                         {
-                            _CurrentInstance = new OutlookManager();
+                            OutlookManager manager = new OutlookManager();
                             // Initialize runs detection and can throw NotSupportedException for an
-                            // unknown detection setting. That exception is not caught here and
-                            // escapes from the Current getter.
-                            _CurrentInstance.Initialize();
+                            // unknown detection setting. That exception escapes from the Current
+                            // getter, and the instance is published only after it succeeded.
+                            manager.Initialize();
+                            _CurrentInstance = manager;
                         }
                     }
                     finally
