@@ -93,7 +93,7 @@ namespace zalnomex.CallIt.Frontend.Profiles
                 var loc = new LocString();
                 loc.SetDetail("Kommunikation mit Telefon");
                 loc.SetEnd("Profil angewendet");
-                loc.SetAbortMessage("Profil angewendet");
+                loc.SetAbortMessage("Profil nicht oder nur teilweise angewendet");
 
                 // The phone command lock is held for the whole apply, covering both parameters and
                 // forwarding. It is released when the using block ends.
