@@ -65,13 +65,13 @@ namespace zalnomex.CallIt.Frontend
             {
                 if (arg.StartsWith("--"))
                 {
-                    result[Stuff.CliKeyClientName] = (arg.Substring(7));
+                    result[Stuff.CliKeyClientName] = (arg.Substring(2));
                 }
                 else if (arg.StartsWith("-#"))
                 {
                     // The "--" and "-#" forms both write the client-name key, so whichever comes
                     // later wins.
-                    result[Stuff.CliKeyClientName] = (arg.Substring(4));
+                    result[Stuff.CliKeyClientName] = (arg.Substring(2));
                 }
                 else if (System.Text.RegularExpressions.Regex.IsMatch(arg, Stuff.CliPattern))
                 {
