@@ -162,7 +162,10 @@ namespace zalnomex.CallIt.Frontend
 
             base.OnStartupNextInstance(e);
 
-            this._app.PerformOnNextInstance();
+            if (this._app != null)
+            {
+                this._app.PerformOnNextInstance();
+            }
         }
     }
 }
