@@ -154,7 +154,10 @@ namespace zalnomex.CallIt.Frontend
             if (s_logger.IsTraceEnabled) s_logger.Trace("OnStartupNextInstance");
             Program.CommandLineArguments = Program.ExtractCommandLineArguments(e.CommandLine);
             base.OnStartupNextInstance(e);
-            app.ShowMainView();
+            if (app != null)
+            {
+                app.ShowMainView();
+            }
         }
 
         #endregion
