@@ -56,7 +56,10 @@ namespace zalnomex.CallIt.Frontend.Tools
                 return "No target initialized.";
             }
 
-            return string.Join(Environment.NewLine, s_cacheLogTarget.m_cachedItems.ToArray());
+            lock (s_cacheLogTarget.m_cachedItems)
+            {
+                return string.Join(Environment.NewLine, s_cacheLogTarget.m_cachedItems.ToArray());
+            }
         }
 
 
@@ -68,10 +71,13 @@ namespace zalnomex.CallIt.Frontend.Tools
         {
             string format = Layout.Render(logEvent);
 
-            m_cachedItems.Add(format);
-            if (m_cachedItems.Count > MaxmimumMessagesToCache)
+            lock (m_cachedItems)
             {
-                m_cachedItems.RemoveAt(0);
+                m_cachedItems.Add(format);
+                if (m_cachedItems.Count > MaxmimumMessagesToCache)
+                {
+                    m_cachedItems.RemoveAt(0);
+                }
             }
         }
     }
