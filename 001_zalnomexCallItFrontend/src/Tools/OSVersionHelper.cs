@@ -29,6 +29,8 @@ namespace zalnomex.CallIt.Frontend.Tools
                 {
                     bool success = Version.TryParse(currentVersionString, out version);
                 }
+
+                registryKey.Dispose();
             }
 
             // Fallback when the key or value is missing, empty or not parsable.
