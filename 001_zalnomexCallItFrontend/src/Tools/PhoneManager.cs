@@ -118,9 +118,9 @@ namespace zalnomex.CallIt.Frontend.Tools {
                 }
 
                 // isTapiCall is true because the number was already normalized above; without it,
-                // Call would normalize a voice call a second time. IsMonitor selects Voice, any
-                // other request dials as Data.
-                AsyncOperation<Device.Controller.Call> result = this.Call(number, (UserDevice)command.DeviceId, false, default(byte?), command.IsMonitor ? CallType.Voice : CallType.Data, true);
+                // Call would normalize a voice call a second time. IsMonitor selects Data, any
+                // other request dials as Voice.
+                AsyncOperation<Device.Controller.Call> result = this.Call(number, (UserDevice)command.DeviceId, false, default(byte?), command.IsMonitor ? CallType.Data : CallType.Voice, true);
                 result.OnComplete(delegate {
                     // A null call from the device counts as a failed dial, reported with an empty
                     // error message rather than an exception.
