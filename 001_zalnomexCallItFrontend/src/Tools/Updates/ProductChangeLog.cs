@@ -87,8 +87,8 @@ namespace zalnomex.CallIt.Frontend.Tools.Updates
         {
             writer.WriteAttributeString("CultureId", this.Language);
             writer.WriteAttributeString("IsDefault", this.IsDefault ? "true" : "false");
-            // Content is written unescaped, so it must already be valid XML text.
-            writer.WriteRaw(this.Content);
+            // Content is written as escaped element text, matching how ReadXml decodes it.
+            writer.WriteString(this.Content);
         }
         #endregion
     }
