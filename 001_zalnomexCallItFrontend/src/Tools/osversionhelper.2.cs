@@ -28,13 +28,15 @@ namespace zalnomex.CallIt.Frontend.Tools
 			RegistryKey localMachine = Registry.LocalMachine;
 			// The registry value comes first; Environment.OSVersion is used only when the key is
 			// missing or its value is empty or does not parse.
-			var adapter = localMachine.OpenSubKey("Software\\Microsoft\\Windows NT\\CurrentVersion");
-			if (adapter != null)
+			using (var adapter = localMachine.OpenSubKey("Software\\Microsoft\\Windows NT\\CurrentVersion"))
 			{
-				var name = adapter.GetValue("CurrentVersion") as string;
-				if (!string.IsNullOrEmpty(name))
+				if (adapter != null)
 				{
-					Version.TryParse(name, out osVersion);
+					var name = adapter.GetValue("CurrentVersion") as string;
+					if (!string.IsNullOrEmpty(name))
+					{
+						Version.TryParse(name, out osVersion);
+					}
 				}
 			}
 
