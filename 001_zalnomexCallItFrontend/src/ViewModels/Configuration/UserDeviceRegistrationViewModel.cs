@@ -166,12 +166,15 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Configuration
                 MessageBoxButton.YesNo, MessageBoxImage.Question) != MessageBoxResult.Yes)
                 return;
 
+            // The selection is read when the dialog closes, not when the operation runs. It may
+            // have been cleared while the dialog was open.
+            if (SelectedDevice == null)
+                return;
+
+            var deviceId = (int)SelectedDevice.DeviceId;
             PhoneManager.DoAsyncWithExceptionHandling(op =>
                 {
-                    // Requires a non-null SelectedDevice, which is what CanUnregisterDevice
-                    // checks. The selection is read when the operation runs, not when the dialog
-                    // closes.
-                    ConfigurationAdapter.UnregisterDevice((int)SelectedDevice.DeviceId);
+                    ConfigurationAdapter.UnregisterDevice(deviceId);
                 });
         }
 
