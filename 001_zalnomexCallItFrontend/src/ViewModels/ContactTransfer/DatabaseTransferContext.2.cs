@@ -157,7 +157,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 		public void AddContactFromTransferableContact(TransferableContact contact, string additionalCategory = null)
 		{
 			//Check whether there is a matching contact inside the changed contacts (primarily to merge phone numbers).
-			Contact existingContact = this.Contacts.FirstOrDefault(d => d.ItemState != ItemState.Deleted && (d.SourceId == contact.SourceId || (d.LastName == contact.LastName && d.Prefix == contact.Prefix && d.Suffix == contact.Suffix)));
+			Contact existingContact = this.Contacts.FirstOrDefault(d => d.ItemState != ItemState.Deleted && (d.SourceId == contact.SourceId || (d.FirstName == contact.FirstName && d.LastName == contact.LastName && d.Prefix == contact.Prefix && d.Suffix == contact.Suffix)));
 
 			if (existingContact != null)
 			{
@@ -192,7 +192,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 					this.AddPhoneNumberToContact(existingContact, phoneNumber.PhoneNumber1, phoneNumber.PhoneNumberType);
 				}
 
-				existingContact.ItemState = ItemState.Modified;
+				existingContact.ItemState = existingContact.ItemState == ItemState.Added ? ItemState.Added : ItemState.Modified;
 			}
 			else
 			{
@@ -237,7 +237,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 			}
 
 			//Search for a contact that is matching our criteria (name etc.)
-			Contact existingContact = this.changedContacts.FirstOrDefault(d => d.ItemState != ItemState.Deleted && d.LastName == searchNumber && d.Prefix == searchDescription);
+			Contact existingContact = this.Contacts.FirstOrDefault(d => d.ItemState != ItemState.Deleted && d.LastName == searchNumber && d.Prefix == searchDescription);
 
 			//We found an existing contact with that name, now update it with the like we want to
 			if (existingContact != null)
@@ -669,7 +669,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 				}
 			}
 
-			contact.ItemState = ItemState.Modified;
+			contact.ItemState = contact.ItemState == ItemState.Added ? ItemState.Added : ItemState.Modified;
 		}
 
 		/// <summary>

@@ -219,9 +219,9 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             {
                 lastName = phoneBookEntry.Name;
             }
-            // Searches only the contacts already held, because this does not trigger loading. A
-            // match needs the first and last names to be equal.
-            Contact existingContact = _contacts.FirstOrDefault(d => d.ItemState != ItemState.Removed
+            // Reading Contacts loads the database contacts first. A match needs the first and
+            // last names to be equal.
+            Contact existingContact = Contacts.FirstOrDefault(d => d.ItemState != ItemState.Removed
                                                                     && d.FirstName == firstName
                                                                     && d.LastName == lastName);
             if (existingContact != null)
