@@ -10,7 +10,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer {
 		public DevicePhoneBooksItem() {
 			var locString = new LocString();
 			locString.German = "Device Phone Books";
-			locString.English = "Description_DevicePhoneBooks";
+			locString.English = "Device Phone Books";
 			locString.DefaultText = "Description_DevicePhoneBooks";
 			Title = locString;
 		}
