@@ -117,7 +117,11 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         {
             EnsurePhoneBookEntries(device);
 
-            return _phoneBookEntriesPerDevice[device];
+            ThreadSafeList<PhoneBookEntry> entries;
+            if (!_phoneBookEntriesPerDevice.TryGetValue(device, out entries))
+                return Enumerable.Empty<PhoneBookEntry>();
+
+            return entries;
         }
 
         public void SaveChanges()
