@@ -37,9 +37,19 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 
         {
             _contact = contact;
-            // The contact holds a reference to this item through the handler for as long as the
-            // subscription exists.
-            _contact.PropertyChanged += OnPropertyChanged;
+            // The contact holds only a weak reference to this item; the handler removes itself
+            // once the item has been collected.
+            WeakReference weakSelf = new WeakReference(this);
+            PropertyChangedEventHandler handler = null;
+            handler = (sender, e) =>
+            {
+                OutlookContactItem self = weakSelf.Target as OutlookContactItem;
+                if (self != null)
+                    self.OnPropertyChanged(sender, e);
+                else
+                    contact.PropertyChanged -= handler;
+            };
+            _contact.PropertyChanged += handler;
 
             // The handler fires only on later changes, so the state and title are set once here.
             OnStateChanged();

@@ -20,10 +20,21 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 
             // Any property change on the contact, whichever property it is, raises a change for
             // Number so bindings refresh. The title is not rebuilt here.
-            this.contact.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler((d, e) =>
+            WeakReference weakSelf = new WeakReference(this);
+            System.ComponentModel.PropertyChangedEventHandler handler = null;
+            handler = new System.ComponentModel.PropertyChangedEventHandler((d, e) =>
             {
-                OnPropertyChanged("Number");
+                OutlookPhoneNumberItem self = weakSelf.Target as OutlookPhoneNumberItem;
+                if (self != null)
+                {
+                    self.OnPropertyChanged("Number");
+                }
+                else
+                {
+                    contact.PropertyChanged -= handler;
+                }
             });
+            this.contact.PropertyChanged += handler;
 
             this.CreateTitle();
         }
