@@ -239,7 +239,10 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                 contact.Source = ContactSource.Device;
                 contact.FirstName = firstName;
                 contact.LastName = lastName;
-                contact.Categories.Add(category);
+                if (!string.IsNullOrEmpty(category))
+                {
+                    contact.Categories.Add(category);
+                }
                 
                 PhoneNumber phoneNumber = new PhoneNumber();
                 phoneNumber.ItemGuid = Guid.NewGuid();

@@ -79,9 +79,9 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         public void AddContactFromTransferableContact(TransferableContact contact, OutlookFolder folder, string additionalCategory = null)
         {
             // A transferred contact matches a cached one by "FirstName LastName" against FullName,
-            // or by equal Company, JobTitle and Department. Deleted entries are skipped and the
+            // or by equal Company, JobTitle and Department when at least one of them is set. Deleted entries are skipped and the
             // first match wins. The folder must already be loaded.
-            var outlookContact = _storedContacts[folder].FirstOrDefault(c => c.State != ItemState.Deleted && (c.FirstName + " " + c.LastName == contact.FullName || (c.Company == contact.Company && c.JobTitle == contact.JobTitle && c.Department == contact.Department)));
+            var outlookContact = _storedContacts[folder].FirstOrDefault(c => c.State != ItemState.Deleted && (c.FirstName + " " + c.LastName == contact.FullName || (!(string.IsNullOrEmpty(contact.Company) && string.IsNullOrEmpty(contact.JobTitle) && string.IsNullOrEmpty(contact.Department)) && c.Company == contact.Company && c.JobTitle == contact.JobTitle && c.Department == contact.Department)));
 
             if (outlookContact != null)
             {
@@ -110,7 +110,10 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                     SetContactPhoneNumber(outlookContact, number.NumberType, number.Number);
                 }
 
-                outlookContact.State = ItemState.Modified;
+                if (outlookContact.State != ItemState.Added)
+                {
+                    outlookContact.State = ItemState.Modified;
+                }
             }
             else
             {
@@ -163,7 +166,10 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                 newContact.JobTitle = numberSuffix;
                 newContact.ComputerPhone = phoneBookEntry.Fon; 
                 newContact.Folder = folder;
-                newContact.Categories.Add(category);
+                if (!string.IsNullOrEmpty(category))
+                {
+                    newContact.Categories.Add(category);
+                }
 
                 AddContact(newContact);
             }
@@ -279,7 +285,10 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                     throw new ArgumentOutOfRangeException();
             }
 
-            contactItem.State = ItemState.Modified;
+            if (contactItem.State != ItemState.Added)
+            {
+                contactItem.State = ItemState.Modified;
+            }
         }
 
         // Private Methods (5) 

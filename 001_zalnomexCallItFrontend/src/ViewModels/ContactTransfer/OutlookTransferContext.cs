@@ -152,7 +152,10 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                 outlookContact.LastName = lastName;
                 outlookContact.BusinessTelephoneNumber = phoneBookEntry.PhoneNumber;
                 outlookContact.Folder = folder;
-                outlookContact.Categories.Add(category);
+                if (!string.IsNullOrEmpty(category))
+                {
+                    outlookContact.Categories.Add(category);
+                }
 
                 AddContact(outlookContact);
             }
