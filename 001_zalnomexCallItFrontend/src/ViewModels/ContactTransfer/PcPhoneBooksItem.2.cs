@@ -153,7 +153,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         /// </summary>
         protected override IEnumerable<DB.TransferItem.TransferItem> LoadChildrenCore()
         {
-            App.Current.Dispatcher.Invoke((Action)(() => { AppContext.Instance.Database.AddNewPhonebook(); }));
+            UpdateChildren();
             return new List<DB.TransferItem.TransferItem>();
         }
     }
