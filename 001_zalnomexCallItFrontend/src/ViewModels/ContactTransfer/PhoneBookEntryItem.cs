@@ -44,8 +44,8 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         LocString locString = new LocString();
 
         locString.TryAddPhrase("pc:Phone book entry");
-        locString.TryAddFallbackPhrase("global:Call diversion");
-        locString.TryAddDefaultPhrase("global:Call diversion");
+        locString.TryAddFallbackPhrase("global:Phone book entry");
+        locString.TryAddDefaultPhrase("global:Phone book entry");
 
         return locString.ToString();
         }
