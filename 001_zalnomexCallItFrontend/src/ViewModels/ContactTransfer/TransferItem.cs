@@ -233,7 +233,16 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             loadInProgress = true;
 
             //Synchronously load child items
-            var items = LoadChildrenCore().ToList();
+            List<TransferItem> items;
+            try
+            {
+                items = LoadChildrenCore().ToList();
+            }
+            catch
+            {
+                loadInProgress = false;
+                throw;
+            }
 
             //Populate data on UI thread
             System.Windows.Application.Current.Dispatcher.Invoke(() =>
