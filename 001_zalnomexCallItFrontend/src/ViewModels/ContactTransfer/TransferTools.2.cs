@@ -472,7 +472,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             // from the name together with the placeholder.
             return Regex.Replace(name, @"\" + entry + @"([+-]{1}\d{1,2})?", new MatchEvaluator(m => {
                 int parameter;
-                return m.Groups.Count == 3 && int.TryParse(m.Groups[2].Value, out parameter) ? replacement.Truncate(parameter) : replacement;
+                return m.Groups.Count == 2 && int.TryParse(m.Groups[1].Value, out parameter) ? replacement.Truncate(parameter) : replacement;
             }));
         }
 
