@@ -50,6 +50,7 @@ namespace zalnomex.CallIt.Device.DevicePorts.Serial {
             if (!SimulatedDevice.IsConnected) throw new Exceptions.DeviceNotFoundException();
             IsOpen = true;
         }
+        public void Close() { IsOpen = false; }
         public byte[] SendRequest(Request request) { return RetrieveResponse(request); }
     }
 }

@@ -140,18 +140,24 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Diagnostics
 
             AppendResult(Messages.OpenSerialDevicePort);
             manager.Open();
+            try
+            {
+                AppendResult(Messages.CloseSerialDevicePort);
+                AppendResult(Messages.CheckDeviceReadyStateBeforeRead);
+                AppendResult(Messages.CheckDeviceReadyStateBeforeWrite);
 
-            AppendResult(Messages.CloseSerialDevicePort);
-            AppendResult(Messages.CheckDeviceReadyStateBeforeRead);
-            AppendResult(Messages.CheckDeviceReadyStateBeforeWrite);
+                // Version request to the device and check for response type
+                var request = RequestFactory.CreateRequest(RequestCommands.Version);
+                Assert.IsEqual(request.ResponseType, ResponseType.ByteData,
+                    Messages.EchoRequestHasUnExpectedResponseType);
 
-            // Version request to the device and check for response type
-            var request = RequestFactory.CreateRequest(RequestCommands.Version);
-            Assert.IsEqual(request.ResponseType, ResponseType.ByteData,
-                Messages.EchoRequestHasUnExpectedResponseType);
-
-            AppendResult(Messages.VersionRequestOfDevice);
-            manager.SendRequest(request);
+                AppendResult(Messages.VersionRequestOfDevice);
+                manager.SendRequest(request);
+            }
+            finally
+            {
+                manager.Close();
+            }
 
             AppendResult(Messages.VersionResponseOfDevice);
             
