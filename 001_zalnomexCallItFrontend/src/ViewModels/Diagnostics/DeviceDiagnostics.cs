@@ -86,19 +86,26 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Diagnostics
             }
 
             WriteLine("Device found successfully");
+            usbDevice.Close();
 
             // The port is opened through usbDevicePort, not through usbDevice; the lookup above
             // only shows the device is present.
-            usbDevicePort.Open();
-            // "IsBusy" with the ON/OFF replies serves as a round trip. Which reply comes back is
-            // not checked.
-            var testRequest = new Request("IsBusy");
-            testRequest.ExpectedResponses.Add(new Response(ResponseType.On, "ON"));
-            testRequest.ExpectedResponses.Add(new Response(ResponseType.Off, "OFF"));
-            usbDevicePort.SendRequest(testRequest);
+            try
+            {
+                usbDevicePort.Open();
+                // "IsBusy" with the ON/OFF replies serves as a round trip. Which reply comes back is
+                // not checked.
+                var testRequest = new Request("IsBusy");
+                testRequest.ExpectedResponses.Add(new Response(ResponseType.On, "ON"));
+                testRequest.ExpectedResponses.Add(new Response(ResponseType.Off, "OFF"));
+                usbDevicePort.SendRequest(testRequest);
 
-            WriteLine("Devices on USB seems to be working fine");
-            UsbDevicePort.CloseDevice(usbDevicePort);
+                WriteLine("Devices on USB seems to be working fine");
+            }
+            finally
+            {
+                UsbDevicePort.CloseDevice(usbDevicePort);
+            }
 
             return true;
         }
@@ -122,17 +129,22 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Diagnostics
             // of opening serialDevicePort itself.
             var serialPort = new ManagedSerialPort(serialDevicePort.PortName, serialDevicePort.BaudRate);
             WriteLine("Device found successfully");
-            serialPort.Open();
+            try
+            {
+                serialPort.Open();
 
-            WriteLine("If you are sure the correct port / baudrate combo was chosen, but this test fails, that could be a problem");
-            WriteLine("Devices on the serial port seems to be working fine");
+                WriteLine("If you are sure the correct port / baudrate combo was chosen, but this test fails, that could be a problem");
+                WriteLine("Devices on the serial port seems to be working fine");
 
-            var testRequest = new Request("IsBusy");
-            testRequest.ExpectedResponses.Add(new Response(ResponseType.On, "ON"));
-            testRequest.ExpectedResponses.Add(new Response(ResponseType.Off, "OFF"));
-            serialPort.SendRequest(testRequest);
-
-            serialPort.Dispose();
+                var testRequest = new Request("IsBusy");
+                testRequest.ExpectedResponses.Add(new Response(ResponseType.On, "ON"));
+                testRequest.ExpectedResponses.Add(new Response(ResponseType.Off, "OFF"));
+                serialPort.SendRequest(testRequest);
+            }
+            finally
+            {
+                serialPort.Dispose();
+            }
             return true;
         }
 
@@ -154,17 +166,22 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Diagnostics
 
             WriteLine("");
             WriteLine("Connecting to device...");
-            dxDevicePort.Open();
+            try
+            {
+                dxDevicePort.Open();
 
-            WriteLine("If you are sure the correct port / baudrate combo was chosen, but this test fails, that could be a problem");
-            WriteLine("Devices on the serial port seems to be working fine");
+                WriteLine("If you are sure the correct port / baudrate combo was chosen, but this test fails, that could be a problem");
+                WriteLine("Devices on the serial port seems to be working fine");
 
-            var testRequest = new Request("IsBusy");
-            testRequest.ExpectedResponses.Add(new Response(ResponseType.On, "ON"));
-            testRequest.ExpectedResponses.Add(new Response(ResponseType.Off, "OFF"));
-            dxDevicePort.SendRequest(testRequest);
-
-            dxDevicePort.Dispose();
+                var testRequest = new Request("IsBusy");
+                testRequest.ExpectedResponses.Add(new Response(ResponseType.On, "ON"));
+                testRequest.ExpectedResponses.Add(new Response(ResponseType.Off, "OFF"));
+                dxDevicePort.SendRequest(testRequest);
+            }
+            finally
+            {
+                dxDevicePort.Dispose();
+            }
             return true;
         }
     }
@@ -220,11 +237,16 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Diagnostics
                 deviceController.IsDebug = false;
                 deviceController.Connect();
 
-                var version = deviceController.FirmwareVersion;
+                try
+                {
+                    var version = deviceController.FirmwareVersion;
 
-                WriteLine(version);
-
-                deviceController.Disconnect();
+                    WriteLine(version);
+                }
+                finally
+                {
+                    deviceController.Disconnect();
+                }
 
                 IsSuccess = true;
             }
@@ -261,11 +283,16 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Diagnostics
                 deviceController.IsDebug = false;
                 deviceController.Connect();
 
-                var model = deviceController.Model;
+                try
+                {
+                    var model = deviceController.Model;
 
-                WriteLine(model);
-
-                deviceController.Disconnect();
+                    WriteLine(model);
+                }
+                finally
+                {
+                    deviceController.Disconnect();
+                }
 
                 IsSuccess = true;
             }
