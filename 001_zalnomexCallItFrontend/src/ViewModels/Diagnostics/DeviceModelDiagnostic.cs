@@ -31,16 +31,21 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Diagnostics
 
                 // Initialize controller
                 controller.IsInitialized = true;
-                controller.Initialize();
+                try
+                {
+                    controller.Initialize();
 
-                // Get the model
-                var model = controller.Model;
-                // Model is read between Initialize and Deinitialize, while the controller is
-                // initialized. Any exception is logged and sets HasError without HasCompleted.
-                AppendResult(model);
-
-                // Deinitialize controller
-                controller.Deinitialize();
+                    // Get the model
+                    var model = controller.Model;
+                    // Model is read between Initialize and Deinitialize, while the controller is
+                    // initialized. Any exception is logged and sets HasError without HasCompleted.
+                    AppendResult(model);
+                }
+                finally
+                {
+                    // Deinitialize controller
+                    controller.Deinitialize();
+                }
 
                 // Completed
                 HasCompleted = true;
