@@ -86,13 +86,17 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
 
             // handle changed contacts from database. Only reload when changes occurred
             // relevant for this view
+            // The static event holds only a weak reference, so a discarded view model can be collected.
+            var weakSelf = new WeakReference(this);
+            var dispatcher = Dispatcher;
             DataService.DataChanged += (d, e) =>
                 {
-                    if (e.ObjectType == typeof (Contact) || e.ObjectType == typeof (PhoneNumber))
+                    var self = weakSelf.Target as ContactsViewModel;
+                    if (self != null && (e.ObjectType == typeof (Contact) || e.ObjectType == typeof (PhoneNumber)))
                     {
                         // The reload is queued on the Dispatcher instead of running inside the
                         // event handler.
-                        Dispatcher.BeginInvoke(new Action(ReloadContacts));
+                        dispatcher.BeginInvoke(new Action(self.ReloadContacts));
                     }
                 };
         }

@@ -68,13 +68,16 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
             OnInitialized();
             ReloadContacts();
 	        // Initialize returns early once initialized, so this handler is attached only once.
+	        // The static event holds only a weak reference, so a discarded view model can be collected.
+	        var weakSelf = new WeakReference(this);
 	        DataService.DataChanged += (d, e) =>
 			{	            
 				// Only inserts and deletes rebuild the list; other change types leave the current
 				// view as it is. The rebuild goes through the dispatcher because it replaces the
 				// bound Contacts collection.
-				if (Equals(e.ChangeType, ChangeType.Inserted) || Equals(e.ChangeType, ChangeType.Deleted))
-					ExecuteOnDispatcher(ReloadContacts);
+				var self = weakSelf.Target as ContactsViewModel;
+				if (self != null && (Equals(e.ChangeType, ChangeType.Inserted) || Equals(e.ChangeType, ChangeType.Deleted)))
+					self.ExecuteOnDispatcher(self.ReloadContacts);
 			};
         }
 
