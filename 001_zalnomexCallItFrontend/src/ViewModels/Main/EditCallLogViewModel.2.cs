@@ -34,6 +34,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
 		public void Cancel()
 		{
 			this.CloseWorkspace();
+			_dataService.Dispose();
 		}
 
 		public void Delete()
@@ -54,6 +55,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
 			_dataService.Save();
 
 			this.CloseWorkspace();
+			_dataService.Dispose();
 		}
 
 		public void LoadCallLog(Guid callLogId)
@@ -67,6 +69,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
 			_dataService.Save();
 
 			this.CloseWorkspace();
+			_dataService.Dispose();
 		}
 	}
 }

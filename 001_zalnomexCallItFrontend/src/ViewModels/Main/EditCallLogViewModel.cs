@@ -59,6 +59,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
 		public void Cancel()
 		{
             NotifyView("Close");
+            _dataService.Dispose();
 		}
 
 		/// <summary>
@@ -90,6 +91,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
 
             // Deletion reports the same notification as Save, so the view treats both alike.
             this.NotifyView("Emergency");
+            this._dataService.Dispose();
 		}
 		
 		/// <summary>
@@ -110,6 +112,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
 			_dataService.SaveChanges();
 
             NotifyView("Emergency");
+            _dataService.Dispose();
 		}
 	}
 }
