@@ -206,7 +206,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
             var execDirectoryPath = Path.GetDirectoryName(typeof(MainViewModel).Assembly.Location);
             var execDirectory = new DirectoryInfo(execDirectoryPath);
             var parentDirectory = execDirectory.Parent;
-            var manualDirectoryPath = Path.Combine(parentDirectory.ToString(), "Handbuch.pdf");
+            var manualDirectoryPath = Path.Combine(parentDirectory.ToString(), "Manual");
             var ManualPath = Path.Combine(manualDirectoryPath, Resources.Manual_FileName.ToString());
             var startProcess = Process.Start(ManualPath);
         }
