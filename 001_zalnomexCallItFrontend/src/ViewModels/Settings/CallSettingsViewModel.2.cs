@@ -363,7 +363,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Settings
             this.doNotDisturbSettings = Configuration.Config.Manager().GetSetting<DoNotDisturbSettings>();
             this.tapiSettings = Configuration.Config.Manager().GetSetting<TapiSettings>();
 
-            this.DefaultDevice = (UserDevice)(byte)this.dialSettings.Get(Resources.CallSettings.DefaultDevice);
+            this.DefaultDevice = (UserDevice)Convert.ToByte(this.dialSettings.Get(Resources.CallSettings.DefaultDevice));
             this.ApplyCallItDialSettingsForTapi = (bool)this.dialSettings.Get(Resources.CallSettings.ApplyDialSettingsForTapi);
             this.DialingCodesArea = (string)this.dialSettings.Get(Resources.CallSettings.DialingCodesArea);
             this.AlwaysIncludeAreaCode = (bool)this.dialSettings.Get(Resources.CallSettings.AlwaysIncludeAreaCode);
