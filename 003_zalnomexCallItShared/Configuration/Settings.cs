@@ -325,7 +325,7 @@ namespace zalnomex.CallIt.Configuration
 
       public bool IsBlocked(string number)
       {
-         return number != null && PhoneNumbers.Contains(number);
+         return number != null && PhoneNumbers != null && PhoneNumbers.Contains(number);
       }
    }
 

@@ -70,7 +70,7 @@ namespace zalnomex.CallIt.Frontend.Modules
             string normalizedNumber =
                 DependencyResolver.Resolve<IPhoneNumberNormalizer>().Normalize(callerPhoneNumber);
 
-            return settings.PhoneNumbers.Contains(normalizedNumber);
+            return settings.PhoneNumbers != null && settings.PhoneNumbers.Contains(normalizedNumber);
         }
 
         public bool CanProcessEvent(PhoneEvent @event)

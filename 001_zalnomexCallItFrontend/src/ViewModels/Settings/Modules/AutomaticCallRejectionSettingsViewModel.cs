@@ -121,7 +121,11 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Settings.Modules
             _automaticCallRejectionSettings.SupressIncommingCallsViewForRejectedCalls =
                 SupressIncommingCallsViewForRejectedCalls;
 
-            // The stored PhoneNumbers collection must not be null here.
+            // A null stored list is replaced by a new one, so the edited numbers are kept.
+            if (_automaticCallRejectionSettings.PhoneNumbers == null)
+            {
+                _automaticCallRejectionSettings.PhoneNumbers = new System.Collections.Generic.List<string>();
+            }
             _automaticCallRejectionSettings.PhoneNumbers.AddRange( _phoneNumbers, true );
         }
     }
