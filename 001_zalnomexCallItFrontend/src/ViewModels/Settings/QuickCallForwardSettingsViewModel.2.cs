@@ -68,6 +68,11 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Settings
 
 		public void Save()
 		{
+			if (_isLoaded == false)
+			{
+				return;
+			}
+
 			var quickCallForwardSettings = SettingsService.Instance().GetSetting<QuickCallForwardSettings>();
 			// The stored list is replaced by the enabled rows, so disabled rows and entries for
 			// lines no longer shown are dropped.

@@ -74,6 +74,11 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Settings
 
         public void Save()
         {
+            if (_isLoaded == false)
+            {
+                return;
+            }
+
             var generalSettings = ConfigurationManager.Current.GetSetting<QuickCallForwardSettings>();
 
             // The stored list is rebuilt from the rows on every save.
