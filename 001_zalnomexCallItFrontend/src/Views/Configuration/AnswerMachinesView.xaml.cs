@@ -105,9 +105,9 @@ namespace zalnomex.CallIt.Frontend.Views.Configuration
                 case AnswerMachineMode.Enabled:
                     Color announcementColor = GetAnnouncementColor(config.Announcement);
                     string announcementString = GetAnnouncementString(config.Announcement);
-                    FirstTimeBar.Items.Add(new TimeBarItem(new TimeSpan(9, 0, 0), new TimeSpan(17, 0, 0), announcementColor, announcementString));
-                    SecondTimeBar.Items.Add(new TimeBarItem(new TimeSpan(9, 0, 0), new TimeSpan(17, 0, 0), announcementColor, announcementString));
-                    ThirdTimeBar.Items.Add(new TimeBarItem(new TimeSpan(9, 0, 0), new TimeSpan(17, 0, 0), announcementColor, announcementString));
+                    FirstTimeBar.Items.Add(new TimeBarItem(new TimeSpan(0, 0, 0), new TimeSpan(23, 59, 59), announcementColor, announcementString));
+                    SecondTimeBar.Items.Add(new TimeBarItem(new TimeSpan(0, 0, 0), new TimeSpan(23, 59, 59), announcementColor, announcementString));
+                    ThirdTimeBar.Items.Add(new TimeBarItem(new TimeSpan(0, 0, 0), new TimeSpan(23, 59, 59), announcementColor, announcementString));
                     break;
                 case AnswerMachineMode.Timed:
                     // Only enabled settings are drawn. They are sorted latest start first, which
