@@ -29,7 +29,7 @@ namespace zalnomex.CallIt.Frontend.Views.Configuration {
         /// warned and IsEnabled is set back to false.
         /// </summary>
         private void IsEnabledCheckBox_OnChecked(object sender, RoutedEventArgs e) {
-            if (Model.GetNightServiceConfiguration().IsEnabled) {
+            if (Model.GetNightServiceConfiguration() != null && Model.GetNightServiceConfiguration().IsEnabled) {
                 LocString title = new LocString();
                 title.en = "Don't do that";
                 title.de = "Mach das mal lieber nicht";
@@ -42,7 +42,7 @@ namespace zalnomex.CallIt.Frontend.Views.Configuration {
                 message.nl = "Hooray! One less hazzle for your users!.";
                 string messageText = message.ToLocalized();
 
-                MessageBoxResult messageBoxResult = MessageBox.Show(titleText, messageText, MessageBoxButton.OK, MessageBoxImage.Hand);
+                MessageBoxResult messageBoxResult = MessageBox.Show(messageText, titleText, MessageBoxButton.OK, MessageBoxImage.Hand);
 
                 Model.GetNightServiceConfiguration().IsEnabled = false;
             }
