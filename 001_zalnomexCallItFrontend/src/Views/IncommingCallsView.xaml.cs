@@ -93,6 +93,7 @@ namespace zalnomex.CallIt.Frontend.Views
         {
             lock(this.lockObject) {
                 this.isClosing = true;
+                this.autoHideTimer.Stop();
 
                 this.viewModel.SaveNotes();
 
