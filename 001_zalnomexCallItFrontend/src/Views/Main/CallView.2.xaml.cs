@@ -180,6 +180,7 @@ namespace zalnomex.CallIt.Frontend.Views.Main
 			// Assumes OnLoaded ran, because _QuickCallForwardSettings is only assigned there.
 			_QuickCallForwardSettings.CollectionChanged -= QuickCallForwardSettingsOnCollectionChanged;
 			DataService.DataChanged -= DataServiceOnDataChanged;
+			_Model.ViewNotified -= ModelOnViewNotified;
 		}
 
 		private void ModelOnViewNotified(object sender, ViewNotificationEventArgs args)
