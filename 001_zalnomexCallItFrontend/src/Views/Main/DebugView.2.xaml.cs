@@ -27,6 +27,7 @@ namespace zalnomex.CallIt.Frontend.Views.Main
             // second after Loaded.
             this.timer.Interval = TimeSpan.FromSeconds(1);
             this.timer.Tick += this.TimerOnTick;
+            this.Unloaded += (s, a) => this.timer.Stop();
         }
 
         #endregion Constructors 
@@ -43,7 +44,7 @@ namespace zalnomex.CallIt.Frontend.Views.Main
         private void GcButton_OnClick(object sender, RoutedEventArgs e)
         {
             GC.Collect();
-            GC.WaitForFullGCComplete();
+            GC.WaitForPendingFinalizers();
         }
 
         private void DebugView_OnLoaded(object sender, RoutedEventArgs e)

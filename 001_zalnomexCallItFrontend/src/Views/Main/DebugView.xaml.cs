@@ -20,6 +20,7 @@ namespace zalnomex.CallIt.Frontend.Views.Main
             // interval after start, the text stays empty until then.
             _timer.Interval = TimeSpan.FromMilliseconds(1000.00);
 			_timer.Tick += TimerOnTick;
+			Unloaded += (s, a) => _timer.Stop();
 		}
 
 		/// <summary>
@@ -33,7 +34,7 @@ namespace zalnomex.CallIt.Frontend.Views.Main
 		private void GcButton_OnClick(object sender, RoutedEventArgs e)
 		{
 			GC.Collect();
-            GCNotificationStatus status = GC.WaitForFullGCComplete();
+            GC.WaitForPendingFinalizers();
 		}
 
 		private void DebugView_OnLoaded(object sender, RoutedEventArgs e)
