@@ -139,7 +139,7 @@ namespace zalnomex.CallIt.Frontend.Views
 
         private void OnCurrentContactPhotoChanged()
         {
-            if(this.viewModel.CurrentCallContact != null && this.viewModel.CurrentCallContact.Photo != null)
+            if(this.viewModel.CurrentCallContact != null && this.viewModel.CurrentCallContact.Photo != null && this.viewModel.CurrentCallContact.Photo.Length > 0)
             {
                 // The stream is left open because, with the default cache option, the image may
                 // still read from it after EndInit.

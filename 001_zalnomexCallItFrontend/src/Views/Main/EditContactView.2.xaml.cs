@@ -72,7 +72,7 @@ namespace zalnomex.CallIt.Frontend.Views.Main
         private void UpdateButtonContent()
         {
             // A missing picture and a picture with no bytes both show the placeholder text.
-            if (_model.Picture != null && _model.Picture.ImageData != null)
+            if (_model.Picture != null && _model.Picture.ImageData != null && _model.Picture.ImageData.Length > 0)
             {
                 var ms = new MemoryStream(_model.Picture.ImageData);
 

@@ -46,11 +46,11 @@ namespace zalnomex.CallIt.Frontend.Views.Main
 		}
 		/// <summary>
 		/// Shows the contact's photo, or a localized placeholder when the contact or its photo is
-		/// null.
+		/// null or empty.
 		/// </summary>
 		private void InitializeImage()
 		{
-			if (_model.Contact != null && _model.Contact.Photo != null)
+			if (_model.Contact != null && _model.Contact.Photo != null && _model.Contact.Photo.Length > 0)
             {
                 MemoryStream ms = new MemoryStream(_model.Contact.Photo);
 				BitmapImage bitmap = new BitmapImage();
@@ -159,7 +159,7 @@ namespace zalnomex.CallIt.Frontend.Views.Main
 
         private bool DeleteImage()
         {
-            return Model.Contact != null && Model.Contact.Photo != null;
+            return Model.Contact != null && Model.Contact.Photo != null && Model.Contact.Photo.Length > 0;
         }
 	}
 }
