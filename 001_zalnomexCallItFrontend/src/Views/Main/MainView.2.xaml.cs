@@ -517,7 +517,7 @@ namespace zalnomex.CallIt.Frontend.Views.Main
 
         private void CloseMenuItemOnClick(object sender, EventArgs args)
         {
-            this.HideView();
+            this.CloseView();
         }
 
         private void CloseNotification_OnNotified(object sender, ViewNotificationEventArgs args)
