@@ -21,6 +21,8 @@ namespace zalnomex.CallIt.Frontend.Views.Main {
 
         private readonly SpeedCallManagerViewModel _Model;
 
+        private bool _ItemMovedInPlace;
+
         #endregion
 
         #region Constructors
@@ -87,10 +89,11 @@ namespace zalnomex.CallIt.Frontend.Views.Main {
 
                 if (target != null && dragDropOperation != null && target == SpeedCallList) {
                     var targetItem = target.ItemsSource as IList;
-                    if (targetItem != null) {
+                    if (targetItem != null && !_ItemMovedInPlace) {
                         targetItem.Remove(dragDropOperation.Item);
                     }
                 }
+                _ItemMovedInPlace = false;
             }
         }
 
@@ -140,7 +143,7 @@ namespace zalnomex.CallIt.Frontend.Views.Main {
             if (target == null || dragDropOperation == null)
                 return;
 
-            if (target == PhoneNumberList)
+            if (target == PhoneNumberList || ItemsControl.ItemsControlFromItemContainer(target) == PhoneNumberList)
                 return;
 
             if (status == DragStatus.DropPossible) {
@@ -206,6 +209,7 @@ namespace zalnomex.CallIt.Frontend.Views.Main {
                         var targetList = (target as ZalnomexListBox);
                         var targetCollection = targetList.ItemsSource as IList;
 
+                        targetCollection.Add(dragDropOperation.Item);
                         targetList.SelectedIndex = targetCollection.Count - 1;
                     }
                 }
@@ -219,6 +223,11 @@ namespace zalnomex.CallIt.Frontend.Views.Main {
                         var targetIndex = dragDropOperation.DropPosition == DropPosition.Before
                                               ? dragIndex
                                               : dragIndex + 1;
+                        var oldIndex = targetCollection.IndexOf(dragDropOperation.Item);
+                        if (oldIndex >= targetIndex) {
+                            targetCollection.RemoveAt(oldIndex);
+                            _ItemMovedInPlace = true;
+                        }
                         targetCollection.Insert(targetIndex, dragDropOperation.Item);
                         targetList.SelectedIndex = targetIndex;
                     }

@@ -200,7 +200,7 @@ namespace zalnomex.CallIt.Frontend.Views.Main
 			}
 
 			// don't do anything on drops on itself
-			if (target == phoneNumberListBox)
+			if (target == phoneNumberListBox || ItemsControl.ItemsControlFromItemContainer(target) == phoneNumberListBox)
 			{
 				return;
 			}
