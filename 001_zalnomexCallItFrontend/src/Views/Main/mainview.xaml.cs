@@ -574,17 +574,27 @@ namespace zalnomex.CallIt.Frontend.Views.Main
 			text.SetLocalization("de","Die Wähleinstellungen konnten nicht automatisch ermittelt werden. Bitte öffnen Sie die Einstellungen.");
 			text.SetLocalization("en","The dial settings could not be determined automatically. Please open the settings.");
 			text.SetLocalization("it","The dial settings could not be determined automatically. Please open the settings.");
-			// The operation completes only from the hyperlink action, after the settings dialog
-			// has returned.
+			// From the hyperlink action the operation completes after the settings dialog has
+			// returned. Closing the notice any other way completes it at once.
+			var settingsOpened=false;
 			notice.Content=HyperlinkTools.CreateTextBlockWithHyperlinks(text.ToString(),new Action[]
 			{
 				()=>
 				{
+					settingsOpened=true;
 					notice.Close();
 					var result=new SettingsView{ShowNoticeOnSave=false}.ShowDialog();
 					operation.Complete();
 				}
 			});
+			notice.Closed+=
+				(o,a)=>
+					{
+						if(!settingsOpened)
+						{
+							operation.Complete();
+						}
+					};
 			NoticeTracker.Current.AddNotice(notice);
 			return operation;
 		}
