@@ -34,7 +34,7 @@ namespace zalnomex.CallIt.Frontend.Views.Modules.Import
                     {
                         #region Allow Validation only on forward move
 
-                        IImportWizardPageViewModel importWizardPageViewModel = (IImportWizardPageViewModel)e.NextPage.DataContext;
+                        IImportWizardPageViewModel importWizardPageViewModel;
                         int currentIndex = viewModel.CurrentPageIndex;
                         object selectedPage = Wizard.GetPageAt(currentIndex);
                         int selectedPageIndex = -1;
@@ -58,8 +58,21 @@ namespace zalnomex.CallIt.Frontend.Views.Modules.Import
                         #endregion
 
 
-                        // The check is asked of the page being moved to, not the one being left;
+                        // A move back is never checked.
+                        int nextPageIndex = Wizard.Items.IndexOf(e.NextPage);
+                        if (nextPageIndex != -1 && nextPageIndex < selectedPageIndex)
+                        {
+                            return;
+                        }
+
+                        // The check is asked of the page being left, on a forward move only;
                         // false keeps the wizard where it is.
+                        FrameworkElement leftPage = selectedPage as FrameworkElement;
+                        importWizardPageViewModel = leftPage != null ? leftPage.DataContext as IImportWizardPageViewModel : null;
+                        if (importWizardPageViewModel == null)
+                        {
+                            return;
+                        }
                         if (!importWizardPageViewModel.OnLeaveCanMoveForward())
                         {
                             e.Cancel = true;
