@@ -17,8 +17,9 @@ namespace zalnomex.CallIt.Frontend.Views.Reports
     public partial class ReportWindow
     {
         /// <summary>
-        /// Number of wheel notches in a row at a page edge. Between events it stays 0 to 2, because
-        /// reaching 3 turns the page and resets it. Both directions share this one counter.
+        /// Number of wheel notches in a row at a page edge. Between events it stays -2 to 2, because
+        /// reaching 3 or -3 turns the page and resets it. Downward notches count up from 0 and
+        /// upward notches count down from 0, so a change of direction restarts the count.
         /// </summary>
         private int mouseScrollSteps = 0;
 
@@ -344,7 +345,7 @@ namespace zalnomex.CallIt.Frontend.Views.Reports
                     // through to the reset below, so no count builds up.
                     if (viewerModel.CurrentPage < viewerModel.PagesCount)
                     {
-                        this.mouseScrollSteps++;
+                        this.mouseScrollSteps = this.mouseScrollSteps < 0 ? 1 : this.mouseScrollSteps + 1;
 
                         // Worked example: at the bottom of page 2 of 5, notches one and two only
                         // count, and the third moves to page 3 and restarts the count at 0.
@@ -370,9 +371,9 @@ namespace zalnomex.CallIt.Frontend.Views.Reports
                     // Going back stops at page 1, and a notch there is handled by the reset below.
                     if (viewerModel.CurrentPage > 1)
                     {
-                        this.mouseScrollSteps++;
+                        this.mouseScrollSteps = this.mouseScrollSteps > 0 ? -1 : this.mouseScrollSteps - 1;
 
-                        if (this.mouseScrollSteps == 3)
+                        if (this.mouseScrollSteps == -3)
                         {
                             viewerModel.CurrentPage = viewerModel.CurrentPage - 1;
                             // After going back a page, it jumps to that page's bottom, so
