@@ -19,7 +19,8 @@ namespace zalnomex.CallIt.Frontend.Views.Reports
         #region Private Members
 
         /// <summary>
-        /// Counts consecutive wheel notches at a page edge. The third one changes the zoom, and any
+        /// Counts consecutive wheel notches at a page edge, upwards for notches down and downwards
+        /// for notches up. The third one changes the zoom, and any
         /// uncounted notch resets it to 0.
         /// </summary>
         private int _delta = 0;
@@ -161,7 +162,7 @@ namespace zalnomex.CallIt.Frontend.Views.Reports
               {
                 // e.Handled is never set, so every notch still reaches the viewer. The first two
                 // notches at the edge only count.
-                _delta++;
+                _delta = _delta < 0 ? 1 : _delta + 1;
                 if (_delta != 3)
                   return;
 
@@ -186,8 +187,8 @@ namespace zalnomex.CallIt.Frontend.Views.Reports
               // upward notches at the top do nothing more.
               if (viewModel.Zoom > 10)
               {
-                _delta++;
-                if (_delta != 3)
+                _delta = _delta > 0 ? -1 : _delta - 1;
+                if (_delta != -3)
                   return;
 
                 viewModel.Zoom -= 10;
