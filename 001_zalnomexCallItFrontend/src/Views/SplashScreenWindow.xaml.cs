@@ -46,7 +46,7 @@ namespace zalnomex.CallIt.Frontend.Views
                 if (instance == null)
                     return;
                 instance.Close();
-                instance.Dispatcher.DisableProcessing();
+                instance.Dispatcher.BeginInvokeShutdown(System.Windows.Threading.DispatcherPriority.Background);
                 instance = null;
             }));
         }
