@@ -56,6 +56,7 @@ namespace zalnomex.CallIt.Outlook
         private static void CurrentDispatcherOnUnhandledException(object sender, DispatcherUnhandledExceptionEventArgs dispatcherUnhandledExceptionEventArgs)
         {
             HandleException(dispatcherUnhandledExceptionEventArgs.Exception);
+            dispatcherUnhandledExceptionEventArgs.Handled = true;
         }
 
         private static void ApplicationOnThreadException(object sender, ThreadExceptionEventArgs args)
