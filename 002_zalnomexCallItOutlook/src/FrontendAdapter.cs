@@ -43,8 +43,10 @@ namespace zalnomex.CallIt.Outlook
                         WorkingDirectory = frontendDir
                     };
 
-                var process = new Process { StartInfo = startInfo };
-                process.Start();
+                using (var process = new Process { StartInfo = startInfo })
+                {
+                    process.Start();
+                }
             }
 		    catch (Exception ex)
 		    {
@@ -65,8 +67,11 @@ namespace zalnomex.CallIt.Outlook
 				throw new InvalidOperationException("Couldn't find Registry Key for Installation Path!");
 			}
 
-			var installationPath = (string)key.GetValue("InstallationPath");
-			return installationPath;
+			using (key)
+			{
+				var installationPath = (string)key.GetValue("InstallationPath");
+				return installationPath;
+			}
 		}
 	}
 }

@@ -51,7 +51,7 @@ namespace zalnomex.CallIt.Frontend.Modules
                     // written. A null from EscapeArgument removes the placeholder.
                     parameters = parameters.Replace("$p", EscapeArgument(NumberHelper.Normalize(evt.PartnerPhoneNumber)));
                     parameters = parameters.Replace("$c", EscapeArgument(NumberHelper.GetContactName(evt.PartnerPhoneNumber)));
-                    Process.Start(application, parameters);
+                    using (Process.Start(application, parameters)) { }
                 }
             }
 
@@ -64,7 +64,7 @@ namespace zalnomex.CallIt.Frontend.Modules
                     string parameters = _settings.OutgoingCallArguments;
                     parameters = parameters.Replace("$p", EscapeArgument(NumberHelper.Normalize(evt.PartnerPhoneNumber)));
                     parameters = parameters.Replace("$c", EscapeArgument(NumberHelper.GetContactName(evt.PartnerPhoneNumber)));
-                    Process.Start(application, parameters);
+                    using (Process.Start(application, parameters)) { }
                 }
             }
         }
