@@ -200,6 +200,9 @@ namespace CallIt.Tests
                     page.Settings.Single(s => s.Name == "MSN 2" && s.CallForwardMode == QuickCallForwardMode.Busy).Destination = "0302222";
                     page.Save();
                     Assert.Equal(2, saved.Count);
+                    // A page saved before its load has finished keeps the stored rows.
+                    new QuickCallForwardSettingsViewModel().Save();
+                    Assert.Equal(2, saved.Count);
 
                     // The call tab's toggle (CallView.SetCallForwarding, WPF code-behind) hands the saved row to the view model.
                     var setting = saved.Single(s => s.Name == "MSN 2");

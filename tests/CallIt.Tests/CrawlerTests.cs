@@ -34,7 +34,7 @@ namespace CallIt.Tests
 
         /// <summary>Serves the page once on 127.0.0.1 and hands back the query the crawler sent.</summary>
         private static string Crawl(Func<string, zalnomex.CallIt.Shared.Async.AsyncOperation<List<ContactCrawlerResult>>> start,
-            out List<ContactCrawlerResult> results)
+            out List<ContactCrawlerResult> results, string page = Page)
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
@@ -51,7 +51,7 @@ namespace CallIt.Tests
                     try { context = listener.GetContext(); }
                     catch (HttpListenerException) { return; } // no request came
                     query = context.Request.Url.Query;
-                    byte[] body = Encoding.UTF8.GetBytes(Page);
+                    byte[] body = Encoding.UTF8.GetBytes(page);
                     context.Response.ContentType = "text/html; charset=utf-8";
                     context.Response.OutputStream.Write(body, 0, body.Length);
                     context.Response.Close();
@@ -74,6 +74,18 @@ namespace CallIt.Tests
 
             Assert.Equal("?t=Anna+Muster&c=Bad+Homburg", query);
             Assert.Equal("Hamburg", results[1].City);
+        }
+
+        [Fact]
+        public void AnEntryWithoutAStreetTakesNoneFromTheNextEntry()
+        {
+            var crawler = new ContactCrawler { IsEnabled = true };
+            List<ContactCrawlerResult> results;
+            Crawl(url => { crawler.Profiles.Add(Profile(new ContactCrawlerProfile(), url + "/r?n={t}", true)); return crawler.CrawlContactsAsync("0301234"); },
+                out results, Page.Replace("<i>Hauptstr. 1</i>", ""));
+
+            Assert.True(string.IsNullOrEmpty(results[0].Street));
+            Assert.Equal("Weg 2", results[1].Street);
         }
 
         [Fact]

@@ -40,6 +40,11 @@ namespace CallIt.Tests
         {
             using (var store = new TempStore())
             {
+                // A stored contact of that name takes the numbers, although no contact has been read yet.
+                var stored = TempStore.NewContact("Meyer", "0305550", PhoneNumberType.Business);
+                stored.FirstName = "Anna";
+                TempStore.Add(stored);
+                DatabaseTransferContext.Reset();
                 var model = new ContactTransferViewModel();
                 ProxyManager.Phone.AddChild(new PhoneBookEntryItem(new PhoneBookEntry { Name = "Anna,Meyer", Number = "0305551" }));
                 ProxyManager.Phone.AddChild(new PhoneBookEntryItem(new PhoneBookEntry { Name = "Anna,Meyer", Number = "0305552" }));
