@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using zalnomex.CallIt.Frontend.Extensions;
 using zalnomex.CallIt.Frontend.Outlook;
 using zalnomex.CallIt.Shared.Database;
 using zalnomex.CallIt.Shared.Localization;
@@ -17,27 +18,27 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         {
             categoryName = category;
             outlookFolder = folder;
-            if (!Holders.InstanceHolder0885.Invoke(categoryName))
+            if (!string.IsNullOrEmpty(categoryName))
             {
-                Holders.SelfHolder062.Invoke(this, categoryName);
+                Title = categoryName;
             }
             else
             {
                 LocString locString = new LocString();
-                Holders.Slot015.Call(locString, Holders.ResourceStrings.GetString(60469));
-                Holders.SlotHolder096.Call(locString, Holders.ResourceStrings.GetString(60498));
-                Holders.SingletonHolder1322.Call(locString, Holders.ResourceStrings.GetString(60498));
-                Holders.SelfHolder062.Invoke(this, Holders.InstanceHolder0573.Invoke(locString));
+                locString.Key = Holders.ResourceStrings.GetString(60469);
+                locString.DefaultText = Holders.ResourceStrings.GetString(60498);
+                locString.Text = Holders.ResourceStrings.GetString(60498);
+                Title = locString.ToString();
             }
-            Holders.SingletonHolder0954.Call(Holders.Holder131.Invoke(), HandleContextRefreshed);
-            Holders.InstanceHolder112.Call(Holders.Holder131.Invoke(), HandleContextChanged);
+            OutlookTransferContext.Current.ContactsChanged += HandleContextRefreshed;
+            OutlookTransferContext.Current.ContactCategoryChanged += HandleContextChanged;
         }
 
         public override bool CanFilterChildren
         {
             get
             {
-                return Holders.DefaultItemTypeHolder.Call(outlookFolder) == Microsoft.Office.Interop.Outlook.OlItemType.olContactItem;
+                return outlookFolder.DefaultItemType == Microsoft.Office.Interop.Outlook.OlItemType.olContactItem;
             }
         }
 
@@ -61,14 +62,14 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
         {
             get
             {
-                TransferableCollection transferableCollection = Holders.SlotHolder107.Invoke();
-                IEnumerable<OutlookContact> enumerable = Holders.InstanceHolder0984.Call(Holders.Holder131.Invoke(), outlookFolder, categoryName);
-                using (IEnumerator<OutlookContact> enumerator = Holders.InstanceHolder0125.Call(enumerable.Where(IsNotDeleted)))
+                TransferableCollection transferableCollection = new TransferableCollection();
+                IEnumerable<OutlookContact> enumerable = OutlookTransferContext.Current.GetContacts(outlookFolder, categoryName);
+                using (IEnumerator<OutlookContact> enumerator = enumerable.Where(IsNotDeleted).GetEnumerator())
                 {
-                    while (Holders.Holder0564.Call(enumerator))
+                    while (enumerator.MoveNext())
                     {
-                        OutlookContact outlookContactItem = Holders.Holder137.Call(enumerator);
-                        Holders.InstanceHolder038.Call(transferableCollection, Holders.SingletonHolder047.Invoke(outlookContactItem));
+                        OutlookContact outlookContactItem = enumerator.Current;
+                        transferableCollection.Add(TransferTools.CreateTransferableContact(outlookContactItem));
                     }
                 }
                 return transferableCollection;
@@ -77,20 +78,20 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 
         public override void AddChild(TransferItem child)
         {
-            ITransferable transferable = Holders.SingletonHolder103.Call(child);
+            ITransferable transferable = child.Transferable;
             AddTransferable(transferable);
         }
 
         public override bool CanAddChild(TransferItem child)
         {
-            return Holders.DefaultItemTypeHolder.Call(outlookFolder) == Microsoft.Office.Interop.Outlook.OlItemType.olContactItem && !Holders.SingletonHolder1174.Call(Holders.ChildrenHolder.Invoke(this), child) && IsSupportedTransferable(Holders.SingletonHolder103.Call(child));
+            return outlookFolder.DefaultItemType == Microsoft.Office.Interop.Outlook.OlItemType.olContactItem && !Children.Contains(child) && IsSupportedTransferable(child.Transferable);
         }
 
         public override void Dispose()
         {
-            Holders.SlotHolder026.Invoke(this);
-            Holders.StaticHolder0732.Call(Holders.Holder131.Invoke(), HandleContextRefreshed);
-            Holders.InstanceHolder0475.Call(Holders.Holder131.Invoke(), HandleContextChanged);
+            base.Dispose();
+            OutlookTransferContext.Current.ContactsChanged -= HandleContextRefreshed;
+            OutlookTransferContext.Current.ContactCategoryChanged -= HandleContextChanged;
         }
 
         private void AddTransferable(ITransferable transferable)
@@ -101,15 +102,15 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             }
             if (transferable is TransferableCollection transferableCollection)
             {
-                Holders.InstanceHolder0644.Call(transferableCollection, AddNestedTransferable);
+                transferableCollection.ForEach(AddNestedTransferable);
             }
             if (transferable is TransferablePhoneBookEntry transferablePhoneBookEntry)
             {
-                Holders.StaticHolder1222.Call(Holders.Holder131.Invoke(), transferablePhoneBookEntry, outlookFolder, categoryName);
+                OutlookTransferContext.Current.AddContactFromTransferablePhoneBookEntry(transferablePhoneBookEntry, outlookFolder, categoryName);
             }
             if (transferable is TransferableContact transferableContact)
             {
-                Holders.SelfInstanceHolder62.Call(Holders.Holder131.Invoke(), transferableContact, outlookFolder, categoryName);
+                OutlookTransferContext.Current.AddContactFromTransferableContact(transferableContact, outlookFolder, categoryName);
             }
         }
 
@@ -120,7 +121,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 
         private void HandleContextChanged(object sender, EventArgs e)
         {
-            if (!Holders.SelfHolder1082.Invoke(this))
+            if (!AreChildrenLoaded)
             {
                 return;
             }
@@ -129,7 +130,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 
         private void HandleContextRefreshed(object sender, EventArgs e)
         {
-            if (!Holders.SelfHolder1082.Invoke(this))
+            if (!AreChildrenLoaded)
             {
                 return;
             }
@@ -143,7 +144,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 
         protected override bool FilterChild(TransferItem item)
         {
-            if (Holders.InstanceHolder0885.Invoke(Holders.InstanceHolder0148.Invoke(this)))
+            if (string.IsNullOrEmpty(FilterText))
             {
                 return true;
             }
@@ -153,14 +154,14 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             }
             if (item is OutlookContactItem outlookContactItem)
             {
-                OutlookContact outlookContactItem2 = Holders.InstanceHolder1257.Call(outlookContactItem);
-                if (!Holders.SingletonHolder1453.Invoke(Holders.InstanceHolder0184.Call(item), Holders.InstanceHolder0148.Invoke(this)))
+                OutlookContact outlookContactItem2 = outlookContactItem.Contact;
+                if (!item.Title.ContainsNullAware(FilterText))
                 {
-                    if (!Holders.SingletonHolder1453.Invoke(Holders.Holder0352.Call(outlookContactItem2), Holders.InstanceHolder0148.Invoke(this)))
+                    if (!outlookContactItem2.FileAs.ContainsNullAware(FilterText))
                     {
-                        if (!Holders.SingletonHolder1453.Invoke(Holders.SharedHelper12.Call(outlookContactItem2), Holders.InstanceHolder0148.Invoke(this)))
+                        if (!outlookContactItem2.CompanyName.ContainsNullAware(FilterText))
                         {
-                            return Holders.SingletonHolder1453.Invoke(Holders.Holder0373.Call(outlookContactItem2), Holders.InstanceHolder0148.Invoke(this));
+                            return outlookContactItem2.Email1Address.ContainsNullAware(FilterText);
                         }
                     }
                 }
@@ -171,21 +172,21 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 
         protected override IEnumerable<TransferItem> LoadChildrenCore()
         {
-            OutlookTransferContext context = Holders.Holder131.Invoke();
-            IEnumerable<OutlookContact> enumerable = Holders.InstanceHolder0984.Call(context, outlookFolder, categoryName);
-            using (IEnumerator<OutlookContact> contactEnumerator = Holders.InstanceHolder0125.Call(enumerable))
+            OutlookTransferContext context = OutlookTransferContext.Current;
+            IEnumerable<OutlookContact> enumerable = context.GetContacts(outlookFolder, categoryName);
+            using (IEnumerator<OutlookContact> contactEnumerator = enumerable.GetEnumerator())
             {
-                while (Holders.Holder0564.Call(contactEnumerator))
+                while (contactEnumerator.MoveNext())
                 {
-                    OutlookContact currentContact = Holders.Holder137.Call(contactEnumerator);
-                    yield return Holders.ContactItemFactory.Invoke(currentContact);
+                    OutlookContact currentContact = contactEnumerator.Current;
+                    yield return new OutlookContactItem(currentContact);
                 }
             }
         }
 
         private static bool IsNotDeleted(OutlookContact contact)
         {
-            return Holders.InstanceHolder0022.Call(contact) != ItemState.Removed;
+            return contact.ItemState != ItemState.Removed;
         }
 
         private void AddNestedTransferable(ITransferable transferable)
@@ -195,17 +196,17 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 
         private void RefreshChildren()
         {
-            List<OutlookContact> list = Holders.InstanceHolder0984.Call(Holders.Holder131.Invoke(), outlookFolder, categoryName).ToList();
-            List<OutlookContact>.Enumerator enumerator = Holders.InstanceHolder0985.Call(list);
+            List<OutlookContact> list = OutlookTransferContext.Current.GetContacts(outlookFolder, categoryName).ToList();
+            List<OutlookContact>.Enumerator enumerator = list.GetEnumerator();
             try
             {
-                while (Holders.InstanceHolder1092.Invoke(ref enumerator))
+                while (enumerator.MoveNext())
                 {
                     ContactMatchClosure closure = new ContactMatchClosure();
-                    closure.contact = Holders.InstanceHolder0282.Invoke(ref enumerator);
-                    if (!Holders.ChildrenHolder.Invoke(this).OfType<OutlookContactItem>().Any(closure.MatchesContact))
+                    closure.contact = enumerator.Current;
+                    if (!Children.OfType<OutlookContactItem>().Any(closure.MatchesContact))
                     {
-                        Holders.InstanceHolder1306.Call(Holders.ChildrenHolder.Invoke(this), Holders.ContactItemFactory.Invoke(closure.contact));
+                        Children.Add(new OutlookContactItem(closure.contact));
                     }
                 }
             }
@@ -213,15 +214,15 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             {
                 enumerator.Dispose();
             }
-            List<OutlookContactItem>.Enumerator enumerator2 = Holders.Holder066.Call(Holders.ChildrenHolder.Invoke(this).OfType<OutlookContactItem>().ToList());
+            List<OutlookContactItem>.Enumerator enumerator2 = Children.OfType<OutlookContactItem>().ToList().GetEnumerator();
             try
             {
-                while (Holders.InstanceHolder0567.Invoke(ref enumerator2))
+                while (enumerator2.MoveNext())
                 {
-                    OutlookContactItem outlookContactItem = Holders.SingletonHolder098.Invoke(ref enumerator2);
-                    if (!Holders.SingletonHolder1362.Call(list, Holders.InstanceHolder1257.Call(outlookContactItem)))
+                    OutlookContactItem outlookContactItem = enumerator2.Current;
+                    if (!list.Contains(outlookContactItem.Contact))
                     {
-                        Holders.ChildRemover.Call(Holders.ChildrenHolder.Invoke(this), outlookContactItem);
+                        Children.Remove(outlookContactItem);
                     }
                 }
             }
@@ -237,7 +238,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
 
             public bool MatchesContact(OutlookContactItem item)
             {
-                return (object)Holders.InstanceHolder1257.Call(item) == contact;
+                return (object)item.Contact == contact;
             }
         }
     }
