@@ -175,11 +175,11 @@ namespace zalnomex.CallIt.Frontend.Components
       isLocalScopeCall = false;
     }
 
-    private static bool isFreeExecuteableOrLandlineTelephone( DeviceInfo d )
+    private static bool isFreeExecuteableOrLandlineTelephone( DeviceInfo device )
     {
-      if( d.IsUserDevice( ) )
+      if( device.IsUserDevice( ) )
       {
-        switch( d.TypeProperty )
+        switch( device.TypeProperty )
         {
         case UserDevice.FreeExecuteable:
         case UserDevice.LandlineTelephone:

@@ -30,7 +30,7 @@ namespace zalnomex.CallIt.Frontend.Components.Converters
             throw new NotSupportedException();
         }
 
-        private static string DateTimeText(DateTime d)
+        private static string DateTimeText(DateTime date)
         {
             if (callLogSettings == null)
             {
@@ -39,41 +39,41 @@ namespace zalnomex.CallIt.Frontend.Components.Converters
 
             if (callLogSettings.ShowWeekDayNameForCallLogDates)
             {
-                var inputDate = d.Date;
+                var inputDate = date.Date;
 
                 // Only calendar dates are compared, against the local clock at conversion time.
                 if (inputDate == DateTime.Now.Date)
                 {
                     var locDate = new LocString { Key = "DateAnnotation_Today", DefaultText = "DateAnnotation_Today" };
-                    return locDate.Format(d);
+                    return locDate.Format(date);
                 }
 
-                var inputDateMid = d.Date;
+                var inputDateMid = date.Date;
                 var midnightDate = DateTime.Now.Date;
 
                 if (inputDateMid == midnightDate.AddDays(-1))
                 {
                     var locDate = new LocString { Key = "DateAnnotation_ThisWeek", DefaultText = "DateAnnotation_ThisWeek" };
-                    return locDate.Format(d);
+                    return locDate.Format(date);
                 }
 
-                var inputDateMiddle = d.Date;
+                var inputDateMiddle = date.Date;
                 var midnightDateTime = DateTime.Now.Date;
 
                 if (inputDateMiddle < midnightDateTime)
                 {
                     // Covers six days before today up to two days ago. For example, if today is
                     // the 10th, this covers the 4th to the 8th, since the 9th returned above.
-                    if (!(d.Date < midnightDateTime.AddDays(-6)))
+                    if (!(date.Date < midnightDateTime.AddDays(-6)))
                     {
-                        return string.Format("{0:dddd}", d);
+                        return string.Format("{0:dddd}", date);
                     }
                 }
             }
 
             // Future dates, older dates and disabled annotations all use the current culture's
             // default format.
-            return d.ToString();
+            return date.ToString();
         }
     }
 }

@@ -61,37 +61,37 @@ namespace zalnomex.CallIt.Frontend.Components.Converters
             return Convert(stringValue, targetType);
         }
 
-        private static object Convert(string d, Type e)
+        private static object Convert(string text, Type type)
         {
-            if(e == typeof(byte)) {
-                return byte.Parse(d);
+            if(type == typeof(byte)) {
+                return byte.Parse(text);
             }
 
-            if(e == typeof(short)) {
-                return short.Parse(d);
+            if(type == typeof(short)) {
+                return short.Parse(text);
             }
 
-            if(e == typeof(int)) {
-                return int.Parse(d);
+            if(type == typeof(int)) {
+                return int.Parse(text);
             }
 
-            if(e == typeof(long)) {
-                return long.Parse(d);
+            if(type == typeof(long)) {
+                return long.Parse(text);
             }
 
-            if(e == typeof(decimal)) {
-                return decimal.Parse(d, System.Globalization.CultureInfo.InvariantCulture);
+            if(type == typeof(decimal)) {
+                return decimal.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
             }
 
-            if(e == typeof(double)) {
-                return double.Parse(d, System.Globalization.CultureInfo.InvariantCulture);
+            if(type == typeof(double)) {
+                return double.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
             }
 
-            if(e == typeof(float)) {
-                return float.Parse(d, System.Globalization.CultureInfo.InvariantCulture);
+            if(type == typeof(float)) {
+                return float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
             }
 
-            throw new ArgumentException("Unknown type: " + e.ToString());
+            throw new ArgumentException("Unknown type: " + type.ToString());
         }
 
         #endregion

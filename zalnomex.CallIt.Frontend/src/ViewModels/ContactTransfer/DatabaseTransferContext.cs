@@ -645,24 +645,24 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             _dataService?.Dispose();
         }
 
-        private static List<string> GetContactCategories(Contact d)
+        private static List<string> GetContactCategories(Contact contact)
         {
-            return d.Categories;
+            return contact.Categories;
         }
 
         /// <summary>
         /// An empty category list is turned into a single null, so uncategorized contacts still
         /// appear once in the flattened category list.
         /// </summary>
-        private static IEnumerable<string> GetCategoriesOrNull(List<string> d)
+        private static IEnumerable<string> GetCategoriesOrNull(List<string> categories)
         {
-            if (!d.Any())
+            if (!categories.Any())
             {
                 List<string> list = new List<string>();
                 list.Add(null);
                 return list;
             }
-            return d.ToList();
+            return categories.ToList();
         }
         #endregion
     }

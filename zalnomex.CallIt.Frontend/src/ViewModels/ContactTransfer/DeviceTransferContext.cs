@@ -206,7 +206,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             }
         }
 
-        private void UpdateBackEndPhoneBookEntryState(object d, PropertyChangedEventArgs e)
+        private void UpdateBackEndPhoneBookEntryState(object sender, PropertyChangedEventArgs e)
         {
             OnPhoneBookEntryChanged();
         }

@@ -94,7 +94,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
             DataService.DataChanged += Contactapp_EntrieChanged;
         }
 
-        private void Contactapp_EntrieChanged(object d, DataChangedEventArgs e)
+        private void Contactapp_EntrieChanged(object sender, DataChangedEventArgs e)
         {
             // Only changes to contacts or phone numbers trigger a reload. The event may arrive off
             // the UI thread, so the reload is marshalled to the dispatcher and the caller waits
