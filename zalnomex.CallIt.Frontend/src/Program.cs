@@ -241,12 +241,12 @@ namespace zalnomex.CallIt.Frontend
                 else if (CommandLineArguments.ContainsKey(Constants.RESTORE_ARG))
                 {
                     // If the data service fails to start, the process exits quietly without
-                    // writing a file.
+                    // restoring anything.
                     if (!ApplicationManager.Current.InitializeDataService())
                         return;
 
                     ApplicationManager.Current.LoadConfiguration();       // independent of user type
-                    BackupManager.Current.CreateBackupFile(CommandLineArguments[Constants.RESTORE_ARG]);
+                    BackupManager.Current.RestoreBackupFile(CommandLineArguments[Constants.RESTORE_ARG]);
                 }
                 else
                 {
