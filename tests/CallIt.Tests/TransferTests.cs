@@ -176,5 +176,32 @@ namespace CallIt.Tests
                 }
             }
         }
+
+        [Fact]
+        public void AContactAndThenAnEntryWithItsNumberPutOnTheHandsetMakeOneCard()
+        {
+            using (new TempStore())
+            {
+                TempStore.Add(TempStore.NewContact("Berg", "030 6001", PhoneNumberType.Business));
+                var core = new zalnomex.CallIt.Device.Manager.PhoneManager();
+                core.Initialize();
+                DependencyResolver.AddDependency(core);
+                var connection = Configuration.DeviceConnectionType;
+                Configuration.DeviceConnectionType = DeviceConnectionType.Local;
+                try
+                {
+                    var model = new ContactTransferViewModel();
+                    ProxyManager.Device.AddChild(new CallItContactItem(DatabaseTransferContext.Current.Contacts.Single()));
+                    ProxyManager.Device.AddChild(new PhoneBookEntryItem(new PhoneBookEntry { Name = "Berg", Number = "030 6001" }));
+
+                    Assert.Equal("0306001", Assert.Single(ContactStorages.Plugin.GetContacts()).BusinessTelephoneNumber);
+                }
+                finally
+                {
+                    Configuration.DeviceConnectionType = connection;
+                    DependencyResolver.Release<zalnomex.CallIt.Device.Manager.PhoneManager>();
+                }
+            }
+        }
     }
 }

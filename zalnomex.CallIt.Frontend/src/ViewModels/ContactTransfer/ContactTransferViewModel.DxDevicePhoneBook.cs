@@ -194,12 +194,13 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                 // partly updated and not marked Changed.
                 foreach (var number in t.PhoneNumbers)
                 {
+                    var phoneNumber = PhoneNumberHelper.Normalize(Microsoft.VisualBasic.Strings.Left(number.PhoneNumber, 32));
                     switch (number.NumberType)
                     {
                         case PhoneNumberType.Home:
                         case PhoneNumberType.Home2:
                         case PhoneNumberType.Mobile:
-                            item.Contact.MobileTelephoneNumber = number.PhoneNumber;
+                            item.Contact.MobileTelephoneNumber = phoneNumber;
                             break;
                         case PhoneNumberType.Business:
                         case PhoneNumberType.Business2:
@@ -211,10 +212,10 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                         case PhoneNumberType.Assistant:
                         case PhoneNumberType.Other:
                         case PhoneNumberType.Unknown:
-                            item.Contact.BusinessTelephoneNumber = number.PhoneNumber;
+                            item.Contact.BusinessTelephoneNumber = phoneNumber;
                             break;
                         case PhoneNumberType.Pager:
-                            item.Contact.OtherTelephoneNumber = number.PhoneNumber;
+                            item.Contact.OtherTelephoneNumber = phoneNumber;
                             break;
                         default:
                             throw new NotSupportedException("Der Telefontype wird nicht unterstützt.");
@@ -234,16 +235,17 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             vcard.Organization = t.CompanyName;
             vcard.Email = t.Email;
 
-            // These numbers are stored as given, without the 32-character cut or the formatting
-            // used for single numbers and phonebook entries.
+            // These numbers get the same 32-character cut and formatting as single numbers and
+            // phonebook entries, so a number dropped later finds this card.
             foreach (var number in t.PhoneNumbers)
             {
+                var phoneNumber = PhoneNumberHelper.Normalize(Microsoft.VisualBasic.Strings.Left(number.PhoneNumber, 32));
                 switch (number.NumberType)
                 {
                     case PhoneNumberType.Home:
                     case PhoneNumberType.Home2:
                     case PhoneNumberType.Mobile:
-                        vcard.MobileTelephoneNumber = number.PhoneNumber;
+                        vcard.MobileTelephoneNumber = phoneNumber;
                         break;
                     case PhoneNumberType.Business:
                     case PhoneNumberType.Business2:
@@ -255,10 +257,10 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
                     case PhoneNumberType.Assistant:
                     case PhoneNumberType.Other:
                     case PhoneNumberType.Unknown:
-                        vcard.BusinessTelephoneNumber = number.PhoneNumber;
+                        vcard.BusinessTelephoneNumber = phoneNumber;
                         break;
                     case PhoneNumberType.Pager:
-                        vcard.OtherTelephoneNumber = number.PhoneNumber;
+                        vcard.OtherTelephoneNumber = phoneNumber;
                         break;
                     default:
                         throw new NotSupportedException("Der Telefontype wird nicht unterstützt.");
