@@ -403,8 +403,11 @@ namespace zalnomex.CallIt.Frontend.Components
 			// Close the popup
             ctlPopup.IsOpen = false;
 
-		    // This runs the same lookup as the crawl button.
-		    GetContact();
+		    // The number joins the automatic call rejection list, which is saved at once.
+		    var autoCallRejectionSettings = ConfigurationManager.Current.GetSetting<AutomaticCallRejectionSettings>();
+		    if (autoCallRejectionSettings.PhoneNumbers == null) autoCallRejectionSettings.PhoneNumbers = new List<string>();
+		    if (!autoCallRejectionSettings.IsBlocked(Number)) autoCallRejectionSettings.PhoneNumbers.Add(Number);
+		    ApplicationManager.Current.SaveConfiguration();
 		}
 
         /// <summary>
