@@ -70,7 +70,7 @@ namespace CallIt.Tests
         {
             var crawler = new ContactCrawler { IsEnabled = true };
             List<ContactCrawlerResult> results;
-            string query = Crawl(url => { crawler.Profiles.Add(Profile(new ContactCrawlerProfile(), url + "/f?t={t}&c={c}", false)); return crawler.CrawlContactsAsync("Anna Muster", "Bad Homburg"); }, out results);
+            string query = Crawl(url => { crawler.Profiles.Add(Profile(new ContactCrawlerProfile { PostEncoding = "text/html" }, url + "/f?t={t}&c={c}", false)); return crawler.CrawlContactsAsync("Anna Muster", "Bad Homburg"); }, out results);
 
             Assert.Equal("?t=Anna+Muster&c=Bad+Homburg", query);
             Assert.Equal("Hamburg", results[1].City);

@@ -237,7 +237,7 @@ namespace zalnomex.CallIt.Frontend.Crawler
 
                 if (!String.IsNullOrEmpty(accept))
                 {
-                    request.Headers.Add(HttpRequestHeader.Accept, accept);
+                    request.Accept = accept;
                 }
 
                 using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
