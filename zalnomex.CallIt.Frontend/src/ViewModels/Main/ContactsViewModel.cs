@@ -118,8 +118,6 @@ namespace zalnomex.CallIt.Frontend.ViewModels.Main
         {
             var selectedIndex = Contacts != null ? Contacts.CurrentPosition : 0;
 
-            Contacts = null;
-
             lock (_contactsLock)
             {
 
