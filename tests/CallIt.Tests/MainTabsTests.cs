@@ -137,14 +137,14 @@ namespace CallIt.Tests
             var outlook = new Outlook.Application();
             zalnomex.CallIt.Frontend.Outlook.OutlookManager.FindApplication = () => outlook;
             var settings = zalnomex.CallIt.Configuration.ConfigurationManager.Current.GetSetting<zalnomex.CallIt.Configuration.OutlookJournalSettings>();
-            settings.IncommingCallTemplate = "Call from %from%";
+            settings.IncommingCallTemplate = "Call from %from% to %to%";
             using (new TempStore())
             {
                 var entry = new CallLog { FromNumber = "0305555", ToNumber = "1234567", Date = DateTime.Now, IsAnswered = true, Direction = CallDirection.Incoming };
                 new CallLogViewModel().AddEntriesToOutlookJournal(new[] { entry });
 
                 var journal = outlook.GetNamespace("MAPI").GetDefaultFolder(Outlook.OlDefaultFolders.olFolderJournal);
-                Assert.Equal("Call from 0305555", Assert.Single(journal.Items.Cast<Outlook.JournalItem>()).Subject);
+                Assert.Equal("Call from 0305555 to 1234567", Assert.Single(journal.Items.Cast<Outlook.JournalItem>()).Subject);
             }
             settings.IncommingCallTemplate = null;
         }

@@ -795,17 +795,17 @@ namespace zalnomex.CallIt.Frontend.Outlook
                     // example, the template "Call from %from%" with the dialable number "0301234"
                     // gives "Call from 0301234", while "%FROM%" is left as is.
                     journalItemSubject = journalItemSubject.Replace(@"%from%", fromNumberDB.GetDialableNumber());
-                    journalItemSubject = journalItemSubject.Replace(@"%to%", fromNumberDB.GetDialableNumber());
+                    journalItemSubject = journalItemSubject.Replace(@"%to%", toNumberDB.GetDialableNumber());
                     break;
                 case zalnomex.CallIt.Frontend.Modules.CallType.Outgoing:
                     journalItemSubject = journalSettings.OutgoingCallTemplate ?? "";
-                    journalItemSubject = journalItemSubject.Replace(@"%from%", toNumberDB.GetDialableNumber());
-                    journalItemSubject = journalItemSubject.Replace(@"%to%", fromNumberDB.GetDialableNumber());
+                    journalItemSubject = journalItemSubject.Replace(@"%from%", fromNumberDB.GetDialableNumber());
+                    journalItemSubject = journalItemSubject.Replace(@"%to%", toNumberDB.GetDialableNumber());
                     break;
                 case zalnomex.CallIt.Frontend.Modules.CallType.Missed:
                     journalItemSubject = journalSettings.MissedCallTemplate ?? "";
                     journalItemSubject = journalItemSubject.Replace(@"%from%", fromNumberDB.GetDialableNumber());
-                    journalItemSubject = journalItemSubject.Replace(@"%to%", fromNumberDB.GetDialableNumber());
+                    journalItemSubject = journalItemSubject.Replace(@"%to%", toNumberDB.GetDialableNumber());
                     break;
                 default:
                     // Only the three call types get a subject. Any other value throws instead of
