@@ -245,6 +245,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels
         {
             _PhoneManager.NewPhoneEvent -= OnPhoneEventReceived;
             _PhoneManager.PropertyChanged -= OnPhoneManagerPropertyChanged;
+            DataService.DataChanged -= OnDataChanged;
         }
 
         public override void Initialize()
