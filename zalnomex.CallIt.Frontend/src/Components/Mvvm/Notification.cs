@@ -50,6 +50,11 @@ namespace zalnomex.CallIt.Frontend.Components.Mvvm
 
             if (element == null) return;
 
+            // The view model that was replaced stops notifying this element's bindings.
+            var oldViewModel = args.OldValue as ViewModelBase;
+            if (oldViewModel != null)
+                foreach (var binding in GetBindings(element)) binding.Unsubscribe(oldViewModel);
+
             UpdateBindings(element);
         }
 

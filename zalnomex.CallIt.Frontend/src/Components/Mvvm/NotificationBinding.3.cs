@@ -57,6 +57,13 @@ namespace zalnomex.CallIt.Frontend.Components.Mvvm
             if (element == null)
                 return;
 
+            // The view model that was replaced stops notifying the bindings (AttachPropertyChanged
+            // removes the handler).
+            var oldViewModel = args.OldValue as ViewModelBase;
+            if (oldViewModel != null)
+                foreach (var binding in GetBindings(element))
+                    binding.AttachPropertyChanged(oldViewModel);
+
             RegisterBindings(element);
         }
 
