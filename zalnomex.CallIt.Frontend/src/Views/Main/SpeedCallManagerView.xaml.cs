@@ -70,7 +70,7 @@ namespace zalnomex.CallIt.Frontend.Views.Main
 			// Get the dragged element
 			var dragSource = e.Options.Source as ContentControl;
 
-			if (e.Options.Status == DragStatus.DropPossible)
+			if (e.Options.Status == DragStatus.DragQuery)
 			{
 				if (dragSource != null)
 				{
