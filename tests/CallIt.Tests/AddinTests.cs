@@ -71,6 +71,7 @@ namespace CallIt.Tests
             var buttons = Menu(ADXRibbons.ADXRibbon_Inspector).RaiseOnCreate().Cast<ADXRibbonButton>().ToList();
 
             Assert.Equal(Expected(), buttons.Select(b => b.Caption));
+            Assert.All(buttons, b => Assert.Equal(ADXRibbons.ADXRibbon_Inspector, b.Ribbons));
             Assert.Equal("/call:0170 7654321\n", Click(() => buttons[3].RaiseOnClick()));
         }
 

@@ -234,7 +234,7 @@ namespace zalnomex.CallIt.Outlook {
                             ContactInspectorCallRibbonMenu.Enabled = true;
                             foreach (var number in contactPhoneNumbers) {
                                 var callButton = new ADXRibbonButton();
-                                callButton.Ribbons = ADXRibbons.ADXRibbon_Explorer;
+                                callButton.Ribbons = ADXRibbons.ADXRibbon_Inspector;
                                 callButton.Caption = number.TypeDisplayName + " (" + number.Number + ")";
                                 callButton.Id = CreateControlId();
                                 callButton.ImageTransparentColor = Color.Transparent;
