@@ -53,7 +53,7 @@ namespace zalnomex.CallIt.Frontend.Components.Converters
 
                 if (inputDateMid == midnightDate.AddDays(-1))
                 {
-                    var locDate = new LocString { Key = "DateAnnotation_ThisWeek", DefaultText = "DateAnnotation_ThisWeek" };
+                    var locDate = new LocString { Key = "DateAnnotation_Yesterday", DefaultText = "DateAnnotation_Yesterday" };
                     return locDate.Format(date);
                 }
 
