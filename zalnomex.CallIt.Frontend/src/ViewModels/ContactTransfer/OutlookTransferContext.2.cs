@@ -142,7 +142,7 @@ namespace zalnomex.CallIt.Frontend.ViewModels.ContactTransfer
             if (phoneBookEntry.FullName.Contains(" * "))
             {
                 normalizedNumber = phoneBookEntry.FullName.Substring(0, phoneBookEntry.FullName.LastIndexOf(" * "));
-                numberSuffix = phoneBookEntry.FullName.Substring(phoneBookEntry.FullName.LastIndexOf(" * ") + 1);
+                numberSuffix = phoneBookEntry.FullName.Substring(phoneBookEntry.FullName.LastIndexOf(" * ") + " * ".Length);
             }
             else
             {
