@@ -68,7 +68,7 @@ namespace zalnomex.CallIt.Frontend.Reports
                 text = new LocString();
                 text.AltLanguage = "Nein";
                 text.Text = "Nein";
-                text.Description = "Ja";
+                text.Description = "Nein";
             }
             return text.ToString();
         }
