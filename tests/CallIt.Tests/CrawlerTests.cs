@@ -13,12 +13,13 @@ using zalnomex.CallIt.Frontend.ViewModels.Settings;
 
 namespace CallIt.Tests
 {
+    [Collection("DataStore")]
     public class CrawlerTests
     {
         private const string Page = "<html><div class=\"entry\"><b>Anna Muster</b><i>Hauptstr. 1</i><u>10115</u><s>Berlin</s><em>030 1234</em></div>"
             + "<div class=\"entry\"><b>Bernd &amp; Co</b><i>Weg 2</i><u>20095</u><s>Hamburg</s><em>040 5678</em></div></html>";
 
-        private static ContactCrawlerProfile Profile(ContactCrawlerProfile profile, string url, bool reverse)
+        internal static ContactCrawlerProfile Profile(ContactCrawlerProfile profile, string url, bool reverse)
         {
             profile.Name = "Test";
             profile.UrlScheme = reverse ? null : url;
@@ -33,7 +34,7 @@ namespace CallIt.Tests
         }
 
         /// <summary>Serves the page once on 127.0.0.1 and hands back the query the crawler sent.</summary>
-        private static string Crawl(Func<string, zalnomex.CallIt.Shared.Async.AsyncOperation<List<ContactCrawlerResult>>> start,
+        internal static string Crawl(Func<string, zalnomex.CallIt.Shared.Async.AsyncOperation<List<ContactCrawlerResult>>> start,
             out List<ContactCrawlerResult> results, string page = Page)
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);

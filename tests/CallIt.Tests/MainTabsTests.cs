@@ -1,11 +1,15 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading;
 using Xunit;
 using Outlook = Microsoft.Office.Interop.Outlook;
+using zalnomex.CallIt.Configuration;
+using zalnomex.CallIt.Frontend.Crawler;
 using zalnomex.CallIt.Frontend.Model;
 using zalnomex.CallIt.Frontend.ViewModels.Main;
+using zalnomex.CallIt.Shared.Async;
 using zalnomex.CallIt.Shared.Database;
 using zalnomex.CallIt.Shared.Extensions;
 
@@ -96,6 +100,31 @@ namespace CallIt.Tests
                 finally
                 {
                     ContactManager.Current.CrawlingContact -= handler;
+                }
+
+                // A number found in a directory is saved in the form that lookups use, and the
+                // end of the crawl is announced.
+                var ended = new AsyncOperation<List<ContactCrawlerResult>>();
+                EventHandler<ContactCrawlingEventArgs> end = (s, e) => ended.Complete(null);
+                ContactManager.Current.CrawledContact += end;
+                ContactCrawler.Current.IsEnabled = true;
+                try
+                {
+                    List<ContactCrawlerResult> results;
+                    CrawlerTests.Crawl(url =>
+                    {
+                        ContactCrawler.Current.Profiles.Add(CrawlerTests.Profile(new ContactCrawlerProfile(), url + "/r?n={t}", true));
+                        ContactManager.Current.CrawlContactIfNotExists("030 7777");
+                        return ended;
+                    }, out results);
+                    // The save and the announcement can run on two threads when the crawl ends early.
+                    Assert.True(SpinWait.SpinUntil(() => ContactManager.Current.FindContact("030/7777")?.LastName == "Anna Muster", 5000));
+                }
+                finally
+                {
+                    ContactManager.Current.CrawledContact -= end;
+                    ContactCrawler.Current.IsEnabled = false;
+                    ContactCrawler.Current.Profiles.Clear();
                 }
             }
         }

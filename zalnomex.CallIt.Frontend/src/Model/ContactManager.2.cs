@@ -89,7 +89,7 @@ namespace zalnomex.CallIt.Frontend.Model
             var phone = new PhoneNumber();
             phone.Id = Guid.NewGuid();
             phone.Type = PhoneNumberType.Default;
-            phone.Number = number;
+            phone.Number = PhoneNumberFormatter.Current.Format(number);
             phone.Contact = contact;
             using (var data = new DataService())
             {

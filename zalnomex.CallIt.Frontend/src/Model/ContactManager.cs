@@ -102,7 +102,7 @@ namespace zalnomex.CallIt.Frontend.Model
                     var phoneNumber = new PhoneNumber
                     {
                         Id = Guid.NewGuid(),
-                        Number = number,
+                        Number = PhoneNumberHelper.Normalize(number),
                         NumberType = PhoneNumberType.Business,
                         Contact = contact
                     };
@@ -117,7 +117,7 @@ namespace zalnomex.CallIt.Frontend.Model
                 }
 
             });
-            crawlContactsAsync.Failed(() =>
+            crawlContactsAsync.Completed(() =>
             {
                 OnCrawledContact(number);
             });
