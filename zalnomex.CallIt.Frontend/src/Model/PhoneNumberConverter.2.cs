@@ -160,9 +160,9 @@ namespace zalnomex.CallIt.Frontend.Model
 
         public string GetShortDisplayNameWithNumber(PhoneNumber phoneNumber)
         {
-            // Name is appended as it stands. A null or empty Name concatenates as empty, which
+            // Number is appended as it stands. A null or empty Number concatenates as empty, which
             // leaves the label ending in " - ".
-            return phoneNumber.ShortDisplayNameWithType + " - " + phoneNumber.Name;
+            return phoneNumber.ShortDisplayNameWithType + " - " + phoneNumber.Number;
         }
     }
 }
