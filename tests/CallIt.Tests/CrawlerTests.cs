@@ -123,6 +123,7 @@ namespace CallIt.Tests
                 page.Profiles.Clear();
                 page.IsCrawlerEnabled = false;
                 page.Save();
+                ApplicationManager.Current.SaveConfiguration();
                 Thread.CurrentThread.CurrentCulture = culture;
                 CultureInfo.DefaultThreadCurrentCulture = null;
             }

@@ -105,7 +105,7 @@ namespace CallIt.Tests
                 // A number found in a directory is saved in the form that lookups use, and the
                 // end of the crawl is announced.
                 var ended = new AsyncOperation<List<ContactCrawlerResult>>();
-                EventHandler<ContactCrawlingEventArgs> end = (s, e) => ended.Complete(null);
+                EventHandler<ContactCrawlingEventArgs> end = (s, e) => { if (e.CrawledPhoneNumber == "030 7777") ended.Complete(null); };
                 ContactManager.Current.CrawledContact += end;
                 ContactCrawler.Current.IsEnabled = true;
                 try
